@@ -1,0 +1,30 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// Bit flags stored together in one long value (lFlag); every new member needs its own power of
+    /// two.
+    /// </summary>
+    public enum ACCOUNT_FLAG
+    {
+        NONE = 0,  //无
+        STEP1_BATTLE1 = 1,//新手教程第一关
+        STEP2 = 2,//进入基地
+        STEP3_1 = 4,//机体工坊 ブース购入
+        STEP3_2 = 8,//机体工坊 交付委托
+        STEP3_3 = 16,//机体工坊 设计纸合成所有材料
+        STEP4 = 32,//晋级教程结束
+        STEP5 = 64,//强化教程结束
+        STEP6 = 128,//改装教程结束
+        STEP7_SKIP = 256,//跳过新手教程
+        COMPOSE_TEACH = 512,//商店合成教程
+        TECH_TEACH = 1024, //科技树教程
+        MAKE_TEACH = 2048,//机体工坊制造道具教程
+        QUICK_PLAY = 4096,//迅速游戏
+
+        /// <summary>
+        /// Next unused bit after QUICK_PLAY (4096).
+        /// </summary>
+        EXCHANGE = 8192,//交换商店
+
+    };
+}

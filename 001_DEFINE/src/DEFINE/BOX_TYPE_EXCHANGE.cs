@@ -1,0 +1,17 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// Backed by byte; values are numbered in order.
+    /// </summary>
+    public enum BOX_TYPE_EXCHANGE:byte
+    {
+        NONE = 0,
+        AFS,
+        EQUIP,
+        MECH,
+        ITEM,
+        MATERIAL,
+        Purple,// == III
+        Orange,// == II
+    };
+}

@@ -1,0 +1,12 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// NONE is 0.
+    /// </summary>
+    public enum BUFF_KIND
+    {
+        NONE,
+        BUFF,
+        DEBUFF,
+    };
+}

@@ -1,0 +1,12 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// NONE is 0.
+    /// </summary>
+    public enum COST_TYPE
+    {
+        NONE = 0,
+        STEEL,
+        POINT,
+    };
+}

@@ -1,0 +1,12 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// Values are explicit numbers.
+    /// </summary>
+    public enum GASHAPON_TYPE
+    {
+        NONE = 0,
+        STELL_GASHAPON = 1,
+        GOLD_GASHAPON = 2,
+    };
+}

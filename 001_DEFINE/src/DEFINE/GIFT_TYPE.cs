@@ -1,0 +1,12 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// Backed by byte.
+    /// </summary>
+    public enum GIFT_TYPE:byte
+    {
+        NONE = 0,
+        ITEM,
+        EQUIP,
+    }
+}

@@ -1,0 +1,23 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// Values after OPENBOX follow from 1 in order, so inserting a member shifts all later ones.
+    /// </summary>
+    public enum ITEM_TYPE
+    {
+        NONE = 0,
+        OPENBOX = 1,
+        DESIGN_PAPER,//図面
+        WRECKAGE,//残骸
+        POWER_ROBOT,//パワーロボット
+        SPEED_ROBOT,//スピードロボット
+        JUDGEMENT_ROBOT,//ジャッジメントロボット
+        NORMAL,//效果道具
+        BODY_TRANSFORM,//改装用
+        FRAGMENT,//碎片
+        GIVE_AP,//赠送ap
+        GIVE_TECH_POINT,//赠送研究反应点
+        ADD_POINT,//增加储值
+        GASHAPON_OPENBOX,//ガシャポンOPENBOX
+    };
+}

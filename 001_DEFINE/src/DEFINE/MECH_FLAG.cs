@@ -1,0 +1,12 @@
+namespace DEFINE
+{
+    /// <summary>
+    /// Flags; NEW is a single bit.
+    /// </summary>
+    [System.Flags]
+    public enum MECH_FLAG
+    {
+        NONE = 0, //无
+        NEW = 1,//新取得
+    }
+}

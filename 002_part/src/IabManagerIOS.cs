@@ -1,0 +1,6 @@
+/// <summary>
+/// Placeholder; every purchase call goes to the base methods, which do nothing.
+/// </summary>
+public class IabManagerIOS : IabManager
+{
+}
