@@ -8,5 +8,6 @@ namespace DEFINE
         NONE = 0,
         STEEL,
         POINT,
+        GOLD,
     };
 }

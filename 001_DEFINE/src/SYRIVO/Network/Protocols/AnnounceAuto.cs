@@ -12,6 +12,8 @@ namespace SYRIVO.Network.Protocols
 		/// Id of the row on the server side.
 		/// </summary>
 		public int id;							//raw_ｻｰﾊﾞｰ上のID
+		public string announce_name = string.Empty;				//施策の名称(ﾀｲﾄﾙ名)
+		public string note = string.Empty;						//備考
 		public byte announce_type;				//告知タイプの種類
 		public long select_time;				//ｵﾍﾟﾚｰﾀが1タグを設定した時刻
 		public long announce_startday;
@@ -35,8 +37,6 @@ namespace SYRIVO.Network.Protocols
 		/// An ANNOUNCE_RESULT code; 0 means OK.
 		/// </summary>
 		public uint result;			//C→M→C:使用しても0
-		public string announce_name = string.Empty;				//施策の名称(ﾀｲﾄﾙ名)
-		public string note = string.Empty;						//備考
 	}
 
 	/// <summary>

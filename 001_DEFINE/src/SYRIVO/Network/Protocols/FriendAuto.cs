@@ -96,12 +96,12 @@ namespace SYRIVO.Network.Protocols
 	public class DB_FRIEND_INFO:ProtocolBase<DB_FRIEND_INFO>
 	{
 		public long lAID;						//ユーザーのaid
-		public long lLoginTime;					//ユーザーの最後のログイン時刻
 		/// <summary>
 		/// Starts as an empty string rather than null, so serializing a new instance always writes
 		/// a value.
 		/// </summary>
 		public string pName = string.Empty;						//ユーザー名
+		public long lLoginTime;					//ユーザーの最後のログイン時刻
 		public string pHeadPic = string.Empty;					//Race（国）のナンバリングと服装、各種管理の利便性
 		public DB_FRIEND_INFO()
 		{ }

@@ -60,7 +60,7 @@ namespace SYRIVO.Network.Protocols
 	{
 		public long lAid;			//アカウントID
 		public long lFriendAid;		//更新対象の友達aid
-		public uint uResult;	//ＲＥＳＰ
 		public string pName = string.Empty;					//送. 名前
+		public uint uResult;	//ＲＥＳＰ
 	}
 }

@@ -20,6 +20,7 @@ namespace SYRIVO.Network.Protocols
 	public class DB_SEND_GIFT_DATA: ProtocolBase<DB_SEND_GIFT_DATA>
 	{
 		public int id;			//ID
+		public string sg_name = string.Empty;		//名前。なので、このtypeで分岐
 		public byte sg_type;	//何が送られたかわかる
 		public uint xid;		//ギフトテーブルのID
 		/// <summary>
@@ -28,12 +29,11 @@ namespace SYRIVO.Network.Protocols
 		public long startTime;	//過去データ、ログだと時間になるので。000000000→292271023045
 		public long endTime;	//2012/10/09 12:12:12が時間なので保ち
 		public int sg_target;	//使用しない。　TARGET_GIFT_TO_SERVERの時使う(過去データ整理用)
-		public uint result;		//レスポンス、サーバーだけが使う
-		public string sg_name = string.Empty;		//名前。なので、このtypeで分岐
 		/// <summary>
 		/// Aids of the receiving accounts; empty when no account is listed.
 		/// </summary>
 		public long[] sg_aid = new long[]{};	//一応ALID、時間はday。
+		public uint result;		//レスポンス、サーバーだけが使う
 	}
 	//M→B: すべてのギフト更新（送信用）
 	public class M2B_SendGiftTarget: ProtocolBase<M2B_SendGiftTarget>

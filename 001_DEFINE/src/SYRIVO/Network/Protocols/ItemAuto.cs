@@ -25,17 +25,17 @@ namespace SYRIVO.Network.Protocols
 		/// equipment and mechs.
 		/// </summary>
 		public uint uResult;	//ＲＥＳＰ
-		public int Ap;
-		public int Point;
-		public int Steel;
-		public int Medal;
-		public int TechPoint;
 		/// <summary>
 		/// Only the entries that changed; the arrays stay empty when nothing of that kind changed.
 		/// </summary>
 		public DB_ITEM_DATA[] items = new DB_ITEM_DATA[]{};
 		public DB_EQUIP_DATA[] equips = new DB_EQUIP_DATA[]{};
 		public DB_MECH_DATA[] mechs = new DB_MECH_DATA[]{};
+		public int Ap;
+		public int Point;
+		public int Steel;
+		public int Medal;
+		public int TechPoint;
 	}
 
 	//メック
@@ -51,10 +51,10 @@ namespace SYRIVO.Network.Protocols
 	//C←B: メック強化ＲＥＳＰ
 	public class B2C_LvUpMech: ProtocolBase<B2C_LvUpMech>
 	{
-		public uint uResult;		//ＲＥＳＰ
 		/// <summary>
 		/// The mech state after the upgrade, so the client can replace its copy.
 		/// </summary>
 		public DB_MECH_DATA mech = new DB_MECH_DATA();
+		public uint uResult;		//ＲＥＳＰ
 	}
 }

@@ -14,10 +14,10 @@ namespace SYRIVO.Network.Protocols
 	//C←B: 機体工房ブース購入応答
 	public class B2C_BuySoldier: ProtocolBase<B2C_BuySoldier>
 	{
-		public uint uResult;	//ＲＥＳＰ
 		/// <summary>
 		/// The newly bought soldier as created on the server.
 		/// </summary>
 		public DB_SOLDIER_DATA soldierData = new DB_SOLDIER_DATA();
+		public uint uResult;	//ＲＥＳＰ
 	}
 }

@@ -58,8 +58,8 @@ namespace SYRIVO.Network.Protocols
 	
 	public class B2M_MyCardTradeQuery:ProtocolBase<B2M_MyCardTradeQuery>
 	{
-		public long aid;	//アカウントのID
 		public string AuthCode = string.Empty;
+		public long aid;	//アカウントのID
 	}
 	
 	/// <summary>

@@ -77,10 +77,6 @@ namespace SYRIVO.Network.Protocols
 	public class B2C_FinishQuest : ProtocolBase<B2C_FinishQuest>
 	{
 		public uint uResult;
-		public int Point;
-		public int Steel;
-		public int Medal;
-        public int TechPoint;
 		/// <summary>
 		/// Each refresh list starts empty. A reply touching only some categories leaves the rest at
 		/// length zero, not null.
@@ -91,6 +87,10 @@ namespace SYRIVO.Network.Protocols
 		public DB_EQUIP_DATA[] aRefreshEquip		= new DB_EQUIP_DATA[0];
 		public DB_MECH_DATA[] aRefreshMech			= new DB_MECH_DATA[0];
 		public DB_SOLDIER_DATA[] aRefreshSoldier	= new DB_SOLDIER_DATA[0];
+		public int Point;
+		public int Steel;
+		public int Medal;
+        public int TechPoint;
 	}
 
 	public class C2B_DeleteQuest : ProtocolBase<C2B_DeleteQuest>
@@ -119,9 +119,9 @@ namespace SYRIVO.Network.Protocols
 	
 	public class B2C_UpdateItemWndNewFlag : ProtocolBase<B2C_UpdateItemWndNewFlag>
 	{
-		public uint uResult;
 		public DB_ITEM_DATA[] items = new DB_ITEM_DATA[0];
         public DB_EQUIP_DATA[] equips = new DB_EQUIP_DATA[0];
+		public uint uResult;
 	}
 
     public class C2B_UpdateMechWndNewFlag : ProtocolBase<C2B_UpdateMechWndNewFlag>
@@ -131,8 +131,8 @@ namespace SYRIVO.Network.Protocols
 
     public class B2C_UpdateMechWndNewFlag : ProtocolBase<B2C_UpdateMechWndNewFlag>
     {
-        public uint uResult;
         public DB_MECH_DATA[] Mechs = new DB_MECH_DATA[0];
+        public uint uResult;
     }
 
 
@@ -146,12 +146,12 @@ namespace SYRIVO.Network.Protocols
 
 	public class B2C_CatchOrganizationQuest : ProtocolBase<B2C_CatchOrganizationQuest>
 	{
-		public uint uResult;
 		/// <summary>
 		/// Initialised to a new instance, so reading it never meets null even when the sender
 		/// leaves it unset.
 		/// </summary>
 		public DB_QUEST_DATA aNewQuest			= new DB_QUEST_DATA();
+		public uint uResult;
 	}
 
 	public class C2B_GiveUpQuest : ProtocolBase<C2B_GiveUpQuest>
@@ -193,12 +193,12 @@ namespace SYRIVO.Network.Protocols
 
 	public class C2B_SetTeam : ProtocolBase<C2B_SetTeam>
 	{
+		public DB_TEAM_DATA team	= new DB_TEAM_DATA();
 		/// <summary>
 		/// Sent together with the team so the receiver can treat the first-time setup path apart
 		/// from the normal one.
 		/// </summary>
 		public bool bBeginer		= false;
-		public DB_TEAM_DATA team	= new DB_TEAM_DATA();
 	}
 
 	public class B2C_SetTeam : ProtocolBase<B2C_SetTeam>
@@ -310,19 +310,19 @@ namespace SYRIVO.Network.Protocols
 	public class C2B_Train : ProtocolBase<C2B_Train>
 	{
 		public long lUID;
-		public bool bBeginer = false ;
 		/// <summary>
 		/// Holds exactly three counts, one per rank (indices 0 to 2). A sender that replaces this
 		/// array must keep that length, or the readers of the ranks go out of range.
 		/// </summary>
 		public int[] nNum		= new int[3] ;	// 계급별 훈련 개체수
+		public bool bBeginer = false ;
 	}
 	//훈련심기
 	public class B2C_Train : ProtocolBase<B2C_Train>
 	{
-		public uint uResult;
 		public DB_ITEM_DATA[] item				= new DB_ITEM_DATA[0] ;
 		public DB_SOLDIER_DATA soldier			= new DB_SOLDIER_DATA();
+		public uint uResult;
 	}
 	
 	// 운영취소
@@ -333,8 +333,8 @@ namespace SYRIVO.Network.Protocols
 	
 	public class B2C_CancelManufacture : ProtocolBase<B2C_CancelManufacture>
 	{
-		public uint uResult;
 		public DB_MACHINE_DATA aMachine		= new DB_MACHINE_DATA();
+		public uint uResult;
 	}
 	
 	// 운영받기
@@ -398,8 +398,8 @@ namespace SYRIVO.Network.Protocols
 
 	public class B2C_ManufactureItem : ProtocolBase<B2C_ManufactureItem>
 	{
-		public uint uResult;
 		public DB_MACHINE_DATA aMachine				= new DB_MACHINE_DATA();
+		public uint uResult;
 	}
 
 	public class B2M_ChangeSteel : ProtocolBase<B2M_ChangeSteel>
@@ -468,11 +468,11 @@ namespace SYRIVO.Network.Protocols
 	public class B2C_Draw : ProtocolBase<B2C_Draw>
 	{
 		public uint uResult;
+		public DB_DRAWRECORD_DATA aData			= new DB_DRAWRECORD_DATA();
 		/// <summary>
 		/// Which result of the draw was picked, returned next to the updated draw record.
 		/// </summary>
 		public int nIndex;
-		public DB_DRAWRECORD_DATA aData			= new DB_DRAWRECORD_DATA();
 	}
 
 	public class C2B_PointRefreshDrawRecord : ProtocolBase<C2B_PointRefreshDrawRecord>
@@ -585,8 +585,8 @@ namespace SYRIVO.Network.Protocols
 
 	public class C2B_InviteFBFriend : ProtocolBase<C2B_InviteFBFriend>
 	{
-		public byte cType;
 		public string[] FBUIDCol			= new string[0];
+		public byte cType;
 
 		/// <summary>
 		/// Wraps cType the same way. Setting it truncates any INVITE_TYPE value above 255 to its
@@ -602,10 +602,10 @@ namespace SYRIVO.Network.Protocols
 
 	public class B2C_InviteFBFriend : ProtocolBase<B2C_InviteFBFriend>
 	{
-		public int nInviteNum;
-		public uint uResult;
 		public DB_INVITE_RECORD[] records	= new DB_INVITE_RECORD[0];
 		public DB_GIFTBOX_DATA[] gifts = new DB_GIFTBOX_DATA[0];
+		public int nInviteNum;
+		public uint uResult;
 	}
 
 	public class C2B_UpdateItemWndObjs : ProtocolBase<C2B_UpdateItemWndObjs>
@@ -685,9 +685,9 @@ namespace SYRIVO.Network.Protocols
 	public class B2C_Compose : ProtocolBase<B2C_Compose>
 	{
 		public uint uResult;
-		public uint uItemID;
 		public DB_ITEM_DATA[] updateItems = new DB_ITEM_DATA[0];
 		public DB_EQUIP_DATA[] updateEquips = new DB_EQUIP_DATA[0];
+		public uint uItemID;
 	}
 
 	public class C2B_ExchangeItem : ProtocolBase<C2B_ExchangeItem>
@@ -763,10 +763,10 @@ namespace SYRIVO.Network.Protocols
         public long lAID;
         public long lFriendAID;
         public int nFlag;
-        public long lLoginTime;
-        public byte cHeadRank = 0;
         public string pName       = string.Empty;
+        public long lLoginTime;
         public string pHeadPic    = string.Empty;
+        public byte cHeadRank = 0;
     }
     /// <summary>
     /// A lighter friend record for search or suggestion results, with no relationship row id or
@@ -775,9 +775,9 @@ namespace SYRIVO.Network.Protocols
     public class FRIEND_RANDOM_DATA : ProtocolBase<FRIEND_RANDOM_DATA>
     {
         public long lFriendAID;
-        public byte cHeadRank = 0;
         public string pName = string.Empty;
         public string pHeadPic = string.Empty;
+        public byte cHeadRank = 0;
     }
     public class Friend_Update : ProtocolBase<Friend_Update>
     {
@@ -830,8 +830,8 @@ namespace SYRIVO.Network.Protocols
      public class B2C_FriendInviteDelete : ProtocolBase<B2C_FriendInviteDelete>
      {
          public byte cType;
-         public uint uResult;
          public DB_FRIEND_DATA updateFriend = new DB_FRIEND_DATA();
+         public uint uResult;
      }
 
      public class C2B_FriendInviteAllow : ProtocolBase<C2B_FriendInviteAllow>

@@ -55,8 +55,8 @@ namespace SYRIVO.Network.Protocols
 	//C←B: アイコン画像更新ＲＥＳＰ
 	public class B2C_ChangeHeadPic: ProtocolBase<B2C_ChangeHeadPic>
 	{
-		public uint uResult;	//ＲＥＳＰ
 		public string pHeadPic = string.Empty;	//アイコン画像ファイル名
+		public uint uResult;	//ＲＥＳＰ
 	}
 	//B→M: アイコン画像更新通知(ページ遷移対応)
 	public class B2M_ChangeHeadPic: ProtocolBase<B2M_ChangeHeadPic>

@@ -27,10 +27,10 @@ namespace SYRIVO.Network.Protocols
 	public class C2B_BindAccount:ProtocolBase<C2B_BindAccount>
 		
 	{
-		public int		nLoginType ;
 		public string	pAccount	= string.Empty;
 		public string	pPassWord	= string.Empty;
 		public string	pFBToken	= string.Empty;
+		public int		nLoginType ;
 		public C2B_BindAccount(){}
 	}
 	
@@ -38,10 +38,10 @@ namespace SYRIVO.Network.Protocols
 		
 	{
 		public long		lAid;
-		public int		nLoginType ;
 		public string	pAccount	= string.Empty;
 		public string	pPassWord	= string.Empty;
 		public string	pFBToken	= string.Empty;
+		public int		nLoginType ;
 		public B2M_BindAccount(){}
 	}
 	
@@ -50,11 +50,11 @@ namespace SYRIVO.Network.Protocols
 	{
 		public uint		uResult ;
 		public long		lAid;
-		public int		nLoginType ;
 		public string	pAccount	= string.Empty;
 		public string	pPassWord	= string.Empty;
 		public string	pFBToken	= string.Empty;
 		public DB_ACCOUNT_DATA	aAccountData	= new DB_ACCOUNT_DATA();
+		public int		nLoginType ;
 		public BindAccount(){}
 	}
 	
@@ -96,10 +96,10 @@ namespace SYRIVO.Network.Protocols
 	
 	public class AtkLogProtocol:ProtocolBase<AtkLogProtocol>
 	{
-		public int		times ;
-		public DateTime logTime ;
 		public string 	ip			= string.Empty;
 		public string 	protocol	= string.Empty;
+		public int		times ;
+		public DateTime logTime ;
 		public AtkLogProtocol(){}
 	}
 	
@@ -121,10 +121,10 @@ namespace SYRIVO.Network.Protocols
 	
 	public class C2M_Login :ProtocolBase<C2M_Login>
 	{
-		public int		nLoginType ;
 		public string	pAccount	= string.Empty;
 		public string	pPassWord	= string.Empty;
 		public string	pFBToken	= string.Empty;
+		public int		nLoginType ;
 		public string 	OS = string.Empty;
 		public string version = string.Empty;
 		public C2M_Login(){}
@@ -205,11 +205,11 @@ namespace SYRIVO.Network.Protocols
 	
 	public class M2B_DisconnectClient:ProtocolBase<M2B_DisconnectClient>
 	{
-		public uint		uResult ;
 		/// <summary>
 		/// Starts empty rather than null, so a message built without ids still carries an array.
 		/// </summary>
 		public long[]	lAIDs = new long[0];
+		public uint		uResult ;
 		public M2B_DisconnectClient(){}
 	}
 	
@@ -309,10 +309,10 @@ namespace SYRIVO.Network.Protocols
 		
 		public byte		cType ;
 		
-		public long		lUpdateTime ;
-		
 		public uint[]	uRecords = new uint[0];
+		
 		public int[]	nDrawIndexs = new int[0];
+		public long		lUpdateTime ;
 		public DB_DRAWRECORD_DATA(){}
 	}
 	
@@ -355,30 +355,30 @@ namespace SYRIVO.Network.Protocols
 	{
 		public long		lKey ;
 	
-		public bool		bIsWin ;
-		public bool		bIsQuit ;
-		
 		/// <summary>
 		/// Starts as an empty array so a battle finished without records still packs an array.
 		/// </summary>
 		public BattleRecord[]	record = new BattleRecord[0];
+		public bool		bIsWin ;
+		
+		public bool		bIsQuit ;
 		public C2B_FinishBattle(){}
 	}
 	
 	public class B2C_FinishBattle:ProtocolBase<B2C_FinishBattle>
 	{
 		public bool bIsWin ;
-		public int	 steel ;
-		public int	 medal ;
-		public int	 techPoint ;
-		
 		public DB_STAGE_DATA		stage	= new DB_STAGE_DATA();
 		public DB_ITEM_DATA[]		items 	= new DB_ITEM_DATA[0];
 		public DB_EQUIP_DATA[]		equips	= new DB_EQUIP_DATA[0];
-		public DB_MECH_DATA[]		mechs	= new DB_MECH_DATA[0];
 		
+		public DB_MECH_DATA[]		mechs	= new DB_MECH_DATA[0];
 		public uint[]				showItemID	= new uint[0];
 		public int[]				showItemNum	= new int[0];
+		public int	 steel ;
+		
+		public int	 medal ;
+		public int	 techPoint ;
 		
 		public B2C_FinishBattle(){}
 	}
@@ -387,7 +387,6 @@ namespace SYRIVO.Network.Protocols
 	{
 		public long		lAID ;
 		public string	pName			= string.Empty;
-		public string	HeadPic			= string.Empty;
 		public int		nSteel ;			// 철판
 		public int		nMedal ;			// 훈장
 		public int		nTechPoint ;		// 기술점수
@@ -395,27 +394,28 @@ namespace SYRIVO.Network.Protocols
 		public int		nFreePoint ;		// 무료 포인트
 		public int		nCostPoint ;		// 유료포인트 누적.
 		public int		nCostFreePoint ;	// 무료포인트 누적.
-		
 		public int		nTotalPoint ;
-		public int		nTotalFreePoint ;
 		
+		public int		nTotalFreePoint ;
 		public long		lFullAPTime ;
 		
 		public long		lSteelGashapon ;
+		
 		public long		lGoldGashapon;
 		public int		nInviteNum;			// 친구 초대 누적.
+		public int      onlineGiftNum;
 
 		// 출석보상.
-		public int      onlineGiftNum;
 		public long		onlineGiftTime ;
+		public int		nDailyGiftNum ;
 		
 		// 일일 출석 보상
-		public int		nDailyGiftNum ;
 		public long		lDailyGiftDate ;
-
 		public long		lLoginTime ;// 로그인 시각.
-		
+
 		public long		lFlag ;
+		
+		public string	HeadPic			= string.Empty;
 		
 		public long		lRefreshLoginTime ;			// 리프레쉬 로그인
 		public long		lRefreshFriendRandomTime ;	// 리프레쉬 친구랜덤
@@ -543,9 +543,9 @@ namespace SYRIVO.Network.Protocols
 	public class DB_EQUIP_RANK_DATA:ProtocolBase<DB_EQUIP_RANK_DATA>
 	{
 		public long		lAid ;
-		public byte		cHeadRank ;
 		public string	pPlayerName= string.Empty;
 		public string	pHeadPic= string.Empty;
+		public byte		cHeadRank ;
 		public int		nServerID ;
 		public int		nType ;
 		public int		nScore ;
@@ -557,9 +557,9 @@ namespace SYRIVO.Network.Protocols
 	public class DB_STAGE_RANK_DATA:ProtocolBase<DB_STAGE_RANK_DATA>
 	{
 		public long		lAid ;
-		public byte		cHeadRank ;
 		public string	pPlayerName= string.Empty;
 		public string	pHeadPic= string.Empty;
+		public byte		cHeadRank ;
 		public int		nServerID ;
 		public int		nType ;
 		public int		nScore ;
@@ -583,10 +583,10 @@ namespace SYRIVO.Network.Protocols
 	public class PlayerRank:ProtocolBase<PlayerRank>
 	{
 		public long lAid ;
-		public int	myEquipRank ;
-		public int	myStageRank ;
 		public DB_EQUIP_RANK_DATA[]	equipRank	= new DB_EQUIP_RANK_DATA[0];
 		public DB_STAGE_RANK_DATA[]	stageRank	= new DB_STAGE_RANK_DATA[0];
+		public int	myEquipRank ;
+		public int	myStageRank ;
 		public PlayerRank(){}
 	}
 
@@ -603,16 +603,16 @@ namespace SYRIVO.Network.Protocols
 		
 		public long lStartTime ;
 		public long lEndTime ;
+		public string pContent = string.Empty ;
 		public byte cGiftType ;
 		public int id ;
-		public string pContent = string.Empty ;
 		public DB_GIFTBOX_DATA(){}
 	}
 	
 	public class C2B_BuyPoint:ProtocolBase<C2B_BuyPoint>
 	{
-		public uint		uPointID ;
 		public string	pToken	= string.Empty;
+		public uint		uPointID ;
 		public C2B_BuyPoint(){}
 		
 	}
@@ -620,65 +620,65 @@ namespace SYRIVO.Network.Protocols
 	public class B2M_BuyPoint : ProtocolBase<B2M_BuyPoint>
 	{
 		public long		lAID;
-		public uint		uPointID ;
 		public string	pToken	= string.Empty;
+		public uint		uPointID ;
 		public B2M_BuyPoint(){}
 	}
 	
 	public class M2B_BuyPoint:ProtocolBase<M2B_BuyPoint>
 	{
 		public long			lAid ;
-		public uint			uXID ;
-		public uint			uResult ;
 		public string	pToken	= string.Empty;
+		public uint			uXID ;
 		public DB_POINT_DATA	aPointData = new DB_POINT_DATA();
+		public uint			uResult ;
 		public DB_ACTIVITY_DATA[] activityData = new DB_ACTIVITY_DATA[0];
 		public M2B_BuyPoint(){}
 	}
 	
 	public class B2C_BuyPoint:ProtocolBase<B2C_BuyPoint>
 	{
-		public uint			uXID ;
-		public uint			uResult ;
 		public DB_POINT_DATA	aPointData = new DB_POINT_DATA();
 		public DB_ACTIVITY_DATA[] activityData = new DB_ACTIVITY_DATA[0];
 		public string	pToken	= string.Empty;
+		public uint			uXID ;
+		public uint			uResult ;
 		public B2C_BuyPoint(){}
 	}
 
 	public class C2B_InAppPurchase : ProtocolBase<C2B_InAppPurchase>
 	{
-		public uint		uPointID ;
 		public string	pToken	= string.Empty;
+		public uint		uPointID ;
 		public C2B_InAppPurchase(){}
 	}
 	
 	public class B2M_InAppPurchase : ProtocolBase<B2M_InAppPurchase>
 	{
 		public long		lAID;
-		public uint		uPointID ;
 		public string	pToken	= string.Empty;
+		public uint		uPointID ;
 		public B2M_InAppPurchase(){}
 	}
 	
 	public class M2B_InAppPurchase:ProtocolBase<M2B_InAppPurchase>
 	{
 		public long			lAid ;
-		public uint			uXID ;
-		public uint			uResult ;
 		public string	pToken	= string.Empty;
+		public uint			uXID ;
 		public DB_POINT_DATA	aPointData = new DB_POINT_DATA();
+		public uint			uResult ;
 		public DB_ACTIVITY_DATA[] activityData = new DB_ACTIVITY_DATA[0];
 		public M2B_InAppPurchase(){}
 	}
 	
 	public class B2C_InAppPurchase:ProtocolBase<B2C_InAppPurchase>
 	{
-		public uint			uXID ;
-		public uint			uResult ;
 		public DB_POINT_DATA	aPointData = new DB_POINT_DATA();
 		public DB_ACTIVITY_DATA[] activityData = new DB_ACTIVITY_DATA[0];
 		public string	pToken	= string.Empty;
+		public uint			uXID ;
+		public uint			uResult ;
 		public B2C_InAppPurchase(){}
 	}
 
@@ -799,16 +799,16 @@ namespace SYRIVO.Network.Protocols
 		/// </summary>
 		public enum INVITE_TYPE {NONE=0, INVITE_TO_PLAY, SEND_GIFT} 
 		public long		lAid ;
-		public byte		cInviteType ;
 		public string	pFBUid		= string.Empty;
+		public byte		cInviteType ;
 		public DB_INVITE_RECORD(){}
 	}
 	
 	public class DB_SERVEROPEN_DATA:ProtocolBase<DB_SERVEROPEN_DATA>
 	{
 		public bool isOpen = false;
-		public long ask_time = 0;
 		public string userid = string.Empty;
+		public long ask_time = 0;
 		public DB_SERVEROPEN_DATA(){}
 	}
 	
@@ -822,9 +822,9 @@ namespace SYRIVO.Network.Protocols
 	{
 		public long		uid ;
 		public long		aid ;
+		public string	login_type	= string.Empty;
 		public long		login_time ;
 		public long		login_out_time ;
-		public string	login_type	= string.Empty;
 		public string	os = string.Empty;
 		
 		public DB_LOGIN_DATA(){}
@@ -846,8 +846,8 @@ namespace SYRIVO.Network.Protocols
 	public class C2B_ReConnect :ProtocolBase<C2B_ReConnect>
 	{
 		public long		aid;
-		public int		nLoginType ;
 		public string	token		= string.Empty;
+		public int		nLoginType ;
 		public string	os			= string.Empty;
 		public C2B_ReConnect(){}
 	}
@@ -883,8 +883,8 @@ namespace SYRIVO.Network.Protocols
 	public class M2B_CreateRole:ProtocolBase<M2B_CreateRole>
 	{
 		public long lAID ;
-		public uint uResult ;
 		public DB_ACCOUNT_DATA	aAccountData	= new DB_ACCOUNT_DATA();
+		public uint uResult ;
 		public M2B_CreateRole(){}
 	}
 	
@@ -897,8 +897,8 @@ namespace SYRIVO.Network.Protocols
 	
 	public class B2C_SetMech:ProtocolBase<B2C_SetMech>
 	{
-		public uint uResult ;
 		public DB_MECH_DATA	mech	= new DB_MECH_DATA();
+		public uint uResult ;
 		public B2C_SetMech(){}
 	}
 	
@@ -984,14 +984,14 @@ namespace SYRIVO.Network.Protocols
 	{
 		public uint uResult ;
 		
-		public int Point ;
-		public int Steel ;
-		public int Medal ;
-		public int TechPoint ;
-		
 		public DB_EQUIP_DATA[]	equips	= new DB_EQUIP_DATA[0];
 		public DB_ITEM_DATA[]	items	= new DB_ITEM_DATA[0];
 		public DB_MECH_DATA[]	mechs	= new DB_MECH_DATA[0];
+		public int Point ;
+		
+		public int Steel ;
+		public int Medal ;
+		public int TechPoint ;
 		
 		public B2C_SellEquip(){}
 	}
@@ -1002,16 +1002,16 @@ namespace SYRIVO.Network.Protocols
 		public uint	uActivityXid ;
 		public int	nStepIndex ;
 		
-		public int Point ;
-		public int Steel ;
-		public int Medal ;
-		public int TechPoint ;
-		
 		public DB_EQUIP_DATA[]	equips	= new DB_EQUIP_DATA[0];
 		public DB_ITEM_DATA[]	items	= new DB_ITEM_DATA[0];
 		public DB_MECH_DATA[]	mechs	= new DB_MECH_DATA[0];
-		
 		public DB_ACTIVITY_DATA	activity = new DB_ACTIVITY_DATA();
+		
+		public int Point ;
+		public int Steel ;
+		public int Medal ;
+		
+		public int TechPoint ;
 		
 		public B2C_ReceiveActivity(){}
 	}
@@ -1026,8 +1026,8 @@ namespace SYRIVO.Network.Protocols
 	
 	public class B2C_CreateRole:ProtocolBase<B2C_CreateRole>
 	{
-		public uint uResult ;
 		public DB_ACCOUNT_DATA	aAccountData=new DB_ACCOUNT_DATA();
+		public uint uResult ;
 		
 		public DB_SOLDIER_DATA[]	soldiers = new DB_SOLDIER_DATA[0];
 		public DB_EQUIP_DATA[]	equips = new DB_EQUIP_DATA[0];

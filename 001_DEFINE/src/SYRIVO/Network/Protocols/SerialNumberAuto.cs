@@ -10,6 +10,8 @@ namespace SYRIVO.Network.Protocols
 		/// allowed.
 		/// </summary>
 		public int id;			//ID
+		public string actName = string.Empty;			//施策名称
+		public string note = string.Empty;			//備考
 		public uint xid;		//使用できる報酬ID
 		public int num;			//使用できる回数
 		/// <summary>
@@ -21,8 +23,6 @@ namespace SYRIVO.Network.Protocols
 		/// Decides whether the serial may be used on this server.
 		/// </summary>
 		public bool serverAllow;	//サーバー内で使用するかどうか
-		public string actName = string.Empty;			//施策名称
-		public string note = string.Empty;			//備考
 	}
 	/// <summary>
 	/// One use of a serial: which account used it, on which server and when.

@@ -16,12 +16,12 @@ namespace SYRIVO.Network.Protocols
 	{
 		//表示無しパラメータ　：　ＲＥＳＰ 
 
-		public uint uResult;	//ＲＥＳＰ
 		public DB_SOLDIER_DATA soldierData = new DB_SOLDIER_DATA();
 		/// <summary>
 		/// Items changed by the rank-up, such as consumed materials.
 		/// </summary>
 		public DB_ITEM_DATA[] itemData = new DB_ITEM_DATA[]{};
+		public uint uResult;	//ＲＥＳＰ
 	}	
     //对战记录
     public class BattleRecord : ProtocolBase<BattleRecord>

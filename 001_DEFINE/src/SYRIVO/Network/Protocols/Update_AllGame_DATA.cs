@@ -10,10 +10,6 @@ namespace SYRIVO.Network.Protocols
 		/// Full sync of one account's data, each kind in its own field.
 		/// </summary>
 		public long lAid;						//アカウントID
-		/// <summary>
-		/// Time of the previous login, not of the current one.
-		/// </summary>
-		public long lNewLoginTime;				//1回前に最後にログインしている時間
 		public FBFRIEND_DATA[] updateData1 = new FBFRIEND_DATA[]{};	//更新データ
 		public DB_DRAWRECORD_DATA[] updateData2 = new DB_DRAWRECORD_DATA[]{};	
 		public DB_TEAM_DATA[] updateData3 = new DB_TEAM_DATA[]{};	
@@ -45,5 +41,9 @@ namespace SYRIVO.Network.Protocols
         /// </summary>
         public DB_EQUIP_RANK_DATA updateData22 = new DB_EQUIP_RANK_DATA();//装備の履歴
         public DB_STAGE_RANK_DATA updateData23 = new DB_STAGE_RANK_DATA();//ステージの履歴
+		/// <summary>
+		/// Time of the previous login, not of the current one.
+		/// </summary>
+		public long lNewLoginTime;				//1回前に最後にログインしている時間
 		}
 }

@@ -1,0 +1,10 @@
+/// <summary>
+/// 檢查結果的除錯輸出
+/// </summary>
+public static class ZHJTest
+{
+    public static void Log(DEFINE.RESULT eResult)
+    {
+        Cucu.Console.WriteLine("Result : {0}", eResult);
+    }
+}
