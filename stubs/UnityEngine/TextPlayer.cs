@@ -1,0 +1,205 @@
+// Stand-in for the host's input and screen (the engine's window is not here): reads commands one a line, steps frames
+// at about 30 a second between them and prints the active scene tree. Stand-in API, also driven in-process by tests.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public static class TextPlayer
+	{
+		const float FrameTime = 1f / 30f;
+		// true: `wait` steps frames of 1/30 s without sleeping (tests)
+		public static bool FixedStep;
+		static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+		static double s_Last = -1;
+
+		public static void Run(TextReader input, TextWriter output)
+		{
+			Application.s_Quit = false;
+			var queue = new ConcurrentQueue<string>();
+			bool eof = false;
+			var reader = new Thread(() =>
+			{
+				string line;
+				while ((line = input.ReadLine()) != null) queue.Enqueue(line);
+				Volatile.Write(ref eof, true);
+			}) { IsBackground = true };
+			reader.Start();
+			while (!Application.s_Quit)
+			{
+				string command;
+				if (queue.TryDequeue(out command)) Execute(command, output);
+				else if (Volatile.Read(ref eof)) break;
+				if (!Application.s_Quit) RealFrame();
+			}
+		}
+
+		static void RealFrame()
+		{
+			double now = s_Clock.Elapsed.TotalSeconds;
+			if (s_Last >= 0 && now - s_Last < FrameTime) Thread.Sleep(TimeSpan.FromSeconds(FrameTime - (now - s_Last)));
+			now = s_Clock.Elapsed.TotalSeconds;
+			float dt = s_Last < 0 ? FrameTime : (float)(now - s_Last);
+			s_Last = now;
+			PlayerLoop.Step(dt);
+		}
+
+		public static void Execute(string command, TextWriter output)
+		{
+			command = command.Trim();
+			if (command.Length == 0) return;
+			output.WriteLine("> " + command);
+			int sp = command.IndexOf(' ');
+			string verb = sp < 0 ? command : command.Substring(0, sp);
+			string rest = sp < 0 ? "" : command.Substring(sp + 1).Trim();
+			switch (verb)
+			{
+				case "show": Show(output); break;
+				case "click": Act(rest, output, true, go => Click(go)); break;
+				case "press": Act(rest, output, false, go => Each(go, w => { w.PlayerPress(true); w.PlayerPress(false); return true; })); break;
+				case "drag":
+					{
+						string[] p = rest.Split(' ');
+						float dx, dy;
+						if (p.Length < 3 || !float.TryParse(p[p.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+							|| !float.TryParse(p[p.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+						{
+							output.WriteLine("! usage: drag <path> <dx> <dy>");
+							break;
+						}
+						Act(string.Join(" ", p.Take(p.Length - 2)), output, false, go => Each(go, w => { w.PlayerDrag(new Vector2(dx, dy)); return true; }));
+						break;
+					}
+				case "type": Type(rest, output); break;
+				case "key":
+					if (rest == "escape") Input.PressKey(KeyCode.Escape);
+					else output.WriteLine("! unknown key: " + rest);
+					break;
+				case "wait":
+					{
+						float seconds;
+						if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) output.WriteLine("! usage: wait <seconds>");
+						else Wait(seconds);
+						break;
+					}
+				case "quit": Application.Quit(); break;
+				default: output.WriteLine("! unknown command: " + verb); break;
+			}
+			output.Flush();
+		}
+
+		static void Wait(float seconds)
+		{
+			if (FixedStep)
+			{
+				for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-4); n > 0; n--) PlayerLoop.Step(FrameTime);
+				return;
+			}
+			double end = s_Clock.Elapsed.TotalSeconds + seconds;
+			while (s_Clock.Elapsed.TotalSeconds < end && !Application.s_Quit) RealFrame();
+		}
+
+		static void Show(TextWriter output)
+		{
+			foreach (GameObject root in PlayerLoop.s_Roots.ToArray()) Show(root, root.name, output);
+		}
+
+		static void Show(GameObject go, string path, TextWriter output)
+		{
+			if (!go.m_ActiveSelf) return;
+			string line = path;
+			foreach (ITextPlayerWidget w in go.m_Components.OfType<ITextPlayerWidget>())
+			{
+				string d = w.Describe();
+				if (!string.IsNullOrEmpty(d)) line += " " + d;
+			}
+			if (Clickable(go)) line += " [click]";
+			output.WriteLine(line);
+			foreach (Transform t in go.transform.m_Children.ToArray()) Show(t.gameObject, path + "/" + t.gameObject.name, output);
+		}
+
+		static bool Clickable(GameObject go)
+		{
+			foreach (Component c in go.m_Components)
+				if ((c is ITextPlayerWidget && ((ITextPlayerWidget)c).Clickable) || PlayerLoop.FindMethod(c.GetType(), "OnClick") != null) return true;
+			return false;
+		}
+
+		static bool Click(GameObject go)
+		{
+			bool any = Each(go, w => { w.PlayerClick(); return w.Clickable; });
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				var mi = PlayerLoop.FindMethod(c.GetType(), "OnClick");
+				if (mi != null && c) { mi.Invoke(c, null); any = true; }
+			}
+			return any;
+		}
+
+		static bool Each(GameObject go, Func<ITextPlayerWidget, bool> act)
+		{
+			bool any = false;
+			foreach (ITextPlayerWidget w in go.m_Components.OfType<ITextPlayerWidget>().ToArray())
+				if (act(w)) any = true;
+			return any;
+		}
+
+		static void Act(string target, TextWriter output, bool click, Func<GameObject, bool> act)
+		{
+			GameObject go = Find(target, output, true);
+			if (go == null) return;
+			Input.mousePosition = go.transform.position;
+			bool took = true;
+			PlayerLoop.Guard(() => took = act(go));
+			if (!took && click) output.WriteLine("! " + target + " takes no click");
+		}
+
+		static void Type(string rest, TextWriter output)
+		{
+			for (int sp = rest.IndexOf(' '); sp > 0; sp = rest.IndexOf(' ', sp + 1))
+			{
+				GameObject go = Find(rest.Substring(0, sp), null, false);
+				if (go == null) continue;
+				string text = rest.Substring(sp + 1);
+				bool took = true;
+				PlayerLoop.Guard(() => took = Each(go, w => w.PlayerType(text)));
+				if (!took) output.WriteLine("! " + rest.Substring(0, sp) + " takes no text");
+				return;
+			}
+			output.WriteLine("! no active object for: type " + rest);
+		}
+
+		// exact path, else path suffix, else object name, among active objects; a clickable one is preferred
+		static GameObject Find(string target, TextWriter output, bool report)
+		{
+			var all = new List<KeyValuePair<string, GameObject>>();
+			foreach (GameObject root in PlayerLoop.s_Roots.ToArray()) Collect(root, root.name, all);
+			List<GameObject> found = null;
+			foreach (Func<string, GameObject, bool> match in new Func<string, GameObject, bool>[] {
+				(p, g) => p == target, (p, g) => p.EndsWith("/" + target), (p, g) => g.name == target })
+			{
+				found = all.Where(kv => match(kv.Key, kv.Value)).Select(kv => kv.Value).ToList();
+				if (found.Count > 0) break;
+			}
+			if (found.Count == 0)
+			{
+				if (report) output.WriteLine("! no active object: " + target);
+				return null;
+			}
+			return found.FirstOrDefault(Clickable) ?? found[0];
+		}
+
+		static void Collect(GameObject go, string path, List<KeyValuePair<string, GameObject>> all)
+		{
+			if (!go.m_ActiveSelf) return;
+			all.Add(new KeyValuePair<string, GameObject>(path, go));
+			foreach (Transform t in go.transform.m_Children) Collect(t.gameObject, path + "/" + t.gameObject.name, all);
+		}
+	}
+}
