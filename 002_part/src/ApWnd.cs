@@ -72,11 +72,13 @@ public class ApWnd : GeneralWnd<ApWnd>
             string Comment = GameDataReader._STRINGDATA_.GetString(83u, new object[] { data.fPrice.ToString(), ((int)data.uValue).ToString() }) + ApWarning();
             YesNoWnd.Create(Comment, () =>
             {
-                GData.g_Iap.PurchaseProduct(data.Idx, data.uValue);
-                GData.g_Iap.RegisterListenPurchaseSucceed((str) =>
+                if (GeneralWnd<IabManager>.g_Self == null)
+                    return;
+                GeneralWnd<IabManager>.g_Self.Buy(data.id);
+                GeneralWnd<IabManager>.g_Self.m_BuySuccessEvent = (str) =>
                 {
                     DestroyWnd();
-                });
+                };
             },
             null
             ,"gold");

@@ -168,7 +168,7 @@ public class BattleWnd : GeneralWnd<BattleWnd> {
 
     // Only these three tech effects go to the BattleCalculate constructor; the unit and player
     // tech values go to IniData below.
-    var aa = GData.g_PlayerData.m_TechEff.Where(tar => tar.Key == DEFINE.TECH_TYPE.DEFDEC || tar.Key == DEFINE.TECH_TYPE.POWERABSORTION || tar.Key == DEFINE.TECH_TYPE.COOLDOWN).ToDictionary(r => r.Key, r => r.Value);
+    var aa = GData.g_PlayerData.m_TechEff.Where(tar => tar.Key == DEFINE.TECH_TYPE.ADD_MECH_ATK || tar.Key == DEFINE.TECH_TYPE.ADD_MECH_DEF || tar.Key == DEFINE.TECH_TYPE.ADD_MECH_HP).ToDictionary(r => r.Key, r => r.Value);
 
     m_BattleCalculate = new BattleCalculate(
       m_uStageID,

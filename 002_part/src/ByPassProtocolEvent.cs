@@ -453,6 +453,44 @@ public class ByPassProtocolEvent : ProtocolReceived
             GData.m_bLoginSuccess = true;
         };
 
+        // The login server's answer: on success, move to the game server it names and log in
+        // there with its key.
+        base.OnM2C_LoginReceived += (e, protocolData) =>
+        {
+            if (protocolData.uResult == 0)
+            {
+                if (!string.IsNullOrEmpty(protocolData.pQuickAccount) && GeneralWnd<LoginWnd>.g_Self != null)
+                {
+                    GeneralWnd<LoginWnd>.g_Self.CreateQuickAccount(protocolData.pQuickAccount, protocolData.pQuickPassword);
+                }
+
+                GeneralWnd<NetWorkTask>.g_Self.ConnectToServer(protocolData.pIP, protocolData.nPort);
+                TalvoviaTool.Send(new C2B_Login() { lKey = protocolData.lKey });
+            }
+            else
+            {
+                GeneralWnd<NetWorkTask>.g_Self.m_IsTryLogin = false;
+                GeneralWnd<LoadingWnd>.DestroyWnd();
+                TalvoviaTool.SendNote((DEFINE.RESULT)protocolData.uResult);
+            }
+        };
+
+        base.OnM2C_CreateAccountReceived += (e, protocolData) =>
+        {
+            GeneralWnd<NetWorkTask>.g_Self.m_IsTryLogin = false;
+            if (protocolData.uResult == 0)
+            {
+                if (GeneralWnd<LoginWnd>.g_Self != null)
+                {
+                    GeneralWnd<LoginWnd>.g_Self.CreateAccountSuccess(protocolData);
+                }
+            }
+            else
+            {
+                TalvoviaTool.SendNote((DEFINE.RESULT)protocolData.uResult);
+            }
+        };
+
         base.OnBindAccountReceived += (e, protocolData) =>
         {
             if (protocolData.uResult == 0)

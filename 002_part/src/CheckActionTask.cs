@@ -1078,11 +1078,11 @@ public static class CheckActionTask
 				if (diffAP > aPlayerData.MaxAP - aPlayerData.GetAP())
 					return RESULT.FAIL_AP_OVER_MAX;
 				break;
-			case SHOP_TYPE.EQUIP:
+			case SHOP_TYPE.GIVE_EQUIP:
                 if (aPlayerData.IsEquipLimit)
                     return RESULT.FAIL_EQUIP_MAX;
                 break;
-			case SHOP_TYPE.ITEM:
+			case SHOP_TYPE.GIVE_ITEM:
 				if (aPlayerData.IsItemLimit)
 					return RESULT.FAIL_ITEM_MAX;
 				break;
@@ -1345,7 +1345,7 @@ public static class CheckActionTask
         if (config.nNeedSteel == 0 || config.nNeedTime == 0)
             return RESULT.FAIL_PERMIT;
         maxNum = config.nNeedSteel * checkData.nNum;
-        maxNum = (int)(maxNum * ((100F - aPlayerData.m_TechEff[DEFINE.TECH_TYPE.MAKE_TIME]) / 100F));
+        maxNum = (int)(maxNum * ((100F - aPlayerData.m_TechEff[DEFINE.TECH_TYPE.MACHINE_MAKE_STEEL_COST]) / 100F));
         // 鋼鐵不夠?
         if (aPlayerData.GetSteel() < maxNum)
             return RESULT.FAIL_STEEL_NOT_ENOUGH;
@@ -1697,7 +1697,7 @@ public static class CheckActionTask
         if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, 0x1))
             return RESULT.FAIL_FRIEND_NOT_MY_FRIEND;
 
-        if (!TalvoviaTool.IsFlag(friendData.nFlag, (long)DEFINE.FRIEND_DATA_FLAG.GIFT))
+        if (!TalvoviaTool.IsFlag(friendData.nFlag, (long)DEFINE.FRIEND_FLAG.GIFT_GET))
             return RESULT.FAIL_FRIEND_NO_GIFT_WAIT_RECEIVE;
 
         return RESULT.SUCCESS;

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using SYRIVO.Network.Protocols;
 
 /// <summary>
 /// One blueprint in the dragged row, scaled and shaded by its distance from the centre.

@@ -57,7 +57,7 @@ public class GeneralObj : MonoBehaviour {
 	/// Showing runs Ini once, on the first show, then RefreshObj on every show. Hiding runs
 	/// CloseObj. Activation is set only after these hooks.
 	/// </summary>
-	public virtual void ObjShow(bool bShow)
+	public virtual void ObjShow(bool bShow = true)
 	{
 		if(bShow)
 		{

@@ -23,7 +23,7 @@ public class GetTipWnd : GeneralWnd<GetTipWnd>
     /// </summary>
     public static GetTipWnd Create()
     {
-        GetTipWnd aWnd = Create<GetTipWnd>(GameMainObj.GetMainPanel.transform, "ResGUI/GetTipWnd/GetTipWnd");
+        GetTipWnd aWnd = GeneralWnd<GetTipWnd>.Create(GameMainObj.GetMainPanel.transform, "ResGUI/GetTipWnd/GetTipWnd");
         UIEventListener.Get(aWnd.m_Close).onClick = (go) => { AudioManager.g_Self.PlaySound("receive"); aWnd.DestroySelf(); };
         UIEventListener.Get(aWnd.m_OKBtn).onClick = (go) => { AudioManager.g_Self.PlaySound("general_click"); aWnd.DestroySelf(); };
         return aWnd;

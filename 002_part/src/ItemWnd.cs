@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 
 using SYRIVO.Network;
+using Protocols = SYRIVO.Network.Protocols;
 using UnityEngine;
 
 /// <summary>
@@ -292,14 +293,14 @@ public class ItemWnd : GeneralWnd<ItemWnd>
                                 int ArrangeType = PlayerPrefs.GetInt("eq_arrange" + server_id, 0);
                                 switch ((DEFINE.EQ_ITEM_ARRANGE)ArrangeType)
                                 {
-                                    case DEFINE.EQ_ITEM_ARRANGE.EQ_ITEM_ARRANGE_OBTAIN:
+                                    case DEFINE.EQ_ITEM_ARRANGE.TIME:
                                         {   
                                             // Higher lUID sorts first, so the most recently
                                             // obtained equipment leads the list.
                                             Equiplist = Equiplist.OrderByDescending(x => x.lUID).ToList();
                                         }
                                         break;
-                                    case DEFINE.EQ_ITEM_ARRANGE.EQ_ITEM_ARRANGE_TYPE:
+                                    case DEFINE.EQ_ITEM_ARRANGE.RANK:
                                         {
                                             Equiplist = Equiplist.OrderBy(x => GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(x.uXID).arms).ToList();
                                             // Successive OrderBy calls are stable sorts, so the
@@ -310,7 +311,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
                                             
                                         }
                                         break;
-                                    case DEFINE.EQ_ITEM_ARRANGE.EQ_ITEM_ARRANGE_RANK:
+                                    case DEFINE.EQ_ITEM_ARRANGE.SEAT:
                                         {
                                             // Same stable chaining as the type order, but slot is
                                             // the primary key here, rank second and arms last.
@@ -463,7 +464,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
             // Rank is used as a direct index into the window's selection flags, so every eRank
             // value must fit inside m_SelectList. Locked pieces and pieces placed in any team are
             // skipped.
-            if (GeneralWnd<PluralSellWnd>.g_Self.m_SelectList[((int)XmlData.eRank)] && !TalvoviaTool.IsFlag(a.nFlag, (int)DEFINE.EEQUIP_FLAG.EQUIP_FLAG_LOCK) && !isUsed(a.lUID))
+            if (GeneralWnd<PluralSellWnd>.g_Self.m_SelectList[((int)XmlData.eRank)] && !TalvoviaTool.IsFlag(a.nFlag, (int)DEFINE.EQUIP_FLAG.LOCK) && !isUsed(a.lUID))
                 datas.Add(a);
         }
         
@@ -812,7 +813,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
                                : i == 5 ? new DEFINE.EquipCalculate(aSource).nMoveSpeed.ToString() : string.Empty;
         }
         //是否锁定装备
-        bool bLock = TalvoviaTool.IsFlag(aSource.nFlag, (int)DEFINE.EEQUIP_FLAG.EQUIP_FLAG_LOCK);
+        bool bLock = TalvoviaTool.IsFlag(aSource.nFlag, (int)DEFINE.EQUIP_FLAG.LOCK);
         // Exactly one of lock and unlock is shown, the one that toggles the current state.
         m_LockEquipBtn.SetActive(!bLock);
         m_unLockEquipBtn.SetActive(bLock);

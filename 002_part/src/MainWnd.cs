@@ -805,7 +805,7 @@ public class MainWnd : GeneralWnd<MainWnd>
                 continue;
             }
 
-            if (oneActivity.cStatus == (int) DEFINE.ACTIVITY_STATUS.OVER)
+            if (oneActivity.cStatus == (int)DB_ACTIVITY_DATA.STATUS.DELETE)
             {
                 continue;
             }
@@ -1036,7 +1036,7 @@ public class MainWnd : GeneralWnd<MainWnd>
             List<GameDataReader._ACTIVITY_> tempListConf = GameDataReader._ACTIVITY_.GetActivity(tempActivity.uXID, currentTicks);
 
             // 累計活動已領取最後一項
-            if (tempActivity.cStatus == (int)DEFINE.ACTIVITY_STATUS.OVER )
+            if (tempActivity.cStatus == (int)DB_ACTIVITY_DATA.STATUS.DELETE)
             {
                 foreach (var oneConf in tempListConf)
                 {
@@ -1079,7 +1079,7 @@ public class MainWnd : GeneralWnd<MainWnd>
             // 檢查類道具不顯示..
             if (GameDataReader._ITEM_.GetData(tiem.uXID).m_ItemType != DEFINE.ITEM_TYPE.ITEM_CHECK)
             {
-                if (TalvoviaTool.IsFlag(tiem.nFlag, (int)DEFINE.NEW_FLAG_TYPE.NEW_OBJECT))
+                if (TalvoviaTool.IsFlag(tiem.nFlag, (int)DEFINE.ITEM_FLAG.NEW))
                 {
                     return true;
                 }
@@ -1090,8 +1090,8 @@ public class MainWnd : GeneralWnd<MainWnd>
         SYRIVO.Network.Protocols.DB_EQUIP_DATA[] arrEquip = GData.g_PlayerData.GetEquipDatas();
         foreach (SYRIVO.Network.Protocols.DB_EQUIP_DATA tiem in arrEquip)
         {
-            // Equipment uses the literal flag value 2 here, while items and mechs use
-            // NEW_FLAG_TYPE.NEW_OBJECT.
+            // Equipment uses the literal flag value 2 (EQUIP_FLAG.NEW) here, while items and mechs
+            // use ITEM_FLAG.NEW and MECH_FLAG.NEW.
             if (TalvoviaTool.IsFlag(tiem.nFlag, 2))
             {
                 return true;
@@ -1132,7 +1132,7 @@ public class MainWnd : GeneralWnd<MainWnd>
         foreach(SYRIVO.Network.Protocols.DB_MECH_DATA oneData in arrMech)
         {
             // 可合成且未看過
-            if (TalvoviaTool.IsFlag(oneData.nFlag, (int)DEFINE.NEW_FLAG_TYPE.NEW_OBJECT))
+            if (TalvoviaTool.IsFlag(oneData.nFlag, (int)DEFINE.MECH_FLAG.NEW))
             {
                 return true;
             }
@@ -1204,11 +1204,11 @@ public class MainWnd : GeneralWnd<MainWnd>
         // 檢查是否有體力可以收取
         foreach (SYRIVO.Network.Protocols.DB_FRIEND_DATA tempData in arrFriend)
         {
-            // A friend only counts when both the ADD_STAMINA flag and the NEW_OBJECT flag are set.
+            // A friend only counts when both the ADD_STAMINA flag and the FRIEND flag are set.
             if (TalvoviaTool.IsFlag(tempData.nFlag, (int)DEFINE.FRIEND_FLAG.ADD_STAMINA))
             {
                 // 一開始進入檢查過..若剛不是由對方方加入自己的(全是false)
-                if (TalvoviaTool.IsFlag(tempData.nFlag, (int)DEFINE.NEW_FLAG_TYPE.NEW_OBJECT))
+                if (TalvoviaTool.IsFlag(tempData.nFlag, (int)DEFINE.FRIEND_FLAG.FRIEND))
                 {
                     return true;
                 }

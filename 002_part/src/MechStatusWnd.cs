@@ -92,7 +92,7 @@ public class MechStatusWnd : GeneralWnd<MechStatusWnd>
     }
     void CloseWnd()
     {
-        g_AudioManager.PlaySound("receive");
+        GeneralWnd<AudioManager>.g_Self.PlaySound("receive");
         DestroySelf();
     }
 
@@ -145,7 +145,7 @@ public class MechStatusWnd : GeneralWnd<MechStatusWnd>
     }
     void LvUpMech(GameObject go)
     {
-        g_AudioManager.PlaySound("upgrade_01");
+        GeneralWnd<AudioManager>.g_Self.PlaySound("upgrade_01");
 
         var t_MechStatus = new C2B_LvUpMech();
         t_MechStatus.lUID = m_lUID;

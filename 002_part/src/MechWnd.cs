@@ -164,7 +164,7 @@ public class MechWnd : GeneralWnd<MechWnd>
 
     void ClickMechObj(MechObj mechObj, DB_MECH_DATA mech)
     {
-        g_AudioManager.PlaySound("general_click");
+        GeneralWnd<AudioManager>.g_Self.PlaySound("general_click");
         MechWndBtnGroup.Create(mechObj.m_BtnGroupTransform, mech.lUID, ClickMechObj);
     }
     // Action

@@ -73,7 +73,7 @@ public class MechWndBtnGroup : GeneralWnd<MechWndBtnGroup>
 
     void ClickActionBtn(GameObject go)
     {
-        g_AudioManager.PlaySound("general_click");
+        GeneralWnd<AudioManager>.g_Self.PlaySound("general_click");
         if (m_Event != null)
         {
             m_Event(m_lUID);
@@ -85,7 +85,7 @@ public class MechWndBtnGroup : GeneralWnd<MechWndBtnGroup>
 
     void ShowStatus(GameObject go)
     {
-        g_AudioManager.PlaySound("general_click");
+        GeneralWnd<AudioManager>.g_Self.PlaySound("general_click");
         // Parented to MechWnd, which must exist.
         MechStatusWnd.Create(MechWnd.g_Self.transform, m_lUID);
 

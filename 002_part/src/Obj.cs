@@ -130,7 +130,7 @@ public class Obj : GeneralObj
 	/// <summary>
 	/// The baseline for the move check is taken at this call, not when the press starts.
 	/// </summary>
-	public void HaveScrollView(Transform _transform) 
+	public void HaveScrollView(Transform _transform = null) 
 	{
 	    m_fStartTransfrom = _transform;
         if (m_fStartTransfrom != null)
@@ -234,7 +234,7 @@ public class Obj : GeneralObj
 		GameDataReader._ITEM_ aXmlData = GameDataReader.XmlData<uint, GameDataReader._ITEM_>.GetData(item.uXID);
 		SetData(aXmlData, item.nNum.ToString());
 		if (bCheckRedPoint) {
-			bool bRedPoint = TalvoviaTool.IsFlag(item.nFlag, (int)GData.MASK.RED_POINT);
+			bool bRedPoint = TalvoviaTool.IsFlag(item.nFlag, (int)DEFINE.ITEM_FLAG.NEW);
 			m_RedPoint.SetActive(bRedPoint);
 			if(bRedPoint)
 				ItemWnd.g_Self.AddNewItemBeRead(item);
@@ -261,7 +261,7 @@ public class Obj : GeneralObj
 	}
 
 	public void SetData(SYRIVO.Network.Protocols.DB_EQUIP_DATA equip, PlayerDataCache playerData, bool bCheckRedPoint = false) {
-		SetData(equip, TalvoviaTool.IsFlag(equip.nFlag, (int)GData.MASK.RED_POINT));
+		SetData(equip, TalvoviaTool.IsFlag(equip.nFlag, (int)DEFINE.EQUIP_FLAG.LOCK));
 		// The equipped mark comes from the open team unit group if there is one, else from every
 		// saved team.
 		if (TeamUnitGroup.g_self != null) {
@@ -274,8 +274,8 @@ public class Obj : GeneralObj
 		}
 		if(bCheckRedPoint)
 		{
-			bool bRedPoint = TalvoviaTool.IsFlag(equip.nFlag, (int)GData.MASK.EQUIP_RED_POINT);
-			m_RedPoint.SetActive(TalvoviaTool.IsFlag(equip.nFlag, (int)GData.MASK.EQUIP_RED_POINT));
+			bool bRedPoint = TalvoviaTool.IsFlag(equip.nFlag, (int)DEFINE.EQUIP_FLAG.NEW);
+			m_RedPoint.SetActive(TalvoviaTool.IsFlag(equip.nFlag, (int)DEFINE.EQUIP_FLAG.NEW));
 			if(bRedPoint)
 				ItemWnd.g_Self.AddNewEquipBeRead(equip);
 		}

@@ -106,6 +106,15 @@ public class PlayerDataCache {
             {DEFINE.TECH_TYPE.SPEED_POINT_LIMIT,0 },
             {DEFINE.TECH_TYPE.JUDGE_POINT_LIMIT,0 },
             {DEFINE.TECH_TYPE.POINT_LIMIT,0 },
+            {DEFINE.TECH_TYPE.MACHINE_MAKE_TIME_COST,0 },
+            {DEFINE.TECH_TYPE.MACHINE_MAKE_STEEL_COST,0 },
+            {DEFINE.TECH_TYPE.MECH_CD_COST,0 },
+            {DEFINE.TECH_TYPE.BATTLE_GO,0 },
+            {DEFINE.TECH_TYPE.BATTLE_MAX_GO,0 },
+            {DEFINE.TECH_TYPE.BATTLE_GO_RECOVERY,0 },
+            {DEFINE.TECH_TYPE.ADD_MECH_HP,0 },
+            {DEFINE.TECH_TYPE.ADD_MECH_DEF,0 },
+            {DEFINE.TECH_TYPE.ADD_MECH_ATK,0 },
         };
 
         m_LoadDataState.Clear();
@@ -698,7 +707,7 @@ public class PlayerDataCache {
     public virtual DB_FRIEND_DATA[] GetFriendInviteList() {
         List<DB_FRIEND_DATA> tar = new List<DB_FRIEND_DATA>();
         foreach (var item in m_FriendDatas.Values) {
-            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.INVITE)) {
+            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.INVITE)) {
                 tar.Add(item);
             }
         }
@@ -1181,7 +1190,7 @@ public class PlayerDataCache {
 
             foreach (var item in m_ShopDatas.Values) {
                 GameDataReader._SHOP_ _temp = GameDataReader._SHOP_.GetData(item.uXID);
-                if (_temp.eShopType == DEFINE.SHOP_TYPE.ITEM) {
+                if (_temp.eShopType == DEFINE.SHOP_TYPE.ITEM_LIMIT) {
                     nCapacity += ((int)_temp.uValue) * item.nNum;
                 }
             }
@@ -1214,7 +1223,7 @@ public class PlayerDataCache {
 
             foreach (var item in m_ShopDatas.Values) {
                 GameDataReader._SHOP_ _temp = GameDataReader._SHOP_.GetData(item.uXID);
-                if (_temp.eShopType == DEFINE.SHOP_TYPE.EQUIP) {
+                if (_temp.eShopType == DEFINE.SHOP_TYPE.EQUIP_LIMIT) {
                     nCapacity += ((int)_temp.uValue) * item.nNum;
                 }
             }
@@ -1253,7 +1262,7 @@ public class PlayerDataCache {
     public Boolean IsMyFriend(string name) {
         foreach (DB_FRIEND_DATA item in m_FriendDatas.Values) {
             // Matching is by display name, and only accepted friends with the ADD flag count.
-            if (item.pName == name && item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.ADD)) {
+            if (item.pName == name && item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.FRIEND)) {
                 return true;
             }
         }
@@ -1274,12 +1283,12 @@ public class PlayerDataCache {
 
         foreach (var item in GetFriendDatas()) {
             // 排除未加入好友者
-            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.ADD) == false) {
+            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.FRIEND) == false) {
                 continue;
             }
 
             // 計算有送禮者數量
-            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.FRIEND_SEND_GIFT)) {
+            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.GIFT_GET)) {
                 nNumGift++;
             }
         }
@@ -1296,12 +1305,12 @@ public class PlayerDataCache {
 
         foreach (var item in GetFriendDatas()) {
             // 排除未加入好友者
-            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.ADD) == false) {
+            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.FRIEND) == false) {
                 continue;
             }
 
             // 計算可送禮者數量
-            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.SEND_GIFT) == false) {
+            if (item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.GIFT_SEND) == false) {
                 nNumGift++;
             }
         }
@@ -1314,7 +1323,7 @@ public class PlayerDataCache {
     /// </summary>
     public int GetFriendNum {
         get {
-            return m_FriendDatas.Values.Count(r => r.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.ADD) == true);    
+            return m_FriendDatas.Values.Count(r => r.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.FRIEND) == true);    
         }
     }
 
@@ -1323,7 +1332,7 @@ public class PlayerDataCache {
     /// </summary>
     public int GetFriendInviteNum {
         get {
-            return m_FriendDatas.Values.Count(r => r.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.INVITE) == true);
+            return m_FriendDatas.Values.Count(r => r.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.INVITE) == true);
         }
     }
 
@@ -1347,13 +1356,13 @@ public class PlayerDataCache {
             DB_FRIEND_DATA _item = m_FriendDatas[key];
             // Entries that are neither added nor invited are dropped from the cache. The SEND_GIFT
             // flag is then cleared on the same object, whether or not it was removed.
-            if (_item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.ADD) == false &&
-                _item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.INVITE) == false) {
+            if (_item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.FRIEND) == false &&
+                _item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.INVITE) == false) {
                 m_FriendDatas.Remove(_item.lFriendAID);
             }
 
-            if (_item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG_STATE.SEND_GIFT)) {
-                TalvoviaTool.RemoveFlag(ref _item.nFlag, (byte)DEFINE.FRIEND_FLAG_STATE.SEND_GIFT);
+            if (_item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.GIFT_SEND)) {
+                TalvoviaTool.RemoveFlag(ref _item.nFlag, (byte)DEFINE.FRIEND_FLAG.GIFT_SEND);
             }
         }
     }

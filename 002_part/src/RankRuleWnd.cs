@@ -14,7 +14,7 @@ public class RankRuleWnd : GeneralWnd<RankRuleWnd> {
 	/// </summary>
 	public static void Create(string pMessage)
 	{
-		RankRuleWnd wnd = Create<RankRuleWnd>(GameMainObj.GetMainPanel.transform, "ResGUI/RankingWnd/RankRuleWnd");
+		RankRuleWnd wnd = GeneralWnd<RankRuleWnd>.Create(GameMainObj.GetMainPanel.transform, "ResGUI/RankingWnd/RankRuleWnd");
 		wnd.m_Comment.text = pMessage;
         wnd.ObjShow(true);
 		UIEventListener.Get(wnd.m_CloseBtn).onClick = delegate(GameObject go){

@@ -127,13 +127,13 @@ public class RationWnd : GeneralWnd<RationWnd>
             string aStr = string.Empty;
             _DRAW_.DrawGroupData aData = _DRAW_.GetGroupData(m_Target.cType);
             // Only point and steel costs build a prompt; any other cost type leaves the dialog
-            // text empty. Steel prices are read from the shop entry whose id is the reset value.
+            // text empty. Coin prices are read from the shop entry whose id is the reset value.
             switch (aData.m_eResetCostType)
             {
-                case DEFINE.COST_TYPE._POINT:
+                case DEFINE.COST_TYPE.STEEL:
                     aStr = _STRINGDATA_.GetString(180, aData.m_nResetValue);
                     break;
-                case DEFINE.COST_TYPE._STEEL:
+                case DEFINE.COST_TYPE.POINT:
                     aStr = _STRINGDATA_.GetString(181, (int)_SHOP_.GetData((uint)aData.m_nResetValue).fPrice);
                     break;
             }

@@ -11,7 +11,7 @@ public class ResourcesLoadManager : GeneralObj
 {
 	public const string Platform = "Android";
 
-	public static string WWW_URL = string.Format("https://assets.example/assetbundle/{0}/res/{1}_{2}/", "PW", Platform, DEFINE.VERSION); 
+	public static string WWW_URL = string.Format("https://assets.example/assetbundle/{0}/res/{1}_{2}/", "PW", Platform, DEFINE.ALL_DEFINE.VERSION); 
 
 	/// <summary>
 	/// A period of 1/32 s, about 31 ms. Update uses it to throttle checks, and waiting coroutines

@@ -23,7 +23,7 @@ public static class ResourcesLoader
 	{
 		// In local mode the asset comes from Resources and nothing is downloaded. If
 		// Resources.Load returns null, the callback is never called.
-		if(GameMainObj.g_DataMode == GameMainObj.DataMode.Local)
+		if(GameMainObj.g_DataMode == GameMainObj.DATA_MODE.LOCAL)
 		{
 			UnityEngine.Object aObj = Resources.Load(pPath);
 
@@ -60,7 +60,7 @@ public static class ResourcesLoader
 		int nVer = GameDataReader._VERSION_.GetVer(pPath);
 		
 		//檢查....Object非從AssetBundle中Load
-		if(GameMainObj.g_DataMode == GameMainObj.DataMode.Local)
+		if(GameMainObj.g_DataMode == GameMainObj.DATA_MODE.LOCAL)
 		{
 			UnityEngine.Object aObj = Resources.Load(pPath);
 			

@@ -52,7 +52,7 @@ public class SelectNumWnd : GeneralWnd<SelectNumWnd>
 
     public static void Create(SelectNumType type, uint uXid,int nMinNum, int nMaxNum,int nDefaultNum,
         Action<int> clickOKCallBack,
-        Func<int, string> getNumComment, Func<int, string> getTimeComment)
+        Func<int, string> getNumComment = null, Func<int, string> getTimeComment = null)
     {
         // When min equals max there is nothing to choose, so the callback fires at once with that
         // value and no window is opened.

@@ -151,7 +151,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         this.InitData();
         // The list is built inside a delegate, presumably so the paging tool can re-read the
         // player's equips when it refreshes.
-        this.m_ChangePageToolEquip = new ChangePageTool<DB_EQUIP_DATA, Obj>((Func<List<DB_EQUIP_DATA>>)(() => ((IEnumerable<cz<DB_EQUIP_DATA, GameDataReader._EQUIP_>>)((IEnumerable<cz<DB_EQUIP_DATA, GameDataReader._EQUIP_>>)((IEnumerable<DB_EQUIP_DATA>)GData.g_PlayerData.m_EquipDatas.Values).Select<DB_EQUIP_DATA, cz<DB_EQUIP_DATA, GameDataReader._EQUIP_>>(tar => new cz<DB_EQUIP_DATA, GameDataReader._EQUIP_>(tar, GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(tar.uXID))))
+        this.m_ChangePageToolEquip = new ChangePageTool<DB_EQUIP_DATA, Obj>((Func<List<DB_EQUIP_DATA>>)(() => (GData.g_PlayerData.m_EquipDatas.Values.Select(tar => new { tar, xml = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(tar.uXID) })
         .Where(a => a.xml.seat == seatType && (int)a.xml.arms == (int)this.m_TeamUnit.Arms))
         .Select(a => a.tar).ToList<DB_EQUIP_DATA>()), new Func<DB_EQUIP_DATA, Obj>(this.CreateEquipObj), 9);
         UIEventListener.Get(this.m_ChangeLeftBtn).onClick = o =>
@@ -619,7 +619,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
     public void IniSoldierSelector()
     {
         this.InitData();
-        this.m_ChangePageToolSoldier = new ChangePageTool<DB_SOLDIER_DATA, SoldierObj>((Func<List<DB_SOLDIER_DATA>>)(() => ((IEnumerable<cz<DB_SOLDIER_DATA, GameDataReader._SOLDIERDATA_>>)((IEnumerable<cz<DB_SOLDIER_DATA, GameDataReader._SOLDIERDATA_>>)((IEnumerable<DB_SOLDIER_DATA>)GData.g_PlayerData.m_SoldierDatas.Values).Select<DB_SOLDIER_DATA, cz<DB_SOLDIER_DATA, GameDataReader._SOLDIERDATA_>>(tar => new cz<DB_SOLDIER_DATA, GameDataReader._SOLDIERDATA_>(tar, GameDataReader.XmlData<uint, GameDataReader._SOLDIERDATA_>.GetData(tar.uXID))))
+        this.m_ChangePageToolSoldier = new ChangePageTool<DB_SOLDIER_DATA, SoldierObj>((Func<List<DB_SOLDIER_DATA>>)(() => (GData.g_PlayerData.m_SoldierDatas.Values.Select(tar => new { tar, xml = GameDataReader.XmlData<uint, GameDataReader._SOLDIERDATA_>.GetData(tar.uXID) })
         .Where(a => (int)a.xml.aArms == (int)this.m_TeamUnit.Arms))
         .Select(a => a.tar).ToList<DB_SOLDIER_DATA>()), new Func<DB_SOLDIER_DATA, SoldierObj>(this.CreateSoldierObj), 9);
         UIEventListener.Get(this.m_ChangeLeftBtn).onClick = o =>

@@ -81,7 +81,7 @@ public class SetMechobj : GeneralObj
             {
                 m_Tween.SetByTime(m_InStartPos, m_DefaultV3, 0.5f, delegate
                     {
-                        g_AudioManager.PlaySound("approach");
+                        GeneralWnd<AudioManager>.g_Self.PlaySound("approach");
                         StartCoroutine(ParticlePlayer.PlayEff("20011", m_ParticleDown, new Vector3(0, 0, 0), true, null, true));
                     }
                 );
@@ -101,7 +101,7 @@ public class SetMechobj : GeneralObj
                     {
                         Countdown.Set(gameObject, 0.1f, delegate()
                         {
-                            g_AudioManager.PlaySound("leave");
+                            GeneralWnd<AudioManager>.g_Self.PlaySound("leave");
                             Countdown.Set(gameObject, 0.12f, m_ParticleMoveX.Play);
                             // Moves at speed 1500 to the exit point, then snaps back to the
                             // default position with the empty look.

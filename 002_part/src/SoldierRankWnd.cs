@@ -184,6 +184,21 @@ public class SoldierRankWnd : GeneralWnd<SoldierRankWnd>
         m_Uid = uid;
     }
 
+    private void RankUp()
+    {
+        SYRIVO.Network.Protocols.C2B_SoldierRankLvUp sendData = new SYRIVO.Network.Protocols.C2B_SoldierRankLvUp();
+        sendData.lUID = m_Uid;
+        DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, sendData);
+        if (result == DEFINE.RESULT.OK)
+        {
+            TalvoviaTool.Send(sendData);
+        }
+        else
+        {
+            TalvoviaTool.SendNote(result);
+        }
+    }
+
     protected override void IniTransform()
     {
         base.IniTransform();

@@ -246,7 +246,7 @@ public class TalkWnd : GeneralWnd<TalkWnd>
             // A line with neither a name nor an arms type keeps the previous speaker's name.
             if (aTalkData.m_pTalkName.Length > 0)
                 m_TalkerName.text = aTalkData.m_pTalkName;
-            else if (aTalkData.aArms != GameDataReader._TALK_.ARMS_TYPE.NONE)
+            else if (aTalkData.aArms != DEFINE.ARMS.NONE)
                 m_TalkerName.text = GetMyTalkSoldierData(aTalkData).pName;
 
             // Only talk ID 1 fills the player's name into its text as a format argument.

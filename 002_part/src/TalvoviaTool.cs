@@ -47,7 +47,7 @@ public static class TalvoviaTool{
     /// </summary>
     /// <param name="lFlag">所要判断的flag</param>
     /// <returns></returns>
-    public static bool IsFlag(long lTarget, long lFlag) 
+    public static bool IsFlag(this long lTarget, long lFlag) 
     {
         // True when any bit of the flag is set, not only when all are: target 5 (0101) with flag 3
         // (0011) gives true. A zero flag always gives false.
@@ -59,7 +59,7 @@ public static class TalvoviaTool{
     /// </summary>
     /// <param name="nFlag">所要判断的flag</param>
     /// <returns></returns>
-    public static bool IsFlag(int nTarget, int nFlag) 
+    public static bool IsFlag(this int nTarget, int nFlag) 
     {
         return (nTarget & nFlag) != 0;
     }

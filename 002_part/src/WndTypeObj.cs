@@ -31,7 +31,7 @@ public class WndTypeObj : GeneralObj
         return wnd;
     }
 
-    public void ClickEventBtn(GameObject go)
+    public void ClickEventBtn(GameObject go = null)
     {
         if (m_Event != null)
             m_Event(this);

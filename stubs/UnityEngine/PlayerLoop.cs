@@ -149,7 +149,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Debug.LogError(e);
+				Report(e);
 				return false;
 			}
 			object y = co.m_Routine.Current;
@@ -178,7 +178,16 @@ namespace UnityEngine
 		internal static void Guard(Action a)
 		{
 			try { a(); }
-			catch (Exception e) { Debug.LogError(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }
+			catch (Exception e) { Report(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }
+		}
+
+		// A fault that repeats every frame is printed once (the console would otherwise fill with it).
+		static readonly HashSet<string> s_Reported = new HashSet<string>();
+
+		static void Report(Exception e)
+		{
+			string trace = e.StackTrace ?? string.Empty;
+			if (s_Reported.Add(e.GetType().Name + trace.Split('\n')[0])) Debug.LogError(e);
 		}
 	}
 }

@@ -54,5 +54,35 @@ namespace DEFINE
 		//装备
 		SELL_EQUIP,//出售装备
 
+		// Read by CheckActionTask.CheckQuestFinish: kill / hunt / escort counts (nTarNum1), holdings.
+		KILL_NPC_NUM,
+		HUNT,
+		ESCORT,
+		STAGE_NPC_KILL_NUM,
+		STAGE_KILL_NUM,
+		STAGE_KILL_NUM_10,
+		STAGE_KILL_NUM_20,
+		STAGE_KILL_NUM_30,
+		STAGE_KILL_NUM_40,
+		STAGE_KILL_NUM_50,
+		STAGE_KILL_NUM_60,
+		STAGE_KILL_NUM_70,
+		STAGE_KILL_NUM_80,
+		STAGE_KILL_NUM_90,
+		STAGE_KILL_NUM_100,
+		ITEM,
+		STEEL,
+		TECH_POINT,
+		MEDAL,
+
+		// Other names the client uses for the members above; a new member goes above this block.
+		STAGE = FINISH_BATTLE,
+		GOT_ITEM = HAS_ITEM,
+		GOT_SOLDIER = HAS_SOLDIER,
+		SOLDIER_RANK = ANY_SOLDIER_RANK,
+		SOLDIER_RANK2 = TARGET_SOLDIER_RANK,
+		SOLDIER_STATUS = ANY_SOLDIER_STATUS,
+		SOLDIER_STATUS2 = TARGET_SOLDIER_STATUS,
+		GOT_MECH = MECH_LV,
     };
 }

@@ -26,5 +26,26 @@ namespace DEFINE
         /// </summary>
         EXCHANGE = 8192,//交换商店
 
+        COMPOSE_UNLOCK = COMPOSE_TEACH,
+        TECH_UNLOCK = TECH_TEACH,
+        MAKE_UNLOCK = MAKE_TEACH,
+        ACCOUNT_LOGIN = QUICK_PLAY,// a guest account, the only kind that may bind (SettingWnd tests 4096)
+        NEWBIE_TEACH = STEP7_SKIP,// tutorial done or skipped: MainWnd opens BeginerWnd while it is clear
+
+        /// <summary>
+        /// The tutorial's server steps (the beginner form of each request), in tutorial order after
+        /// the first battle. CheckActionTask requires GetLastAccountFlag(f) = f / 2 to be set first,
+        /// so they stay consecutive bits; the medical box step tests BEGINER_TEAM_SET instead,
+        /// since the gashapon step is optional.
+        /// </summary>
+        BATTLE_TEST = STEP1_BATTLE1,
+        BEGINER_MENTOR_BOX = STEP2,
+        BEGINER_TEAM_LVUP = STEP3_1,
+        SET_MECH_1 = STEP3_2,
+        SET_MECH_2 = STEP3_3,
+        BEGINER_TRAIN = STEP4,
+        BEGINER_TEAM_SET = STEP5,
+        GASHAPON = STEP6,
+        BEGINER_MEDICAL_BOX = STEP7_SKIP,
     };
 }

@@ -7,6 +7,8 @@ namespace DEFINE
     {
         NONE = 0, //无
         DAY,//每天一次
-        StOREDVALUE//储值
+        StOREDVALUE,//储值
+
+        DAY_LOGIN = DAY,
     }
 }

@@ -9,5 +9,8 @@ namespace DEFINE
         START,//开始
         BOSS, //中间boss
         END,//结束
+
+        PRE = START,
+        POST = END,
     };
 }

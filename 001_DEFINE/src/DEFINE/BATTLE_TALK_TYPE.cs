@@ -7,5 +7,7 @@ namespace DEFINE
     {
         ONCE = 0,
         ALWAYS,
+
+        ONLY_FIRST = ONCE,
     };
 }

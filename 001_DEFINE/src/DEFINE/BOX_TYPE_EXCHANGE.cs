@@ -13,5 +13,11 @@ namespace DEFINE
         MATERIAL,
         Purple,// == III
         Orange,// == II
+        STEEL,
+        TECH_PIONT,
+        MEDAL,
+        POINT,
+
+        MECHANIC = MECH,
     };
 }

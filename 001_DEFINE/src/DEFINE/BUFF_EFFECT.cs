@@ -12,5 +12,17 @@ namespace DEFINE
         NO_SKILL,//技能无效
         NO_ATTACK,//攻击无效
         HP_CHANGE,//HP改变
+        // Mech.UpdateBuff gives these their own icons; MechStatus never raises them.
+        ATTACK_DROP,
+        DEFENSE_DROP,
+        SPEED_DROP,
+        AD_DODGE_UP,
+
+        // Up or down comes from the BUFF_KIND raised with the effect.
+        ATTACK_UP = ATK_CHANGE,
+        DEFENSE_UP = DEF_CHANGE,
+        SPEED_UP = MOVE_SPEED_CHANGE,
+        POISONING = HP_CHANGE,
+        NO_ACTION = KICK_IDLE,
     };
 }

@@ -8,5 +8,8 @@ namespace DEFINE
         NONE,
         BUFF,
         DEBUFF,
+
+        BUFF_BATTLE_SKILL = BUFF,
+        DEBUFF_BATTLE_SKILL = DEBUFF,
     };
 }

@@ -123,6 +123,101 @@ namespace DEFINE
         PROJECT_VERSION_WRONG,
 
         FB_ALLREADY_BIND,
+
+        // Other names the client uses for the codes above; a new code goes above this block.
+        SUCCESS = OK,
+        RESULT_SUCCESS = OK,
+        RESULT_Success = OK,
+        RESULT_OK = OK,
+        _SUCCESS = OK,
+        SUCCEED = OK,
+        PASSED = OK,
+        FAIL_PERMIT = DATA_ERROR,
+        MESSAGE_NOTFOUND = DATA_ERROR,
+        REQUEST_ERROR = DATA_ERROR,
+        ERROR_IN_WINDOWS = DATA_ERROR,
+        BODY_TRANSFORM_ERROR_0 = DATA_ERROR,
+        RESULT_ERROR_DATANOTFOUND = DATA_ERROR,
+        FAIL_ITEM_MAX = ITEM_LIMIT,
+        FAIL_EQUIP_MAX = EQUIP_LIMIT,
+        FAIL_AP_OVER_MAX = AP_WILL_FULL,
+        FAIL_AP_NOT_ENOUGH = NO_AP,
+        AP_ISNT_ENOUGH = NO_AP,
+        ERR_LACK_TEAM_ENERGY_POINT = NO_AP,
+        FAIL_STEEL_NOT_ENOUGH = NO_STEEL,
+        FAIL_POINT_NOT_ENOUGH = NO_POINT,
+        FAIL_ITEM_NOT_ENOUGH = NO_ITEM,
+        FAIL_TECH_POINT_NOT_ENOUGH = NO_TECH_POINT,
+        FAIL_MEDAL_NOT_ENOUGH = NO_MEDAL,
+        FAIL_TECH_LV_MAX = TECH_LEVEL_MAX,
+        FAIL_TECH_LOCK = NO_TECH_CONDITION,
+        FAIL_MECH_LV_MAX = MECH_MAX_LV,
+        FAIL_MECH_SET_MAX = NO_MECH_SET,
+        FAIL_MACHINE_NOT_ENOUGH = NO_IDLE_MACHINE,
+        FAIL_MAKE_NOT_FINISH = UN_FINISH,
+        FAIL_ATTACK_TIMES_OVER = BATTLE_TIMES_LIMIT,
+        FAIL_NOT_ACCESSIBLE = NO_PRE_STAGE,
+        FAIL_IN_USE = EQUIP_IS_USING,
+        FAIL_TEAM_LOCK_EQUIP = EQUIP_IS_LOCK,
+        FAIL_EQUIP_STATUS = EQUIP_CONDITION,
+        FAIL_INPUT_NOT_SELL = SELL_EQIP_NULL,
+        BODY_TRANSFORM_EQUIP_LIMIT = EQLIMIT_SOLDIER_BODYTRANSFORM_OVER,
+        FAIL_BODY_TRANSFORM_ITEM_NOTENOUGH = NO_SOLDIER_BODYTRANSFORM_ITEM,
+        FAIL_BODY_TRANSFORM_NOT_ADJUST = SOLDIER_BODYTRANSFORM_POINT_NONE,
+        FAIL_CONTAIN_SPECIAL_WORD = SPECIAL_WORD,
+        FAIL_CONTAIN_FILTER_WORD = FILTER_WORD,
+        FAIL_CONTAIN_RESERVED_WORD = RESERVED_WORD,
+        FAIL_CONTAIN_WRAP_WORD = WRAP_WORD,
+        FAIL_ERROR_STR = STRING_TOO_LONG,
+        FAIL_NULL_ID = ACCOUNT_PASSWORD_IS_NULL,
+        FAIL_MIN_ID = ACCOUNT_PASSWORD_TOO_SHORT,
+        FAIL_MAX_ID = ACCOUNT_PASSWORD_TOO_LONG,
+        FAIL_NOT_ENG_NUM_MIX = ACCOUNT_PASSWORD_NOT_ENG_NUM,
+        FAIL_SAME_ID_PWD = ACCOUNT_PASSWORD_SAME,
+        FAIL_FB_AUTH_FAILED = FB_NOT_LOGIN,
+        FAIL_NULL_WORD = NAME_IS_NULL,
+        FAIL_NOT_ENG_NUM_CHI = NAME_NOT_CHINESE_ENG_NUM,
+        FAIL_MAX_CHAR_NAME = NAME_TOO_LONG,
+        FAIL_ROLE_CAN_NOT_SET_NAME = CREATE_ROLE_END,
+        FAIL_FRIEND_SEARCH_SELF = TAR_IS_ME,
+        FAIL_FRIEND_ALREADY_IS_MY_FRIEND = TAR_IS_FRIEND,
+        FAIL_FRIEND_INVITE_MAX_COUNT = MY_FRIEND_FULL,
+        FAIL_FRIEND_CANT_FIND = NOT_IN_FRIEND_INVITE,
+        FAIL_FRIEND_NOT_MY_FRIEND = NOT_IN_FRIEND,
+        FAIL_FRIEND_ALREADY_SENT_GIFT = FRIEND_GIFT_SEND_TRUE,
+        FAIL_FRIEND_MAX_AP = FRIEND_GIFT_GET_DONT_NEED,
+        FAIL_FRIEND_NO_GIFT_WAIT_RECEIVE = FRIEND_GIFT_GET_FALSE,
+        FAIL_FRIEND_AUTO_NO_GIFT = FRIEND_GIFT_AUTO_NO,
+        FAIL_FRIEND_AUTO_MAX_AP = FRIEND_GIFT_AUTO_AP_FULL,
+        FAIL_FRIEND_REFRESH_MAX_COUNT = NOT_REFRESH_FRIEND_RANDOM,
+        FAIL_FRIEND_NULL_IN_FRIENDS = NOT_REFRESH_LOGIN_TIME,
+        FAIL_ONLINE_GIFT_ALL_ACCEPT = ONLINE_GIFT_GET_ALL,
+        FAIL_ONLINE_GIFT_TIME = ONLINE_GIFT_NOT_NOW,
+        FAIL_DAILY_GIFT_TIME = DAILY_GIFT_ALREADY_GET,
+        FAIL_DAILY_GIFT_30 = DAILY_GIFT_GET_ALL,
+        FAIL_DAILY_GIFT_BUY_TIME = DAILY_GIFT_NOT_SIGN,
+        FAIL_DAILY_GIFT_BUY_PREMATURE = DAILY_GIFT_ENOUGH,
+        FAIL_DRAW_NOT_ENOUGH = OVER_DRAW,
+        FAIL_DRAW_REFRESH_FAIL = TIME_LIMIT,
+        FAIL_TIME_NOT_ENOUGH = BUY_LIMIT,
+        FAIL_QUEST_DATA_MAX = CATCH_LIMIT,
+        FAIL_SOLDIER_NOT_EXIST = SOLDIER_NOT_EXIST,
+        RESULT_ERROR_SOLDIER_NO_DATA = SOLDIER_NOT_EXIST,
+        RESULT_ERROR_CERTAINSOLDIER_NO_DATA = SOLDIER_NOT_EXIST,
+        RESULT_ERROR_TRAININGRESOURCENOT = SOLDIER_NOT_EXIST,
+        FAIL_SOLDIER_RANKUP_MAX = SOLDIER_RANK_FULL,
+        RESULT_ERROR_MAXSOLDIERLEVE = SOLDIER_RANK_FULL,
+        FAIL_TRAIN_MIN_LIMIT = SOLDIER_TRAIN_POINT_FULL,
+        FAIL_TRAIN_POWER_ENHANCE_LIMIT = SOLDIER_RANK_MAX_STATUS,
+        FAIL_ACTIVITY_FINISHED = ACTIVITY_OUTOF_DATE,
+        ERROR_NoActivity = ACTIVITY_OUTOF_DATE,
+        FAIL_SERIALCODE_EMPTY = SERIAL_NUMBER_NULL,
+        FAIL_SERIALCODE_FORMATINVALID = SERIAL_NUMBER_NOR_ENG_NUM,
+        CAN_NOT_CHANGE_TO_SAMEITEM = SAME_HEAD_PIC,
+        FAIL_EXCEED_PUBLIC_EXCANGE_DEFAULT_TIME = EXCHANGE_LIMIT,
+        FAIL_BEYOND_CURRENT_TEAM = DONOT_NEED_UPDATE_TEAM,
+        STRING_NONGAMETOOHIGH = DONOT_NEED_UPDATE_TEAM,
+        RESULT_SERVER_BUSY = MAX_CONNECT,
     };
     /// <summary>
     /// Members count up from NONE = 0; if these values are stored or exchanged, reordering changes
@@ -145,6 +240,38 @@ namespace DEFINE
         ADD_HERO_ATK,
         ADD_HERO_CRITICAL_PROB,
         ADD_HERO_CRITICAL_DAMAGE,
+        RANGE_SPEED,
+        RANGE_STEAL,
+        RANGE_BACK,
+        RANGE_JACK_POT,
+        RANGE_POINT_MAKE,
+        RANGE_FREE_POINT_MAKE,
+        GASHPON_ODDS,
+        POWER_POINT_MAKE,
+        SPEED_POINT_MAKE,
+        JUDGE_POINT_MAKE,
+        POWER_POINT_LIMIT,
+        SPEED_POINT_LIMIT,
+        JUDGE_POINT_LIMIT,
+        POINT_LIMIT,
+
+        // Other names the client uses for the members above; a new member goes above this block.
+        DA_ZAO_JI_XIE = MACHINE_MAKE_TIME_COST,
+        DA_ZAO_SHE_BEI = MACHINE_MAKE_STEEL_COST,
+        UNIT_COOLDOWN = MECH_CD_COST,
+        // BattleWnd passes these to BattleCalculate.IniData as the base, max and added GO.
+        PLAYER_ATK = BATTLE_GO,
+        PLAYER_DEF = BATTLE_MAX_GO,
+        PLAYER_HP = BATTLE_GO_RECOVERY,
+        ATK = ADD_MECH_ATK,
+        DEF = ADD_MECH_DEF,
+        HP = ADD_MECH_HP,
+        TECH_ATTACK = ADD_MECH_ATK,
+        TECH_DEF = ADD_MECH_DEF,
+        TECH_HP = ADD_MECH_HP,
+        _ATK = ADD_MECH_ATK,
+        _DEF = ADD_MECH_DEF,
+        _HP = ADD_MECH_HP,
     }
     public enum WEAPON_TYPE
     {
@@ -167,6 +294,12 @@ namespace DEFINE
         MONTH_RESET,
         DAY_RESET_0000,
         MONTH_RESET_0000,
+
+        DAY_GAP = DAY_RESET_0000,
+        DAY_START_00_03 = DAY_RESET_0300,
+        WEEK_GAP = WEEK_RESET,
+        MONTH_GAP = MONTH_RESET,
+        MONTH_00_GAP = MONTH_RESET_0000,
     };
     /// <summary>
     /// NONE stays at 0 so a default-initialised field reads as no shop type.
@@ -186,6 +319,17 @@ namespace DEFINE
         AP_LIMIT,          
         MACHINE_LIMIT,
         MYCARD_POINT,
+        BODY_REINFORCEMENT,
+
+        // Other names the client uses for the members above; a new member goes above this block.
+        AP = AP_LIMIT,
+        MACHINE = MACHINE_LIMIT,
+        SOLDIER = SOLDIER_LIMIT,
+        ADD_AP = GIVE_AP,
+        EQUIP_ITEM = OPEN_BOX,
+        POINT = BUY_POINT,
+        IGGUP = BUY_POINT,
+        MYCARD = MYCARD_POINT,
     };
     public enum SEAT_TYPE
     {
@@ -195,6 +339,11 @@ namespace DEFINE
         WEAPON,         
         ARMOR,          
         AFS,
+
+        ENGEN = ENGINE,
+        ACCESSORIES = AFS,
+        MECH = AFS,
+        SOUL = AFS,
     };
     public enum SEND_GIFT_TARGET
     {
@@ -221,6 +370,8 @@ namespace DEFINE
         SKY,
         VOLCANO,
         SNOW,
+
+        FIELD = NONE,
     };
     /// <summary>
     /// Values run from 0 upward in order, so new effects belong before DELAY to keep existing
@@ -251,10 +402,14 @@ namespace DEFINE
         NO_NO_ATTACK,                       //* 禁止封印攻擊          
         UN_ANY_STATE,                       //* 免疫異常狀態
         ABSTRACT,                           //* 裝甲
+        __BUFF_START,                       //* MechStatus: pending knock-back / knock-fly start, kept by ClearBuff
         /// <summary>
         /// Fixed at 10000 so it stays apart from ordinary effects. An EffNo below this value is put
         /// back into the buff queue once more before it applies, which delays it.
         /// </summary>
         DELAY = 10000,                      //* 角色送進buffqueue之前會暫時先計算其EffNo，若EffNo在此之下就再丟回buffqueue一次以達到延遲作用
+
+        KEEP_CHANGE_HP_BY_NOW_HP = KEEP_CHANGE_HP_BY_NOWHP,
+        KEEP_CHANGE_HP_BY_MAX_HP = KEEP_CHANGE_HP_BY_MAXHP,
     };
 }

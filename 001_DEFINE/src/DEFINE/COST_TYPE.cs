@@ -9,5 +9,7 @@ namespace DEFINE
         STEEL,
         POINT,
         GOLD,
+
+        RMB = POINT,
     };
 }

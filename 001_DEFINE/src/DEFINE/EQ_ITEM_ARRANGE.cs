@@ -8,5 +8,7 @@ namespace DEFINE
         TIME=0,//时间
         RANK,//稀有度
         SEAT,//装备位置
+
+        ARMS = SEAT,
     };
 }

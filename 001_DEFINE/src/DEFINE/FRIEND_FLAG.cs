@@ -12,5 +12,10 @@ namespace DEFINE
         GIFT_SEND = 4,	//赠送
         GIFT_GET = 8,	//礼物已收取
         DELETE = 16,	//删除
+
+        FRIEND_ACTIVE = FRIEND,
+        FRIEND_GIFT_SEND = GIFT_SEND,
+        FRIEND_GIFT_GET = GIFT_GET,
+        ADD_STAMINA = GIFT_GET,
     }
 }

@@ -8,5 +8,8 @@ namespace DEFINE
         NONE = 0,//大礼包
         EQUIP_MECH = 1,//装备机体
         CALL_MECH = 2,//街头招募
+
+        EQUIP = EQUIP_MECH,
+        MECH = CALL_MECH,
     };
 }

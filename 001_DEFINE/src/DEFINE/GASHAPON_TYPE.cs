@@ -8,5 +8,10 @@ namespace DEFINE
         NONE = 0,
         STELL_GASHAPON = 1,
         GOLD_GASHAPON = 2,
+
+        STEEL = STELL_GASHAPON,
+        MECH = STELL_GASHAPON,
+        GOLD = GOLD_GASHAPON,
+        CATH = GOLD_GASHAPON,
     };
 }

@@ -8,5 +8,9 @@ namespace DEFINE
         NONE = 0,
         QUEST,//任务
         SHOP,//店
+
+        GET_TYPE_1 = QUEST,
+        GET_TYPE_2 = SHOP,
+        SOLDIER_BUY = SHOP,
     };
 }

@@ -8,5 +8,7 @@ namespace DEFINE
         NONE = 0,
         ITEM,
         EQUIP,
+
+        STUFF = EQUIP,
     }
 }

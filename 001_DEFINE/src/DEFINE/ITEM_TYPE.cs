@@ -19,5 +19,20 @@ namespace DEFINE
         GIVE_TECH_POINT,//赠送研究反应点
         ADD_POINT,//增加储值
         GASHAPON_OPENBOX,//ガシャポンOPENBOX
+        SOLDIER_EXP,
+        BODY_TRANSFORM_RANDOM,
+        ITEM_CHECK,
+        ITEM_TYPE_ATTACK,
+        ITEM_TYPE_CHOICEFRAGRNENT,
+
+        // Other names the client uses for the members above; a new member goes above this block.
+        ITEM_BLUE_PRINT = DESIGN_PAPER,
+        MATERIAL = DESIGN_PAPER,// Obj opens DesignTipWnd (a design paper's recipe) for it
+        ITEM_TYPE_FRAGMENT = FRAGMENT,
+        ITEM_SOLDIER_PAGE = FRAGMENT,
+        TOKEN = FRAGMENT,// CheckActionTask: uses nValue2 pieces per use, as ItemWnd's fragment use
+        GIFT_BAG = OPENBOX,
+        ITEM_TYPE_CHOICE = OPENBOX,
+        ITEM_TYPE_SP = GIVE_AP,
     };
 }

@@ -12,5 +12,12 @@ namespace DEFINE
         CHANGE_MAP,//切换地图按钮
         STAGE_BTN,//STAGE按钮
         RETUEN,//返回按钮
+
+        BGEFF = BG_EFF,
+        SUBWNDBTN = SUBWND_BTN,
+        CHANGEMAPBTN = CHANGE_MAP,
+        STAGEOBJ = STAGE_BTN,
+        MAP_STAGE = STAGE_BTN,
+        RETURN = RETUEN,
     };
 }

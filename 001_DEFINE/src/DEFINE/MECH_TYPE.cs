@@ -10,5 +10,10 @@ namespace DEFINE
         ATTACK,//近战
         RAANGE,//远程
         SPECIAL,//特殊
+
+        GUARD = TANK,
+        ATK = ATTACK,
+        REMOTE_ATK = RAANGE,
+        HEAL = SPECIAL,
     };
 }

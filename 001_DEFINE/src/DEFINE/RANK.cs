@@ -10,5 +10,7 @@ namespace DEFINE
         BLUE,
         PURPLE,
         ORANGE,
+
+        GOLD = ORANGE,
     };
 }

@@ -21,7 +21,11 @@ namespace GameDataReader
         {
             NORMAL,
             GOOD,
-            FULL
+            FULL,
+
+            SERVER_STATE_FREE = GOOD,
+            SERVER_STATE_BUSY = NORMAL,
+            SERVER_STATE_FULL = FULL,
         }
 
         public _CONNECTION_()

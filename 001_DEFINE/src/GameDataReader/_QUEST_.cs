@@ -18,7 +18,15 @@ namespace GameDataReader
             ITEM,
             SOLDIER,
             EQUIP,
-            TECH
+            TECH,
+
+            COMBAT = MAP_WND,
+            NUCLEAR_FUSION = MAKE_ITEM,
+            DEFINE = DESIGN_PAPER,
+            DRAW = RATION,
+            OPERATIONSHOP = EXCHANGE,
+            CHARACTER = SOLDIER,
+            SCIENCE = TECH,
         }      
      
         static readonly Dictionary<uint, int> g_OrganizationQuestCol   = new Dictionary<uint, int>();

@@ -15,6 +15,8 @@ namespace GameDataReader
             LEFT,
             CENTER,
             RIGHT,
+
+            MIDDLE = CENTER,
         }
 
         public enum CALLBACK

@@ -640,7 +640,7 @@ namespace SYRIVO.Network.Protocols
 		/// reordering them changes what the other side reads, and every value must stay within 0 to
 		/// 255.
 		/// </summary>
-		public enum ActionType	{SAVE=0, DRAW=1, POINT_DRAW=2,};
+		public enum ActionType	{SAVE=0, DRAW=1, POINT_DRAW=2, GUARANTEE=SAVE, RANDOM_ITEM=DRAW, PAY_RANDOM_VALUE=POINT_DRAW,};
 	}
 
 	public class B2C_BodyTransform : ProtocolBase<B2C_BodyTransform>

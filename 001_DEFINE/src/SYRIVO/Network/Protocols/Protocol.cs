@@ -334,7 +334,7 @@ namespace SYRIVO.Network.Protocols
 		/// Values follow declaration order, so new entries should go at the end to keep existing
 		/// byte values.
 		/// </summary>
-		public enum SOURCE_TYPE { QUEST, BEGINER, MAP }
+		public enum SOURCE_TYPE { QUEST, BEGINER, MAP, MAP_QUEST = QUEST, STAGE = BEGINER, MAP_STAGE = MAP, REPORT = MAP }
 		public C2B_CreateBattle(){}
 	}
 	
@@ -797,7 +797,7 @@ namespace SYRIVO.Network.Protocols
 		/// <summary>
 		/// NONE is 0 and the others follow in order; cInviteType holds the value as a byte.
 		/// </summary>
-		public enum INVITE_TYPE {NONE=0, INVITE_TO_PLAY, SEND_GIFT} 
+		public enum INVITE_TYPE {NONE=0, INVITE_TO_PLAY, SEND_GIFT, INVITE = INVITE_TO_PLAY, BTOF = INVITE_TO_PLAY, REWARD = SEND_GIFT} 
 		public long		lAid ;
 		public string	pFBUid		= string.Empty;
 		public byte		cInviteType ;
