@@ -1,7 +1,10 @@
 // Stand-in for missing art (the engine's prefabs are not here): a component added to a blank placeholder object gets
 // its null public fields of engine object types (and the null slots of pre-sized arrays) filled with blank placeholder
-// children named after the field; a field named like "...Prefab..." gets a blank prefab asset instead.
+// children named after the field; a field named like "...Prefab..." gets a blank prefab asset instead. A public list
+// that the art fills (empty, of engine / UI kit objects or plain values, or a null list of objects) gets ListCount
+// entries: blank children named after the field, or default values.
 using System;
+using System.Collections;
 using System.Reflection;
 
 namespace UnityEngine
@@ -9,6 +12,7 @@ namespace UnityEngine
 	static class Placeholder
 	{
 		const int MaxDepth = 4;
+		const int ListCount = 10;
 
 		internal static GameObject NewPrefab(string name, int depth)
 		{
@@ -31,6 +35,16 @@ namespace UnityEngine
 					var a = (Array)f.GetValue(c);
 					for (int i = 0; i < a.Length; i++)
 						if (a.GetValue(i) == null) a.SetValue(Make(owner, f.Name + i, t.GetElementType()), i);
+				}
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+				{
+					Type e = t.GetGenericArguments()[0];
+					var list = (IList)f.GetValue(c);
+					bool objects = typeof(Object).IsAssignableFrom(e);
+					if (list == null ? !objects : list.Count > 0 || (objects && e.Assembly != typeof(Object).Assembly) || (!objects && !e.IsValueType)) continue;
+					if (list == null) f.SetValue(c, list = (IList)Activator.CreateInstance(t));
+					for (int i = 0; i < ListCount; i++)
+						list.Add(objects ? Make(owner, f.Name + i, e) : Activator.CreateInstance(e));
 				}
 			}
 		}

@@ -29,8 +29,8 @@ namespace DEFINE
         public static readonly uint[][] BEGINER_EQUIP =
         {
             new uint[] { 2501, 2101, 2201, 2301, 2401 },
-            new uint[] { 2502, 2101, 2201, 2301, 2401 },
-            new uint[] { 2503, 2101, 2201, 2301, 2401 },
+            new uint[] { 2502, 2106, 2206, 2306, 2406 },
+            new uint[] { 2503, 2107, 2207, 2307, 2407 },
         };
 
         public static readonly string[] COMPOSE_TEACH_PIC = { "teach_compose_1", "teach_compose_2" };
