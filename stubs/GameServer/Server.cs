@@ -26,6 +26,7 @@ namespace GameServerStandIn
 		public Server()
 		{
 			AddLoginHandlers();
+			AddTutorialHandlers();
 		}
 
 		/// <summary>

@@ -14,7 +14,8 @@ namespace UnityEngine
 	public static class TextPlayer
 	{
 		const float FrameTime = 1f / 30f;
-		// true: `wait` steps frames of 1/30 s without sleeping (tests)
+		// true: `wait` steps frames of 1/30 s without waiting for the clock (tests); each frame still yields a
+		// millisecond so replies on a loopback connection arrive between frames
 		public static bool FixedStep;
 		static readonly Stopwatch s_Clock = Stopwatch.StartNew();
 		static double s_Last = -1;
@@ -98,7 +99,11 @@ namespace UnityEngine
 		{
 			if (FixedStep)
 			{
-				for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-4); n > 0; n--) PlayerLoop.Step(FrameTime);
+				for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-4); n > 0; n--)
+				{
+					PlayerLoop.Step(FrameTime);
+					Thread.Sleep(1);
+				}
 				return;
 			}
 			double end = s_Clock.Elapsed.TotalSeconds + seconds;

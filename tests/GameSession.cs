@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Xml;
+using UnityEngine;
+
+/// <summary>
+/// Drives the launcher's scene in-process, as the text player does, against the game server stand-in on a free
+/// loopback port: the configured servers are pointed at that port once the game has read its tables.
+/// </summary>
+public sealed class GameSession : IDisposable
+{
+	public readonly GameServerStandIn.Server Server = new GameServerStandIn.Server();
+	readonly StringWriter m_Out = new StringWriter();
+
+	public GameSession()
+	{
+		int nPort = Server.Start(0);
+		PlayerPrefs.DeleteAll();
+		GData.ReIniPlayerDataCache();
+		TextPlayer.FixedStep = true;
+		Launcher.Start();
+		PlayerLoop.Step(1f / 30f);
+		PlayerLoop.Step(1f / 30f);
+
+		string xml = Regex.Replace(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/connection/connection.xml")), "port=\"\\d+\"", "port=\"" + nPort + "\"");
+		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(new StringReader(xml));
+		GameDataReader._CONNECTION_.Reader("connection");
+		Do("wait 3");
+	}
+
+	/// <summary>Runs text player commands; returns what they printed.</summary>
+	public string Do(params string[] commands)
+	{
+		int nStart = m_Out.GetStringBuilder().Length;
+		foreach (string command in commands)
+			TextPlayer.Execute(command, m_Out);
+		return m_Out.ToString().Substring(nStart);
+	}
+
+	public string Show()
+	{
+		return Do("show");
+	}
+
+	/// <summary>Quick login as a new guest, names the role and skips the tutorial: the main screen.</summary>
+	public void LoginAsGuest(string pName = "Tester01")
+	{
+		Do("click m_QuickLoginBtn", "wait 4", "type m_InputName " + pName, "click m_DecideBtn", "wait 1", "click m_OKEvent", "wait 5",
+			"click m_CancelEvent", "wait 3");
+	}
+
+	public void Dispose()
+	{
+		Server.Stop();
+		Application.RegisterLevel("Empty", () => { });
+		Application.LoadLevel("Empty");
+		PlayerLoop.Step(1f / 30f);
+	}
+}
