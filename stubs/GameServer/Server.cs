@@ -27,6 +27,14 @@ namespace GameServerStandIn
 		{
 			AddLoginHandlers();
 			AddTutorialHandlers();
+			AddMainHandlers();
+			AddBattleHandlers();
+			AddItemHandlers();
+			AddTeamHandlers();
+			AddQuestHandlers();
+			AddWorkshopHandlers();
+			AddFriendHandlers();
+			AddShopHandlers();
 		}
 
 		/// <summary>

@@ -1,0 +1,167 @@
+// Stand-in for the game server's record keeping (the server is not here): table lookups and the changes
+// that many requests share — currencies (pushed to the client as the Update* / DB_POINT_DATA messages
+// its handlers read), items stacked by table id, equipment and mechs as new records.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using DEFINE;
+using SYRIVO.Network.Protocols;
+
+namespace GameServerStandIn
+{
+	public partial class Server
+	{
+		private static readonly Dictionary<string, List<XElement>> g_Tables = new Dictionary<string, List<XElement>>();
+
+		// The rows of Resources/setting/<table>.xml, read once.
+		private static List<XElement> Table(string pTable)
+		{
+			List<XElement> rows;
+			lock (g_Tables)
+			{
+				if (!g_Tables.TryGetValue(pTable, out rows))
+					g_Tables[pTable] = rows = Rows(pTable);
+			}
+			return rows;
+		}
+
+		// The first row of a table with that id, or null.
+		private static XElement Row(string pTable, uint uID)
+		{
+			return Table(pTable).FirstOrDefault(r => (uint)Int(r, "id") == uID);
+		}
+
+		private static string Str(XElement row, string pName)
+		{
+			return (string)row.Attribute(pName) ?? string.Empty;
+		}
+
+		private static float Float(XElement row, string pName)
+		{
+			return (float?)row.Attribute(pName) ?? 0f;
+		}
+
+		/// <summary>Adds steel, medals, tech points or free points and pushes the new total to the client.</summary>
+		private void AddCurrency(Connection c, Player player, BOX_TYPE eType, int nNum)
+		{
+			DB_ACCOUNT_DATA a = player.m_Account;
+			switch (eType)
+			{
+				case BOX_TYPE.STEEL:
+					a.nSteel += nNum;
+					c.Send(new UpdateSteel() { nUpdateNum = a.nSteel });
+					break;
+				case BOX_TYPE.MEDALS:
+					a.nMedal += nNum;
+					c.Send(new UpdateMedal() { nUpdateNum = a.nMedal });
+					break;
+				case BOX_TYPE.TECH_POINT:
+					a.nTechPoint += nNum;
+					c.Send(new UpdateTechPoint() { nUpdateNum = a.nTechPoint });
+					break;
+				case BOX_TYPE.POINT:
+					a.nFreePoint += nNum;
+					if (nNum > 0)
+						a.nTotalFreePoint += nNum;
+					SendPoint(c, player);
+					break;
+			}
+		}
+
+		/// <summary>Spends points, free points first; false when the player has too few.</summary>
+		private bool SpendPoint(Connection c, Player player, int nNum)
+		{
+			DB_ACCOUNT_DATA a = player.m_Account;
+			if (a.nPoint + a.nFreePoint < nNum)
+				return false;
+			int nFree = Math.Min(a.nFreePoint, nNum);
+			a.nFreePoint -= nFree;
+			a.nCostFreePoint += nFree;
+			a.nPoint -= nNum - nFree;
+			a.nCostPoint += nNum - nFree;
+			SendPoint(c, player);
+			return true;
+		}
+
+		private static void SendPoint(Connection c, Player player)
+		{
+			c.Send(PointData(player));
+		}
+
+		private static DB_POINT_DATA PointData(Player player)
+		{
+			DB_ACCOUNT_DATA a = player.m_Account;
+			return new DB_POINT_DATA()
+			{
+				lAID = a.lAID, nPoint = a.nPoint, nFreePoint = a.nFreePoint, nCostPoint = a.nCostPoint,
+				nCostFreePoint = a.nCostFreePoint, nTotalPoint = a.nTotalPoint, nTotalFreePoint = a.nTotalFreePoint,
+			};
+		}
+
+		/// <summary>Adds (or, with a negative count, takes) items of one table id; the changed stack.</summary>
+		private DB_ITEM_DATA AddItem(Player player, uint uXID, int nNum)
+		{
+			DB_ITEM_DATA item = player.m_Items.Find(r => r.uXID == uXID);
+			if (item == null)
+			{
+				item = new DB_ITEM_DATA() { lUID = NewUID(), lAID = player.lAID, uXID = uXID };
+				player.m_Items.Add(item);
+			}
+			item.nNum += nNum;
+			if (item.nNum <= 0)
+				player.m_Items.Remove(item);
+			return item;
+		}
+
+		private static int ItemNum(Player player, uint uXID)
+		{
+			DB_ITEM_DATA item = player.m_Items.Find(r => r.uXID == uXID);
+			return item == null ? 0 : item.nNum;
+		}
+
+		/// <summary>A new piece of equipment at its table's base level.</summary>
+		private DB_EQUIP_DATA AddEquip(Player player, uint uXID)
+		{
+			XElement row = Row("equip", uXID);
+			DB_EQUIP_DATA equip = new DB_EQUIP_DATA() { lUID = NewUID(), lAID = player.lAID, uXID = uXID, nLv = row == null ? 1 : Math.Max(1, Int(row, "base_lv")) };
+			player.m_Equips.Add(equip);
+			return equip;
+		}
+
+		/// <summary>A new mech of that enemy-table id (its level 1 row is id + 1).</summary>
+		private DB_MECH_DATA AddMech(Player player, uint uXID)
+		{
+			DB_MECH_DATA mech = new DB_MECH_DATA() { lUID = NewUID(), lAid = player.lAID, uXid = uXID, uLv = 1 };
+			player.m_Mechs.Add(mech);
+			return mech;
+		}
+
+		/// <summary>
+		/// Gives one reward of a BOX_TYPE kind (for a currency nNum is the amount): currencies are pushed at once;
+		/// the item, equipment or mech records made are added to the lists the reply carries.
+		/// </summary>
+		private void Give(Connection c, Player player, BOX_TYPE eType, uint uID, int nNum, List<DB_ITEM_DATA> items, List<DB_EQUIP_DATA> equips, List<DB_MECH_DATA> mechs)
+		{
+			switch (eType)
+			{
+				case BOX_TYPE.ITEM:
+					DB_ITEM_DATA item = AddItem(player, uID, nNum);
+					items.RemoveAll(r => r.uXID == uID);
+					items.Add(item);
+					break;
+				case BOX_TYPE.EQUIP:
+					for (int i = 0; i < nNum; i++)
+						equips.Add(AddEquip(player, uID));
+					break;
+				case BOX_TYPE.MECH:
+					for (int i = 0; i < nNum; i++)
+						mechs.Add(AddMech(player, uID));
+					break;
+				default:
+					AddCurrency(c, player, eType, nNum);
+					break;
+			}
+		}
+	}
+}
