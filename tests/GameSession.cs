@@ -13,19 +13,31 @@ public sealed class GameSession : IDisposable
 	public readonly GameServerStandIn.Server Server = new GameServerStandIn.Server();
 	readonly StringWriter m_Out = new StringWriter();
 
+	static int g_nPort;
+
+	// Added after GameMainObj, so it starts after GameMainObj has read the connection table.
+	class ConnectionPort : MonoBehaviour
+	{
+		void Start()
+		{
+			string xml = Regex.Replace(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/connection/connection.xml")), "port=\"\\d+\"", "port=\"" + g_nPort + "\"");
+			GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(new StringReader(xml));
+			GameDataReader._CONNECTION_.Reader("connection");
+		}
+	}
+
 	public GameSession()
 	{
-		int nPort = Server.Start(0);
+		g_nPort = Server.Start(0);
 		PlayerPrefs.DeleteAll();
 		GData.ReIniPlayerDataCache();
 		TextPlayer.FixedStep = true;
 		Launcher.Start();
-		PlayerLoop.Step(1f / 30f);
-		PlayerLoop.Step(1f / 30f);
-
-		string xml = Regex.Replace(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/connection/connection.xml")), "port=\"\\d+\"", "port=\"" + nPort + "\"");
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(new StringReader(xml));
-		GameDataReader._CONNECTION_.Reader("connection");
+		Application.RegisterLevel("BT", () =>
+		{
+			Launcher.BuildMainScene();
+			new GameObject("ConnectionPort").AddComponent<ConnectionPort>();
+		});
 		Do("wait 3");
 	}
 

@@ -37,7 +37,7 @@ public static class Launcher
 	}
 
 	// Scene "BT": the audio manager and the main object; their panel, labels and camera are placeholders.
-	static void BuildMainScene()
+	public static void BuildMainScene()
 	{
 		(UnityEngine.Object.Instantiate(Resources.Load("BT/AudioManager")) as GameObject).GetComponent<AudioManager>();
 		GameMainObj main = (UnityEngine.Object.Instantiate(Resources.Load("BT/GameMainObj")) as GameObject).GetComponent<GameMainObj>();

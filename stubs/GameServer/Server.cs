@@ -21,6 +21,7 @@ namespace GameServerStandIn
 		private TcpListener m_Listener;
 		private Thread m_Thread;
 		private volatile bool m_bRun;
+		private volatile bool m_bDrop;
 		private int m_nPort;
 
 		public Server()
@@ -61,10 +62,29 @@ namespace GameServerStandIn
 			m_Connections.Clear();
 		}
 
+		/// <summary>
+		/// Drops every client connection (the players' records stay), as a lost network would: for tests of
+		/// the client's reconnect.
+		/// </summary>
+		public void DropConnections()
+		{
+			m_bDrop = true;
+		}
+
 		private void Loop()
 		{
 			while (m_bRun)
 			{
+				if (m_bDrop)
+				{
+					m_bDrop = false;
+					foreach (Connection c in m_Connections)
+					{
+						// A reset, so the client's next send fails at once.
+						c.m_client.LingerState = new LingerOption(true, 0);
+						c.DisConnect();
+					}
+				}
 				while (m_Listener.Pending())
 					m_Connections.Add(new Connection(m_Listener.AcceptTcpClient(), m_Received));
 
