@@ -1,19 +1,21 @@
+using DEFINE;
+
 namespace BT.Battle
 {
     /// <summary>
-    /// Tutorial steps done, as bits of the account lFlag, in tutorial order. They start at bit 40
-    /// so they stay clear of DEFINE.ACCOUNT_FLAG.
+    /// The tutorial's parts as BeginerWnd names them: the account lFlag's tutorial steps
+    /// (ACCOUNT_FLAG STEP1 to STEP7), the third part having three sub-steps.
     /// </summary>
     public enum BEGINER_FLAG : long
     {
-        SWIPE_WEAPON = 1L << 40,
-        ENTER_EXCHANGE = 1L << 41,
-        ENTER_MECHWND = 1L << 42,
-        MECH_LVUP = 1L << 43,
-        SELECT_MECH = 1L << 44,
-        ENTER_WEAPON = 1L << 45,
-        ENTER_EQWND = 1L << 46,
-        ENTER_GASHAPON = 1L << 47,
-        ENTER_ITEMWND = 1L << 48,
+        SWIPE_WEAPON = ACCOUNT_FLAG.STEP1_BATTLE1,
+        ENTER_EXCHANGE = ACCOUNT_FLAG.STEP2,
+        ENTER_MECHWND = ACCOUNT_FLAG.STEP3_1,
+        MECH_LVUP = ACCOUNT_FLAG.STEP3_2,
+        SELECT_MECH = ACCOUNT_FLAG.STEP3_3,
+        ENTER_WEAPON = ACCOUNT_FLAG.STEP4,
+        ENTER_EQWND = ACCOUNT_FLAG.STEP5,
+        ENTER_GASHAPON = ACCOUNT_FLAG.STEP6,
+        ENTER_ITEMWND = ACCOUNT_FLAG.STEP7_SKIP,
     }
 }

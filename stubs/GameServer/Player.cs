@@ -32,6 +32,7 @@ namespace GameServerStandIn
 		public List<DB_TECH_DATA> m_Techs = new List<DB_TECH_DATA>();
 		public List<DB_INVITE_RECORD> m_InviteRecords = new List<DB_INVITE_RECORD>();
 		public List<DB_FRIEND_DATA> m_Friends = new List<DB_FRIEND_DATA>();
+		public List<DB_ANNOUNCE_DATA> m_Announces = new List<DB_ANNOUNCE_DATA>();
 
 		public long lAID
 		{
@@ -65,6 +66,7 @@ namespace GameServerStandIn
 				updateData14 = m_Exchanges.ToArray(),
 				updateData15 = m_Equips.ToArray(),
 				updateData16 = m_GiftBoxes.ToArray(),
+				updateData17 = m_Announces.ToArray(),
 				updateData18 = m_Techs.ToArray(),
 				updateData19 = m_InviteRecords.ToArray(),
 				updateData20 = m_Friends.ToArray(),
