@@ -45,7 +45,8 @@ namespace GameServerStandIn
 		/// </summary>
 		private void AddWelcomeRecords(Player player)
 		{
-			long lNow = Now.Ticks;
+			DateTime now = Now;
+			long lNow = now.Ticks;
 			player.m_Account.lFlag |= (long)ACCOUNT_FLAG.EXCHANGE;
 			player.m_GiftBoxes.Add(NewGift(player, GIFT_TYPE.ITEM, 110002, 3, lNow, 30, "Welcome supplies"));
 			player.m_GiftBoxes.Add(NewGift(player, GIFT_TYPE.EQUIP, 2504, 1, lNow, 30, "Welcome mech core"));
@@ -54,8 +55,8 @@ namespace GameServerStandIn
 			player.m_Announces.Add(new DB_ANNOUNCE_DATA()
 			{
 				id = 1, announce_type = 2, announce_kind = 2, auto_announce = 1, announce_times = 1,
-				announce_startday = Now.Date.Ticks, start_time = lNow + TimeSpan.TicksPerMinute - Now.Date.Ticks,
-				announce_endday = Now.Date.Ticks + 30 * DAY_TICKS, note = "Welcome to the frontier, Commander!",
+				announce_startday = now.Date.Ticks, start_time = lNow + TimeSpan.TicksPerMinute - now.Date.Ticks,
+				announce_endday = now.Date.Ticks + 30 * DAY_TICKS, note = "Welcome to the frontier, Commander!",
 			});
 		}
 
@@ -200,7 +201,7 @@ namespace GameServerStandIn
 			Connection c = (Connection)e;
 			List<DB_EQUIP_RANK_DATA> equipRanks = g_OtherRanks.Select(r => new DB_EQUIP_RANK_DATA() { pPlayerName = r.pName, pHeadPic = r.pHeadPic, nScore = r.nEquipScore }).ToList();
 			List<DB_STAGE_RANK_DATA> stageRanks = g_OtherRanks.Select(r => new DB_STAGE_RANK_DATA() { pPlayerName = r.pName, pHeadPic = r.pHeadPic, nScore = r.nStageScore }).ToList();
-			foreach (Player other in m_Players.Values.Where(r => r.m_Account.pName != string.Empty))
+			foreach (Player other in m_Players.Values.Where(r => r.m_Account.pName != string.Empty || r == player))
 			{
 				DB_ACCOUNT_DATA a = other.m_Account;
 				equipRanks.Add(new DB_EQUIP_RANK_DATA() { lAid = a.lAID, pPlayerName = a.pName, pHeadPic = a.HeadPic, nScore = EquipRankScore(other) });
