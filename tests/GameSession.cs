@@ -55,11 +55,28 @@ public sealed class GameSession : IDisposable
 		return Do("show");
 	}
 
+	/// <summary>Steps frames until `show` holds the text (at most the given seconds of game time); what `show` printed last.</summary>
+	public string WaitFor(string pText, float fSeconds = 10)
+	{
+		string screen = Show();
+		for (float f = 0; f < fSeconds && !screen.Contains(pText); f += 0.2f)
+		{
+			Do("wait 0.2");
+			screen = Show();
+		}
+		return screen;
+	}
+
 	/// <summary>Quick login as a new guest, names the role and skips the tutorial: the main screen.</summary>
 	public void LoginAsGuest(string pName = "Tester01")
 	{
-		Do("click m_QuickLoginBtn", "wait 4", "type m_InputName " + pName, "click m_DecideBtn", "wait 1", "click m_OKEvent", "wait 5",
-			"click m_CancelEvent", "wait 3");
+		Do("click m_QuickLoginBtn");
+		WaitFor("CreateRoleWnd(Clone)/m_DecideBtn");
+		Do("type m_InputName " + pName, "click m_DecideBtn", "wait 1", "click m_OKEvent");
+		WaitFor("YesNoWnd(Clone)/m_CancelEvent");
+		Do("click m_CancelEvent");
+		WaitFor("MainWnd(Clone)/m_QuestBtn");
+		Do("wait 3");
 	}
 
 	public void Dispose()

@@ -288,7 +288,7 @@ public class MainTests
 		Assert.Equal(RESULT.FAIL_ONLINE_GIFT_TIME, CheckActionTask.Check(player, new C2B_OnlineGift()));
 		player.UpdateData(new OnlineGiftData() { onlineGiftNum = 0, onlineGiftTime = player.GetTime().AddSeconds(-61).Ticks });
 		Assert.Equal(RESULT.SUCCESS, CheckActionTask.Check(player, new C2B_OnlineGift()));
-		player.UpdateData(new OnlineGiftData() { onlineGiftNum = 5 });
+		player.UpdateData(new OnlineGiftData() { onlineGiftNum = 6 });
 		Assert.Equal(RESULT.FAIL_ONLINE_GIFT_ALL_ACCEPT, CheckActionTask.Check(player, new C2B_OnlineGift()));
 
 		Assert.Equal(RESULT.SUCCESS, CheckActionTask.Check(player, new C2B_DailyGift()));

@@ -69,6 +69,8 @@ namespace GameServerStandIn
 		public void DropConnections()
 		{
 			m_bDrop = true;
+			while (m_bDrop)
+				Thread.Sleep(1);
 		}
 
 		private void Loop()
@@ -77,13 +79,13 @@ namespace GameServerStandIn
 			{
 				if (m_bDrop)
 				{
-					m_bDrop = false;
 					foreach (Connection c in m_Connections)
 					{
 						// A reset, so the client's next send fails at once.
 						c.m_client.LingerState = new LingerOption(true, 0);
 						c.DisConnect();
 					}
+					m_bDrop = false;
 				}
 				while (m_Listener.Pending())
 					m_Connections.Add(new Connection(m_Listener.AcceptTcpClient(), m_Received));
