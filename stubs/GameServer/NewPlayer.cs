@@ -34,7 +34,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// A new player: no role name yet (the client opens CreateRoleWnd), currencies, full AP, the
 		/// soldiers got no other way (getType NONE) with the first of each arms in team 0 and a piece of
-		/// equipment for each seat of that slot, three mechs and a few items.
+		/// equipment for each seat of that slot, three mechs, a few items and an idle machine.
 		/// </summary>
 		private Player NewPlayer()
 		{
@@ -96,6 +96,9 @@ namespace GameServerStandIn
 
 			foreach (XElement row in Rows("item").Take(4))
 				player.m_Items.Add(new DB_ITEM_DATA() { lUID = NewUID(), lAID = lAID, uXID = (uint)Int(row, "id"), nNum = 5 });
+
+			// One idle machine: the client's machine cap is 1 plus the extra machines bought (PlayerDataCache.MaxMachine).
+			player.m_Machines.Add(new DB_MACHINE_DATA() { lUID = NewUID(), lAID = lAID });
 			return player;
 		}
 	}
