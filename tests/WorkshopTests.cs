@@ -120,7 +120,7 @@ public class WorkshopTests
 			game.Do("click m_BuyMachineBtn", "wait 1", "click YesNoWnd(Clone)/m_OKEvent");
 			Assert.Equal("Not enough coins.", Tip(game));
 
-			game.Do("click m_Grid/Obj(Clone)/m_EventBtn#4", "wait 1", "press m_AddBtn");
+			game.Do("click m_Grid/Obj(Clone)/m_EventBtn#4", "wait 1", "press m_AddBtn 0.1");
 			Assert.Equal("2", SelectNumWnd.g_Self.m_NumLabel.text);
 			Assert.Equal("[ffffff]200[-]", SelectNumWnd.g_Self.m_MakeNum.text);
 			game.Do("click m_OKBtn");

@@ -63,7 +63,15 @@ namespace UnityEngine
 			{
 				case "show": Show(output); break;
 				case "click": Act(rest, output, true, go => Click(go)); break;
-				case "press": Act(rest, output, false, go => Each(go, w => { w.PlayerPress(true); PlayerLoop.Step(FrameTime); w.PlayerPress(false); return true; })); break;
+				case "press":
+					{
+						// press <path> [seconds]: held down that long (a long press), then let go
+						float hold = 0;
+						int at = rest.LastIndexOf(' ');
+						if (at > 0 && float.TryParse(rest.Substring(at + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out hold)) rest = rest.Substring(0, at);
+						Act(rest, output, false, go => Each(go, w => { w.PlayerPress(true); Wait(hold); w.PlayerPress(false); return true; }));
+						break;
+					}
 				case "drag":
 					{
 						string[] p = rest.Split(' ');
