@@ -67,6 +67,14 @@ public sealed class GameSession : IDisposable
 		return screen;
 	}
 
+	/// <summary>Steps frames until the condition holds (at most the given seconds of game time); whether it holds.</summary>
+	public bool WaitUntil(Func<bool> done, float fSeconds = 10)
+	{
+		for (float f = 0; f < fSeconds && !done(); f += 0.1f)
+			Do("wait 0.1");
+		return done();
+	}
+
 	/// <summary>Quick login as a new guest, names the role and skips the tutorial: the main screen.</summary>
 	public void LoginAsGuest(string pName = "Tester01")
 	{
@@ -75,7 +83,7 @@ public sealed class GameSession : IDisposable
 		Do("type m_InputName " + pName, "click m_DecideBtn", "wait 1", "click m_OKEvent");
 		WaitFor("YesNoWnd(Clone)/m_CancelEvent");
 		Do("click m_CancelEvent");
-		WaitFor("MainWnd(Clone)/m_QuestBtn");
+		WaitUntil(() => GeneralWnd<BeginerWnd>.g_Self == null);
 		Do("wait 3");
 	}
 

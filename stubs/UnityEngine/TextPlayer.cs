@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace UnityEngine
@@ -63,7 +64,15 @@ namespace UnityEngine
 			{
 				case "show": Show(output); break;
 				case "click": Act(rest, output, true, go => Click(go)); break;
-				case "press": Act(rest, output, false, go => Each(go, w => { w.PlayerPress(true); w.PlayerPress(false); return true; })); break;
+				case "press":
+					{
+						// press <path> [seconds]: held down that long (a long press), then let go
+						float hold = 0;
+						int at = rest.LastIndexOf(' ');
+						if (at > 0 && float.TryParse(rest.Substring(at + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out hold)) rest = rest.Substring(0, at);
+						Act(rest, output, false, go => Each(go, w => { w.PlayerPress(true); Wait(hold); w.PlayerPress(false); return true; }));
+						break;
+					}
 				case "drag":
 					{
 						string[] p = rest.Split(' ');
@@ -115,7 +124,7 @@ namespace UnityEngine
 			foreach (var root in Named(PlayerLoop.s_Roots)) Show(root.Key, root.Value, output);
 		}
 
-		// Active objects with their path names: the second and later of same-named siblings are `name#1`, `name#2`, …
+		// Active objects with their path names: the second and later of same-named siblings are `name#2`, `name#3`, …
 		static IEnumerable<KeyValuePair<GameObject, string>> Named(IEnumerable<GameObject> siblings)
 		{
 			var seen = new Dictionary<string, int>();
@@ -125,7 +134,7 @@ namespace UnityEngine
 				int n;
 				seen.TryGetValue(go.name, out n);
 				seen[go.name] = n + 1;
-				yield return new KeyValuePair<GameObject, string>(go, n == 0 ? go.name : go.name + "#" + n);
+				yield return new KeyValuePair<GameObject, string>(go, n == 0 ? go.name : go.name + "#" + (n + 1));
 			}
 		}
 
@@ -193,17 +202,19 @@ namespace UnityEngine
 			output.WriteLine("! no active object for: type " + rest);
 		}
 
-		// exact path, else path suffix, else object name, among active objects; a clickable one is preferred
+		// exact path, else path suffix, else object name, among active objects; a clickable one is preferred. A target
+		// that names none but ends in "#n" is the n-th object that the rest names, same-named siblings not told apart
+		// (rows of one list: `m_Grid/Obj(Clone)/m_EventBtn#4`).
 		static GameObject Find(string target, TextWriter output, bool report)
 		{
 			var all = new List<KeyValuePair<string, GameObject>>();
 			foreach (var root in Named(PlayerLoop.s_Roots)) Collect(root.Key, root.Value, all);
-			List<GameObject> found = null;
-			foreach (Func<string, GameObject, bool> match in new Func<string, GameObject, bool>[] {
-				(p, g) => p == target, (p, g) => p.EndsWith("/" + target), (p, g) => g.name == target })
+			List<GameObject> found = Match(all, target);
+			int nth, hash = target.LastIndexOf('#');
+			if (found.Count == 0 && hash > 0 && int.TryParse(target.Substring(hash + 1), out nth) && nth > 0)
 			{
-				found = all.Where(kv => match(kv.Key, kv.Value)).Select(kv => kv.Value).ToList();
-				if (found.Count > 0) break;
+				found = Match(all.Select(kv => new KeyValuePair<string, GameObject>(Regex.Replace(kv.Key, "#[0-9]+", ""), kv.Value)).ToList(), target.Substring(0, hash));
+				found = found.Count < nth ? new List<GameObject>() : new List<GameObject>() { found[nth - 1] };
 			}
 			if (found.Count == 0)
 			{
@@ -211,6 +222,18 @@ namespace UnityEngine
 				return null;
 			}
 			return found.FirstOrDefault(Clickable) ?? found[0];
+		}
+
+		static List<GameObject> Match(List<KeyValuePair<string, GameObject>> all, string target)
+		{
+			List<GameObject> found = null;
+			foreach (Func<string, GameObject, bool> match in new Func<string, GameObject, bool>[] {
+				(p, g) => p == target, (p, g) => p.EndsWith("/" + target), (p, g) => g.name == target })
+			{
+				found = all.Where(kv => match(kv.Key, kv.Value)).Select(kv => kv.Value).ToList();
+				if (found.Count > 0) break;
+			}
+			return found;
 		}
 
 		static void Collect(GameObject go, string path, List<KeyValuePair<string, GameObject>> all)
