@@ -25,7 +25,7 @@ public class UIWidget : UIRect, ITextPlayerWidget
 	{
 		get
 		{
-			for (Transform t = transform; t != null; t = t.parent)
+			for (Transform t = transform; t != null; t = t.m_Parent)
 			{
 				UIPanel p = t.GetComponent<UIPanel>();
 				if (p != null) return p;

@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_Asset;
 		internal int m_Placeholder;
+		internal GameObject m_PanelOf;
 		readonly Transform m_Transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -40,6 +41,7 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (m_PanelOf != null) m_PanelOf.SetActive(value);
 			if (m_ActiveSelf == value) return;
 			m_ActiveSelf = value;
 			if (value) PlayerLoop.AwakeTree(this);

@@ -49,6 +49,13 @@ namespace UnityEngine
 			}
 		}
 
+		// The panel a placeholder's field object sits in within the art: a blank object out of the scene whose SetActive
+		// shows or hides that field object, so hiding a field object's parent does not hide the whole window.
+		internal static Transform Panel(GameObject field)
+		{
+			return new GameObject(field.name + "(Panel)", true) { m_PanelOf = field }.transform;
+		}
+
 		static Object Make(GameObject owner, string name, Type type)
 		{
 			if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)) return null;

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		internal Transform m_Parent;
 		internal readonly List<Transform> m_Children = new List<Transform>();
+		Transform m_Panel;
 		Vector3 m_LocalPosition;
 		Vector3 m_LocalScale = Vector3.one;
 		Vector3 m_LocalEuler;
@@ -17,7 +18,12 @@ namespace UnityEngine
 
 		public Transform parent
 		{
-			get { return m_Parent; }
+			get
+			{
+				if (m_Parent != null && m_Parent.gameObject.m_Placeholder > 0 && gameObject.m_Placeholder == m_Parent.gameObject.m_Placeholder + 1)
+					return m_Panel ?? (m_Panel = Placeholder.Panel(gameObject));
+				return m_Parent;
+			}
 			set
 			{
 				for (Transform t = value; t != null; t = t.m_Parent) if (t == this) return;
