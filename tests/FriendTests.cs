@@ -19,10 +19,10 @@ public class FriendTests
 {
 	// A new guest on the main screen with the friend window open. The skipped tutorial shows its prompt again (its
 	// skip reply restarts BeginerWnd): closed here so it does not take the dialog clicks.
-	static GameSession Open(string pName = "Abc01")
+	static GameSession Open()
 	{
 		var game = new GameSession();
-		game.LoginAsGuest(pName);
+		game.LoginAsGuest("Abc01");
 		GeneralWnd<BeginerWnd>.DestroyWnd();
 		GeneralWnd<YesNoWnd>.DestroyWnd();
 		game.Do("click m_FriendBtn", "wait 1");

@@ -13,8 +13,9 @@ namespace GameServerStandIn
 {
 	public partial class Server
 	{
-		// The other players kept here: name and minutes since their last login. The first INVITING_OTHERS have
-		// invited every new player; each accepts an invitation at once and sends a new friend a gift.
+		// The other players kept here (apart from m_Players: they hold friend records only): name and minutes
+		// since their last login. The first INVITING_OTHERS have invited every new player; each accepts an invitation
+		// at once and sends a new friend a gift.
 		private static readonly string[] g_pOtherNames = { "Aria", "Boris", "Chen", "Dana", "Elio", "Fumi" };
 		private static readonly int[] g_nOtherMinutes = { 5, 190, 2900, 530000, 25, 1500 };
 		private const int INVITING_OTHERS = 4;
@@ -37,7 +38,6 @@ namespace GameServerStandIn
 					lLoginTime = DateTime.Now.AddMinutes(-g_nOtherMinutes[i]).Ticks,
 					HeadPic = Str(soldiers[i % soldiers.Count], "pic"),
 				};
-				m_Players[other.lAID] = other;
 				m_OtherPlayers.Add(other);
 			}
 
@@ -105,11 +105,14 @@ namespace GameServerStandIn
 			SendIfOnline(owner, new Friend_Update() { lAID = owner.lAID, updateFriend = data });
 		}
 
+		private IEnumerable<Player> FriendCandidates
+		{
+			get { return m_Players.Values.Concat(m_OtherPlayers); }
+		}
+
 		private Player PlayerOf(long lAID)
 		{
-			Player player;
-			m_Players.TryGetValue(lAID, out player);
-			return player;
+			return FriendCandidates.FirstOrDefault(r => r.lAID == lAID);
 		}
 
 		// An invitation from the player to the target; one of the others accepts it at once.
@@ -165,7 +168,7 @@ namespace GameServerStandIn
 			if (player == null)
 				return;
 			player.m_Account.lRefreshFriendRandomTime = DateTime.Now.Ticks;
-			FRIEND_RANDOM_DATA[] randoms = m_Players.Values
+			FRIEND_RANDOM_DATA[] randoms = FriendCandidates
 				.Where(r => r != player && r.m_Account.pName != string.Empty && FindFriend(player, r.lAID) == null && FindFriend(r, player.lAID) == null)
 				.OrderBy(r => m_Random.Next()).Take(10)
 				.Select(r => new FRIEND_RANDOM_DATA() { lFriendAID = r.lAID, pName = r.m_Account.pName, pHeadPic = r.m_Account.HeadPic })
@@ -178,7 +181,7 @@ namespace GameServerStandIn
 			Player player = GetPlayer(e);
 			if (player == null)
 				return;
-			Player target = m_Players.Values.FirstOrDefault(r => r.m_Account.pName == p.pName);
+			Player target = FriendCandidates.FirstOrDefault(r => r.m_Account.pName == p.pName);
 			((Connection)e).Send(new FriendNameSearch() { lAID = player.lAID, uResult = (uint)InviteFriend(player, target), pName = p.pName });
 		}
 
