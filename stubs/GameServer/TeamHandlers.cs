@@ -22,7 +22,7 @@ namespace GameServerStandIn
 			m_Received.OnC2B_SetTeamReceived += OnC2B_SetTeam;
 		}
 
-		// The tutorial's form of a request marks its step done; the tutorial waits for this push.
+		// The tutorial's form of a request marks its step done; after the reply the tutorial waits for this push.
 		private static void SaveBeginerFlag(Connection c, Player player, ACCOUNT_FLAG eFlag)
 		{
 			player.m_Account.lFlag |= (long)eFlag;
@@ -48,10 +48,10 @@ namespace GameServerStandIn
 			{
 				mech.cSet = mech.cSet > 0 ? (byte)0 : cFree;
 				reply.mech = mech;
-				if (p.bBeginer)
-					SaveBeginerFlag((Connection)e, player, (player.m_Account.lFlag & (long)ACCOUNT_FLAG.SET_MECH_1) == 0 ? ACCOUNT_FLAG.SET_MECH_1 : ACCOUNT_FLAG.SET_MECH_2);
 			}
 			((Connection)e).Send(reply);
+			if (reply.uResult == 0 && p.bBeginer)
+				SaveBeginerFlag((Connection)e, player, (player.m_Account.lFlag & (long)ACCOUNT_FLAG.SET_MECH_1) == 0 ? ACCOUNT_FLAG.SET_MECH_1 : ACCOUNT_FLAG.SET_MECH_2);
 		}
 
 		// The next level is the enemy row uXid + uLv + 1; its lvup_cost is paid in steel.
@@ -74,10 +74,10 @@ namespace GameServerStandIn
 				AddCurrency((Connection)e, player, BOX_TYPE.STEEL, -Int(next, "lvup_cost"));
 				mech.uLv++;
 				reply.mech = mech;
-				if (p.beginer)
-					SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_LVUP);
 			}
 			((Connection)e).Send(reply);
+			if (reply.uResult == 0 && p.beginer)
+				SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_LVUP);
 		}
 
 		private void OnC2B_UpdateMechWndNewFlag(object e, C2B_UpdateMechWndNewFlag p)
@@ -184,10 +184,10 @@ namespace GameServerStandIn
 				soldier.nSpeed += p.nNum[1];
 				soldier.nJudgement += p.nNum[2];
 				reply.soldier = soldier;
-				if (p.bBeginer)
-					SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TRAIN);
 			}
 			((Connection)e).Send(reply);
+			if (reply.uResult == 0 && p.bBeginer)
+				SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TRAIN);
 		}
 
 		// DRAW spends the refit kit whose value1..value2 holds the stat total and rolls each added stat on the
@@ -296,10 +296,10 @@ namespace GameServerStandIn
 				player.m_Teams[player.m_Teams.IndexOf(team)] = p.team;
 				reply.team = p.team;
 				reply.account = player.m_Account;
-				if (p.bBeginer)
-					SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_SET);
 			}
 			((Connection)e).Send(reply);
+			if (reply.uResult == 0 && p.bBeginer)
+				SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_SET);
 		}
 	}
 }
