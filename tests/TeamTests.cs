@@ -37,9 +37,10 @@ public class TeamTests
 		return Data.GetSoldierDatas().First(r => r.uXID == uXID);
 	}
 
-	static void OpenSoldier(GameSession game, int nEntry)
+	// The soldier screen at its first soldier (Rex); the next page is Mira.
+	static void OpenRex(GameSession game)
 	{
-		game.Do("click m_SoldierBtn/m_EventBtn", "wait 2", "click SoldierChoiceObj(Clone)#" + nEntry, "wait 1");
+		game.Do("click m_SoldierBtn/m_EventBtn", "wait 2", "click SoldierChoiceObj(Clone)", "wait 1");
 	}
 
 	[Fact]
@@ -47,15 +48,15 @@ public class TeamTests
 	{
 		using (var game = Login())
 		{
-			game.Do("click m_MechBtn/m_EventBtn", "wait 1", "click MechObj(Clone)/m_EventBtn#1", "wait 0.2");
+			game.Do("click m_MechBtn/m_EventBtn", "wait 1", "click MechObj(Clone)/m_EventBtn", "wait 0.2");
 			Assert.Contains("m_ActionLabel \"Deploy\"", game.Show());
 			game.Do("click m_ActionBtn");
 			Until(game, () => Data.m_UseingMechs.Count == 1);
-			game.Do("click MechObj(Clone)/m_EventBtn#2", "wait 0.2", "click m_ActionBtn");
+			game.Do("click MechObj(Clone)#1/m_EventBtn", "wait 0.2", "click m_ActionBtn");
 			Until(game, () => Data.m_UseingMechs.Count == 2);
 			Assert.Contains("MechObj(Clone)/m_CostValue \"SELECT\"", game.Show());
 
-			game.Do("click SetMechObj(Clone)/m_EventBtn#1", "wait 0.2");
+			game.Do("click SetMechObj(Clone)/m_EventBtn", "wait 0.2");
 			Assert.Contains("m_ActionLabel \"Withdraw\"", game.Show());
 			game.Do("click m_ActionBtn");
 			Until(game, () => Data.m_UseingMechs.Count == 1);
@@ -72,7 +73,7 @@ public class TeamTests
 			game.Do("click m_MechBtn/m_EventBtn", "wait 1");
 			for (int i = 0; i < 2; i++)
 			{
-				game.Do("click MechObj(Clone)/m_EventBtn#" + (i + 1), "wait 0.2", "click m_StatusBtn", "wait 0.2", "click m_LvUpBtn");
+				game.Do("click MechObj(Clone)" + (i == 0 ? "" : "#" + i) + "/m_EventBtn", "wait 0.2", "click m_StatusBtn", "wait 0.2", "click m_LvUpBtn");
 				Until(game, () => Data.GetMech(mechs[i]).uLv == 2);
 				game.Do("click m_LvUpBtn");
 				Until(game, () => Data.GetMech(mechs[i]).uLv == 3);
@@ -83,7 +84,7 @@ public class TeamTests
 			}
 			Assert.Equal(0, Data.GetSteel());
 
-			game.Do("click MechObj(Clone)/m_EventBtn#3", "wait 0.2", "click m_StatusBtn", "wait 0.2", "click m_LvUpBtn", "wait 0.5");
+			game.Do("click MechObj(Clone)#2/m_EventBtn", "wait 0.2", "click m_StatusBtn", "wait 0.2", "click m_LvUpBtn", "wait 0.5");
 			Assert.Contains(Note(RESULT.FAIL_STEEL_NOT_ENOUGH), game.Show());
 			Assert.Contains("MechStatusWnd(Clone)/m_LvText \"1\"", game.Show());
 			Assert.Equal(1u, Data.GetMech(mechs[2]).uLv);
@@ -98,8 +99,8 @@ public class TeamTests
 			Assert.Contains("m_MechBtn/m_RedPoint", game.Show());
 			string screen = game.Do("click m_MechBtn/m_EventBtn", "wait 1", "click m_RightBtn", "show");
 			Assert.Contains("MechWnd(Clone)/m_PageLabel \"1/1\"", screen);
-			Assert.Equal(3, screen.Split('\n').Count(r => r.EndsWith("MechObj(Clone)/m_RedPoint")));
-			screen = game.Do("click MechObj(Clone)/m_EventBtn#3", "wait 0.2", "click m_StatusBtn", "wait 0.2", "show");
+			Assert.Equal(3, screen.Split('\n').Count(r => r.Contains("/MechObj(Clone)") && r.EndsWith("/m_RedPoint")));
+			screen = game.Do("click MechObj(Clone)#2/m_EventBtn", "wait 0.2", "click m_StatusBtn", "wait 0.2", "show");
 			Assert.Contains("MechStatusWnd(Clone)/m_NameText \"Howitzer\"", screen);
 			Assert.Contains("MechStatusWnd(Clone)/m_UpdateText \"1000\"", screen);
 
@@ -115,16 +116,16 @@ public class TeamTests
 	{
 		using (var game = Login())
 		{
-			game.Do("click m_SoldierBtn/m_EventBtn", "wait 1", "click SoldierChoiceObj(Clone)#4", "wait 0.2");
+			game.Do("click m_SoldierBtn/m_EventBtn", "wait 1", "click SoldierChoiceObj(Clone)#3", "wait 0.2");
 			Assert.Contains("m_Comment \"Vega joins after the quest Sharpshooter is complete.\"", game.Show());
-			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#5", "wait 0.2");
+			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#4", "wait 0.2");
 			Assert.Contains("BuySoldierWnd(Clone)/m_Comment2 \"Recruit this soldier for 40 coins？\"", game.Show());
 			game.Do("click BuySoldierWnd(Clone)/m_OKEvent");
 			Until(game, () => Data.GetSoldierDatas().Length == 4);
 			Assert.Contains("m_Comment \"Orin has joined your squad!\"", game.Show());
 			Assert.Equal(60, Data.GetPoint());
 
-			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#6", "wait 0.2", "click BuySoldierWnd(Clone)/m_OKEvent", "wait 0.5");
+			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#5", "wait 0.2", "click BuySoldierWnd(Clone)/m_OKEvent", "wait 0.5");
 			Assert.Contains(Note(RESULT.FAIL_POINT_NOT_ENOUGH), game.Show());
 			Assert.Equal(4, Data.GetSoldierDatas().Length);
 			Assert.Equal(60, Data.GetPoint());
@@ -136,7 +137,7 @@ public class TeamTests
 	{
 		using (var game = Login())
 		{
-			OpenSoldier(game, 1);
+			OpenRex(game);
 			game.Do("click m_RankBtn", "wait 0.2");
 			Assert.Contains("SoldierRankWnd(Clone)/m_PowerAfterRank \"35\"", game.Show());
 			game.Do("click m_RankUpBtn");
@@ -161,7 +162,7 @@ public class TeamTests
 	{
 		using (var game = Login())
 		{
-			OpenSoldier(game, 1);
+			OpenRex(game);
 			game.Do("click m_PointBtn", "wait 0.2", "click m_UpBtn0", "click m_UpBtn0", "click m_UpBtn1", "click m_UpBtn2", "click m_TrainBtn", "wait 0.2");
 			Assert.Contains("SoldierPointWnd(Clone)/m_AddPointLabel0 \"+2\"", game.Show());
 			Assert.Contains("YesNoWnd(Clone)/m_Comment \"Use the items to train this soldier?\"", game.Show());
@@ -185,7 +186,7 @@ public class TeamTests
 	{
 		using (var game = Login())
 		{
-			OpenSoldier(game, 1);
+			OpenRex(game);
 			game.Do("click m_BodyTransformBtn", "wait 0.2", "click m_SaveBtn", "wait 0.2");
 			Assert.Contains(Note(RESULT.FAIL_BODY_TRANSFORM_NOT_ADJUST), game.Show());
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click m_DrawBtn", "wait 0.2");
@@ -221,11 +222,11 @@ public class TeamTests
 			Assert.Equal(before.lSoldierID, Data.GetTeam(0).lSoldierID);        // no change: nothing sent, no note
 			Assert.DoesNotContain(Note(RESULT.FAIL_BEYOND_CURRENT_TEAM), game.Show());
 
-			game.Do("click m_SoldierBtn/m_EventBtn", "wait 2", "click SoldierChoiceObj(Clone)#5", "wait 0.2", "click BuySoldierWnd(Clone)/m_OKEvent");
+			game.Do("click m_SoldierBtn/m_EventBtn", "wait 2", "click SoldierChoiceObj(Clone)#4", "wait 0.2", "click BuySoldierWnd(Clone)/m_OKEvent");
 			Until(game, () => Data.GetSoldierDatas().Length == 4);
-			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#4", "wait 1", "click m_ToEQBtn", "wait 2",
+			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#3", "wait 1", "click m_ToEQBtn", "wait 2",
 				"click m_Weapon", "wait 0.2", "click m_SelectBtn", "wait 0.2",
-				"click TeamUnit(Clone)/m_IconParent/SoldierObj(Clone)/m_EventBtn#2", "wait 0.2", "click m_Grid/SoldierObj(Clone)/m_EventBtn#2",
+				"click TeamUnit(Clone)#1/m_IconParent/SoldierObj(Clone)/m_EventBtn", "wait 0.2", "click m_Grid/SoldierObj(Clone)#1/m_EventBtn",
 				"click m_SelectBtn", "wait 0.2", "click YesNoWnd(Clone)/m_OKEvent", "wait 0.2");
 			Assert.Contains("SetEquipWnd(Clone)/m_SoldierNameText \"Orin\"", game.Show());
 			game.Do("click ReturnBtn(Clone)", "wait 1", "click ReturnBtn(Clone)");

@@ -93,13 +93,13 @@ namespace GameServerStandIn
 			List<int> enemyIDs = Rows("enemy").Select(r => Int(r, "id")).ToList();
 			foreach (int nID in enemyIDs.Where(r => !enemyIDs.Contains(r - 1) && enemyIDs.Contains(r + 1)).Take(3))
 				player.m_Mechs.Add(new DB_MECH_DATA() { lUID = NewUID(), lAid = lAID, uXid = (uint)(nID - 1), uLv = 1, nFlag = (int)MECH_FLAG.NEW });
-
-			foreach (XElement row in Rows("item").Take(4))
-				player.m_Items.Add(new DB_ITEM_DATA() { lUID = NewUID(), lAID = lAID, uXID = (uint)Int(row, "id"), nNum = 5 });
 			// The badges of the first two soldier ranks and two refit kits.
 			AddItem(player, 100011, 1);
 			AddItem(player, 100012, 1);
 			AddItem(player, 120001, 2);
+
+			foreach (XElement row in Rows("item").Take(4))
+				player.m_Items.Add(new DB_ITEM_DATA() { lUID = NewUID(), lAID = lAID, uXID = (uint)Int(row, "id"), nNum = 5 });
 			return player;
 		}
 	}

@@ -112,12 +112,25 @@ namespace UnityEngine
 
 		static void Show(TextWriter output)
 		{
-			foreach (GameObject root in PlayerLoop.s_Roots.ToArray()) Show(root, root.name, output);
+			foreach (var root in Named(PlayerLoop.s_Roots)) Show(root.Key, root.Value, output);
+		}
+
+		// Active objects with their path names: the second and later of same-named siblings are `name#1`, `name#2`, …
+		static IEnumerable<KeyValuePair<GameObject, string>> Named(IEnumerable<GameObject> siblings)
+		{
+			var seen = new Dictionary<string, int>();
+			foreach (GameObject go in siblings.ToArray())
+			{
+				if (!go.m_ActiveSelf) continue;
+				int n;
+				seen.TryGetValue(go.name, out n);
+				seen[go.name] = n + 1;
+				yield return new KeyValuePair<GameObject, string>(go, n == 0 ? go.name : go.name + "#" + n);
+			}
 		}
 
 		static void Show(GameObject go, string path, TextWriter output)
 		{
-			if (!go.m_ActiveSelf) return;
 			string line = path;
 			foreach (ITextPlayerWidget w in go.m_Components.OfType<ITextPlayerWidget>())
 			{
@@ -126,7 +139,7 @@ namespace UnityEngine
 			}
 			if (Clickable(go)) line += " [click]";
 			output.WriteLine(line);
-			foreach (Transform t in go.transform.m_Children.ToArray()) Show(t.gameObject, path + "/" + t.gameObject.name, output);
+			foreach (var child in Named(go.transform.m_Children.Select(t => t.gameObject))) Show(child.Key, path + "/" + child.Value, output);
 		}
 
 		static bool Clickable(GameObject go)
@@ -180,14 +193,11 @@ namespace UnityEngine
 			output.WriteLine("! no active object for: type " + rest);
 		}
 
-		// exact path, else path suffix, else object name, among active objects; a clickable one is preferred,
-		// or with a "#n" ending the n-th of them (rows of one list share a name)
+		// exact path, else path suffix, else object name, among active objects; a clickable one is preferred
 		static GameObject Find(string target, TextWriter output, bool report)
 		{
-			int nth = 0, hash = target.LastIndexOf('#');
-			if (hash > 0 && int.TryParse(target.Substring(hash + 1), out nth)) target = target.Substring(0, hash);
 			var all = new List<KeyValuePair<string, GameObject>>();
-			foreach (GameObject root in PlayerLoop.s_Roots.ToArray()) Collect(root, root.name, all);
+			foreach (var root in Named(PlayerLoop.s_Roots)) Collect(root.Key, root.Value, all);
 			List<GameObject> found = null;
 			foreach (Func<string, GameObject, bool> match in new Func<string, GameObject, bool>[] {
 				(p, g) => p == target, (p, g) => p.EndsWith("/" + target), (p, g) => g.name == target })
@@ -195,19 +205,18 @@ namespace UnityEngine
 				found = all.Where(kv => match(kv.Key, kv.Value)).Select(kv => kv.Value).ToList();
 				if (found.Count > 0) break;
 			}
-			if (found.Count < Math.Max(nth, 1))
+			if (found.Count == 0)
 			{
-				if (report) output.WriteLine("! no active object: " + target + (nth > 0 ? "#" + nth : ""));
+				if (report) output.WriteLine("! no active object: " + target);
 				return null;
 			}
-			return nth > 0 ? found[nth - 1] : found.FirstOrDefault(Clickable) ?? found[0];
+			return found.FirstOrDefault(Clickable) ?? found[0];
 		}
 
 		static void Collect(GameObject go, string path, List<KeyValuePair<string, GameObject>> all)
 		{
-			if (!go.m_ActiveSelf) return;
 			all.Add(new KeyValuePair<string, GameObject>(path, go));
-			foreach (Transform t in go.transform.m_Children) Collect(t.gameObject, path + "/" + t.gameObject.name, all);
+			foreach (var child in Named(go.transform.m_Children.Select(t => t.gameObject))) Collect(child.Key, path + "/" + child.Value, all);
 		}
 	}
 }
