@@ -88,6 +88,7 @@ namespace GameServerStandIn
 					seats[nSeat][nArms - 1] = equip.lUID;
 				}
 			}
+			AddItemKit(player);
 
 			// A mech is enemy row uXid + uLv; a mech line has rows for levels 1, 2, ... (lone rows are foes).
 			List<int> enemyIDs = Rows("enemy").Select(r => Int(r, "id")).ToList();

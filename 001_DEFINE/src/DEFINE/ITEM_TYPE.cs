@@ -22,7 +22,6 @@ namespace DEFINE
         SOLDIER_EXP,
         BODY_TRANSFORM_RANDOM,
         ITEM_CHECK,
-        ITEM_TYPE_ATTACK,
         ITEM_TYPE_CHOICEFRAGRNENT,
 
         // Other names the client uses for the members above; a new member goes above this block.
@@ -30,7 +29,8 @@ namespace DEFINE
         MATERIAL = DESIGN_PAPER,// Obj opens DesignTipWnd (a design paper's recipe) for it
         ITEM_TYPE_FRAGMENT = FRAGMENT,
         ITEM_SOLDIER_PAGE = FRAGMENT,
-        TOKEN = FRAGMENT,// CheckActionTask: uses nValue2 pieces per use, as ItemWnd's fragment use
+        TOKEN = ITEM_TYPE_CHOICEFRAGRNENT,// CheckActionTask: nValue2 pieces a use (ItemWnd's items tab leaves out FRAGMENT)
+        ITEM_TYPE_ATTACK = SOLDIER_EXP,// ItemWnd's direct use; CheckActionTask lets it pass unchecked
         GIFT_BAG = OPENBOX,
         ITEM_TYPE_CHOICE = OPENBOX,
         ITEM_TYPE_SP = GIVE_AP,
