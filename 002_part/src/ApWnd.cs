@@ -61,8 +61,8 @@ public class ApWnd : GeneralWnd<ApWnd>
         ApItem obj = GeneralObj.CreateObj<ApItem>(m_GridTransfrom, ObjectReferences.g_ApItem);
 
         obj.SetData("coinIcon0", data.uValue.ToString(), 0, (int)data.fPrice, 0);
-        // Shop entry 3 is the coin refill. Confirming buys it and closes the window once the
-        // purchase succeeds.
+        // Shop entry 3 is the coin refill. Confirming buys it with coins (C2B_BuyShop); the window
+        // closes once the purchase succeeds (B2C_BuyShop).
         UIEventListener.Get(obj.Btn).onClick = (GameObject go) =>
         {
             GeneralWnd<AudioManager>.g_Self.PlaySound("gold");
@@ -72,13 +72,12 @@ public class ApWnd : GeneralWnd<ApWnd>
             string Comment = GameDataReader._STRINGDATA_.GetString(83u, new object[] { data.fPrice.ToString(), ((int)data.uValue).ToString() }) + ApWarning();
             YesNoWnd.Create(Comment, () =>
             {
-                if (GeneralWnd<IabManager>.g_Self == null)
-                    return;
-                GeneralWnd<IabManager>.g_Self.Buy(data.id);
-                GeneralWnd<IabManager>.g_Self.m_BuySuccessEvent = (str) =>
-                {
-                    DestroyWnd();
-                };
+                C2B_BuyShop send = new C2B_BuyShop() { uXid = data.id, nNum = 1 };
+                DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, send);
+                if (result == DEFINE.RESULT.SUCCESS)
+                    TalvoviaTool.Send(send);
+                else
+                    TalvoviaTool.SendNote(result);
             },
             null
             ,"gold");
@@ -113,6 +112,13 @@ public class ApWnd : GeneralWnd<ApWnd>
 
                 xidList.Add(data.uXID);
                 numList.Add(selectNum);
+
+                C2B_UseItem send = new C2B_UseItem() { uXid = data.uXID, nNum = selectNum };
+                DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, send);
+                if (result == DEFINE.RESULT.SUCCESS)
+                    TalvoviaTool.Send(send);
+                else
+                    TalvoviaTool.SendNote(result);
 
             });
         };

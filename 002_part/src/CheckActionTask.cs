@@ -549,7 +549,7 @@ public static class CheckActionTask
             case DEFINE.ITEM_TYPE.SOLDIER_EXP:
                 // OK
                 break;
-            case DEFINE.ITEM_TYPE.BODY_TRANSFORM:
+            case DEFINE.ITEM_TYPE.GIVE_AP:
                 int diffAP = itemData.nValue1 * aActionData.nNum;
                 if (diffAP > aPlayerData.MaxAP - aPlayerData.GetAP())
                     return RESULT.FAIL_AP_OVER_MAX;
