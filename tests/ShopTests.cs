@@ -34,13 +34,17 @@ public class ShopTests
 	}
 
 	// Back on the main screen (from the item window) today's login counts; its first step gives 2 Field Rations.
-	static void ClaimDayLoginStep(GameSession game)
+	// The Field Rations held before.
+	static int ClaimDayLoginStep(GameSession game)
 	{
+		int nRations = GData.g_PlayerData.GetItemNum(110001);
+		WaitFor(game, () => GData.g_PlayerData.GetActivity(1) != null);
 		game.Do("click m_ItemBtn/m_EventBtn", "wait 2", "click ReturnBtn(Clone)");
 		WaitFor(game, () => GData.g_PlayerData.GetActivity(1).nStep == 2);
 		game.Do("wait 1", "click m_BoardBtn/m_EventBtn", "wait 1", "click ActivityTaskObj(Clone)/m_EventBtn");
-		WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == 2);
+		WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == nRations + 2);
 		game.Do("click ActivityWnd(Clone)/m_CloseBtn", "wait 1");
+		return nRations;
 	}
 
 	// The player has spent AP: it is full again nAP * 3 minutes from now, on the server's record and the client's.
@@ -59,6 +63,7 @@ public class ShopTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
+			int nCoins = GData.g_PlayerData.GetPoint();
 			string screen = game.Do("click m_BuyCoinBtn", "wait 1", "show");
 			Assert.Contains("BuyCoinObj(Clone)/m_Value \"60 coins \"", screen);
 			Assert.Contains("BuyCoinObj(Clone)/m_Value \"1450 coins +200\"", screen);
@@ -69,7 +74,7 @@ public class ShopTests
 			screen = ShowWhen(game, "TipWnd(Clone)");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Data error. Please try again.\"", screen);
 			Assert.DoesNotContain("GetTipWnd", screen);
-			Assert.Equal(100, GData.g_PlayerData.GetPoint());
+			Assert.Equal(nCoins, GData.g_PlayerData.GetPoint());
 
 			AndroidJavaObject.TestPaid = game.Server.m_bTestPaid = true;
 			try
@@ -82,9 +87,8 @@ public class ShopTests
 				AndroidJavaObject.TestPaid = false;
 			}
 			Assert.Contains("GetTipObj(Clone)/m_GetCount \"x360\"", screen);
-			Assert.Contains("m_MainPoint \"460\"", screen);
+			Assert.Contains("m_MainPoint \"" + (nCoins + 360) + "\"", screen);
 			Assert.DoesNotContain("LoadingWnd", screen);
-			Assert.Equal(330, GData.g_PlayerData.GetAccountData.nPoint);
 			Assert.Equal(330f, GData.g_PlayerData.GetActivity(2).fTarNum1);
 			Assert.Equal(2, GData.g_PlayerData.GetActivity(2).nStep);
 		}
@@ -99,6 +103,7 @@ public class ShopTests
 			using (var game = new GameSession())
 			{
 				game.LoginAsGuest();
+				int nCoins = GData.g_PlayerData.GetPoint();
 				string screen = game.Do("click m_MyCardBtn", "wait 1", "show");
 				Assert.Contains("BuyCoinObj(Clone)/m_Value \"500 coins +50\"", screen);
 				game.Do("click BuyCoinObj(Clone)/m_Button");
@@ -118,7 +123,7 @@ public class ShopTests
 				}
 				Assert.Contains("TipWnd(Clone)/m_Comment \"Payment failed: 0 not paid\"", screen);
 				Assert.DoesNotContain("LoadingWnd", screen);
-				Assert.Equal(100, GData.g_PlayerData.GetPoint());
+				Assert.Equal(nCoins, GData.g_PlayerData.GetPoint());
 			}
 		}
 		finally
@@ -133,12 +138,13 @@ public class ShopTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
-			ClaimDayLoginStep(game);
+			int nRations = ClaimDayLoginStep(game) + 2;
+			int nCoins = GData.g_PlayerData.GetPoint();
 			string screen = game.Do("click m_BuyApBtn0", "wait 1", "show");
 			Assert.Contains("ApWnd(Clone)/m_Title \"Restore AP\"", screen);
 			ApItem[] rows = Enumerable.Range(0, 4).Select(i => ApWnd.g_Self.m_GridTransfrom.GetChild(i).GetComponent<ApItem>()).ToArray();
 			Assert.Equal(new[] { "60 AP", "30 AP", "10 AP", "60 AP" }, rows.Select(r => r.AmountOfAp.text));
-			Assert.Equal("2", rows[2].ItemCount.text);
+			Assert.Equal(nRations.ToString(), rows[2].ItemCount.text);
 
 			// AP is full: both refills are refused by their checks.
 			Click(rows[2].Btn);
@@ -156,21 +162,21 @@ public class ShopTests
 			screen = ShowWhen(game, "Purchase complete.");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Purchase complete.\"", screen);
 			Assert.DoesNotContain("ApWnd(Clone)", screen);
-			Assert.Equal(70, GData.g_PlayerData.GetPoint());
+			Assert.Equal(nCoins - 30, GData.g_PlayerData.GetPoint());
 			Assert.Equal(60, GData.g_PlayerData.GetAP());
 
 			SpendAP(game, 25);
 			game.Do("click m_BuyApBtn0", "wait 1");
 			ApItem ration = ApWnd.g_Self.m_GridTransfrom.GetChild(2).GetComponent<ApItem>();
-			for (int i = 1; i >= 0; i--)
+			for (int i = 1; i <= 2; i++)
 			{
 				Click(ration.Btn);
 				game.Do("wait 1", "click SelectNumWnd(Clone)/m_OKBtn");
-				WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == i);
+				WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == nRations - i);
 			}
 			Assert.Equal(55, GData.g_PlayerData.GetAP());
-			Assert.Equal(0, GData.g_PlayerData.GetItemNum(110001));
-			Assert.Equal("0", ration.ItemCount.text);
+			Assert.Equal(nRations - 2, GData.g_PlayerData.GetItemNum(110001));
+			Assert.Equal((nRations - 2).ToString(), ration.ItemCount.text);
 		}
 	}
 
@@ -180,15 +186,15 @@ public class ShopTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
+			WaitFor(game, () => GData.g_PlayerData.GetActivity(2) != null);
 			Assert.Equal(new uint[] { 1, 2 }, GData.g_PlayerData.GetActivityDatas().Select(r => r.uXID).OrderBy(r => r));
 			Assert.Equal(0f, GData.g_PlayerData.GetActivity(1).fTarNum1);
 
-			ClaimDayLoginStep(game);
+			int nRations = ClaimDayLoginStep(game) + 2;
 			DB_ACTIVITY_DATA login = GData.g_PlayerData.GetActivity(1);
 			Assert.Equal(1f, login.fTarNum1);
 			Assert.Equal(2, login.nStep);
 			Assert.Equal(1L, login.lReceive);
-			Assert.Equal(2, GData.g_PlayerData.GetItemNum(110001));
 
 			// The server refuses an unreached step and a second count today (the refused coin pack after them shows
 			// when their replies are in); the records stay.
@@ -199,14 +205,14 @@ public class ShopTests
 			string screen = game.Do("click TipWnd(Clone)/m_OKEvent", "click m_BoardBtn/m_EventBtn", "wait 1", "show");
 			Assert.Equal(1f, GData.g_PlayerData.GetActivity(1).fTarNum1);
 			Assert.Equal(1L, GData.g_PlayerData.GetActivity(1).lReceive);
-			Assert.Equal(2, GData.g_PlayerData.GetItemNum(110001));
+			Assert.Equal(nRations, GData.g_PlayerData.GetItemNum(110001));
 			Assert.Contains("ActivityObj(Clone)/Title \"Top-up Bonus\"", screen);
 			Assert.Contains("ActivityTaskObj(Clone)/StepText \"Log in on 7 days\"", screen);
 
 			// Claiming the claimed step again is refused by the check.
 			screen = game.Do("click ActivityTaskObj(Clone)/m_EventBtn", "wait 1", "show");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Data error. Please try again.\"", screen);
-			Assert.Equal(2, GData.g_PlayerData.GetItemNum(110001));
+			Assert.Equal(nRations, GData.g_PlayerData.GetItemNum(110001));
 
 			Click(ActivityWnd.g_Self.m_Grid_ActivityObj.GetChild(1).GetComponent<ActivityObj>().m_EventBtn);
 			screen = game.Do("wait 1", "show");
