@@ -33,8 +33,8 @@ public class ShopTests
 		return screen;
 	}
 
-	// Back on the main screen (from the item window) today's login counts; its first step gives 2 Field Rations.
-	// The Field Rations held before.
+	// Back on the main screen (from the item window) today's login counts; its first step gives 2 Field Rations
+	// (returns those now held).
 	static int ClaimDayLoginStep(GameSession game)
 	{
 		int nRations = GData.g_PlayerData.GetItemNum(110001);
@@ -44,7 +44,7 @@ public class ShopTests
 		game.Do("wait 1", "click m_BoardBtn/m_EventBtn", "wait 1", "click ActivityTaskObj(Clone)/m_EventBtn");
 		WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == nRations + 2);
 		game.Do("click ActivityWnd(Clone)/m_CloseBtn", "wait 1");
-		return nRations;
+		return nRations + 2;
 	}
 
 	// The player has spent AP: it is full again nAP * 3 minutes from now, on the server's record and the client's.
@@ -138,7 +138,7 @@ public class ShopTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
-			int nRations = ClaimDayLoginStep(game) + 2;
+			int nRations = ClaimDayLoginStep(game);
 			int nCoins = GData.g_PlayerData.GetPoint();
 			string screen = game.Do("click m_BuyApBtn0", "wait 1", "show");
 			Assert.Contains("ApWnd(Clone)/m_Title \"Restore AP\"", screen);
@@ -190,7 +190,7 @@ public class ShopTests
 			Assert.Equal(new uint[] { 1, 2 }, GData.g_PlayerData.GetActivityDatas().Select(r => r.uXID).OrderBy(r => r));
 			Assert.Equal(0f, GData.g_PlayerData.GetActivity(1).fTarNum1);
 
-			int nRations = ClaimDayLoginStep(game) + 2;
+			int nRations = ClaimDayLoginStep(game);
 			DB_ACTIVITY_DATA login = GData.g_PlayerData.GetActivity(1);
 			Assert.Equal(1f, login.fTarNum1);
 			Assert.Equal(2, login.nStep);

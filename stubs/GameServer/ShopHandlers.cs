@@ -130,9 +130,9 @@ namespace GameServerStandIn
 				a.nTotalPoint += Int(row, "type_value");
 				a.nFreePoint += Int(row, "type_value1");
 				a.nTotalFreePoint += Int(row, "type_value1");
+				reply.aPointData = PointData(player);
 				reply.activityData = TopUp(player, Int(row, "type_value"));
 			}
-			reply.aPointData = PointData(player);
 			((Connection)e).Send(reply);
 		}
 
@@ -155,7 +155,7 @@ namespace GameServerStandIn
 		{
 			Player player = GetPlayer(e);
 			if (player != null)
-				((Connection)e).Send(new Return_MyCardTradeQuery() { aid = player.lAID, result = (uint)RESULT.DATA_ERROR, ReturnCode = "0", ReturnMsg = "not paid", aPointData = PointData(player) });
+				((Connection)e).Send(new Return_MyCardTradeQuery() { aid = player.lAID, result = (uint)RESULT.DATA_ERROR, ReturnCode = "0", ReturnMsg = "not paid" });
 		}
 
 		// The activity.xml rows (steps) of an activity running now; empty when it is not.
@@ -213,11 +213,7 @@ namespace GameServerStandIn
 				uint uXID = (uint)steps.Key;
 				if (ActivitySteps(uXID).Count == 0 || player.m_Activities.Exists(r => r.uXID == uXID))
 					continue;
-				DB_ACTIVITY_DATA activity = new DB_ACTIVITY_DATA()
-				{
-					lUID = NewUID(), lAID = player.lAID, uXID = uXID, nType = Int(steps.First(), "activity_type"),
-					lFinishTime = Time(steps.First(), "finish_time"), bDelete = false,
-				};
+				DB_ACTIVITY_DATA activity = new DB_ACTIVITY_DATA() { lUID = NewUID(), lAID = player.lAID, uXID = uXID, nType = Int(steps.First(), "activity_type") };
 				SetStep(activity);
 				player.m_Activities.Add(activity);
 				changed.Add(activity);
