@@ -20,7 +20,6 @@ namespace GameServerStandIn
 		private void AddShopHandlers()
 		{
 			m_Received.OnC2B_BuyShopReceived += OnC2B_BuyShop;
-			m_Received.OnC2B_UseItemReceived += OnC2B_UseItem;
 			m_Received.OnC2B_BuyPointReceived += OnC2B_BuyPoint;
 			m_Received.OnC2B_MyCardAskAuthReceived += OnC2B_MyCardAskAuth;
 			m_Received.OnC2B_MyCardTradeQueryReceived += OnC2B_MyCardTradeQuery;
@@ -55,7 +54,8 @@ namespace GameServerStandIn
 			c.Send(new SaveAP() { lFullApTime = a.lFullAPTime });
 		}
 
-		// Buys nNum of a shop row with points: the purchase count is kept (the limits grow with it); GIVE_AP refills AP.
+		// Buys nNum of a shop row with points: the purchase count is kept (the limits grow with it); GIVE_AP refills AP,
+		// MACHINE adds idle machines (pushed by SaveMachine).
 		private void OnC2B_BuyShop(object e, C2B_BuyShop p)
 		{
 			Player player = GetPlayer(e);
@@ -85,29 +85,13 @@ namespace GameServerStandIn
 				shop.lTime = DateTime.Now.Ticks;
 				if (Int(row, "type") == (int)SHOP_TYPE.GIVE_AP)
 					AddAP(c, player, nAP);
+				if (Int(row, "type") == (int)SHOP_TYPE.MACHINE)
+				{
+					DB_MACHINE_DATA[] machines = Enumerable.Range(0, p.nNum).Select(i => new DB_MACHINE_DATA() { lUID = NewUID(), lAID = player.lAID }).ToArray();
+					player.m_Machines.AddRange(machines);
+					c.Send(new SaveMachine() { SaveDatas = machines });
+				}
 				reply.shops = new[] { shop };
-			}
-			c.Send(reply);
-		}
-
-		// Uses AP refill items (item type GIVE_AP, value1 AP each); the used stack comes back as the last item.
-		private void OnC2B_UseItem(object e, C2B_UseItem p)
-		{
-			Player player = GetPlayer(e);
-			if (player == null)
-				return;
-			Connection c = (Connection)e;
-			XElement row = Row("item", p.uXid);
-			B2C_UseItem reply = new B2C_UseItem();
-			if (row == null || Int(row, "type") != (int)ITEM_TYPE.GIVE_AP || p.nNum <= 0 || p.nNum > 50 || ItemNum(player, p.uXid) < p.nNum)
-				reply.uResult = (uint)RESULT.DATA_ERROR;
-			else if (Int(row, "value1") * p.nNum > MaxAP(player) - GetAP(player))
-				reply.uResult = (uint)RESULT.AP_WILL_FULL;
-			else
-			{
-				reply.Ap = Int(row, "value1") * p.nNum;
-				AddAP(c, player, reply.Ap);
-				reply.items = new[] { AddItem(player, p.uXid, -p.nNum) };
 			}
 			c.Send(reply);
 		}

@@ -26,7 +26,6 @@ namespace GameServerStandIn
 			m_Received.OnC2B_CancelManufactureReceived += OnC2B_CancelManufacture;
 			m_Received.OnC2B_GetManufactureItemReceived += OnC2B_GetManufactureItem;
 			m_Received.OnC2B_MakeItemSpeedUpReceived += OnC2B_MakeItemSpeedUp;
-			m_Received.OnC2B_BuyShopReceived += OnC2B_BuyShop;
 			m_Received.OnC2B_UpgradeTechReceived += OnC2B_UpgradeTech;
 			m_Received.OnC2B_ExchangeItemReceived += OnC2B_ExchangeItem;
 		}
@@ -239,44 +238,6 @@ namespace GameServerStandIn
 					SpendPoint(c, player, nCoins);
 				machine.lFinishTime = DateTime.Now.Ticks;
 				reply.aMachine = machine;
-			}
-			c.Send(reply);
-		}
-
-		// A shop purchase paid in coins; an extra machine (SHOP_TYPE MACHINE) comes as a new idle machine record.
-		private void OnC2B_BuyShop(object e, C2B_BuyShop p)
-		{
-			Player player = GetPlayer(e);
-			if (player == null)
-				return;
-			Connection c = (Connection)e;
-			B2C_BuyShop reply = new B2C_BuyShop();
-			XElement row = Row("shop", p.uXid);
-			DB_SHOP_DATA shop = player.m_Shops.Find(r => r.uXID == p.uXid);
-			int nPrice = row == null ? 0 : (int)Float(row, "price") * p.nNum;
-			if (row == null || p.nNum <= 0 || Str(row, "is_sell") != string.Empty)
-				reply.uResult = (uint)RESULT.FAIL_PERMIT;
-			else if (Points(player) < nPrice)
-				reply.uResult = (uint)RESULT.FAIL_POINT_NOT_ENOUGH;
-			else if (Int(row, "max_num") > 0 && (shop == null ? 0 : shop.nNum) + p.nNum > Int(row, "max_num"))
-				reply.uResult = (uint)RESULT.FAIL_TIME_NOT_ENOUGH;
-			else
-			{
-				SpendPoint(c, player, nPrice);
-				if (shop == null)
-				{
-					shop = new DB_SHOP_DATA() { lUID = NewUID(), lAID = player.lAID, uXID = p.uXid };
-					player.m_Shops.Add(shop);
-				}
-				shop.nNum += p.nNum;
-				shop.lTime = DateTime.Now.Ticks;
-				if (Int(row, "type") == (int)SHOP_TYPE.MACHINE)
-				{
-					DB_MACHINE_DATA[] machines = Enumerable.Range(0, p.nNum).Select(i => new DB_MACHINE_DATA() { lUID = NewUID(), lAID = player.lAID }).ToArray();
-					player.m_Machines.AddRange(machines);
-					c.Send(new SaveMachine() { SaveDatas = machines });
-				}
-				reply.shops = new[] { shop };
 			}
 			c.Send(reply);
 		}
