@@ -96,6 +96,7 @@ namespace GameServerStandIn
 
 			foreach (XElement row in Rows("item").Take(4))
 				player.m_Items.Add(new DB_ITEM_DATA() { lUID = NewUID(), lAID = lAID, uXID = (uint)Int(row, "id"), nNum = 5 });
+			GiveFirstQuests(player);
 			return player;
 		}
 	}

@@ -180,9 +180,12 @@ namespace UnityEngine
 			output.WriteLine("! no active object for: type " + rest);
 		}
 
-		// exact path, else path suffix, else object name, among active objects; a clickable one is preferred
+		// exact path, else path suffix, else object name, among active objects; a clickable one is preferred,
+		// or with a "#n" ending the n-th of them (rows of one list share a name)
 		static GameObject Find(string target, TextWriter output, bool report)
 		{
+			int nth = 0, hash = target.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(target.Substring(hash + 1), out nth)) target = target.Substring(0, hash);
 			var all = new List<KeyValuePair<string, GameObject>>();
 			foreach (GameObject root in PlayerLoop.s_Roots.ToArray()) Collect(root, root.name, all);
 			List<GameObject> found = null;
@@ -192,12 +195,12 @@ namespace UnityEngine
 				found = all.Where(kv => match(kv.Key, kv.Value)).Select(kv => kv.Value).ToList();
 				if (found.Count > 0) break;
 			}
-			if (found.Count == 0)
+			if (found.Count < Math.Max(nth, 1))
 			{
-				if (report) output.WriteLine("! no active object: " + target);
+				if (report) output.WriteLine("! no active object: " + target + (nth > 0 ? "#" + nth : ""));
 				return null;
 			}
-			return found.FirstOrDefault(Clickable) ?? found[0];
+			return nth > 0 ? found[nth - 1] : found.FirstOrDefault(Clickable) ?? found[0];
 		}
 
 		static void Collect(GameObject go, string path, List<KeyValuePair<string, GameObject>> all)
