@@ -287,6 +287,7 @@ public class RationWnd : GeneralWnd<RationWnd>
             else
             {
                 m_Target.Refresh(aRecord);
+                m_Target.ObjShow(true);
             }
             m_IsChangePage = false;
         }
