@@ -105,6 +105,8 @@ namespace GameServerStandIn
 
 			// One idle machine: the client's machine cap is 1 plus the extra machines bought (PlayerDataCache.MaxMachine).
 			player.m_Machines.Add(new DB_MACHINE_DATA() { lUID = NewUID(), lAID = lAID });
+
+			GiveFirstQuests(player);
 			return player;
 		}
 	}
