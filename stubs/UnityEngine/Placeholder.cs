@@ -1,6 +1,7 @@
 // Stand-in for missing art (the engine's prefabs are not here): a component added to a blank placeholder object gets
-// its null public fields of engine object types (and the null slots of pre-sized arrays) filled with blank placeholder
-// children named after the field; a field named like "...Prefab..." gets a blank prefab asset instead. A public list
+// its null public fields of engine object types (and the null slots of arrays; a null array gets ListCount slots)
+// filled with blank placeholder children named after the field; a field named like "...Prefab..." gets a blank
+// prefab asset instead. A public list
 // that the art fills (empty, of engine / UI kit objects or plain values, or a null list of objects) gets ListCount
 // entries: blank children named after the field, or default values.
 using System;
@@ -30,9 +31,10 @@ namespace UnityEngine
 				{
 					if (f.GetValue(c) == null) f.SetValue(c, Make(owner, f.Name, t));
 				}
-				else if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()) && f.GetValue(c) != null)
+				else if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()))
 				{
-					var a = (Array)f.GetValue(c);
+					var a = (Array)f.GetValue(c) ?? Array.CreateInstance(t.GetElementType(), ListCount);
+					f.SetValue(c, a);
 					for (int i = 0; i < a.Length; i++)
 						if (a.GetValue(i) == null) a.SetValue(Make(owner, f.Name + i, t.GetElementType()), i);
 				}
