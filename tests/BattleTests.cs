@@ -5,8 +5,19 @@ using SYRIVO.Network.Protocols;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests
+public class BattleTests : IDisposable
 {
+	// The map keeps its last group in a static for the next MapWnd: each test starts from the first group.
+	public BattleTests()
+	{
+		MapWnd.nGroup = 1;
+	}
+
+	public void Dispose()
+	{
+		MapWnd.nGroup = 1;
+	}
+
 	// The label text `show` prints for the first active object whose path ends with pPath.
 	static string Text(GameSession game, string pPath)
 	{
@@ -156,6 +167,8 @@ public class BattleTests
 			Assert.NotNull(BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>());
 			game.Do("drag m_DragCollider -300 0", "click m_AutoBtn", "wait 0.2");
 			Assert.Equal(-300f, BattleWnd.g_Self.m_BgTransform.localPosition.x);
+			game.Do("click m_MapEventBtn");
+			Assert.NotEqual(-300f, BattleWnd.g_Self.m_BgTransform.localPosition.x);
 			Assert.Equal("208", BattleWnd.g_Self.m_AutoBtn.spriteName);
 			FightToReport(game);
 			Assert.True(Report.g_Self.m_IsWin);

@@ -11,16 +11,16 @@ namespace GameServerStandIn
 	public partial class Server
 	{
 		// One AP comes back every 3 minutes (PlayerDataCache.GetAP), in DateTime ticks.
-		private const long AP_TICKS = 1800000000L;
+		private const long AP_RECOVER_TICKS = 1800000000L;
 
-		private class Battle
+		private class OpenBattle
 		{
 			public Player m_Player;
 			public XElement m_Stage;
 		}
 
 		// Battles created and not yet finished, by the lKey B2C_CreateBattle gave.
-		private readonly Dictionary<long, Battle> m_Battles = new Dictionary<long, Battle>();
+		private readonly Dictionary<long, OpenBattle> m_Battles = new Dictionary<long, OpenBattle>();
 
 		private void AddBattleHandlers()
 		{
@@ -54,7 +54,7 @@ namespace GameServerStandIn
 				do
 					reply.lKey = m_Random.NextInt64(1, long.MaxValue);
 				while (m_Battles.ContainsKey(reply.lKey));
-				m_Battles[reply.lKey] = new Battle() { m_Player = player, m_Stage = stage };
+				m_Battles[reply.lKey] = new OpenBattle() { m_Player = player, m_Stage = stage };
 			}
 			((Connection)e).Send(reply);
 		}
@@ -65,13 +65,13 @@ namespace GameServerStandIn
 		{
 			Connection c = (Connection)e;
 			Player player = GetPlayer(e);
-			Battle battle;
+			OpenBattle battle;
 			if (player == null || !m_Battles.TryGetValue(p.lKey, out battle) || battle.m_Player != player)
 				return;
 			m_Battles.Remove(p.lKey);
 			XElement stage = battle.m_Stage;
 			DB_ACCOUNT_DATA a = player.m_Account;
-			a.lFullAPTime = Math.Max(a.lFullAPTime, DateTime.Now.Ticks) + Int(stage, "cost_ap") * AP_TICKS;
+			a.lFullAPTime = Math.Max(a.lFullAPTime, DateTime.Now.Ticks) + Int(stage, "cost_ap") * AP_RECOVER_TICKS;
 			c.Send(new SaveAP() { lFullApTime = a.lFullAPTime });
 			if (p.bIsQuit)
 				return;
@@ -158,7 +158,7 @@ namespace GameServerStandIn
 				return row != null && Int(row, "type") == (int)SHOP_TYPE.AP_LIMIT ? Int(row, "type_value") * s.nNum : 0;
 			});
 			long lRest = player.m_Account.lFullAPTime - DateTime.Now.Ticks;
-			return lRest <= 0 ? nMax : nMax - (int)((lRest + AP_TICKS - 1) / AP_TICKS);
+			return lRest <= 0 ? nMax : nMax - (int)((lRest + AP_RECOVER_TICKS - 1) / AP_RECOVER_TICKS);
 		}
 	}
 }
