@@ -66,7 +66,7 @@ public class BattleTests : IDisposable
 			game.Do("click TalkWnd(Clone)/m_Bg", "wait 0.1");
 	}
 
-	// Lets the battle run, tapping through its talks, until done.
+	// Lets the battle run, tapping through its talks, until done; no talk (which pauses the battle) is left open.
 	static void FightUntil(GameSession game, Func<bool> done)
 	{
 		for (int i = 0; i < 400 && !done(); i++)
@@ -74,6 +74,7 @@ public class BattleTests : IDisposable
 			TapTalks(game);
 			game.Do("wait 0.5");
 		}
+		TapTalks(game);
 	}
 
 	static void FightToReport(GameSession game)
@@ -152,7 +153,8 @@ public class BattleTests : IDisposable
 			Assert.Equal("WAIT", Text(game, "UnitObj(Clone)/m_Label"));
 			Assert.Equal(nMechs + 1, BattleWnd.g_Self.m_UnitTransform.childCount);
 			FightUntil(game, () => float.Parse(BattleWnd.g_Self.m_GO.text.TrimEnd('/')) >= 960);
-			game.Do("click m_GoEventBtn", "wait 0.2");
+			game.Do("click m_GoEventBtn");
+			FightUntil(game, () => BattleWnd.g_Self.m_MaxGo.text != "1200");
 			Assert.Equal("2400", Text(game, "m_MaxGo"));
 			game.Do("click m_PauseBtn", "wait 0.2");
 			string pTime = Text(game, "m_BattleTimeLable");
@@ -163,7 +165,8 @@ public class BattleTests : IDisposable
 			game.Do("click m_PauseBtn3");
 			FightUntil(game, () => BattleWnd.g_Self.GetComponentInChildren<SoldierUnit>().m_CDBar.fillAmount == 1f);
 			Assert.Null(BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>());
-			game.Do("click SoldierUnit(Clone)/m_EventBtn", "wait 0.5");
+			game.Do("click SoldierUnit(Clone)/m_EventBtn");
+			WaitFor(game, () => BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>() != null);
 			Assert.NotNull(BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>());
 			game.Do("drag m_DragCollider -300 0", "click m_AutoBtn", "wait 0.2");
 			Assert.Equal(-300f, BattleWnd.g_Self.m_BgTransform.localPosition.x);
@@ -199,6 +202,7 @@ public class BattleTests : IDisposable
 			Assert.Equal(nSteel + nGot, account.nSteel);
 			Assert.Equal(nTech + int.Parse(Text(game, "m_TechPointLabel")), account.nTechPoint);
 			Assert.Equal(nMedal + int.Parse(Text(game, "m_MedelLabel")), account.nMedal);
+			WaitFor(game, () => Report.g_Self.m_WinGrid.transform.childCount > 0);    // filled 0.5 s after the report opens
 			Assert.InRange(Report.g_Self.m_WinGrid.transform.childCount, 1, 2);
 			Assert.True(Goods() > nGoods);
 			Assert.Equal(1, GData.g_PlayerData.GetStage(10001).nAttackTimes);
