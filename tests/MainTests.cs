@@ -103,11 +103,12 @@ public class MainTests
 			Shows(game, "m_Comment \"The online gift is not ready yet.\"", "click m_OnlineGiftBtn");
 			game.Do("click m_OKEvent");
 			Ahead(game, TimeSpan.FromSeconds(60));
+			int nRations = GData.g_PlayerData.GetItemNum(110001);
 
 			Shows(game, "m_ObjName \"Field Ration\"", "click m_OnlineGiftBtn");
 			Assert.Contains("m_Icon sprite=ResDATA/ICON/icon:i901", Shows(game, "m_OnlineGiftLabel \"00:04:5"));   // the second gift waits 300 s
 			Assert.Equal(1, Account.onlineGiftNum);
-			Assert.Equal(1, GData.g_PlayerData.GetItemNum(110001));
+			Assert.Equal(nRations + 1, GData.g_PlayerData.GetItemNum(110001));
 			Shows(game, "not ready yet", "click m_OKBtn", "click m_OnlineGiftBtn");
 		}
 	}
@@ -121,13 +122,14 @@ public class MainTests
 			if (DateTime.Now.Day == 1)
 				Ahead(game, TimeSpan.FromDays(1));                                          // a missed day needs a day before today
 			var month = GameDataReader._DAILY_GIFT_.GetData((uint)GData.g_PlayerData.GetTime().Month);
+			int nHeld = GData.g_PlayerData.GetItemNum(month.g_DayGift[1].Key);
 			game.Do("click m_DailyGiftBtn", "wait 1");
 			Shows(game, "m_Comment \"Claim today's sign-in reward first.\"", "click m_BuyDailyGiftBtn", "click m_OKEvent");
 
 			string screen = Shows(game, "m_Comment \"You got " + GameDataReader._ITEM_.GetData(month.g_DayGift[1].Key).pName + ".\"",
 				"click m_OKEvent", "click DailyGiftWnd(Clone)/m_Grid/Obj(Clone)/m_EventBtn");
 			Assert.Contains("m_DailyGiftNum \"Signed in 1 days this month\"", screen);
-			Assert.Equal(month.g_DayGift[1].Value, GData.g_PlayerData.GetItemNum(month.g_DayGift[1].Key));
+			Assert.Equal(nHeld + month.g_DayGift[1].Value, GData.g_PlayerData.GetItemNum(month.g_DayGift[1].Key));
 			Assert.Equal(GData.g_PlayerData.GetTime().Date.Ticks, Account.lDailyGiftDate);
 
 			Shows(game, "m_Comment \"Buy a missed sign-in for 20 coins?\"", "click m_OKEvent", "click m_BuyDailyGiftBtn");
@@ -144,12 +146,12 @@ public class MainTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
-			int nEquips = GData.g_PlayerData.GetEquipDatas().Length;
+			int nEquips = GData.g_PlayerData.GetEquipDatas().Length, nRations = GData.g_PlayerData.GetItemNum(110002);
 			game.Do("click m_GifttBoxBtn", "wait 1");
 			Assert.Equal(3, GeneralWnd<GiftBoxWnd>.g_Self.m_GiftList.Count);
 			string screen = Shows(game, "m_ObjName \"[2f9637]Combat Ration\"", "click m_GetBtn");
 			Assert.Contains("m_GetCount \"x3\"", screen);
-			Assert.Equal(3, GData.g_PlayerData.GetItemNum(110002));
+			Assert.Equal(nRations + 3, GData.g_PlayerData.GetItemNum(110002));
 			Assert.Equal(2, GData.g_PlayerData.GetGiftBoxDatas().Length);
 
 			// The launch bonus lasts three days: claiming all after that is refused until the box is opened again.
