@@ -13,15 +13,15 @@ using Xunit;
 public class ItemTests
 {
 	// A new player (items: rations, combat rations, 12 ration fragments, two kinds of bag, 2 attack orders, a
-	// blueprint, then the 4 first rows; equipment: spares 2105, 2104, 2103, 2102, 2101 x2 newest first, then team 0's)
-	// with ItemWnd open on its items tab.
+	// blueprint, 2 rank badges, refit kits, then the 4 first rows; equipment: spares 2105, 2104, 2103, 2102,
+	// 2101 x2 newest first, then team 0's) with ItemWnd open on its items tab.
 	static GameSession OpenItems(string pName)
 	{
 		var game = new GameSession();
 		game.LoginAsGuest(pName);
 		See(game, "MainWnd(Clone)/m_ItemBtn/m_EventBtn [click]");
 		game.Do("click MainWnd(Clone)/m_ItemBtn/m_EventBtn");
-		See(game, "ItemWnd(Clone)/m_ItemNum \"11/100\"");
+		See(game, "ItemWnd(Clone)/m_ItemNum \"14/100\"");
 		return game;
 	}
 
@@ -38,18 +38,9 @@ public class ItemTests
 	// What the screen shows once the server's reply has come (a reply may take a few frames).
 	static string See(GameSession game, string pText)
 	{
-		string screen = game.Show();
-		for (int i = 0; i < 50 && !screen.Contains(pText); i++)
-			screen = game.Do("wait 0.2", "show");
+		string screen = game.WaitFor(pText);
 		Assert.Contains(pText, screen);
 		return screen;
-	}
-
-	static void Until(GameSession game, Func<bool> done)
-	{
-		for (int i = 0; i < 50 && !done(); i++)
-			game.Do("wait 0.2");
-		Assert.True(done());
 	}
 
 	static DB_EQUIP_DATA Equip(uint uXID)
@@ -72,10 +63,10 @@ public class ItemTests
 	{
 		using (var game = OpenItems("Sell01"))
 		{
-			game.Do("click " + Grid(8), "click m_SellItemBtn", "wait 1", "press m_AddBtn 1.2", "click m_OKBtn", "wait 1");
+			game.Do("click " + Grid(11), "click m_SellItemBtn", "wait 1", "press m_AddBtn 1.2", "click m_OKBtn", "wait 1");
 			See(game, "GetTipObj(Clone)/m_GetCount \"x100\"");
-			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click " + Grid(8), "click m_SellItemBtn", "wait 1", "click m_OKBtn", "wait 1");
-			Assert.Contains("ItemWnd(Clone)/m_ItemNum \"10/100\"", See(game, "ResourcesWnd(Clone)/m_Steel \"5150\""));
+			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click " + Grid(11), "click m_SellItemBtn", "wait 1", "click m_OKBtn", "wait 1");
+			Assert.Contains("ItemWnd(Clone)/m_ItemNum \"13/100\"", See(game, "ResourcesWnd(Clone)/m_Steel \"5150\""));
 			Assert.Equal(0, GData.g_PlayerData.GetItemNum(10));
 			Assert.Equal(4, GData.g_PlayerData.GetItemNum(100001));
 		}
@@ -161,7 +152,7 @@ public class ItemTests
 			game.Do("click ReturnBtn(Clone)", "wait 2", "click TipWnd(Clone)/m_OKEvent", "click MainWnd(Clone)/m_ItemBtn/m_EventBtn", "wait 2");
 			Assert.Equal(7, GData.g_PlayerData.m_ItemDatas.Values.Count(r => r.nFlag == (int)ITEM_FLAG.NEW));
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#2", "wait 1", "click ReturnBtn(Clone)", "wait 2");
-			Until(game, () => GData.g_PlayerData.m_ItemDatas.Values.All(r => r.nFlag == 0));
+			Assert.True(game.WaitUntil(() => GData.g_PlayerData.m_ItemDatas.Values.All(r => r.nFlag == 0)));
 			Assert.DoesNotContain(GData.g_PlayerData.m_EquipDatas.Values, r => r.nFlag != 0);
 			Assert.DoesNotContain("m_ItemBtn/m_RedPoint", game.Show());
 		}

@@ -4,15 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using DEFINE;
+using GameDataReader;
 using SYRIVO.Network.Protocols;
 
 namespace GameServerStandIn
 {
 	public partial class Server
 	{
-		// One AP comes back every 3 minutes (PlayerDataCache.GetAP), in DateTime ticks.
-		private const long AP_RECOVER_TICKS = 1800000000L;
-
 		private class OpenBattle
 		{
 			public Player m_Player;
@@ -42,7 +40,7 @@ namespace GameServerStandIn
 				reply.uResult = (uint)RESULT.DATA_ERROR;
 			else if (Str(map, "value2").Split(',').Any(s => s != string.Empty && s != "0" && !player.m_Stages.Exists(r => r.uXID.ToString() == s)))
 				reply.uResult = (uint)RESULT.NO_PRE_STAGE;
-			else if (BattleApNow(player) < Int(stage, "cost_ap"))
+			else if (GetAP(player) < Int(stage, "cost_ap"))
 				reply.uResult = (uint)RESULT.NO_AP;
 			else if (record != null && record.nAttackTimes >= Int(stage, "times"))
 				reply.uResult = (uint)RESULT.BATTLE_TIMES_LIMIT;
@@ -71,7 +69,7 @@ namespace GameServerStandIn
 			m_Battles.Remove(p.lKey);
 			XElement stage = battle.m_Stage;
 			DB_ACCOUNT_DATA a = player.m_Account;
-			a.lFullAPTime = Math.Max(a.lFullAPTime, DateTime.Now.Ticks) + Int(stage, "cost_ap") * AP_RECOVER_TICKS;
+			a.lFullAPTime = Math.Max(a.lFullAPTime, DateTime.Now.Ticks) + Int(stage, "cost_ap") * AP_TICKS;
 			c.Send(new SaveAP() { lFullApTime = a.lFullAPTime });
 			if (p.bIsQuit)
 				return;
@@ -91,7 +89,7 @@ namespace GameServerStandIn
 				reply.steel = m_Random.Next(Int(stage, "steel_min"), Int(stage, "steel_max") + 1);
 				reply.techPoint = m_Random.Next(Int(stage, "tech_min"), Int(stage, "tech_max") + 1);
 				reply.medal = m_Random.Next(Int(stage, "medal_min"), Int(stage, "medal_max") + 1);
-				OpenStageBox(c, player, Row("openbox", (uint)Int(stage, "box_id")), reply);
+				OpenStageBox(c, player, (uint)Int(stage, "box_id"), reply);
 				AddCurrency(c, player, BOX_TYPE.STEEL, reply.steel);
 				AddCurrency(c, player, BOX_TYPE.TECH_POINT, reply.techPoint);
 				AddCurrency(c, player, BOX_TYPE.MEDALS, reply.medal);
@@ -100,44 +98,33 @@ namespace GameServerStandIn
 			c.Send(reply);
 		}
 
-		// Draws open_num_min..max entries by prob (box_type 2: each entry once) into the report.
-		private void OpenStageBox(Connection c, Player player, XElement box, B2C_FinishBattle reply)
+		// Opens the stage's box into the report.
+		private void OpenStageBox(Connection c, Player player, uint uBoxID, B2C_FinishBattle reply)
 		{
-			if (box == null)
-				return;
-			List<int> entries = Enumerable.Range(1, 63).TakeWhile(i => Int(box, "type" + i) != 0).Where(i => Int(box, "prob" + i) > 0).ToList();
 			List<DB_ITEM_DATA> items = new List<DB_ITEM_DATA>();
 			List<DB_EQUIP_DATA> equips = new List<DB_EQUIP_DATA>();
 			List<DB_MECH_DATA> mechs = new List<DB_MECH_DATA>();
 			List<uint> showIDs = new List<uint>();
 			List<int> showNums = new List<int>();
-			int nOpen = m_Random.Next(Int(box, "open_num_min"), Int(box, "open_num_max") + 1);
-			for (int n = 0; n < nOpen && entries.Count > 0; n++)
+			foreach (BoxData prize in OpenBox(uBoxID))
 			{
-				int nRoll = m_Random.Next(entries.Sum(i => Int(box, "prob" + i)));
-				int nPick = entries.First(i => (nRoll -= Int(box, "prob" + i)) < 0);
-				if (Int(box, "box_type") == (int)GameDataReader._OPENBOX_.OPEN_TYPE.NOT_REPEAT)
-					entries.Remove(nPick);
-				BOX_TYPE eType = (BOX_TYPE)Int(box, "type" + nPick);
-				uint uID = (uint)Int(box, "id" + nPick);
-				int nNum = box.Attribute("num" + nPick) == null ? 1 : Int(box, "num" + nPick);
-				switch (eType)
+				switch (prize.m_ItemType)
 				{
 					case BOX_TYPE.STEEL:
-						reply.steel += nNum;
+						reply.steel += prize.m_nNum;
 						break;
 					case BOX_TYPE.TECH_POINT:
-						reply.techPoint += nNum;
+						reply.techPoint += prize.m_nNum;
 						break;
 					case BOX_TYPE.MEDALS:
-						reply.medal += nNum;
+						reply.medal += prize.m_nNum;
 						break;
 					default:
-						Give(c, player, eType, uID, nNum, items, equips, mechs);
-						if (eType == BOX_TYPE.ITEM)
+						Give(c, player, prize.m_ItemType, prize.m_uXID, prize.m_nNum, items, equips, mechs);
+						if (prize.m_ItemType == BOX_TYPE.ITEM)
 						{
-							showIDs.Add(uID);
-							showNums.Add(nNum);
+							showIDs.Add(prize.m_uXID);
+							showNums.Add(prize.m_nNum);
 						}
 						break;
 				}
@@ -147,18 +134,6 @@ namespace GameServerStandIn
 			reply.mechs = mechs.ToArray();
 			reply.showItemID = showIDs.ToArray();
 			reply.showItemNum = showNums.ToArray();
-		}
-
-		// The AP now: the cap (60 plus the AP_LIMIT shop rows bought) less one a 3 minutes still to wait.
-		private static int BattleApNow(Player player)
-		{
-			int nMax = 60 + player.m_Shops.Sum(s =>
-			{
-				XElement row = Row("shop", s.uXID);
-				return row != null && Int(row, "type") == (int)SHOP_TYPE.AP_LIMIT ? Int(row, "type_value") * s.nNum : 0;
-			});
-			long lRest = player.m_Account.lFullAPTime - DateTime.Now.Ticks;
-			return lRest <= 0 ? nMax : nMax - (int)((lRest + AP_RECOVER_TICKS - 1) / AP_RECOVER_TICKS);
 		}
 	}
 }

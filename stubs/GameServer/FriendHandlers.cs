@@ -19,8 +19,6 @@ namespace GameServerStandIn
 		private static readonly string[] g_pOtherNames = { "Aria", "Boris", "Chen", "Dana", "Elio", "Fumi" };
 		private static readonly int[] g_nOtherMinutes = { 5, 190, 2900, 530000, 25, 1500 };
 		private const int INVITING_OTHERS = 4;
-		// Ticks of one action point's recovery (PlayerDataCache.GetAP).
-		private const long FRIEND_GIFT_TICKS = 1800000000L;
 
 		private readonly List<Player> m_OtherPlayers = new List<Player>();
 		private readonly HashSet<long> m_InvitedAIDs = new HashSet<long>();
@@ -282,7 +280,7 @@ namespace GameServerStandIn
 			if (player.m_Account.lFullAPTime <= DateTime.Now.Ticks)
 				return RESULT.FRIEND_GIFT_GET_DONT_NEED;
 			data.nFlag &= ~(int)FRIEND_FLAG.GIFT_GET;
-			player.m_Account.lFullAPTime -= FRIEND_GIFT_TICKS;
+			player.m_Account.lFullAPTime -= AP_TICKS;
 			return RESULT.OK;
 		}
 

@@ -11,9 +11,6 @@ namespace GameServerStandIn
 {
 	public partial class Server
 	{
-		// One AP comes back every 3 minutes (PlayerDataCache.GetAP).
-		private const long ITEM_AP_TICKS = 1800000000L;
-
 		private void AddItemHandlers()
 		{
 			m_Received.OnC2B_SellItemReceived += OnC2B_SellItem;
@@ -37,33 +34,13 @@ namespace GameServerStandIn
 			return player.m_Teams.Any(t => new[] { t.lAFSID, t.lSystemID, t.lEngineID, t.lWeaponID, t.lArmorID }.Any(a => a.Contains(lUID)));
 		}
 
-		// The AP now: 60 plus the AP_LIMIT shop rows bought, less one a 3 minutes still to wait.
-		private static int ItemApNow(Player player, out int nMax)
-		{
-			nMax = 60 + player.m_Shops.Sum(s =>
-			{
-				XElement row = Row("shop", s.uXID);
-				return row != null && Int(row, "type") == (int)SHOP_TYPE.AP_LIMIT ? Int(row, "type_value") * s.nNum : 0;
-			});
-			long lRest = player.m_Account.lFullAPTime - DateTime.Now.Ticks;
-			return lRest <= 0 ? nMax : nMax - (int)((lRest + ITEM_AP_TICKS - 1) / ITEM_AP_TICKS);
-		}
-
-		// Opens an openbox row once: open_num_min..max entries by prob (box_type 1 may repeat one); the
-		// gains go to the lists, currencies are pushed and added to gained[BOX_TYPE].
+		// Opens an openbox row once: the gains go to the lists, currencies are pushed and added to gained[BOX_TYPE].
 		private void OpenItemBox(Connection c, Player player, uint uBoxID, int[] gained, List<DB_ITEM_DATA> items, List<DB_EQUIP_DATA> equips, List<DB_MECH_DATA> mechs)
 		{
-			XElement box = Row("openbox", uBoxID);
-			if (box == null)
-				return;
-			List<BoxData> entries = new List<BoxData>();
-			for (int i = 1; Int(box, "type" + i) != 0; i++)
-				entries.Add(new BoxData((BOX_TYPE)Int(box, "type" + i), (uint)Int(box, "id" + i), (int?)box.Attribute("num" + i) ?? 1, Int(box, "prob" + i)));
-			int nNum = m_Random.Next(Int(box, "open_num_min"), Int(box, "open_num_max") + 1);
-			foreach (int i in BT.Utility.GetRandomIndex(m_Random, entries.ConvertAll(r => r.m_nProb), Int(box, "box_type") == 1, nNum))
+			foreach (BoxData prize in OpenBox(uBoxID))
 			{
-				Give(c, player, entries[i].m_ItemType, entries[i].m_uXID, entries[i].m_nNum, items, equips, mechs);
-				gained[(int)entries[i].m_ItemType] += entries[i].m_nNum;
+				Give(c, player, prize.m_ItemType, prize.m_uXID, prize.m_nNum, items, equips, mechs);
+				gained[(int)prize.m_ItemType] += prize.m_nNum;
 			}
 		}
 
@@ -96,14 +73,12 @@ namespace GameServerStandIn
 			XElement row = Row("item", p.uXid);
 			ITEM_TYPE eType = row == null ? ITEM_TYPE.NONE : (ITEM_TYPE)Int(row, "type");
 			int nCost = eType == ITEM_TYPE.TOKEN ? Int(row, "value2") * p.nNum : p.nNum;
-			int nMaxAP;
-			int nAP = ItemApNow(player, out nMaxAP);
 			B2C_UseItem reply = new B2C_UseItem();
 			if (p.nNum <= 0 || p.nNum > 50 || !new[] { ITEM_TYPE.TOKEN, ITEM_TYPE.GIVE_AP, ITEM_TYPE.GIFT_BAG, ITEM_TYPE.ITEM_TYPE_ATTACK }.Contains(eType))
 				reply.uResult = (uint)RESULT.FAIL_PERMIT;
 			else if (ItemNum(player, p.uXid) < nCost)
 				reply.uResult = (uint)RESULT.FAIL_ITEM_NOT_ENOUGH;
-			else if (eType == ITEM_TYPE.GIVE_AP && Int(row, "value1") * p.nNum > nMaxAP - nAP)
+			else if (eType == ITEM_TYPE.GIVE_AP && Int(row, "value1") * p.nNum > MaxAP(player) - GetAP(player))
 				reply.uResult = (uint)RESULT.FAIL_AP_OVER_MAX;
 			if (reply.uResult != 0)
 			{
@@ -120,8 +95,7 @@ namespace GameServerStandIn
 			{
 				case ITEM_TYPE.GIVE_AP:
 					reply.Ap = (int)uValue1 * p.nNum;
-					player.m_Account.lFullAPTime -= reply.Ap * ITEM_AP_TICKS;
-					c.Send(new SaveAP() { lFullApTime = player.m_Account.lFullAPTime });
+					AddAP(c, player, reply.Ap);
 					break;
 				case ITEM_TYPE.TOKEN:
 					Give(c, player, BOX_TYPE.ITEM, uValue1, p.nNum, items, equips, mechs);

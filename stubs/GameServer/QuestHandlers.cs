@@ -244,19 +244,6 @@ namespace GameServerStandIn
 			c.Send(reply);
 		}
 
-		// One opening of a box: open_num_min..open_num_max entries picked by weight (box_type 1 may repeat one).
-		private List<BoxData> OpenBox(uint uBoxID)
-		{
-			XElement box = Row("openbox", uBoxID);
-			List<BoxData> entries = new List<BoxData>();
-			if (box == null)
-				return entries;
-			for (int i = 1; Int(box, "type" + i) != 0; i++)
-				entries.Add(new BoxData((BOX_TYPE)Int(box, "type" + i), (uint)Int(box, "id" + i), (int?)box.Attribute("num" + i) ?? 1, Int(box, "prob" + i)));
-			int nNum = m_Random.Next(Int(box, "open_num_min"), Int(box, "open_num_max") + 1);
-			return BT.Utility.GetRandomIndex(m_Random, entries.ConvertAll(r => r.m_nProb), Int(box, "box_type") == 1, nNum).ConvertAll(r => entries[r]);
-		}
-
 		private static bool IsGashaponOn(XElement row, long lNow)
 		{
 			return DateTime.ParseExact(Str(row, "start_time"), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks < lNow

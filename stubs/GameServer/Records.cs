@@ -1,11 +1,12 @@
 // Stand-in for the game server's record keeping (the server is not here): table lookups and the changes
 // that many requests share — currencies (pushed to the client as the Update* / DB_POINT_DATA messages
-// its handlers read), items stacked by table id, equipment and mechs as new records.
+// its handlers read), items stacked by table id, equipment and mechs as new records, AP and box openings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using DEFINE;
+using GameDataReader;
 using SYRIVO.Network.Protocols;
 
 namespace GameServerStandIn
@@ -162,6 +163,48 @@ namespace GameServerStandIn
 					AddCurrency(c, player, eType, nNum);
 					break;
 			}
+		}
+
+		// One AP point comes back every 3 minutes; lFullAPTime is when AP is full again (PlayerDataCache.GetAP).
+		private const long AP_TICKS = 1800000000L;
+
+		// 60 plus what the AP_LIMIT shop rows bought add.
+		private static int MaxAP(Player player)
+		{
+			int nMax = 60;
+			foreach (DB_SHOP_DATA shop in player.m_Shops)
+			{
+				XElement row = Row("shop", shop.uXID);
+				if (row != null && Int(row, "type") == (int)SHOP_TYPE.AP_LIMIT)
+					nMax += Int(row, "type_value") * shop.nNum;
+			}
+			return nMax;
+		}
+
+		private static int GetAP(Player player)
+		{
+			long lRest = player.m_Account.lFullAPTime - DateTime.Now.Ticks;
+			return MaxAP(player) - (lRest > 0 ? (int)((lRest + AP_TICKS - 1) / AP_TICKS) : 0);
+		}
+
+		private static void AddAP(Connection c, Player player, int nAP)
+		{
+			DB_ACCOUNT_DATA a = player.m_Account;
+			a.lFullAPTime = Math.Max(DateTime.Now.Ticks, a.lFullAPTime - nAP * AP_TICKS);
+			c.Send(new SaveAP() { lFullApTime = a.lFullAPTime });
+		}
+
+		// One opening of a box: open_num_min..open_num_max entries picked by weight (box_type 1 may repeat one).
+		private List<BoxData> OpenBox(uint uBoxID)
+		{
+			XElement box = Row("openbox", uBoxID);
+			List<BoxData> entries = new List<BoxData>();
+			if (box == null)
+				return entries;
+			for (int i = 1; Int(box, "type" + i) != 0; i++)
+				entries.Add(new BoxData((BOX_TYPE)Int(box, "type" + i), (uint)Int(box, "id" + i), (int?)box.Attribute("num" + i) ?? 1, Int(box, "prob" + i)));
+			int nNum = m_Random.Next(Int(box, "open_num_min"), Int(box, "open_num_max") + 1);
+			return BT.Utility.GetRandomIndex(m_Random, entries.ConvertAll(r => r.m_nProb), Int(box, "box_type") == 1, nNum).ConvertAll(r => entries[r]);
 		}
 	}
 }

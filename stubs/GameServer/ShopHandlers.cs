@@ -14,9 +14,6 @@ namespace GameServerStandIn
 		// Test-only switch: the store's receipt for a coin pack checks out; nothing but a test sets it.
 		public bool m_bTestPaid;
 
-		// One AP point comes back every 3 minutes; lFullAPTime is when AP is full again (PlayerDataCache.GetAP).
-		private const long AP_TICKS = 1800000000L;
-
 		private void AddShopHandlers()
 		{
 			m_Received.OnC2B_BuyShopReceived += OnC2B_BuyShop;
@@ -26,32 +23,6 @@ namespace GameServerStandIn
 			m_Received.OnC2B_UpdateAllActivityReceived += OnC2B_UpdateAllActivity;
 			m_Received.OnC2B_UpdateDayLoginActivityReceived += OnC2B_UpdateDayLoginActivity;
 			m_Received.OnC2B_ReceiveActivityReceived += OnC2B_ReceiveActivity;
-		}
-
-		// 60 plus what the AP_LIMIT shop rows bought add.
-		private static int MaxAP(Player player)
-		{
-			int nMax = 60;
-			foreach (DB_SHOP_DATA shop in player.m_Shops)
-			{
-				XElement row = Row("shop", shop.uXID);
-				if (row != null && Int(row, "type") == (int)SHOP_TYPE.AP_LIMIT)
-					nMax += Int(row, "type_value") * shop.nNum;
-			}
-			return nMax;
-		}
-
-		private static int GetAP(Player player)
-		{
-			long lRest = player.m_Account.lFullAPTime - DateTime.Now.Ticks;
-			return MaxAP(player) - (lRest > 0 ? (int)((lRest + AP_TICKS - 1) / AP_TICKS) : 0);
-		}
-
-		private static void AddAP(Connection c, Player player, int nAP)
-		{
-			DB_ACCOUNT_DATA a = player.m_Account;
-			a.lFullAPTime = Math.Max(DateTime.Now.Ticks, a.lFullAPTime - nAP * AP_TICKS);
-			c.Send(new SaveAP() { lFullApTime = a.lFullAPTime });
 		}
 
 		// Buys nNum of a shop row with points: the purchase count is kept (the limits grow with it); GIVE_AP refills AP,
