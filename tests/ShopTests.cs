@@ -34,14 +34,14 @@ public class ShopTests
 	}
 
 	// Back on the main screen (from the item window) today's login counts; its first step gives 2 Field Rations
-	// (returns those now held).
+	// (returns those now held). The board opens the activity its rotating banner shows: the day login is picked.
 	static int ClaimDayLoginStep(GameSession game)
 	{
 		int nRations = GData.g_PlayerData.GetItemNum(110001);
 		WaitFor(game, () => GData.g_PlayerData.GetActivity(1) != null);
 		game.Do("click m_ItemBtn/m_EventBtn", "wait 2", "click ReturnBtn(Clone)");
 		WaitFor(game, () => GData.g_PlayerData.GetActivity(1).nStep == 2);
-		game.Do("wait 1", "click m_BoardBtn/m_EventBtn", "wait 1", "click ActivityTaskObj(Clone)/m_EventBtn");
+		game.Do("wait 1", "click m_BoardBtn/m_EventBtn", "wait 1", "click ActivityObj(Clone)/m_EventBtn", "wait 1", "click ActivityTaskObj(Clone)/m_EventBtn");
 		WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == nRations + 2);
 		game.Do("click ActivityWnd(Clone)/m_CloseBtn", "wait 1");
 		return nRations + 2;
@@ -66,7 +66,7 @@ public class ShopTests
 			int nCoins = GData.g_PlayerData.GetPoint();
 			string screen = game.Do("click m_BuyCoinBtn", "wait 1", "show");
 			Assert.Contains("BuyCoinObj(Clone)/m_Value \"60 coins \"", screen);
-			Assert.Contains("BuyCoinObj(Clone)/m_Value \"1450 coins +200\"", screen);
+			Assert.Contains("BuyCoinObj(Clone)#4/m_Value \"1450 coins +200\"", screen);
 			Transform grid = BuyCoinWnd.g_Self.m_Grid.transform;
 			game.Do("click BuyCoinObj(Clone)/m_Button");
 			Click(grid.GetChild(3).GetComponent<BuyCoinObj>().m_Button);
@@ -105,7 +105,7 @@ public class ShopTests
 				game.LoginAsGuest();
 				int nCoins = GData.g_PlayerData.GetPoint();
 				string screen = game.Do("click m_MyCardBtn", "wait 1", "show");
-				Assert.Contains("BuyCoinObj(Clone)/m_Value \"500 coins +50\"", screen);
+				Assert.Contains("BuyCoinObj(Clone)#2/m_Value \"500 coins +50\"", screen);
 				game.Do("click BuyCoinObj(Clone)/m_Button");
 				screen = ShowWhen(game, "TipWnd(Clone)");
 				Assert.Contains("TipWnd(Clone)/m_Comment \"MyCard payment is not available.\"", screen);
@@ -202,12 +202,12 @@ public class ShopTests
 			TalvoviaTool.Send(new C2B_UpdateDayLoginActivity() { uXIDs = new uint[] { 1 } });
 			TalvoviaTool.Send(new C2B_BuyPoint() { uPointID = 11 });
 			ShowWhen(game, "Data error");
-			string screen = game.Do("click TipWnd(Clone)/m_OKEvent", "click m_BoardBtn/m_EventBtn", "wait 1", "show");
+			string screen = game.Do("click TipWnd(Clone)/m_OKEvent", "click m_BoardBtn/m_EventBtn", "wait 1", "click ActivityObj(Clone)/m_EventBtn", "wait 1", "show");
 			Assert.Equal(1f, GData.g_PlayerData.GetActivity(1).fTarNum1);
 			Assert.Equal(1L, GData.g_PlayerData.GetActivity(1).lReceive);
 			Assert.Equal(nRations, GData.g_PlayerData.GetItemNum(110001));
-			Assert.Contains("ActivityObj(Clone)/Title \"Top-up Bonus\"", screen);
-			Assert.Contains("ActivityTaskObj(Clone)/StepText \"Log in on 7 days\"", screen);
+			Assert.Contains("ActivityObj(Clone)#2/Title \"Top-up Bonus\"", screen);
+			Assert.Contains("ActivityTaskObj(Clone)#3/StepText \"Log in on 7 days\"", screen);
 
 			// Claiming the claimed step again is refused by the check.
 			screen = game.Do("click ActivityTaskObj(Clone)/m_EventBtn", "wait 1", "show");
@@ -216,7 +216,7 @@ public class ShopTests
 
 			Click(ActivityWnd.g_Self.m_Grid_ActivityObj.GetChild(1).GetComponent<ActivityObj>().m_EventBtn);
 			screen = game.Do("wait 1", "show");
-			Assert.Contains("ActivityTaskObj(Clone)/StepText \"Buy 500 coins\"", screen);
+			Assert.Contains("ActivityTaskObj(Clone)#2/StepText \"Buy 500 coins\"", screen);
 			Assert.Contains("m_Banner sprite=ResDATA/BANNER/banner:event_topup2", screen);
 
 			screen = game.Do("click ActivityWnd(Clone)/m_CloseBtn", "click m_DailyGiftBtn", "wait 1", "show");

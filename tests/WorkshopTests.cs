@@ -201,11 +201,12 @@ public class WorkshopTests
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#3", "wait 1", "click ExchangeObj(Clone)/m_Button", "wait 1");
 			Assert.Equal("Data error. Please try again.", Tip(game));  // that mech line is owned already
 
+			int nRations = Me.GetItemNum(110002);
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#4", "wait 1", "click ExchangeObj(Clone)/m_Button");
-			Until(game, () => Me.GetItemNum(110002) == 1);
+			Until(game, () => Me.GetItemNum(110002) == nRations + 1);
 			Assert.Equal("Exchanged: Combat Ration", Tip(game));
 			game.Do("click ExchangeObj(Clone)/m_Button");
-			Until(game, () => Me.GetItemNum(110002) == 2);
+			Until(game, () => Me.GetItemNum(110002) == nRations + 2);
 			Assert.Equal(0, Me.GetMedal());
 			Assert.Equal(2, Me.GetExchangeData(3).nTimes);
 			Tip(game);
