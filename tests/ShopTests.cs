@@ -19,30 +19,16 @@ public class ShopTests
 		UIEventListener.Get(go).onClick(go);
 	}
 
-	// Steps frames until done (the server stand-in answers on its own thread, at its own pace), for up to ~20 s of game time.
-	static void WaitFor(GameSession game, Func<bool> done)
-	{
-		for (int i = 0; i < 100 && !done(); i++)
-			game.Do("wait 0.2");
-	}
-
-	static string ShowWhen(GameSession game, string pText)
-	{
-		string screen = game.Show();
-		WaitFor(game, () => (screen = game.Show()).Contains(pText));
-		return screen;
-	}
-
 	// Back on the main screen (from the item window) today's login counts; its first step gives 2 Field Rations
 	// (returns those now held). The board opens the activity its rotating banner shows: the day login is picked.
 	static int ClaimDayLoginStep(GameSession game)
 	{
 		int nRations = GData.g_PlayerData.GetItemNum(110001);
-		WaitFor(game, () => GData.g_PlayerData.GetActivity(1) != null);
+		game.WaitUntil(() => GData.g_PlayerData.GetActivity(1) != null);
 		game.Do("click m_ItemBtn/m_EventBtn", "wait 2", "click ReturnBtn(Clone)");
-		WaitFor(game, () => GData.g_PlayerData.GetActivity(1).nStep == 2);
+		game.WaitUntil(() => GData.g_PlayerData.GetActivity(1).nStep == 2);
 		game.Do("wait 1", "click m_BoardBtn/m_EventBtn", "wait 1", "click ActivityObj(Clone)/m_EventBtn", "wait 1", "click ActivityTaskObj(Clone)/m_EventBtn");
-		WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == nRations + 2);
+		game.WaitUntil(() => GData.g_PlayerData.GetItemNum(110001) == nRations + 2);
 		game.Do("click ActivityWnd(Clone)/m_CloseBtn", "wait 1");
 		return nRations + 2;
 	}
@@ -71,7 +57,7 @@ public class ShopTests
 			game.Do("click BuyCoinObj(Clone)/m_Button");
 			Click(grid.GetChild(3).GetComponent<BuyCoinObj>().m_Button);
 			TalvoviaTool.Send(new C2B_BuyPoint() { uPointID = 12, pToken = "no-receipt" });
-			screen = ShowWhen(game, "TipWnd(Clone)");
+			screen = game.WaitFor("TipWnd(Clone)");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Data error. Please try again.\"", screen);
 			Assert.DoesNotContain("GetTipWnd", screen);
 			Assert.Equal(nCoins, GData.g_PlayerData.GetPoint());
@@ -80,7 +66,7 @@ public class ShopTests
 			try
 			{
 				Click(grid.GetChild(1).GetComponent<BuyCoinObj>().m_Button);
-				screen = ShowWhen(game, "GetTipObj");
+				screen = game.WaitFor("GetTipObj");
 			}
 			finally
 			{
@@ -107,7 +93,7 @@ public class ShopTests
 				string screen = game.Do("click m_MyCardBtn", "wait 1", "show");
 				Assert.Contains("BuyCoinObj(Clone)#2/m_Value \"500 coins +50\"", screen);
 				game.Do("click BuyCoinObj(Clone)/m_Button");
-				screen = ShowWhen(game, "TipWnd(Clone)");
+				screen = game.WaitFor("TipWnd(Clone)");
 				Assert.Contains("TipWnd(Clone)/m_Comment \"MyCard payment is not available.\"", screen);
 				Assert.DoesNotContain("LoadingWnd", screen);
 
@@ -115,7 +101,7 @@ public class ShopTests
 				try
 				{
 					Click(MyCardCoinWnd.g_Self.m_Grid.GetChild(2).GetComponent<BuyCoinObj>().m_Button);
-					screen = ShowWhen(game, "Payment failed");
+					screen = game.WaitFor("Payment failed");
 				}
 				finally
 				{
@@ -159,7 +145,7 @@ public class ShopTests
 			Click(rows[3].Btn);
 			game.Do("wait 1");
 			Click(YesNoWnd.g_Self.m_OKEvent);
-			screen = ShowWhen(game, "Purchase complete.");
+			screen = game.WaitFor("Purchase complete.");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Purchase complete.\"", screen);
 			Assert.DoesNotContain("ApWnd(Clone)", screen);
 			Assert.Equal(nCoins - 30, GData.g_PlayerData.GetPoint());
@@ -172,7 +158,7 @@ public class ShopTests
 			{
 				Click(ration.Btn);
 				game.Do("wait 1", "click SelectNumWnd(Clone)/m_OKBtn");
-				WaitFor(game, () => GData.g_PlayerData.GetItemNum(110001) == nRations - i);
+				game.WaitUntil(() => GData.g_PlayerData.GetItemNum(110001) == nRations - i);
 			}
 			Assert.Equal(55, GData.g_PlayerData.GetAP());
 			Assert.Equal(nRations - 2, GData.g_PlayerData.GetItemNum(110001));
@@ -186,7 +172,7 @@ public class ShopTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
-			WaitFor(game, () => GData.g_PlayerData.GetActivity(2) != null);
+			game.WaitUntil(() => GData.g_PlayerData.GetActivity(2) != null);
 			Assert.Equal(new uint[] { 1, 2 }, GData.g_PlayerData.GetActivityDatas().Select(r => r.uXID).OrderBy(r => r));
 			Assert.Equal(0f, GData.g_PlayerData.GetActivity(1).fTarNum1);
 
@@ -201,7 +187,7 @@ public class ShopTests
 			TalvoviaTool.Send(new C2B_ReceiveActivity() { uXid = 1, nIndexStep = 1 });
 			TalvoviaTool.Send(new C2B_UpdateDayLoginActivity() { uXIDs = new uint[] { 1 } });
 			TalvoviaTool.Send(new C2B_BuyPoint() { uPointID = 11 });
-			ShowWhen(game, "Data error");
+			game.WaitFor("Data error");
 			string screen = game.Do("click TipWnd(Clone)/m_OKEvent", "click m_BoardBtn/m_EventBtn", "wait 1", "click ActivityObj(Clone)/m_EventBtn", "wait 1", "show");
 			Assert.Equal(1f, GData.g_PlayerData.GetActivity(1).fTarNum1);
 			Assert.Equal(1L, GData.g_PlayerData.GetActivity(1).lReceive);
