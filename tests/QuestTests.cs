@@ -70,7 +70,7 @@ public class QuestTests
 			string screen = game.Do("click m_QuestBtn/m_EventBtn", "wait 2", "show");
 			Assert.Contains("QuestObj(Clone)/m_QuestName \"Blueprint Bay\"", screen);
 			Assert.Contains("QuestObj(Clone)/m_BtnName \"Claim\"", screen);
-			Assert.Contains("QuestObj(Clone)/m_QuestName \"Ration Run\"", screen);
+			Assert.Contains("QuestObj(Clone)#2/m_QuestName \"Ration Run\"", screen);
 
 			// A full armoury refuses the claim before anything is sent.
 			GData.g_PlayerData.UpdateData(Enumerable.Range(1, 100).Select(i => new DB_EQUIP_DATA { lUID = 900000 + i, uXID = 2101 }).ToArray());
@@ -78,11 +78,11 @@ public class QuestTests
 			GData.g_PlayerData.UpdateData(Enumerable.Range(1, 100).Select(i => new DB_EQUIP_DATA { lUID = 900000 + i, bRemove = true }).ToArray());
 			game.Do("click m_OKEvent");
 
-			int nSteel = GData.g_PlayerData.GetSteel();
+			int nSteel = GData.g_PlayerData.GetSteel(), nBlueprints = GData.g_PlayerData.GetItemNum(140001);
 			game.Do("click QuestObj(Clone)/m_Button#1");
 			screen = WaitFor(game, s => s.Contains("TalkWnd(Clone)/m_Comment \""));
 			Assert.Equal(nSteel + 1000, GData.g_PlayerData.GetSteel());
-			Assert.Equal(1, GData.g_PlayerData.GetItemNum(140001));
+			Assert.Equal(nBlueprints + 1, GData.g_PlayerData.GetItemNum(140001));
 			Assert.NotNull(GData.g_PlayerData.GetLogQuest(1001));
 			Assert.Null(GData.g_PlayerData.GetQuest(1001));
 			Assert.Contains("QuestObj(Clone)/m_QuestName \"Research Lab\"", screen);
@@ -168,7 +168,7 @@ public class QuestTests
 				game.Do("click MechTipWnd(Clone)/m_Event");
 			return s.Contains("DoGashaponWnd(Clone)") && GeneralWnd<DoGashaponWnd>.g_Self.m_Done;
 		});
-		return screen.Split('\n').Count(r => r.Contains("DoGashaponWnd(Clone)/m_Grid/Obj(Clone)/ObjText(Clone) \""));
+		return Regex.Matches(screen, "DoGashaponWnd\\(Clone\\)/m_Grid/Obj\\(Clone\\)(#[0-9]+)?/ObjText\\(Clone\\) \"").Count;
 	}
 
 	[Fact]
@@ -178,7 +178,7 @@ public class QuestTests
 		{
 			string screen = game.Do("click m_GashaponBtn/m_EventBtn", "wait 4", "show");
 			Assert.Contains("GashaponObj(Clone)/Title \"Coin Gashapon\"", screen);
-			Assert.Contains("GashaponObj(Clone)/Title \"Steel Gashapon\"", screen);
+			Assert.Contains("GashaponObj(Clone)#2/Title \"Steel Gashapon\"", screen);
 			Assert.Contains("GashaponInfo(Clone)/OneCostBtnText \"Free\"", game.Do("click GashaponObj(Clone)/m_EventBtn#2", "wait 2", "show"));
 
 			int nThings = GData.g_PlayerData.GetEquipDatas().Length + GData.g_PlayerData.GetItemDatas().Sum(r => r.nNum);
@@ -211,7 +211,7 @@ public class QuestTests
 			Assert.Equal(names[1], shown(new[] { "click LeftBtn", "click LeftBtn", "click RightBtn" }));
 
 			string screen = game.Do("click DetailsInfoBtn", "wait 1", "show");
-			Assert.Equal(10, Regex.Matches(screen, "GashaponDetailObj\\(Clone\\)/Prob").Count);
+			Assert.Equal(10, Regex.Matches(screen, "GashaponDetailObj\\(Clone\\)(#[0-9]+)?/Prob").Count);
 			Assert.Contains("GashaponDetailObj(Clone)/Name \"Advanced Targeting System\"", screen);
 			Assert.Contains("GashaponDetailObj(Clone)/Prob \"18.18%\"", screen);
 			game.Do("click GashaponDetailsWnd(Clone)/m_CloseBtn", "wait 1");
