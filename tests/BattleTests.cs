@@ -152,6 +152,11 @@ public class BattleTests : IDisposable
 			game.Do("wait 3", "click UnitObj(Clone)/m_EventBtn", "wait 1");
 			Assert.Equal("WAIT", Text(game, "UnitObj(Clone)/m_Label"));
 			Assert.Equal(nMechs + 1, BattleWnd.g_Self.m_UnitTransform.childCount);
+			// the minimap moves the view until the boss's bar takes its place
+			game.Do("drag m_DragCollider -300 0", "wait 0.2");
+			Assert.Equal(-300f, BattleWnd.g_Self.m_BgTransform.localPosition.x);
+			game.Do("click m_MapEventBtn");
+			Assert.NotEqual(-300f, BattleWnd.g_Self.m_BgTransform.localPosition.x);
 			FightUntil(game, () => float.Parse(BattleWnd.g_Self.m_GO.text.TrimEnd('/')) >= 960);
 			game.Do("click m_GoEventBtn");
 			FightUntil(game, () => BattleWnd.g_Self.m_MaxGo.text != "1200");
@@ -168,10 +173,7 @@ public class BattleTests : IDisposable
 			game.Do("click SoldierUnit(Clone)/m_EventBtn");
 			WaitFor(game, () => BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>() != null);
 			Assert.NotNull(BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>());
-			game.Do("drag m_DragCollider -300 0", "click m_AutoBtn", "wait 0.2");
-			Assert.Equal(-300f, BattleWnd.g_Self.m_BgTransform.localPosition.x);
-			game.Do("click m_MapEventBtn");
-			Assert.NotEqual(-300f, BattleWnd.g_Self.m_BgTransform.localPosition.x);
+			game.Do("click m_AutoBtn", "wait 0.2");
 			Assert.Equal("208", BattleWnd.g_Self.m_AutoBtn.spriteName);
 			FightToReport(game);
 			Assert.True(Report.g_Self.m_IsWin);

@@ -109,7 +109,7 @@ public class ItemTests
 			See(game, "MechTipWnd(Clone)/m_MechName \"Walker\"");
 			game.Do("click MechTipWnd(Clone)/m_Event", "wait 1", "press GetTipObj(Clone)/m_ObjPos/Obj(Clone)/m_EventBtn 0.5");
 			See(game, "DetailedItemTipWnd(Clone)/m_NameLabel \"Walker\"");
-			Assert.Equal(4, GData.g_PlayerData.m_MechDatas.Count);
+			Assert.Equal(5, GData.g_PlayerData.m_MechDatas.Count);
 			Assert.Equal(1, GData.g_PlayerData.GetItemNum(180001));
 		}
 	}

@@ -198,8 +198,8 @@ public class MainTests
 			Shows(game, "m_Comment \"That is already your portrait.\"", "click m_HeadBtn", "wait 1", "click HeadChoiceWnd(Clone)/m_Grid/SoldierObj(Clone)");
 			game.Do("click m_OKEvent");
 			Click(GeneralWnd<HeadChoiceWnd>.g_Self.m_Grid.GetComponentsInChildren<SoldierObj>()[1]);
-			Shows(game, "m_HeadIcon sprite=ResDATA/SOLDIER/s102:head");
-			Assert.Equal("s102", Account.HeadPic);
+			Shows(game, "m_HeadIcon sprite=ResDATA/SOLDIER/2:head");
+			Assert.Equal("2", Account.HeadPic);
 			Assert.True(GeneralWnd<HeadChoiceWnd>.g_Self == null);
 		}
 	}

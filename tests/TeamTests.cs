@@ -48,19 +48,21 @@ public class TeamTests
 	{
 		using (var game = Login())
 		{
-			game.Do("click m_MechBtn/m_EventBtn", "wait 1", "click MechObj(Clone)/m_EventBtn", "wait 0.2");
-			Assert.Contains("m_ActionLabel \"Deploy\"", game.Show());
-			game.Do("click m_ActionBtn");
-			Until(game, () => Data.m_UseingMechs.Count == 1);
-			game.Do("click MechObj(Clone)#2/m_EventBtn", "wait 0.2", "click m_ActionBtn");
-			Until(game, () => Data.m_UseingMechs.Count == 2);
-			Assert.Contains("MechObj(Clone)/m_CostValue \"SELECT\"", game.Show());
-
-			game.Do("click SetMechObj(Clone)/m_EventBtn", "wait 0.2");
+			// the new player's four mechs stand in slots 1..4
+			game.Do("click m_MechBtn/m_EventBtn", "wait 1", "click SetMechObj(Clone)/m_EventBtn", "wait 0.2");
 			Assert.Contains("m_ActionLabel \"Withdraw\"", game.Show());
 			game.Do("click m_ActionBtn");
-			Until(game, () => Data.m_UseingMechs.Count == 1);
-			Assert.Equal(new byte[] { 2 }, Data.m_UseingMechs.Keys);
+			Until(game, () => Data.m_UseingMechs.Count == 3);
+			game.Do("click SetMechObj(Clone)#2/m_EventBtn", "wait 0.2", "click m_ActionBtn");
+			Until(game, () => Data.m_UseingMechs.Count == 2);
+			Assert.Equal(new byte[] { 3, 4 }, Data.m_UseingMechs.Keys);
+
+			game.Do("click MechObj(Clone)/m_EventBtn", "wait 0.2");
+			Assert.Contains("m_ActionLabel \"Deploy\"", game.Show());
+			game.Do("click m_ActionBtn");
+			Until(game, () => Data.m_UseingMechs.Count == 3);
+			Assert.Equal(new byte[] { 1, 3, 4 }, Data.m_UseingMechs.Keys);
+			Assert.Contains("MechObj(Clone)/m_CostValue \"SELECT\"", game.Show());
 		}
 	}
 
@@ -99,7 +101,7 @@ public class TeamTests
 			Assert.Contains("m_MechBtn/m_RedPoint", game.Show());
 			string screen = game.Do("click m_MechBtn/m_EventBtn", "wait 1", "click m_RightBtn", "show");
 			Assert.Contains("MechWnd(Clone)/m_PageLabel \"1/1\"", screen);
-			Assert.Equal(3, screen.Split('\n').Count(r => r.Contains("/MechObj(Clone)") && r.EndsWith("/m_RedPoint")));
+			Assert.Equal(4, screen.Split('\n').Count(r => r.Contains("/MechObj(Clone)") && r.EndsWith("/m_RedPoint")));
 			screen = game.Do("click MechObj(Clone)#3/m_EventBtn", "wait 0.2", "click m_StatusBtn", "wait 0.2", "show");
 			Assert.Contains("MechStatusWnd(Clone)/m_NameText \"Howitzer\"", screen);
 			Assert.Contains("MechStatusWnd(Clone)/m_UpdateText \"1000\"", screen);

@@ -198,7 +198,10 @@ public class WorkshopTests
 			Assert.Equal(new[] { "Mech Cores", "Equipment", "Mechs", "Items" }, wnd.m_WndTypeTransform.GetComponentsInChildren<WndTypeObj>().Select(r => r.m_Text.text));
 			Assert.Contains("m_Text \"Improved Scout Core\"", game.Show());
 			Assert.Equal("1/1", wnd.m_PageLabel.text);
-			game.Do("click WndTypeObj(Clone)/m_EventBtn#3", "wait 1", "click ExchangeObj(Clone)/m_Button", "wait 1");
+			var players = (Dictionary<long, GameServerStandIn.Player>)typeof(GameServerStandIn.Server).GetField("m_Players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
+			players[Me.GetAccountData.lAID].m_Mechs.Add(new DB_MECH_DATA() { lUID = 900001, uXid = 300500, uLv = 1 });   // a Titan, as the tutorial's exchange gives
+			game.Do("click WndTypeObj(Clone)/m_EventBtn#3", "wait 1", "click ExchangeObj(Clone)/m_Button");
+			Until(game, () => TipWnd.g_Self != null);
 			Assert.Equal("Data error. Please try again.", Tip(game));  // that mech line is owned already
 
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#4", "wait 1", "click ExchangeObj(Clone)/m_Button");

@@ -98,6 +98,8 @@ namespace GameServerStandIn
 			}
 			reply.stage = record ?? new DB_STAGE_DATA();
 			c.Send(reply);
+			if (p.bIsWin && uStageID == (uint)STAGE.BATTLE_TEST)
+				SaveBeginerFlag(c, player, ACCOUNT_FLAG.BATTLE_TEST);
 		}
 
 		// Draws open_num_min..max entries by prob (box_type 2: each entry once) into the report.

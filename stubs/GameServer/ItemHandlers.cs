@@ -147,6 +147,8 @@ namespace GameServerStandIn
 			reply.Medal = gained[(int)BOX_TYPE.MEDALS];
 			reply.TechPoint = gained[(int)BOX_TYPE.TECH_POINT];
 			c.Send(reply);
+			if (p.bBeginer)
+				SaveBeginerFlag(c, player, ACCOUNT_FLAG.BEGINER_MEDICAL_BOX);
 		}
 
 		// Each piece sold opens its equip row's box_id; locked pieces and pieces in a team are refused.

@@ -34,7 +34,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// A new player: no role name yet (the client opens CreateRoleWnd), currencies, full AP, the
 		/// soldiers got no other way (getType NONE) with the first of each arms in team 0 and a piece of
-		/// equipment for each seat of that slot, three mechs, a few items and an idle machine.
+		/// equipment for each seat of that slot, four mechs, a few items and an idle machine.
 		/// </summary>
 		private Player NewPlayer()
 		{
@@ -92,8 +92,9 @@ namespace GameServerStandIn
 
 			// A mech is enemy row uXid + uLv; a mech line has rows for levels 1, 2, ... (lone rows are foes).
 			List<int> enemyIDs = Rows("enemy").Select(r => Int(r, "id")).ToList();
-			foreach (int nID in enemyIDs.Where(r => !enemyIDs.Contains(r - 1) && enemyIDs.Contains(r + 1)).Take(3))
-				player.m_Mechs.Add(new DB_MECH_DATA() { lUID = NewUID(), lAid = lAID, uXid = (uint)(nID - 1), uLv = 1, nFlag = (int)MECH_FLAG.NEW });
+			// Four mechs in team slots 1..4: the tutorial's first battle taps three of them.
+			foreach (int nID in enemyIDs.Where(r => !enemyIDs.Contains(r - 1) && enemyIDs.Contains(r + 1)).Take(4))
+				player.m_Mechs.Add(new DB_MECH_DATA() { lUID = NewUID(), lAid = lAID, uXid = (uint)(nID - 1), uLv = 1, nFlag = (int)MECH_FLAG.NEW, cSet = (byte)(player.m_Mechs.Count + 1) });
 			// The badges of the first two soldier ranks and two refit kits.
 			AddItem(player, 100011, 1);
 			AddItem(player, 100012, 1);

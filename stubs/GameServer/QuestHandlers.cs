@@ -348,6 +348,8 @@ namespace GameServerStandIn
 			reply.MedalArray = medals.ToArray();
 			reply.TechPointArray = techPoints.ToArray();
 			c.Send(reply);
+			if (p.bBeginer)
+				SaveBeginerFlag(c, player, ACCOUNT_FLAG.GASHAPON);
 		}
 	}
 }

@@ -299,7 +299,11 @@ namespace GameServerStandIn
 			}
 			((Connection)e).Send(reply);
 			if (reply.uResult == 0 && p.bBeginer)
+			{
+				// The tutorial's item lesson comes next: it hands over the new player's item to use.
+				((Connection)e).Send(new SaveItem() { SaveDatas = new[] { AddItem(player, ALL_DEFINE.NEW_HAND_ITEM[0], 1) } });
 				SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_SET);
+			}
 		}
 	}
 }

@@ -123,10 +123,18 @@ public class TweenPosition : UITweener
 	}
 }
 
-public class TweenScale : UITweener
+public class TweenScale : UITweener, IPlaceholderArt
 {
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
+
+	// a window's scale tween in the art pops its part open: shut (scale zero, not playing) until played from zero to one
+	void IPlaceholderArt.SetBlankArt()
+	{
+		from = Vector3.zero;
+		value = Vector3.zero;
+		enabled = false;
+	}
 
 	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 

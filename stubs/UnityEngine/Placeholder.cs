@@ -1,14 +1,21 @@
 // Stand-in for missing art (the engine's prefabs are not here): a component added to a blank placeholder object gets
 // its null public fields of engine object types (and null array slots; a null or empty array gets ListCount) filled with blank placeholder
-// children named after the field; a field named like "...Prefab..." gets a blank prefab asset instead. A public list
+// children named after the field; a field named like "...Prefab..." gets a blank prefab asset instead, one named "...Self"
+// the owner's own component (the art puts it on the window itself, e.g. MapWnd's zoom tweens). A public list
 // that the art fills (empty, of engine / UI kit objects or plain values, or a null list of objects) gets ListCount
-// entries: blank children named after the field, or default values.
+// entries: blank children named after the field, or default values. A component that the art usually sets up otherwise
+// than new (IPlaceholderArt) gets that setting on its blank field object.
 using System;
 using System.Collections;
 using System.Reflection;
 
 namespace UnityEngine
 {
+	interface IPlaceholderArt
+	{
+		void SetBlankArt();
+	}
+
 	static class Placeholder
 	{
 		const int MaxDepth = 4;
@@ -28,7 +35,7 @@ namespace UnityEngine
 				Type t = f.FieldType;
 				if (typeof(Object).IsAssignableFrom(t))
 				{
-					if (f.GetValue(c) == null) f.SetValue(c, Make(owner, f.Name, t));
+					if (f.GetValue(c) == null) f.SetValue(c, f.Name.EndsWith("Self") && typeof(Component).IsAssignableFrom(t) ? owner.GetComponent(t) : Make(owner, f.Name, t));
 				}
 				else if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()))
 				{
@@ -68,7 +75,9 @@ namespace UnityEngine
 				go.m_Asset = false;
 			}
 			if (type == typeof(GameObject)) return go;
-			return go.GetComponent(type);
+			Component c = go.GetComponent(type);
+			if (c is IPlaceholderArt) ((IPlaceholderArt)c).SetBlankArt();
+			return c;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Resources (the engine's packed assets are not here): `Resources/<path>.xml|.txt`
 // beside the program is a TextAsset; sound (AudioClip, the game's sound folders) is absent (null); any other path is
-// a blank placeholder prefab (Placeholder.cs).
+// a blank placeholder prefab (Placeholder.cs), playing its clip's events where the art has one (ClipEvents.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +31,11 @@ namespace UnityEngine
 			if (type == typeof(AudioClip) || Array.Exists(s_SoundFolders, f => path.StartsWith(f))) return null;
 			GameObject prefab;
 			if (!s_Prefabs.TryGetValue(path, out prefab) || !prefab)
+			{
 				s_Prefabs[path] = prefab = Placeholder.NewPrefab(Path.GetFileName(path), 1);
+				string[] events;
+				if (ClipEvents.g_Clips.TryGetValue(path, out events)) prefab.AddComponent<ClipEvents>().m_Events = events;
+			}
 			if (type != null && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
 			return type == null || type.IsInstanceOfType(prefab) ? prefab : null;
 		}

@@ -160,7 +160,7 @@ namespace UnityEngine
 
 		static bool Click(GameObject go)
 		{
-			bool any = Each(go, w => { w.PlayerClick(); return w.Clickable; });
+			bool any = Each(go, w => { bool b = w.Clickable; w.PlayerClick(); return b; });
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				var mi = PlayerLoop.FindMethod(c.GetType(), "OnClick");
