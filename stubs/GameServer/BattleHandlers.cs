@@ -96,6 +96,8 @@ namespace GameServerStandIn
 			}
 			reply.stage = record ?? new DB_STAGE_DATA();
 			c.Send(reply);
+			if (p.bIsWin && uStageID == (uint)STAGE.BATTLE_TEST)
+				SaveBeginerFlag(c, player, ACCOUNT_FLAG.BATTLE_TEST);
 		}
 
 		// Opens the stage's box into the report.
