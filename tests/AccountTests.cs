@@ -1,5 +1,3 @@
-using System.IO;
-using System.Xml;
 using SYRIVO.Network.Protocols;
 using UnityEngine;
 using Xunit;
@@ -145,9 +143,7 @@ public class AccountTests
 	[Fact]
 	public void AccountAndNameChecksFollowTheirRules()
 	{
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(File.OpenText(Path.Combine(System.AppContext.BaseDirectory, "Resources/setting/" + f + ".xml")));
-		GameDataReader._FILTERDATA_.Reader("filterdata");
-		GameDataReader._RESERVEDDATA_.Reader("reserveddata");
+		GameSession.ReadTables();
 
 		RESULT Account(string a, string p) { return CheckActionTask.Check(new C2M_CreateAccount() { pAccount = a, pPassWord = p }); }
 		Assert.Equal(RESULT.OK, Account("pilot123", "secret99"));

@@ -5,30 +5,13 @@ using SYRIVO.Network.Protocols;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests : IDisposable
+public class BattleTests
 {
-	// The map keeps its last group in a static for the next MapWnd: each test starts from the first group.
-	public BattleTests()
-	{
-		MapWnd.nGroup = 1;
-	}
-
-	public void Dispose()
-	{
-		MapWnd.nGroup = 1;
-	}
-
 	// The label text `show` prints for the first active object whose path ends with pPath.
 	static string Text(GameSession game, string pPath)
 	{
 		string line = game.Show().Split('\n').FirstOrDefault(l => l.Contains(pPath + " \""));
 		return line == null ? null : line.Substring(line.IndexOf(" \"") + 2).TrimEnd('\r', '"');
-	}
-
-	static void WaitFor(GameSession game, Func<bool> done)
-	{
-		for (int i = 0; i < 100 && !done(); i++)
-			game.Do("wait 0.1");
 	}
 
 	// LoginAsGuest's steps, each waiting for the window it acts on; then the map's Frontier group (with the
@@ -37,11 +20,11 @@ public class BattleTests : IDisposable
 	{
 		var game = new GameSession();
 		game.Do("click m_QuickLoginBtn");
-		WaitFor(game, () => CreateRoleWnd.g_Self != null);
+		game.WaitUntil(() => CreateRoleWnd.g_Self != null);
 		game.Do("type m_InputName Tester01", "click m_DecideBtn", "wait 0.1", "click m_OKEvent");
-		WaitFor(game, () => MainWnd.g_Self != null && YesNoWnd.g_Self != null);
+		game.WaitUntil(() => MainWnd.g_Self != null && YesNoWnd.g_Self != null);
 		game.Do("click m_CancelEvent");
-		WaitFor(game, () => (GData.g_PlayerData.GetAccountData.lFlag & 511) == 511);
+		game.WaitUntil(() => (GData.g_PlayerData.GetAccountData.lFlag & 511) == 511);
 		game.Do("click m_BattleBtn/m_EventBtn", "wait 2", "click MapWnd(Clone)/m_PrefabsSubWndBtn(Clone)/m_EventBtn", "wait 1");
 		return game;
 	}
@@ -56,7 +39,7 @@ public class BattleTests : IDisposable
 	// Waits out the door effect and taps through the opening talk.
 	static void EnterBattle(GameSession game)
 	{
-		WaitFor(game, () => BattleWnd.g_Self != null && (TalkWnd.g_Self != null || BattleWnd.g_Self.m_bStartBattle));
+		game.WaitUntil(() => BattleWnd.g_Self != null && (TalkWnd.g_Self != null || BattleWnd.g_Self.m_bStartBattle));
 		TapTalks(game);
 	}
 
@@ -171,7 +154,7 @@ public class BattleTests : IDisposable
 			FightUntil(game, () => BattleWnd.g_Self.GetComponentInChildren<SoldierUnit>().m_CDBar.fillAmount == 1f);
 			Assert.Null(BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>());
 			game.Do("click SoldierUnit(Clone)/m_EventBtn");
-			WaitFor(game, () => BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>() != null);
+			game.WaitUntil(() => BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>() != null);
 			Assert.NotNull(BattleWnd.g_Self.m_CutInTrasform.GetComponentInChildren<CutInEff>());
 			game.Do("click m_AutoBtn", "wait 0.2");
 			Assert.Equal("208", BattleWnd.g_Self.m_AutoBtn.spriteName);
@@ -204,7 +187,7 @@ public class BattleTests : IDisposable
 			Assert.Equal(nSteel + nGot, account.nSteel);
 			Assert.Equal(nTech + int.Parse(Text(game, "m_TechPointLabel")), account.nTechPoint);
 			Assert.Equal(nMedal + int.Parse(Text(game, "m_MedelLabel")), account.nMedal);
-			WaitFor(game, () => Report.g_Self.m_WinGrid.transform.childCount > 0);    // filled 0.5 s after the report opens
+			game.WaitUntil(() => Report.g_Self.m_WinGrid.transform.childCount > 0);    // filled 0.5 s after the report opens
 			Assert.InRange(Report.g_Self.m_WinGrid.transform.childCount, 1, 2);
 			Assert.True(Goods() > nGoods);
 			Assert.Equal(1, GData.g_PlayerData.GetStage(10001).nAttackTimes);
@@ -257,7 +240,7 @@ public class BattleTests : IDisposable
 			game.Do("click m_QuitBattleBtn", "wait 0.5");
 			Assert.Equal(GameDataReader._STRINGDATA_.GetString(210), Text(game, "YesNoWnd(Clone)/m_Comment"));
 			game.Do("click YesNoWnd(Clone)/m_OKEvent", "wait 3");
-			WaitFor(game, () => GData.g_PlayerData.GetAP() < 60);
+			game.WaitUntil(() => GData.g_PlayerData.GetAP() < 60);
 			Assert.True(BattleWnd.g_Self == null);
 			Assert.True(Report.g_Self == null);
 			Assert.Equal(4, StageObj.m_AllStageObjCol.Count);
@@ -328,10 +311,10 @@ public class BattleTests : IDisposable
 		using (var game = OpenFrontier())
 		{
 			TalvoviaTool.Send(new C2B_CreateBattle() { GetSetSourceType = C2B_CreateBattle.SOURCE_TYPE.MAP, uKey = 203 });
-			WaitFor(game, () => TipWnd.g_Self != null);
+			game.WaitUntil(() => TipWnd.g_Self != null);
 			Assert.Equal("Clear the previous stage first.", TipWnd.g_Self.m_Comment.text);
 			TalvoviaTool.Send(new C2B_CreateBattle() { GetSetSourceType = C2B_CreateBattle.SOURCE_TYPE.QUEST, uKey = 202 });
-			WaitFor(game, () => TipWnd.g_Self.m_Comment.text != "Clear the previous stage first.");
+			game.WaitUntil(() => TipWnd.g_Self.m_Comment.text != "Clear the previous stage first.");
 			Assert.Equal("Data error. Please try again.", TipWnd.g_Self.m_Comment.text);
 
 			ClickStage(game, 202);
@@ -340,7 +323,7 @@ public class BattleTests : IDisposable
 			TalvoviaTool.Send(new C2B_FinishBattle() { lKey = 1, bIsQuit = true });
 			TalvoviaTool.Send(finish);
 			TalvoviaTool.Send(finish);
-			WaitFor(game, () => GData.g_PlayerData.GetAP() < 60);
+			game.WaitUntil(() => GData.g_PlayerData.GetAP() < 60);
 			game.Do("wait 1");
 			Assert.Equal(55, GData.g_PlayerData.GetAP());
 		}

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using DEFINE;
 using SYRIVO.Network.Protocols;
 using Xunit;
@@ -46,8 +44,7 @@ public class ClientTests
 	[Fact]
 	public void SoldierSheetAddsItsEquipmentTechAndOwnStats()
 	{
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(File.OpenText(Path.Combine(AppContext.BaseDirectory, "Resources/setting/" + f + ".xml")));
-		GameDataReader.XmlData.ReadXmlData();
+		GameSession.ReadTables();
 		var player = new ClientPlayerDataCache();
 		player.LoadData(new DB_SOLDIER_DATA() { lUID = 1, uXID = 101, cRank = 1, nPower = 30, nSpeed = 40, nJudgement = 30 });
 		player.LoadData(new DB_EQUIP_DATA() { lUID = 2, uXID = 2501, nLv = 1 }, new DB_EQUIP_DATA() { lUID = 3, uXID = 2301, nLv = 3 });

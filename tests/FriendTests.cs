@@ -45,32 +45,16 @@ public class FriendTests
 		game.Do("click " + Row(pName) + "/" + pButton, "wait 1");
 	}
 
-	// Frames run until the server's answer shows (at most about 10 s).
-	static void Until(GameSession game, Func<bool> bDone)
-	{
-		for (int i = 0; i < 300 && !bDone(); i++)
-			game.Do("wait 1");
-	}
-
-	// The tip the last action showed, closed as the player reads it.
-	static string Tip(GameSession game)
-	{
-		Until(game, () => GeneralWnd<TipWnd>.g_Self != null);
-		string pText = GeneralWnd<TipWnd>.g_Self.m_Comment.text;
-		game.Do("click TipWnd(Clone)/m_OKEvent", "wait 1");
-		return pText;
-	}
-
 	static string Search(GameSession game, string pName)
 	{
 		game.Do("type m_SearchName " + pName, "click m_SearchEnterBtn");
-		return Tip(game);
+		return game.CloseTip();
 	}
 
 	static void OpenSuggestions(GameSession game)
 	{
 		game.Do("click m_PageSprite1");
-		Until(game, () => GData.g_PlayerData.GetFriendRandomDatas().Length > 0);
+		game.WaitUntil(() => GData.g_PlayerData.GetFriendRandomDatas().Length > 0, 300);
 	}
 
 	// The client's FRIEND_FLAG bits for that player, or -1 without a record.
@@ -84,20 +68,11 @@ public class FriendTests
 	{
 		game.Do("click m_PageSprite2", "wait 1");
 		Click(game, "Aria", "m_YesBtn");
-		Tip(game);
+		game.CloseTip();
 		Click(game, "Boris", "m_YesBtn");
-		Tip(game);
+		game.CloseTip();
 		game.Do("click m_PageSprite0");
-		Until(game, () => GData.g_PlayerData.GetAccountData.lRefreshLoginTime != 0);
-	}
-
-	// Action points spent elsewhere (a battle): nPoints short of full, on the server's record and the client's.
-	static void SpendAP(GameSession game, int nPoints)
-	{
-		long lFull = DateTime.Now.Ticks + nPoints * 1800000000L;
-		var players = (Dictionary<long, Player>)typeof(Server).GetField("m_Players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
-		players[GData.g_PlayerData.GetAccountData.lAID].m_Account.lFullAPTime = lFull;
-		GData.g_PlayerData.m_AccountData.lFullAPTime = lFull;
+		game.WaitUntil(() => GData.g_PlayerData.GetAccountData.lRefreshLoginTime != 0, 300);
 	}
 
 	[Fact]
@@ -166,13 +141,13 @@ public class FriendTests
 		{
 			OpenSuggestions(game);
 			Click(game, "Elio", "m_InviteBtn");
-			Assert.Equal("Invitation sent to Elio.", Tip(game));
+			Assert.Equal("Invitation sent to Elio.", game.CloseTip());
 			Assert.DoesNotContain("m_RandomName \"Elio\"", game.Show());
 			Assert.True(Flag("Elio").IsFlag((int)FRIEND_FLAG.FRIEND));
 
 			Search(game, "Fumi");
 			Click(game, "Fumi", "m_InviteBtn");
-			Assert.Equal("Fumi is already your friend.", Tip(game));
+			Assert.Equal("Fumi is already your friend.", game.CloseTip());
 			Assert.Contains("m_RandomName \"Fumi\"", game.Show());
 		}
 	}
@@ -189,11 +164,11 @@ public class FriendTests
 			Assert.Contains("m_TipLabel \"Invitations 4/15\"", game.Show());
 
 			Click(game, "Aria", "m_YesBtn");
-			Assert.Equal("Aria is now your friend.", Tip(game));
+			Assert.Equal("Aria is now your friend.", game.CloseTip());
 			Click(game, "Boris", "m_YesBtn");
-			Assert.Equal("Boris is now your friend.", Tip(game));
+			Assert.Equal("Boris is now your friend.", game.CloseTip());
 			Click(game, "Chen", "m_YesBtn");
-			Assert.Equal("Chen is already your friend.", Tip(game));
+			Assert.Equal("Chen is already your friend.", game.CloseTip());
 
 			string screen = game.Show();
 			Assert.Contains("m_TipLabel \"Invitations 2/15\"", screen);
@@ -212,13 +187,13 @@ public class FriendTests
 			Search(game, "Chen");
 			game.Do("click m_PageSprite2", "wait 1");
 			Click(game, "Dana", "m_NoBtn");
-			Until(game, () => Flag("Dana") < 0);
+			game.WaitUntil(() => Flag("Dana") < 0, 300);
 			Click(game, "Chen", "m_NoBtn");   // the invitation goes, the friend stays
-			Until(game, () => Flag("Chen") != (int)(FRIEND_FLAG.FRIEND | FRIEND_FLAG.INVITE | FRIEND_FLAG.GIFT_GET));
+			game.WaitUntil(() => Flag("Chen") != (int)(FRIEND_FLAG.FRIEND | FRIEND_FLAG.INVITE | FRIEND_FLAG.GIFT_GET), 300);
 			Assert.Equal((int)(FRIEND_FLAG.FRIEND | FRIEND_FLAG.GIFT_GET), Flag("Chen"));
 
 			game.Do("click " + Row("Boris") + "/m_NoBtn", "click Boris/m_NoBtn");   // twice before the reply
-			Assert.Equal("This invitation no longer exists.", Tip(game));
+			Assert.Equal("This invitation no longer exists.", game.CloseTip());
 			string screen = game.Show();
 			Assert.Contains("m_TipLabel \"Invitations 1/15\"", screen);
 			Assert.Contains("m_InviteName \"Aria\"", screen);
@@ -235,13 +210,13 @@ public class FriendTests
 			game.Do("click Aria/m_DeleteBtn");   // a second confirmation for the same friend
 			Assert.Contains("m_Comment \"Remove Aria from your friends?\"", game.Show());
 			game.Do("click m_OKEvent");
-			Until(game, () => Flag("Aria") < 0);
+			game.WaitUntil(() => Flag("Aria") < 0, 300);
 			game.Do("click m_OKEvent");
-			Assert.Equal("That player is not your friend.", Tip(game));
+			Assert.Equal("That player is not your friend.", game.CloseTip());
 
 			Click(game, "Boris", "m_DeleteBtn");
 			game.Do("click m_OKEvent");
-			Until(game, () => Flag("Boris") < 0);
+			game.WaitUntil(() => Flag("Boris") < 0, 300);
 			string screen = game.Show();
 			Assert.Contains("m_TipLabel \"Friends 0/50\"", screen);
 			Assert.DoesNotContain("m_SearchEnterBtn", screen);   // the search box belongs to the suggestions tab
@@ -257,9 +232,9 @@ public class FriendTests
 			AcceptAriaAndBoris(game);
 			Assert.Contains("m_GiftBtn sprite=154", game.Show());
 			Click(game, "Aria", "m_GiftBtn");
-			Assert.Equal("Gift sent to Aria.", Tip(game));
+			Assert.Equal("Gift sent to Aria.", game.CloseTip());
 			Click(game, "Boris", "m_GiftBtn");
-			Assert.Equal("Gift sent to Boris.", Tip(game));
+			Assert.Equal("Gift sent to Boris.", game.CloseTip());
 			Assert.True(Flag("Boris").IsFlag((int)FRIEND_FLAG.GIFT_SEND));
 			Assert.Equal(0, GData.g_PlayerData.Get_SendFriendGiftNum());
 			Assert.DoesNotContain("m_GiftBtn sprite=154", game.Show());   // both now collect Aria's and Boris's gifts
@@ -273,19 +248,19 @@ public class FriendTests
 		{
 			AcceptAriaAndBoris(game);
 			Click(game, "Aria", "m_GiftBtn");
-			Tip(game);
+			game.CloseTip();
 			Click(game, "Aria", "m_GiftBtn");
-			Assert.Equal("You do not need AP now.", Tip(game));
+			Assert.Equal("You do not need AP now.", game.CloseTip());
 
-			SpendAP(game, 5);
+			game.SpendAP(5);
 			Click(game, "Aria", "m_GiftBtn");
-			Assert.Equal("Received 1 AP from Aria.", Tip(game));
+			Assert.Equal("Received 1 AP from Aria.", game.CloseTip());
 			Assert.Equal(GData.g_PlayerData.MaxAP - 4, GData.g_PlayerData.GetAP());
 			Assert.False(Flag("Aria").IsFlag((int)FRIEND_FLAG.GIFT_GET));
 			Click(game, "Boris", "m_GiftBtn");
-			Tip(game);
+			game.CloseTip();
 			Click(game, "Boris", "m_GiftBtn");
-			Assert.Equal("Received 1 AP from Boris.", Tip(game));
+			Assert.Equal("Received 1 AP from Boris.", game.CloseTip());
 			Assert.Equal(0, GData.g_PlayerData.Get_GetFriendGiftNum());
 			Assert.DoesNotContain("m_GiftBtn sprite=", game.Show());   // both buttons are spent for today
 		}
@@ -298,17 +273,17 @@ public class FriendTests
 		{
 			AcceptAriaAndBoris(game);
 			game.Do("click m_AutoGiftBtn");
-			Assert.Equal("Gifts exchanged. You got 0 AP.", Tip(game));
+			Assert.Equal("Gifts exchanged. You got 0 AP.", game.CloseTip());
 			Assert.Equal(2, GData.g_PlayerData.Get_GetFriendGiftNum());
 			game.Do("click m_AutoGiftBtn");
-			Assert.Equal("Your AP is full, gifts were not received.", Tip(game));
+			Assert.Equal("Your AP is full, gifts were not received.", game.CloseTip());
 
-			SpendAP(game, 5);
+			game.SpendAP(5);
 			game.Do("click m_AutoGiftBtn");
-			Assert.Equal("Gifts exchanged. You got 2 AP.", Tip(game));
+			Assert.Equal("Gifts exchanged. You got 2 AP.", game.CloseTip());
 			Assert.Equal(GData.g_PlayerData.MaxAP - 3, GData.g_PlayerData.GetAP());
 			game.Do("click m_AutoGiftBtn");
-			Assert.Equal("No gifts to send or receive.", Tip(game));
+			Assert.Equal("No gifts to send or receive.", game.CloseTip());
 		}
 	}
 
@@ -319,9 +294,9 @@ public class FriendTests
 		{
 			AcceptAriaAndBoris(game);
 			Click(game, "Aria", "m_BattleBtn");
-			Assert.Equal("Friend battles are not available yet.", Tip(game));
+			Assert.Equal("Friend battles are not available yet.", game.CloseTip());
 			Click(game, "Boris", "m_BattleBtn");
-			Assert.Equal("Friend battles are not available yet.", Tip(game));
+			Assert.Equal("Friend battles are not available yet.", game.CloseTip());
 		}
 	}
 
@@ -366,7 +341,7 @@ public class FriendTests
 			Assert.Equal("An invitation was already sent to Zed01.", Search(game, "Zed01"));
 
 			other.Send(new C2B_FriendInviteAllow() { lFriendAid = invite.lFriendAID });
-			Until(game, () => Flag("Zed01") == (int)FRIEND_FLAG.FRIEND);
+			game.WaitUntil(() => Flag("Zed01") == (int)FRIEND_FLAG.FRIEND, 300);
 			Assert.Equal((int)FRIEND_FLAG.FRIEND, Flag("Zed01"));
 			other.DisConnect();
 		}

@@ -1,10 +1,6 @@
 using System;
-using System.Collections;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Xml;
 using DEFINE;
 using SYRIVO.Network.Protocols;
 using UnityEngine;
@@ -19,9 +15,9 @@ public class ItemTests
 	{
 		var game = new GameSession();
 		game.LoginAsGuest(pName);
-		See(game, "MainWnd(Clone)/m_ItemBtn/m_EventBtn [click]");
+		game.AssertShows("MainWnd(Clone)/m_ItemBtn/m_EventBtn [click]");
 		game.Do("click MainWnd(Clone)/m_ItemBtn/m_EventBtn");
-		See(game, "ItemWnd(Clone)/m_ItemNum \"14/100\"");
+		game.AssertShows("ItemWnd(Clone)/m_ItemNum \"14/100\"");
 		return game;
 	}
 
@@ -35,27 +31,9 @@ public class ItemTests
 		return Regex.Match(screen, @"ItemWnd\(Clone\)/m_Grid/Obj\(Clone\)/m_Icon sprite=\S+:(\w+)").Groups[1].Value;
 	}
 
-	// What the screen shows once the server's reply has come (a reply may take a few frames).
-	static string See(GameSession game, string pText)
-	{
-		string screen = game.WaitFor(pText);
-		Assert.Contains(pText, screen);
-		return screen;
-	}
-
 	static DB_EQUIP_DATA Equip(uint uXID)
 	{
 		return GData.g_PlayerData.m_EquipDatas.Values.First(r => r.uXID == uXID);
-	}
-
-	// AP spent elsewhere (a battle): the full-AP time moves on in the server's and the client's records.
-	static void SpendAP(GameSession game, int nAP)
-	{
-		long lFull = DateTime.Now.Ticks + nAP * 1800000000L - 10000000L;
-		GData.g_PlayerData.GetAccountData.lFullAPTime = lFull;
-		var players = (IDictionary)typeof(GameServerStandIn.Server).GetField("m_Players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
-		foreach (GameServerStandIn.Player player in players.Values)
-			player.m_Account.lFullAPTime = lFull;
 	}
 
 	[Fact]
@@ -64,9 +42,9 @@ public class ItemTests
 		using (var game = OpenItems("Sell01"))
 		{
 			game.Do("click " + Grid(11), "click m_SellItemBtn", "wait 1", "press m_AddBtn 1.2", "click m_OKBtn", "wait 1");
-			See(game, "GetTipObj(Clone)/m_GetCount \"x100\"");
+			game.AssertShows("GetTipObj(Clone)/m_GetCount \"x100\"");
 			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click " + Grid(11), "click m_SellItemBtn", "wait 1", "click m_OKBtn", "wait 1");
-			Assert.Contains("ItemWnd(Clone)/m_ItemNum \"13/100\"", See(game, "ResourcesWnd(Clone)/m_Steel \"5150\""));
+			Assert.Contains("ItemWnd(Clone)/m_ItemNum \"13/100\"", game.AssertShows("ResourcesWnd(Clone)/m_Steel \"5150\""));
 			Assert.Equal(0, GData.g_PlayerData.GetItemNum(10));
 			Assert.Equal(4, GData.g_PlayerData.GetItemNum(100001));
 		}
@@ -78,28 +56,28 @@ public class ItemTests
 		using (var game = OpenItems("Use01"))
 		{
 			game.Do("click " + Grid(1), "click m_UseItemBtn", "wait 1", "click m_OKBtn", "wait 1");
-			See(game, "TipWnd(Clone)/m_Comment \"Your AP would exceed the limit.\"");
-			SpendAP(game, 20);
+			game.AssertShows("TipWnd(Clone)/m_Comment \"Your AP would exceed the limit.\"");
+			game.SpendAP(20);
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click m_UseItemBtn", "wait 1", "click m_OKBtn", "wait 1");
-			See(game, "TipWnd(Clone)/m_Comment \"Used 1 Field Ration: got 10AP.\"");
+			game.AssertShows("TipWnd(Clone)/m_Comment \"Used 1 Field Ration: got 10AP.\"");
 			Assert.Equal(50, GData.g_PlayerData.GetAP());
 
 			// 12 ration fragments, 5 a use
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click " + Grid(3), "click m_UseItemBtn", "wait 1", "press m_AddBtn 1", "click m_OKBtn", "wait 1");
-			See(game, "TipWnd(Clone)/m_Comment \"Not enough items.\"");
+			game.AssertShows("TipWnd(Clone)/m_Comment \"Not enough items.\"");
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click m_UseItemBtn", "wait 1", "press m_AddBtn 0.1", "click m_OKBtn", "wait 1");
-			See(game, "GetTipObj(Clone)/m_ObjName \"[2f9637]Combat Ration\"");
+			game.AssertShows("GetTipObj(Clone)/m_ObjName \"[2f9637]Combat Ration\"");
 			Assert.Equal(4, GData.g_PlayerData.GetItemNum(110002));
 			Assert.Equal(2, GData.g_PlayerData.GetItemNum(130002));
 
 			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click " + Grid(4), "click m_UseItemBtn", "wait 1", "click m_OKBtn", "wait 1");
-			See(game, "GetTipWnd(Clone)/m_Title \"Rewards");
+			game.AssertShows("GetTipWnd(Clone)/m_Title \"Rewards");
 			Assert.Equal(1, GData.g_PlayerData.GetItemNum(150001));
 
 			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click " + Grid(6), "click m_UseItemBtn", "wait 1", "click m_OKBtn", "wait 1");
-			See(game, "MechTipWnd(Clone)/m_MechName \"Walker\"");
+			game.AssertShows("MechTipWnd(Clone)/m_MechName \"Walker\"");
 			game.Do("click MechTipWnd(Clone)/m_Event", "wait 1", "press GetTipObj(Clone)/m_ObjPos/Obj(Clone)/m_EventBtn 0.5");
-			See(game, "DetailedItemTipWnd(Clone)/m_NameLabel \"Walker\"");
+			game.AssertShows("DetailedItemTipWnd(Clone)/m_NameLabel \"Walker\"");
 			Assert.Equal(5, GData.g_PlayerData.m_MechDatas.Count);
 			Assert.Equal(1, GData.g_PlayerData.GetItemNum(180001));
 		}
@@ -111,17 +89,17 @@ public class ItemTests
 		using (var game = OpenItems("Equip01"))
 		{
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#2", "wait 1", "click " + Grid(11), "click m_SellEquipBtn", "wait 1");
-			See(game, "TipWnd(Clone)/m_Comment \"This equipment is in use.\"");
+			game.AssertShows("TipWnd(Clone)/m_Comment \"This equipment is in use.\"");
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click " + Grid(5), "click m_SellEquipBtn", "wait 1");
-			See(game, "GetTipObj(Clone)/m_GetCount \"x100\"");
+			game.AssertShows("GetTipObj(Clone)/m_GetCount \"x100\"");
 			Assert.Equal(20, GData.g_PlayerData.m_EquipDatas.Count);
 			Assert.Equal(5100, GData.g_PlayerData.GetSteel());
 
 			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click " + Grid(3), "click m_LockEquipBtn", "wait 1", "click m_SellEquipBtn", "wait 1");
-			Assert.Contains("ItemWnd(Clone)/m_unLockEquipBtn [click]", See(game, "TipWnd(Clone)/m_Comment \"This equipment is locked.\""));
+			Assert.Contains("ItemWnd(Clone)/m_unLockEquipBtn [click]", game.AssertShows("TipWnd(Clone)/m_Comment \"This equipment is locked.\""));
 			Assert.Equal((int)EQUIP_FLAG.LOCK, Equip(2103).nFlag & (int)EQUIP_FLAG.LOCK);
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click m_unLockEquipBtn", "wait 1");
-			See(game, "ItemWnd(Clone)/m_LockEquipBtn [click]");
+			game.AssertShows("ItemWnd(Clone)/m_LockEquipBtn [click]");
 			Assert.Equal(0, Equip(2103).nFlag & (int)EQUIP_FLAG.LOCK);
 		}
 	}
@@ -133,9 +111,9 @@ public class ItemTests
 		{
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#2", "wait 1", "click " + Grid(3), "click m_LockEquipBtn", "wait 1", "click m_PluralSellBtn", "wait 1",
 				"click m_BtnObjList0", "click m_BtnObjList1", "click m_BtnObjList2", "click PluralSellWnd(Clone)/m_OKBtn", "wait 1");
-			See(game, "YesNoWnd(Clone)/m_Comment \"Sell all selected equipment, rare pieces included?\"");
+			game.AssertShows("YesNoWnd(Clone)/m_Comment \"Sell all selected equipment, rare pieces included?\"");
 			game.Do("click YesNoWnd(Clone)/m_OKEvent", "wait 1");
-			See(game, "GetTipObj(Clone)/m_GetCount \"x500\"");
+			game.AssertShows("GetTipObj(Clone)/m_GetCount \"x500\"");
 			Assert.Equal(18, GData.g_PlayerData.m_EquipDatas.Count);
 			Assert.Single(GData.g_PlayerData.m_EquipDatas.Values, r => r.uXID == 2101);
 			Assert.DoesNotContain(GData.g_PlayerData.m_EquipDatas.Values, r => r.uXID == 2102);
@@ -164,9 +142,9 @@ public class ItemTests
 		using (var game = OpenItems("Browse01"))
 		{
 			game.Do("press " + Grid(1) + " 0.5");
-			See(game, "ItemTipWnd(Clone)/m_NameLabel \"Field Ration\"");
+			game.AssertShows("ItemTipWnd(Clone)/m_NameLabel \"Field Ration\"");
 			game.Do("click ItemTipWnd(Clone)/m_Event", "press " + Grid(7) + " 0.5");
-			See(game, "DesignTipWnd(Clone)/m_EquipName \"Advanced Rifle\"");
+			game.AssertShows("DesignTipWnd(Clone)/m_EquipName \"Advanced Rifle\"");
 
 			game.Do("click DesignTipWnd(Clone)/m_CloseBtn", "click WndTypeObj(Clone)/m_EventBtn#2", "wait 1", "click m_RightPage");
 			string screen = game.Show();
@@ -176,21 +154,15 @@ public class ItemTests
 			Assert.Equal("e2501", FirstIcon(game.Show()));
 			Assert.Equal((int)EQ_ITEM_ARRANGE.SEAT, PlayerPrefs.GetInt("eq_arrange" + PlayerPrefs.GetInt("server_id", 0)));
 			game.Do("press " + Grid(1) + " 0.5");
-			See(game, "EquipTipWnd(Clone)/m_NameLabel");
+			game.AssertShows("EquipTipWnd(Clone)/m_NameLabel");
 		}
-	}
-
-	static ClientPlayerDataCache ReadTables()
-	{
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(File.OpenText(Path.Combine(AppContext.BaseDirectory, "Resources/setting/" + f + ".xml")));
-		GameDataReader.XmlData.ReadXmlData();
-		return new ClientPlayerDataCache();
 	}
 
 	[Fact]
 	public void UseCheckKeepsToTheApCapTheFragmentSetsAndTheUsableKinds()
 	{
-		var player = ReadTables();
+		GameSession.ReadTables();
+		var player = new ClientPlayerDataCache();
 		player.UpdateData(new DB_ACCOUNT_DATA() { lFullAPTime = DateTime.Now.Ticks + 10 * 1800000000L - 10000000L });
 		player.LoadData(new DB_ITEM_DATA() { uXID = 110001, nNum = 3 }, new DB_ITEM_DATA() { uXID = 130002, nNum = 12 },
 			new DB_ITEM_DATA() { uXID = 100011, nNum = 1 }, new DB_ITEM_DATA() { uXID = 180001, nNum = 60 });
@@ -207,7 +179,8 @@ public class ItemTests
 	[Fact]
 	public void SellLockAndSeenChecksRefuseWhatThePlayerCannotDo()
 	{
-		var player = ReadTables();
+		GameSession.ReadTables();
+		var player = new ClientPlayerDataCache();
 		player.LoadData(new DB_TEAM_DATA() { lSystemID = new long[] { 1, 0, 0 } });
 		player.LoadData(new DB_EQUIP_DATA() { lUID = 1, uXID = 2101 }, new DB_EQUIP_DATA() { lUID = 2, uXID = 2102, nFlag = (int)EQUIP_FLAG.LOCK },
 			new DB_EQUIP_DATA() { lUID = 3, uXID = 2103 }, new DB_EQUIP_DATA() { lUID = 4, uXID = 2301 });

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Xml;
 using DEFINE;
 using SYRIVO.Network.ProBase;
 using SYRIVO.Network.Protocols;
@@ -15,24 +13,6 @@ public class MainTests
 	{
 		game.Server.m_TimeAhead += time;
 		GData.g_PlayerData.SetServerTimeTicks(DateTime.Now.Ticks + game.Server.m_TimeAhead.Ticks);
-	}
-
-	// A click on one of several same-named objects, which the text player's paths cannot tell apart.
-	static void Click(GeneralObj obj, string pField = null)
-	{
-		GameObject go = pField == null ? obj.gameObject : (GameObject)obj.GetType().GetField(pField).GetValue(obj);
-		UIEventListener.Get(go).onClick(go);
-	}
-
-	// Runs the commands, then steps frames until the screen shows the text (a reply may take some frames); the screen.
-	static string Shows(GameSession game, string pText, params string[] commands)
-	{
-		game.Do(commands);
-		string screen = game.Show();
-		for (int i = 0; i < 30 && !screen.Contains(pText); i++)
-			screen = game.Do("wait 0.2", "show");
-		Assert.Contains(pText, screen);
-		return screen;
 	}
 
 	static DB_ACCOUNT_DATA Account
@@ -73,24 +53,24 @@ public class MainTests
 
 			// Back on the main screen for the first time today, the sign-in window opens by itself (tip 316).
 			game.Do("click m_QuestBtn/m_EventBtn");
-			Shows(game, "m_MainPanel/QuestWnd(Clone)");
+			game.AssertShows("m_MainPanel/QuestWnd(Clone)");
 			game.Do("click ReturnBtn(Clone)");
-			Shows(game, "m_Comment \"Today's sign-in reward is ready!\"");
+			game.AssertShows("m_Comment \"Today's sign-in reward is ready!\"");
 			Assert.NotNull(GeneralWnd<DailyGiftWnd>.g_Self);
 			game.Do("click m_OKEvent", "click DailyGiftWnd(Clone)/m_CloseBtn");
 			foreach (var button in new[] { ("Exchange", "ExchangeWnd"), ("Mech", "MechWnd"), ("Battle", "MapWnd"), ("Item", "ItemWnd"),
 				("Soldier", "SoldierChoiceWnd"), ("Equip", "EquipWnd"), ("Gashapon", "GashaponWnd") })
 			{
 				game.Do("click m_" + button.Item1 + "Btn/m_EventBtn");
-				Shows(game, "m_MainPanel/" + button.Item2 + "(Clone)");
+				game.AssertShows("m_MainPanel/" + button.Item2 + "(Clone)");
 				game.Do("click ReturnBtn(Clone)");
-				Shows(game, "MainWnd(Clone)/m_QuestBtn");
+				game.AssertShows("MainWnd(Clone)/m_QuestBtn");
 			}
-			Shows(game, "m_Comment \"Finish the quest Research Lab first.\"", "click m_TechBtn/m_EventBtn");
+			game.AssertShows("m_Comment \"Finish the quest Research Lab first.\"", "click m_TechBtn/m_EventBtn");
 			game.Do("click m_OKEvent");
 			foreach (var button in new[] { ("m_GifttBoxBtn", "GiftBoxWnd"), ("m_SettingBtn", "SettingWnd"), ("m_FriendBtn", "FriendWnd"),
 				("m_DailyGiftBtn", "DailyGiftWnd"), ("m_BuyApBtn0", "ApWnd"), ("m_BuyCoinBtn", "BuyCoinWnd"), ("m_HeadBtn", "HeadChoiceWnd") })
-				Shows(game, "m_MainPanel/" + button.Item2 + "(Clone)", "click " + button.Item1);
+				game.AssertShows("m_MainPanel/" + button.Item2 + "(Clone)", "click " + button.Item1);
 		}
 	}
 
@@ -100,16 +80,16 @@ public class MainTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
-			Shows(game, "m_Comment \"The online gift is not ready yet.\"", "click m_OnlineGiftBtn");
+			game.AssertShows("m_Comment \"The online gift is not ready yet.\"", "click m_OnlineGiftBtn");
 			game.Do("click m_OKEvent");
 			Ahead(game, TimeSpan.FromSeconds(60));
 			int nRations = GData.g_PlayerData.GetItemNum(110001);
 
-			Shows(game, "m_ObjName \"Field Ration\"", "click m_OnlineGiftBtn");
-			Assert.Contains("m_Icon sprite=ResDATA/ICON/icon:i901", Shows(game, "m_OnlineGiftLabel \"00:04:5"));   // the second gift waits 300 s
+			game.AssertShows("m_ObjName \"Field Ration\"", "click m_OnlineGiftBtn");
+			Assert.Contains("m_Icon sprite=ResDATA/ICON/icon:i901", game.AssertShows("m_OnlineGiftLabel \"00:04:5"));   // the second gift waits 300 s
 			Assert.Equal(1, Account.onlineGiftNum);
 			Assert.Equal(nRations + 1, GData.g_PlayerData.GetItemNum(110001));
-			Shows(game, "not ready yet", "click m_OKBtn", "click m_OnlineGiftBtn");
+			game.AssertShows("not ready yet", "click m_OKBtn", "click m_OnlineGiftBtn");
 		}
 	}
 
@@ -124,16 +104,16 @@ public class MainTests
 			var month = GameDataReader._DAILY_GIFT_.GetData((uint)GData.g_PlayerData.GetTime().Month);
 			int nHeld = GData.g_PlayerData.GetItemNum(month.g_DayGift[1].Key);
 			game.Do("click m_DailyGiftBtn", "wait 1");
-			Shows(game, "m_Comment \"Claim today's sign-in reward first.\"", "click m_BuyDailyGiftBtn", "click m_OKEvent");
+			game.AssertShows("m_Comment \"Claim today's sign-in reward first.\"", "click m_BuyDailyGiftBtn", "click m_OKEvent");
 
-			string screen = Shows(game, "m_Comment \"You got " + GameDataReader._ITEM_.GetData(month.g_DayGift[1].Key).pName + ".\"",
+			string screen = game.AssertShows("m_Comment \"You got " + GameDataReader._ITEM_.GetData(month.g_DayGift[1].Key).pName + ".\"",
 				"click m_OKEvent", "click DailyGiftWnd(Clone)/m_Grid/Obj(Clone)/m_EventBtn");
 			Assert.Contains("m_DailyGiftNum \"Signed in 1 days this month\"", screen);
 			Assert.Equal(nHeld + month.g_DayGift[1].Value, GData.g_PlayerData.GetItemNum(month.g_DayGift[1].Key));
 			Assert.Equal(GData.g_PlayerData.GetTime().Date.Ticks, Account.lDailyGiftDate);
 
-			Shows(game, "m_Comment \"Buy a missed sign-in for 20 coins?\"", "click m_OKEvent", "click m_BuyDailyGiftBtn");
-			screen = Shows(game, "m_DailyGiftNum \"Signed in 2 days this month\"", "click m_OKEvent");
+			game.AssertShows("m_Comment \"Buy a missed sign-in for 20 coins?\"", "click m_OKEvent", "click m_BuyDailyGiftBtn");
+			screen = game.AssertShows("m_DailyGiftNum \"Signed in 2 days this month\"", "click m_OKEvent");
 			Assert.Contains("m_MainPoint \"80\"", screen);
 			Assert.Equal(2, Account.nDailyGiftNum);
 			Assert.Equal(80, GData.g_PlayerData.GetPoint());
@@ -149,18 +129,18 @@ public class MainTests
 			int nEquips = GData.g_PlayerData.GetEquipDatas().Length, nRations = GData.g_PlayerData.GetItemNum(110002);
 			game.Do("click m_GifttBoxBtn", "wait 1");
 			Assert.Equal(3, GeneralWnd<GiftBoxWnd>.g_Self.m_GiftList.Count);
-			string screen = Shows(game, "m_ObjName \"[2f9637]Combat Ration\"", "click m_GetBtn");
+			string screen = game.AssertShows("m_ObjName \"[2f9637]Combat Ration\"", "click m_GetBtn");
 			Assert.Contains("m_GetCount \"x3\"", screen);
 			Assert.Equal(nRations + 3, GData.g_PlayerData.GetItemNum(110002));
 			Assert.Equal(2, GData.g_PlayerData.GetGiftBoxDatas().Length);
 
 			// The launch bonus lasts three days: claiming all after that is refused until the box is opened again.
 			Ahead(game, TimeSpan.FromDays(4));
-			Shows(game, "m_Comment \"Data error. Please try again.\"", "click m_OKBtn", "click m_GetAllItemBtn");
+			game.AssertShows("m_Comment \"Data error. Please try again.\"", "click m_OKBtn", "click m_GetAllItemBtn");
 			game.Do("click m_OKEvent", "click GiftBoxWnd(Clone)/m_CloseBtn", "click m_GifttBoxBtn", "wait 1");
 			Assert.Single(GeneralWnd<GiftBoxWnd>.g_Self.m_GiftList);
-			Shows(game, "m_MechName \"Improved Scout Core\"", "click m_GetAllItemBtn");
-			Shows(game, "m_ObjName \"[2f9637]Improved Scout Core\"", "click m_Event");
+			game.AssertShows("m_MechName \"Improved Scout Core\"", "click m_GetAllItemBtn");
+			game.AssertShows("m_ObjName \"[2f9637]Improved Scout Core\"", "click m_Event");
 			Assert.Equal(nEquips + 1, GData.g_PlayerData.GetEquipDatas().Length);
 			Assert.Empty(GeneralWnd<GiftBoxWnd>.g_Self.m_GiftList);
 		}
@@ -175,7 +155,7 @@ public class MainTests
 			game.Do("click m_SettingBtn", "wait 1", "click SettingWnd(Clone)/m_ExchangeBtn");
 			Action<string, string> redeem = (code, tip) =>
 			{
-				Shows(game, "m_Comment \"" + tip + "\"", "type m_SerialNumber " + code, "click SettingWnd(Clone)/m_OKBtn");
+				game.AssertShows("m_Comment \"" + tip + "\"", "type m_SerialNumber " + code, "click SettingWnd(Clone)/m_OKBtn");
 				game.Do("click m_OKEvent");
 			};
 			redeem("WELCOME-1", "Serial numbers use letters and numbers only.");
@@ -185,7 +165,7 @@ public class MainTests
 			redeem("NOSUCHCODE", "That serial number does not exist.");
 			Assert.Equal(new[] { "Serial code FRONTIER", "Serial code WELCOME" },
 				GData.g_PlayerData.GetGiftBoxDatas().Select(r => r.pContent).Where(r => r.StartsWith("Serial")).OrderBy(r => r));
-			Shows(game, "m_Content \"Serial code FRONTIER\"", "click SettingWnd(Clone)/m_CloseBtn", "click m_GifttBoxBtn");
+			game.AssertShows("m_Content \"Serial code FRONTIER\"", "click SettingWnd(Clone)/m_CloseBtn", "click m_GifttBoxBtn");
 		}
 	}
 
@@ -195,12 +175,12 @@ public class MainTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
-			Shows(game, "m_HeadIcon sprite=ResDATA/SOLDIER/s101:head", "click m_HeadBtn", "wait 1", "click HeadChoiceWnd(Clone)/m_Grid/SoldierObj(Clone)");
+			game.AssertShows("m_HeadIcon sprite=ResDATA/SOLDIER/s101:head", "click m_HeadBtn", "wait 1", "click HeadChoiceWnd(Clone)/m_Grid/SoldierObj(Clone)");
 			Assert.Equal("s101", Account.HeadPic);
-			Shows(game, "m_Comment \"That is already your portrait.\"", "click m_HeadBtn", "wait 1", "click HeadChoiceWnd(Clone)/m_Grid/SoldierObj(Clone)");
+			game.AssertShows("m_Comment \"That is already your portrait.\"", "click m_HeadBtn", "wait 1", "click HeadChoiceWnd(Clone)/m_Grid/SoldierObj(Clone)");
 			game.Do("click m_OKEvent");
-			Click(GeneralWnd<HeadChoiceWnd>.g_Self.m_Grid.GetComponentsInChildren<SoldierObj>()[1]);
-			Shows(game, "m_HeadIcon sprite=ResDATA/SOLDIER/2:head");
+			game.Click(GeneralWnd<HeadChoiceWnd>.g_Self.m_Grid.GetComponentsInChildren<SoldierObj>()[1].gameObject);
+			game.AssertShows("m_HeadIcon sprite=ResDATA/SOLDIER/2:head");
 			Assert.Equal("2", Account.HeadPic);
 			Assert.True(GeneralWnd<HeadChoiceWnd>.g_Self == null);
 		}
@@ -214,21 +194,21 @@ public class MainTests
 			game.LoginAsGuest("Rex01");
 			DB_TEAM_DATA team = GData.g_PlayerData.GetTeam(0);
 			int nScore = GData.g_PlayerData.GetEquipRankScore(team.lAFSID, team.lWeaponID, team.lEngineID, team.lArmorID, team.lSystemID, team.lSoldierID);
-			string screen = Shows(game, "m_Name1st \"Falcon\"", "click m_RankingBtn/m_EventBtn");
+			string screen = game.AssertShows("m_Name1st \"Falcon\"", "click m_RankingBtn/m_EventBtn");
 			Assert.Contains("m_Name2snd \"Rex01\"", screen);
 			Assert.Contains("m_Name3trd \"Nomad\"", screen);
 			Assert.Contains("m_MyRank \"2\"", screen);
 			Assert.Contains("m_MyScore \"" + nScore + "\"", screen);
-			Shows(game, "m_Comment \"Armament ranking:", "click m_RuleBtn");
+			game.AssertShows("m_Comment \"Armament ranking:", "click m_RuleBtn");
 
 			game.Do("click RankRuleWnd(Clone)/m_CloseBtn");
-			Click(GeneralWnd<RankingWnd>.g_Self.m_WndTypeTransform.GetComponentsInChildren<WndTypeObj>()[1], "m_EventBtn");
-			screen = Shows(game, "m_Score \"Score 300\"");
+			game.Click(GeneralWnd<RankingWnd>.g_Self.m_WndTypeTransform.GetComponentsInChildren<WndTypeObj>()[1].m_EventBtn);
+			screen = game.AssertShows("m_Score \"Score 300\"");
 			Assert.Contains("m_Name1st \"Falcon\"", screen);
 			Assert.Contains("m_MyRank \"3\"", screen);
 			Assert.Contains("m_MyScore \"0\"", screen);
-			Shows(game, "m_Comment \"Campaign ranking:", "click m_RuleBtn");
-			Shows(game, "MainWnd(Clone)", "click RankRuleWnd(Clone)/m_CloseBtn", "click ReturnBtn(Clone)");
+			game.AssertShows("m_Comment \"Campaign ranking:", "click m_RuleBtn");
+			game.AssertShows("MainWnd(Clone)", "click RankRuleWnd(Clone)/m_CloseBtn", "click ReturnBtn(Clone)");
 		}
 	}
 
@@ -241,15 +221,15 @@ public class MainTests
 			game.Do("click m_SettingBtn", "wait 1");
 			SettingObj[] switches = GeneralWnd<SettingWnd>.g_Self.m_Grid.GetComponentsInChildren<SettingObj>();
 			foreach (SettingObj row in switches)
-				Click(row, "m_Switch");
+				game.Click(row.m_Switch);
 			Assert.Equal(new[] { "OFF", "OFF", "OFF" }, switches.Select(r => r.m_SwitchLabel.text));
 			Assert.Equal(new[] { 1, 1, 1 }, new[] { "bOpenBGM", "bOpenSound", "bOpenParticle" }.Select(r => PlayerPrefs.GetInt(r, 0)));
-			Click(switches[0], "m_Switch");
+			game.Click(switches[0].m_Switch);
 			Assert.Equal("091 ON", switches[0].m_Icon.spriteName + " " + switches[0].m_SwitchLabel.text);
 			Assert.Equal(0, PlayerPrefs.GetInt("bOpenBGM", 0));
 
-			Shows(game, "m_ContentTitle \"Welcome, Commander\"", "click m_AnnouncementBtn");
-			Click(GeneralWnd<AnnouncementWnd>.g_Self.m_Grid_AnnObj.GetComponentsInChildren<AnnObj>()[1], "m_EventBtn");
+			game.AssertShows("m_ContentTitle \"Welcome, Commander\"", "click m_AnnouncementBtn");
+			game.Click(GeneralWnd<AnnouncementWnd>.g_Self.m_Grid_AnnObj.GetComponentsInChildren<AnnObj>()[1].m_EventBtn);
 			Assert.Contains("m_ContentTitle \"Login event\"", game.Show());
 		}
 	}
@@ -260,7 +240,7 @@ public class MainTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest();
-			Action<ProtocolBase, string> send = (p, tip) => { TalvoviaTool.Send(p); Shows(game, tip); game.Do("click m_OKEvent", "wait 1"); };
+			Action<ProtocolBase, string> send = (p, tip) => { TalvoviaTool.Send(p); game.AssertShows(tip); game.Do("click m_OKEvent", "wait 1"); };
 			send(new C2B_OnlineGift(), "not ready yet");
 			send(new C2B_BuyDailyGift(), "Claim today's sign-in reward first.");
 			send(new C2B_GetGift() { lUIDs = new long[] { -1 } }, "Data error");
@@ -273,8 +253,7 @@ public class MainTests
 	// A player on the 15th of a month at noon with 20 points, one soldier and the online gift's timer 59 s old.
 	static ClientPlayerDataCache NewPlayer()
 	{
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(File.OpenText(Path.Combine(AppContext.BaseDirectory, "Resources/setting/" + f + ".xml")));
-		GameDataReader.XmlData.ReadXmlData();
+		GameSession.ReadTables();
 		var player = new ClientPlayerDataCache();
 		player.SetServerTimeTicks(new DateTime(2026, 3, 15, 12, 0, 0).Ticks);
 		player.UpdateData(new DB_ACCOUNT_DATA() { nFreePoint = 20, onlineGiftTime = player.GetTime().AddSeconds(-59).Ticks });

@@ -1,12 +1,8 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Xml;
 using DEFINE;
-using GameDataReader;
 using GameServerStandIn;
 using SYRIVO.Network;
 using SYRIVO.Network.ProBase;
@@ -15,18 +11,11 @@ using Xunit;
 
 public class QuestTests
 {
-	// The player's records kept by the server stand-in.
-	static Player Me(GameSession game)
-	{
-		var players = (Dictionary<long, Player>)typeof(Server).GetField("m_Players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
-		return players[GData.g_PlayerData.GetAccountData.lAID];
-	}
-
 	// A stage cleared in both records, as a won battle (another area's job) leaves it.
 	static void ClearStage(GameSession game, uint uStage)
 	{
 		var stage = new DB_STAGE_DATA { lAid = GData.g_PlayerData.GetAccountData.lAID, uXID = uStage, nTotalTimes = 1 };
-		Me(game).m_Stages.Add(stage);
+		game.ServerPlayer.m_Stages.Add(stage);
 		GData.g_PlayerData.UpdateData(stage);
 	}
 
@@ -35,31 +24,22 @@ public class QuestTests
 	{
 		var game = new GameSession();
 		game.Do("click m_QuickLoginBtn");
-		WaitFor(game, s => s.Contains("CreateRoleWnd(Clone)/m_InputName"));
+		game.WaitFor("CreateRoleWnd(Clone)/m_InputName", 20);
 		game.Do("type m_InputName Tester01", "click m_DecideBtn");
-		WaitFor(game, s => s.Contains("TipWnd(Clone)/m_OKEvent"));
+		game.WaitFor("TipWnd(Clone)/m_OKEvent", 20);
 		game.Do("click m_OKEvent");
-		WaitFor(game, s => s.Contains("YesNoWnd(Clone)/m_CancelEvent"));
+		game.WaitFor("YesNoWnd(Clone)/m_CancelEvent", 20);
 		game.Do("click m_CancelEvent");
-		WaitFor(game, s => (GData.g_PlayerData.GetAccountData.lFlag & 511) == 511 && s.Contains("MainWnd(Clone)/m_QuestBtn"));
+		game.WaitFor(s => (GData.g_PlayerData.GetAccountData.lFlag & 511) == 511 && s.Contains("MainWnd(Clone)/m_QuestBtn"), 20);
 		foreach (uint uStage in stages)
 			ClearStage(game, uStage);
 		return game;
 	}
 
-	// Steps frames until done (replies and a draw's random laps take varying frames); the screen then.
-	static string WaitFor(GameSession game, Func<string, bool> done)
-	{
-		string screen = game.Show();
-		for (int i = 0; i < 40 && !done(screen); i++)
-			screen = game.Do("wait 0.5", "show");
-		return screen;
-	}
-
 	static string OpenRationBoard(GameSession game)
 	{
 		game.Do("click m_QuestBtn/m_EventBtn", "wait 2", "click QuestObj(Clone)/m_Button#2");
-		return WaitFor(game, s => s.Contains("RationArea(Clone)/m_Title"));
+		return game.WaitFor("RationArea(Clone)/m_Title", 20);
 	}
 
 	[Fact]
@@ -80,7 +60,7 @@ public class QuestTests
 
 			int nSteel = GData.g_PlayerData.GetSteel(), nBlueprints = GData.g_PlayerData.GetItemNum(140001);
 			game.Do("click QuestObj(Clone)/m_Button#1");
-			screen = WaitFor(game, s => s.Contains("TalkWnd(Clone)/m_Comment \""));
+			screen = game.WaitFor("TalkWnd(Clone)/m_Comment \"", 20);
 			Assert.Equal(nSteel + 1000, GData.g_PlayerData.GetSteel());
 			Assert.Equal(nBlueprints + 1, GData.g_PlayerData.GetItemNum(140001));
 			Assert.NotNull(GData.g_PlayerData.GetLogQuest(1001));
@@ -112,13 +92,13 @@ public class QuestTests
 			Assert.Contains("m_Comment \"Reset the ration board for 20 coins?\"", game.Do("click m_ResetBtn", "wait 1", "show"));
 			DB_DRAWRECORD_DATA dealt = GData.g_PlayerData.m_DrawCardRecordDatas[2];
 			game.Do("click YesNoWnd(Clone)/m_OKEvent");
-			WaitFor(game, s => GData.g_PlayerData.m_DrawCardRecordDatas[2] != dealt);
+			game.WaitFor(s => GData.g_PlayerData.m_DrawCardRecordDatas[2] != dealt, 20);
 			Assert.Equal(80, GData.g_PlayerData.GetPoint());
 
 			// Group 1's time runs out while page 2 shows: turning back to it deals it anew.
-			GData.g_PlayerData.m_DrawCardRecordDatas[1].lUpdateTime = Me(game).m_DrawRecords.Find(r => r.cType == 1).lUpdateTime = DateTime.Now.Ticks;
+			GData.g_PlayerData.m_DrawCardRecordDatas[1].lUpdateTime = game.ServerPlayer.m_DrawRecords.Find(r => r.cType == 1).lUpdateTime = DateTime.Now.Ticks;
 			game.Do("drag m_ChangePageBtn 20 0");
-			screen = WaitFor(game, s => GData.g_PlayerData.GetDrawRecord(1).lUpdateTime > DateTime.Now.Ticks && s.Contains("RationArea(Clone)/m_Title \"Field Rations\""));
+			screen = game.WaitFor(s => GData.g_PlayerData.GetDrawRecord(1).lUpdateTime > DateTime.Now.Ticks && s.Contains("RationArea(Clone)/m_Title \"Field Rations\""), 20);
 			Assert.True(GData.g_PlayerData.GetDrawRecord(1).lUpdateTime > DateTime.Now.Ticks);
 			Assert.Contains("RationArea(Clone)/m_Title \"Field Rations\"", screen);
 		}
@@ -135,7 +115,7 @@ public class QuestTests
 			for (int n = 1; n <= 3; n++)
 			{
 				game.Do("drag m_DrawBtn 0 -20");
-				screen = WaitFor(game, s => GData.g_PlayerData.GetDrawRecord(1).nDrawIndexs.Length == n && s.Contains("RationWnd(Clone)/m_TweenPos3"));
+				screen = game.WaitFor(s => GData.g_PlayerData.GetDrawRecord(1).nDrawIndexs.Length == n && s.Contains("RationWnd(Clone)/m_TweenPos3"), 20);
 			}
 			DB_DRAWRECORD_DATA record = GData.g_PlayerData.GetDrawRecord(1);
 			Assert.Equal(3, record.nDrawIndexs.Distinct().Count());
@@ -150,7 +130,7 @@ public class QuestTests
 			screen = game.Do("click TipWnd(Clone)/m_OKEvent", "wait 1", "click m_ResetBtn", "wait 1", "show");
 			Assert.Contains("m_Comment \"Reset the ration board for 500 steel?\"", screen);
 			game.Do("click YesNoWnd(Clone)/m_OKEvent");
-			screen = WaitFor(game, s => s.Contains("RationArea(Clone)/m_RemainingNum \"3\""));
+			screen = game.WaitFor("RationArea(Clone)/m_RemainingNum \"3\"", 20);
 			Assert.Equal(nSteel - 500, GData.g_PlayerData.GetSteel());
 			Assert.Empty(GData.g_PlayerData.GetDrawRecord(1).nDrawIndexs);
 			Assert.Contains("RationArea(Clone)/m_RemainingNum \"3\"", screen);
@@ -162,12 +142,12 @@ public class QuestTests
 	static int Draw(GameSession game, string pButton)
 	{
 		game.Do("click " + pButton, "wait 1", "click YesNoWnd(Clone)/m_OKEvent", "wait 2");
-		string screen = WaitFor(game, s =>
+		string screen = game.WaitFor(s =>
 		{
 			if (s.Contains("MechTipWnd(Clone)/m_Event"))
 				game.Do("click MechTipWnd(Clone)/m_Event");
 			return s.Contains("DoGashaponWnd(Clone)") && GeneralWnd<DoGashaponWnd>.g_Self.m_Done;
-		});
+		}, 20);
 		return Regex.Matches(screen, "DoGashaponWnd\\(Clone\\)/m_Grid/Obj\\(Clone\\)(#[0-9]+)?/ObjText\\(Clone\\) \"").Count;
 	}
 
@@ -192,7 +172,7 @@ public class QuestTests
 			Assert.Equal(4000, GData.g_PlayerData.GetSteel());
 
 			Assert.Contains("m_Comment \"Not enough steel.\"", game.Do("click OKBtn", "wait 2", "click TenCostBtn", "wait 1", "click YesNoWnd(Clone)/m_OKEvent", "wait 1", "show"));
-			Me(game).m_Account.nSteel = GData.g_PlayerData.m_AccountData.nSteel = 10000;  // steel from play elsewhere
+			game.ServerPlayer.m_Account.nSteel = GData.g_PlayerData.m_AccountData.nSteel = 10000;  // steel from play elsewhere
 			game.Do("click TipWnd(Clone)/m_OKEvent", "wait 1");
 			Assert.Equal(10, Draw(game, "TenCostBtn"));
 			Assert.Equal(1000, GData.g_PlayerData.GetSteel());
@@ -229,8 +209,7 @@ public class QuestTests
 	// A player's records as the checks read them, with the game's tables.
 	static ClientPlayerDataCache Cache(int nSteel, int nPoint)
 	{
-		XmlData.GetXmlTextReader = f => new XmlTextReader(Path.Combine(AppContext.BaseDirectory, "Resources", "setting", f + ".xml"));
-		XmlData.ReadXmlData();
+		GameSession.ReadTables();
 		return new ClientPlayerDataCache { m_AccountData = new DB_ACCOUNT_DATA { nSteel = nSteel, nFreePoint = nPoint } };
 	}
 
@@ -294,8 +273,7 @@ public class QuestTests
 		Action<object, T> handler = (e, r) => reply = r;
 		received.AddEventHandler(ByPassProtocolEvent.m_Event, handler);
 		request.Send();
-		for (int i = 0; i < 300 && reply == null; i++)
-			game.Do("wait 0.1");
+		game.WaitUntil(() => reply != null, 30);
 		received.RemoveEventHandler(ByPassProtocolEvent.m_Event, handler);
 		return (RESULT)(uint)typeof(T).GetField("uResult").GetValue(reply);
 	}
@@ -305,7 +283,7 @@ public class QuestTests
 	{
 		using (var game = Login())
 		{
-			Player me = Me(game);
+			Player me = game.ServerPlayer;
 			me.m_Account.nSteel = 499;
 			me.m_Account.nFreePoint = 29;
 			me.m_Account.lSteelGashapon = DateTime.Now.AddHours(1).Ticks;

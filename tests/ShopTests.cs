@@ -1,10 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
 using DEFINE;
-using GameDataReader;
 using SYRIVO.Network.Protocols;
 using UnityEngine;
 using Xunit;
@@ -12,12 +8,6 @@ using Xunit;
 public class ShopTests
 {
 	const long AP_TICKS = 1800000000L;
-
-	// Rows of one list share a name, and the text player's click reaches the first: this clicks another.
-	static void Click(GameObject go)
-	{
-		UIEventListener.Get(go).onClick(go);
-	}
 
 	// Back on the main screen (from the item window) today's login counts; its first step gives 2 Field Rations
 	// (returns those now held). The board opens the activity its rotating banner shows: the day login is picked.
@@ -33,16 +23,6 @@ public class ShopTests
 		return nRations + 2;
 	}
 
-	// The player has spent AP: it is full again nAP * 3 minutes from now, on the server's record and the client's.
-	static void SpendAP(GameSession game, int nAP)
-	{
-		long lFull = DateTime.Now.Ticks + nAP * AP_TICKS;
-		var players = (System.Collections.IDictionary)typeof(GameServerStandIn.Server).GetField("m_Players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
-		foreach (GameServerStandIn.Player player in players.Values)
-			player.m_Account.lFullAPTime = lFull;
-		GData.g_PlayerData.GetAccountData.lFullAPTime = lFull;
-	}
-
 	[Fact]
 	public void StoreCoinPacksEndUnpaidAndOnlyATestPaidPackAddsItsCoinsAndTopUp()
 	{
@@ -55,7 +35,7 @@ public class ShopTests
 			Assert.Contains("BuyCoinObj(Clone)#4/m_Value \"1450 coins +200\"", screen);
 			Transform grid = BuyCoinWnd.g_Self.m_Grid.transform;
 			game.Do("click BuyCoinObj(Clone)/m_Button");
-			Click(grid.GetChild(3).GetComponent<BuyCoinObj>().m_Button);
+			game.Click(grid.GetChild(3).GetComponent<BuyCoinObj>().m_Button);
 			TalvoviaTool.Send(new C2B_BuyPoint() { uPointID = 12, pToken = "no-receipt" });
 			screen = game.WaitFor("TipWnd(Clone)");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Data error. Please try again.\"", screen);
@@ -65,7 +45,7 @@ public class ShopTests
 			AndroidJavaObject.TestPaid = game.Server.m_bTestPaid = true;
 			try
 			{
-				Click(grid.GetChild(1).GetComponent<BuyCoinObj>().m_Button);
+				game.Click(grid.GetChild(1).GetComponent<BuyCoinObj>().m_Button);
 				screen = game.WaitFor("GetTipObj");
 			}
 			finally
@@ -100,7 +80,7 @@ public class ShopTests
 				AndroidJavaObject.TestPaid = true;
 				try
 				{
-					Click(MyCardCoinWnd.g_Self.m_Grid.GetChild(2).GetComponent<BuyCoinObj>().m_Button);
+					game.Click(MyCardCoinWnd.g_Self.m_Grid.GetChild(2).GetComponent<BuyCoinObj>().m_Button);
 					screen = game.WaitFor("Payment failed");
 				}
 				finally
@@ -133,30 +113,30 @@ public class ShopTests
 			Assert.Equal(nRations.ToString(), rows[2].ItemCount.text);
 
 			// AP is full: both refills are refused by their checks.
-			Click(rows[2].Btn);
+			game.Click(rows[2].Btn);
 			screen = game.Do("wait 1", "click SelectNumWnd(Clone)/m_OKBtn", "wait 1", "show");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Your AP would exceed the limit.\"", screen);
-			Click(rows[3].Btn);
+			game.Click(rows[3].Btn);
 			Assert.Contains("m_Comment \"Spend 30 coins to restore 60 AP?\"", game.Do("wait 1", "show"));
-			Click(YesNoWnd.g_Self.m_OKEvent);
+			game.Click(YesNoWnd.g_Self.m_OKEvent);
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Your AP would exceed the limit.\"", game.Do("wait 1", "show"));
 
-			SpendAP(game, 60);
-			Click(rows[3].Btn);
+			game.SpendAP(60);
+			game.Click(rows[3].Btn);
 			game.Do("wait 1");
-			Click(YesNoWnd.g_Self.m_OKEvent);
+			game.Click(YesNoWnd.g_Self.m_OKEvent);
 			screen = game.WaitFor("Purchase complete.");
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Purchase complete.\"", screen);
 			Assert.DoesNotContain("ApWnd(Clone)", screen);
 			Assert.Equal(nCoins - 30, GData.g_PlayerData.GetPoint());
 			Assert.Equal(60, GData.g_PlayerData.GetAP());
 
-			SpendAP(game, 25);
+			game.SpendAP(25);
 			game.Do("click m_BuyApBtn0", "wait 1");
 			ApItem ration = ApWnd.g_Self.m_GridTransfrom.GetChild(2).GetComponent<ApItem>();
 			for (int i = 1; i <= 2; i++)
 			{
-				Click(ration.Btn);
+				game.Click(ration.Btn);
 				game.Do("wait 1", "click SelectNumWnd(Clone)/m_OKBtn");
 				game.WaitUntil(() => GData.g_PlayerData.GetItemNum(110001) == nRations - i);
 			}
@@ -200,7 +180,7 @@ public class ShopTests
 			Assert.Contains("TipWnd(Clone)/m_Comment \"Data error. Please try again.\"", screen);
 			Assert.Equal(nRations, GData.g_PlayerData.GetItemNum(110001));
 
-			Click(ActivityWnd.g_Self.m_Grid_ActivityObj.GetChild(1).GetComponent<ActivityObj>().m_EventBtn);
+			game.Click(ActivityWnd.g_Self.m_Grid_ActivityObj.GetChild(1).GetComponent<ActivityObj>().m_EventBtn);
 			screen = game.Do("wait 1", "show");
 			Assert.Contains("ActivityTaskObj(Clone)#2/StepText \"Buy 500 coins\"", screen);
 			Assert.Contains("m_Banner sprite=ResDATA/BANNER/banner:event_topup2", screen);
@@ -212,8 +192,7 @@ public class ShopTests
 
 	static PlayerDataCache ReadTablesAndPlayer()
 	{
-		XmlData.GetXmlTextReader = f => new XmlTextReader(Path.Combine(AppContext.BaseDirectory, "Resources", "setting", f + ".xml"));
-		XmlData.ReadXmlData();
+		GameSession.ReadTables();
 		return new PlayerDataCache() { m_AccountData = new DB_ACCOUNT_DATA() { nFreePoint = 30, lFullAPTime = DateTime.Now.Ticks + 60 * AP_TICKS } };
 	}
 

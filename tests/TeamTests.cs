@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml;
 using DEFINE;
 using SYRIVO.Network.Protocols;
 using Xunit;
@@ -16,14 +14,6 @@ public class TeamTests
 		var game = new GameSession();
 		game.LoginAsGuest();
 		return game;
-	}
-
-	// Replies come over the loopback connection: frames run until the reply has been handled.
-	static void Until(GameSession game, Func<bool> done)
-	{
-		for (int i = 0; i < 200 && !done(); i++)
-			game.Do("wait 0.1");
-		Assert.True(done());
 	}
 
 	// The tip a refusal shows (TalvoviaTool.SendNote: the string of that id).
@@ -52,15 +42,15 @@ public class TeamTests
 			game.Do("click m_MechBtn/m_EventBtn", "wait 1", "click SetMechObj(Clone)/m_EventBtn", "wait 0.2");
 			Assert.Contains("m_ActionLabel \"Withdraw\"", game.Show());
 			game.Do("click m_ActionBtn");
-			Until(game, () => Data.m_UseingMechs.Count == 3);
+			game.AssertBecomesTrue(() => Data.m_UseingMechs.Count == 3, 20);
 			game.Do("click SetMechObj(Clone)#2/m_EventBtn", "wait 0.2", "click m_ActionBtn");
-			Until(game, () => Data.m_UseingMechs.Count == 2);
+			game.AssertBecomesTrue(() => Data.m_UseingMechs.Count == 2, 20);
 			Assert.Equal(new byte[] { 3, 4 }, Data.m_UseingMechs.Keys);
 
 			game.Do("click MechObj(Clone)/m_EventBtn", "wait 0.2");
 			Assert.Contains("m_ActionLabel \"Deploy\"", game.Show());
 			game.Do("click m_ActionBtn");
-			Until(game, () => Data.m_UseingMechs.Count == 3);
+			game.AssertBecomesTrue(() => Data.m_UseingMechs.Count == 3, 20);
 			Assert.Equal(new byte[] { 1, 3, 4 }, Data.m_UseingMechs.Keys);
 			Assert.Contains("MechObj(Clone)/m_CostValue \"SELECT\"", game.Show());
 		}
@@ -76,9 +66,9 @@ public class TeamTests
 			for (int i = 0; i < 2; i++)
 			{
 				game.Do("click MechObj(Clone)" + (i == 0 ? "" : "#" + (i + 1)) + "/m_EventBtn", "wait 0.2", "click m_StatusBtn", "wait 0.2", "click m_LvUpBtn");
-				Until(game, () => Data.GetMech(mechs[i]).uLv == 2);
+				game.AssertBecomesTrue(() => Data.GetMech(mechs[i]).uLv == 2, 20);
 				game.Do("click m_LvUpBtn");
-				Until(game, () => Data.GetMech(mechs[i]).uLv == 3);
+				game.AssertBecomesTrue(() => Data.GetMech(mechs[i]).uLv == 3, 20);
 				game.Do("click m_LvUpBtn", "wait 0.2");
 				Assert.Contains("MechStatusWnd(Clone)/m_UpdateText \"N/A\"", game.Show());
 				Assert.Contains(Note(RESULT.FAIL_MECH_LV_MAX), game.Show());
@@ -107,7 +97,7 @@ public class TeamTests
 			Assert.Contains("MechStatusWnd(Clone)/m_UpdateText \"1000\"", screen);
 
 			game.Do("click MechStatusWnd(Clone)/m_Bg", "click ReturnBtn(Clone)");
-			Until(game, () => Data.GetMechDatas().All(r => r.nFlag == (int)MECH_FLAG.NONE));
+			game.AssertBecomesTrue(() => Data.GetMechDatas().All(r => r.nFlag == (int)MECH_FLAG.NONE), 20);
 			game.Do("wait 1");
 			Assert.DoesNotContain("m_MechBtn/m_RedPoint", game.Show());
 		}
@@ -123,7 +113,7 @@ public class TeamTests
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#5", "wait 0.2");
 			Assert.Contains("BuySoldierWnd(Clone)/m_Comment2 \"Recruit this soldier for 40 coins？\"", game.Show());
 			game.Do("click BuySoldierWnd(Clone)/m_OKEvent");
-			Until(game, () => Data.GetSoldierDatas().Length == 4);
+			game.AssertBecomesTrue(() => Data.GetSoldierDatas().Length == 4, 20);
 			Assert.Contains("m_Comment \"Orin has joined your squad!\"", game.Show());
 			Assert.Equal(60, Data.GetPoint());
 
@@ -143,10 +133,10 @@ public class TeamTests
 			game.Do("click m_RankBtn", "wait 0.2");
 			Assert.Contains("SoldierRankWnd(Clone)/m_PowerAfterRank \"35\"", game.Show());
 			game.Do("click m_RankUpBtn");
-			Until(game, () => Soldier(101).cRank == 1);
+			game.AssertBecomesTrue(() => Soldier(101).cRank == 1, 20);
 			Assert.Contains("m_Comment \"Rex has been promoted!\"", game.Show());
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click m_RankUpBtn");
-			Until(game, () => Soldier(101).cRank == 2);
+			game.AssertBecomesTrue(() => Soldier(101).cRank == 2, 20);
 			game.Do("click TipWnd(Clone)/m_OKEvent", "wait 0.2");
 			Assert.Contains("SoldierChoiceWnd(Clone)/m_SoldierRankLabel \"Sergeant\"", game.Show());
 			Assert.Equal(new[] { 45, 49, 45 }, new[] { Soldier(101).nPower, Soldier(101).nSpeed, Soldier(101).nJudgement });
@@ -169,7 +159,7 @@ public class TeamTests
 			Assert.Contains("SoldierPointWnd(Clone)/m_AddPointLabel0 \"+2\"", game.Show());
 			Assert.Contains("YesNoWnd(Clone)/m_Comment \"Use the items to train this soldier?\"", game.Show());
 			game.Do("click YesNoWnd(Clone)/m_OKEvent");
-			Until(game, () => Soldier(101).nPower == 32);
+			game.AssertBecomesTrue(() => Soldier(101).nPower == 32, 20);
 			Assert.Equal(new[] { 41, 31 }, new[] { Soldier(101).nSpeed, Soldier(101).nJudgement });
 			Assert.Equal(new[] { 1, 3, 3 }, new[] { Data.GetItemNum(100001), Data.GetItemNum(100002), Data.GetItemNum(100003) });
 			game.Do("wait 1", "click m_UpBtn0", "wait 0.2");
@@ -178,7 +168,7 @@ public class TeamTests
 
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierPointWnd(Clone)/m_CloseBtn", "click m_RightBtn", "wait 0.2",
 				"click m_PointBtn", "wait 0.2", "click m_UpBtn1", "click m_TrainBtn", "wait 0.2", "click YesNoWnd(Clone)/m_OKEvent");
-			Until(game, () => Soldier(102).nSpeed == 31);
+			game.AssertBecomesTrue(() => Soldier(102).nSpeed == 31, 20);
 			Assert.Equal(1, Data.GetItemNum(100002));
 		}
 	}
@@ -194,7 +184,7 @@ public class TeamTests
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click m_DrawBtn", "wait 0.2");
 			Assert.Contains("YesNoWnd(Clone)/m_Comment \"Refit this soldier?\"", game.Show());
 			game.Do("click YesNoWnd(Clone)/m_OKEvent");
-			Until(game, () => Data.GetItemNum(120001) == 1);
+			game.AssertBecomesTrue(() => Data.GetItemNum(120001) == 1, 20);
 			int[] adds = { Soldier(101).nAddPower, Soldier(101).nAddSpeed, Soldier(101).nAddJudgement };
 			Assert.All(adds, n => Assert.Contains(n, new[] { -5, 0, 5, 10 }));
 			game.Do("wait 3");
@@ -202,12 +192,12 @@ public class TeamTests
 
 			game.Do("click m_SaveBtn", "wait 0.5");
 			if (adds.Any(n => n != 0))
-				Until(game, () => Soldier(101).nPower == 30 + adds[0] && Soldier(101).nAddPower == 0 && Soldier(101).nJudgement == 30 + adds[2]);
+				game.AssertBecomesTrue(() => Soldier(101).nPower == 30 + adds[0] && Soldier(101).nAddPower == 0 && Soldier(101).nJudgement == 30 + adds[2], 20);
 			else
 				Assert.Contains(Note(RESULT.FAIL_BODY_TRANSFORM_NOT_ADJUST), game.Show());
 
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click m_PointDrawBtn", "wait 0.2", "click YesNoWnd(Clone)/m_OKEvent");
-			Until(game, () => Data.GetItemNum(120001) == 0);
+			game.AssertBecomesTrue(() => Data.GetItemNum(120001) == 0, 20);
 			Assert.Equal(90, Data.GetPoint());
 			game.Do("wait 3", "click m_DrawBtn", "wait 0.2");
 			Assert.Contains(Note(RESULT.FAIL_BODY_TRANSFORM_ITEM_NOTENOUGH), game.Show());
@@ -225,14 +215,14 @@ public class TeamTests
 			Assert.DoesNotContain(Note(RESULT.FAIL_BEYOND_CURRENT_TEAM), game.Show());
 
 			game.Do("click m_SoldierBtn/m_EventBtn", "wait 2", "click SoldierChoiceObj(Clone)#5", "wait 0.2", "click BuySoldierWnd(Clone)/m_OKEvent");
-			Until(game, () => Data.GetSoldierDatas().Length == 4);
+			game.AssertBecomesTrue(() => Data.GetSoldierDatas().Length == 4, 20);
 			game.Do("click TipWnd(Clone)/m_OKEvent", "click SoldierChoiceObj(Clone)#4", "wait 1", "click m_ToEQBtn", "wait 2",
 				"click m_Weapon", "wait 0.2", "click m_SelectBtn", "wait 0.2",
 				"click TeamUnit(Clone)#2/m_IconParent/SoldierObj(Clone)/m_EventBtn", "wait 0.2", "click m_Grid/SoldierObj(Clone)#2/m_EventBtn",
 				"click m_SelectBtn", "wait 0.2", "click YesNoWnd(Clone)/m_OKEvent", "wait 0.2");
 			Assert.Contains("SetEquipWnd(Clone)/m_SoldierNameText \"Orin\"", game.Show());
 			game.Do("click ReturnBtn(Clone)", "wait 1", "click ReturnBtn(Clone)");
-			Until(game, () => Data.GetTeam(0).lSoldierID[0] == Soldier(105).lUID);
+			game.AssertBecomesTrue(() => Data.GetTeam(0).lSoldierID[0] == Soldier(105).lUID, 20);
 			Assert.Equal(0, Data.GetTeam(0).lWeaponID[0]);
 			Assert.Equal(before.lArmorID, Data.GetTeam(0).lArmorID);
 		}
@@ -242,7 +232,7 @@ public class TeamTests
 	static void Refused(GameSession game, SYRIVO.Network.ProBase.ProtocolBase request, RESULT result)
 	{
 		TalvoviaTool.Send(request);
-		Until(game, () => game.Show().Contains(Note(result)));
+		game.AssertBecomesTrue(() => game.Show().Contains(Note(result)), 20);
 		game.Do("click TipWnd(Clone)/m_OKEvent");
 	}
 
@@ -268,8 +258,7 @@ public class TeamTests
 	[Fact]
 	public void MechSoldierAndTeamChecksRefuseAtTheirBounds()
 	{
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(File.OpenText(Path.Combine(AppContext.BaseDirectory, "Resources/setting/" + f + ".xml")));
-		GameDataReader.XmlData.ReadXmlData();
+		GameSession.ReadTables();
 		var p = new ClientPlayerDataCache();
 		p.UpdateData(new DB_ACCOUNT_DATA() { nSteel = 999, nFreePoint = 39 });
 

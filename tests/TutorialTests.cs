@@ -1,26 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml;
 using DEFINE;
 using SYRIVO.Network.Protocols;
 using Xunit;
 
-public class TutorialTests : IDisposable
+public class TutorialTests
 {
-	// The map keeps its last group in a static for the next MapWnd: each test starts from the first group.
-	public TutorialTests()
-	{
-		MapWnd.nGroup = 1;
-	}
-
-	public void Dispose()
-	{
-		MapWnd.nGroup = 1;
-	}
-
 	static PlayerDataCache Data { get { return GData.g_PlayerData; } }
 
 	// The account's tutorial steps (ACCOUNT_FLAG STEP1_BATTLE1 .. STEP7_SKIP).
@@ -109,8 +96,7 @@ public class TutorialTests : IDisposable
 					else
 						game.Do("click " + Regex.Match(game.Show(), @"ItemWnd\(Clone\)/(m_Grid/Obj\(Clone\)(#\d+)?)/m_Icon sprite=\S+:i603").Groups[1].Value + "/m_EventBtn");
 				}
-				for (int i = 0; i < 20 && Pointing(); i++)
-					game.Do("wait 0.1");
+				game.WaitUntil(() => !Pointing(), 2);
 			}
 			Assert.True(game.WaitUntil(() => GeneralWnd<BeginerWnd>.g_Self == null));
 			steps.Add(Steps);
@@ -176,8 +162,7 @@ public class TutorialTests : IDisposable
 	[Fact]
 	public void EachTutorialStepWaitsForTheOneBeforeIt()
 	{
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(File.OpenText(Path.Combine(AppContext.BaseDirectory, "Resources/setting/" + f + ".xml")));
-		GameDataReader.XmlData.ReadXmlData();
+		GameSession.ReadTables();
 		var p = new ClientPlayerDataCache();
 		p.LoadData(new DB_MECH_DATA() { lUID = 1, uXid = 300100, uLv = 1, cSet = 1 }, new DB_MECH_DATA() { lUID = 2, uXid = 300200, uLv = 1 });
 		p.LoadData(new DB_SOLDIER_DATA() { lUID = 11, uXID = 101, nPower = 30 }, new DB_SOLDIER_DATA() { lUID = 12, uXID = 102 }, new DB_SOLDIER_DATA() { lUID = 13, uXID = 103 });

@@ -1,9 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
 using DEFINE;
 using SYRIVO.Network.Protocols;
 using Xunit;
@@ -11,12 +7,6 @@ using Xunit;
 public class WorkshopTests
 {
 	static PlayerDataCache Me { get { return GData.g_PlayerData; } }
-
-	// Frames until the server's reply has done its work.
-	static void Until(GameSession game, Func<bool> done)
-	{
-		Assert.True(game.WaitUntil(done));
-	}
 
 	/// <summary>
 	/// A new guest on the main screen (tutorial skipped) whose quests 1001-1003 are done, which opens the
@@ -28,9 +18,7 @@ public class WorkshopTests
 		var game = new GameSession();
 		game.LoginAsGuest("Maker01");
 
-		var players = (Dictionary<long, GameServerStandIn.Player>)typeof(GameServerStandIn.Server)
-			.GetField("m_Players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
-		GameServerStandIn.Player player = players[Me.GetAccountData.lAID];
+		GameServerStandIn.Player player = game.ServerPlayer;
 		foreach (uint uQuest in new uint[] { 1001, 1002, 1003 })
 		{
 			player.m_LogQuests.Add(new DB_LOG_QUEST() { uXID = uQuest });
@@ -52,16 +40,9 @@ public class WorkshopTests
 		game.Do("click " + pButton, "wait 1");
 		Assert.NotNull(TeachWnd.g_Self);
 		game.Do("click m_TeachPic", "click m_TeachPic");
-		Until(game, () => TeachWnd.g_Self == null);
+		game.AssertBecomesTrue(() => TeachWnd.g_Self == null);
 		game.Do("wait 1");
 		Assert.True(TalvoviaTool.IsFlag(Me.GetAccountData.lFlag, (long)eFlag));
-	}
-
-	static string Tip(GameSession game)
-	{
-		string pText = TipWnd.g_Self == null ? null : TipWnd.g_Self.m_Comment.text;
-		game.Do("click TipWnd(Clone)/m_OKEvent");
-		return pText;
 	}
 
 	[Fact]
@@ -79,7 +60,7 @@ public class WorkshopTests
 			Assert.Contains("m_Label \"12/5\"", game.Show());
 
 			game.Do("click m_IconTransform/Obj(Clone)/m_EventBtn");
-			Until(game, () => Me.m_EquipDatas.Values.Any(r => r.uXID == 2303));
+			game.AssertBecomesTrue(() => Me.m_EquipDatas.Values.Any(r => r.uXID == 2303));
 			Assert.Contains("m_ObjName \"[41cadd]Advanced Rifle\"", game.Show());
 			Assert.Equal(4000, Me.GetSteel());
 			Assert.Equal(7, Me.GetItemNum(300003));
@@ -90,7 +71,7 @@ public class WorkshopTests
 			Assert.Equal("Elite Targeting System", wnd.m_CenterName.text);
 			Assert.Contains("m_Label \"7/8\"", game.Show());
 			game.Do("click m_IconTransform/Obj(Clone)/m_EventBtn", "wait 1");
-			Assert.Equal("Not enough items.", Tip(game));
+			Assert.Equal("Not enough items.", game.CloseTip());
 			Assert.Equal(1, Me.GetItemNum(140004));
 		}
 	}
@@ -107,43 +88,43 @@ public class WorkshopTests
 			game.Do("click m_BuyMachineBtn", "wait 1");
 			Assert.Equal("Buy an extra machine for 100 coins?", YesNoWnd.g_Self.m_Comment.text);
 			game.Do("click YesNoWnd(Clone)/m_OKEvent");
-			Until(game, () => TipWnd.g_Self != null);
-			Assert.Equal("Purchase complete.", Tip(game));
+			game.AssertBecomesTrue(() => TipWnd.g_Self != null);
+			Assert.Equal("Purchase complete.", game.CloseTip());
 			Assert.Equal("0/2", wnd.m_MachineNum.text);
 			Assert.Equal(2, Me.GetMachineDatas().Length);
 			Assert.Equal(0, Me.GetPoint());
 			game.Do("click m_BuyMachineBtn", "wait 1", "click YesNoWnd(Clone)/m_OKEvent");
-			Assert.Equal("Not enough coins.", Tip(game));
+			Assert.Equal("Not enough coins.", game.CloseTip());
 
 			game.Do("click m_Grid/Obj(Clone)/m_EventBtn#4", "wait 1", "press m_AddBtn 0.1");
 			Assert.Equal("2", SelectNumWnd.g_Self.m_NumLabel.text);
 			Assert.Equal("[ffffff]200[-]", SelectNumWnd.g_Self.m_MakeNum.text);
 			game.Do("click m_OKBtn");
-			Until(game, () => wnd.m_MachineNum.text == "1/2");
+			game.AssertBecomesTrue(() => wnd.m_MachineNum.text == "1/2");
 			game.Do("click m_Grid/Obj(Clone)/m_EventBtn#1", "wait 1", "click m_OKBtn");
-			Until(game, () => wnd.m_MachineNum.text == "2/2");
+			game.AssertBecomesTrue(() => wnd.m_MachineNum.text == "2/2");
 			Assert.Equal(4600, Me.GetSteel());
 			game.Do("click m_Grid/Obj(Clone)/m_EventBtn#2", "wait 1", "click m_OKBtn", "wait 1");
-			Assert.Equal("No idle machine.", Tip(game));
+			Assert.Equal("No idle machine.", game.CloseTip());
 
 			game.Do("click MachineObj(Clone)/m_CancelBtn#1", "wait 1", "click YesNoWnd(Clone)/m_OKEvent");
-			Until(game, () => wnd.m_MachineNum.text == "1/2");
+			game.AssertBecomesTrue(() => wnd.m_MachineNum.text == "1/2");
 			Assert.Equal(4600, Me.GetSteel());                      // nothing given back
 			Assert.DoesNotContain(Me.GetMachineDatas(), r => r.uXID == 110001);
 
 			game.Do("click MachineObj(Clone)/m_EventBtn", "wait 1");
 			Assert.Equal("Finish this production now for 5 Rush Orders and 0 coins?", YesNoWnd.g_Self.m_Comment.text);
 			game.Do("click YesNoWnd(Clone)/m_OKEvent");
-			Until(game, () => Me.GetItemNum(10) == 0 && wnd.GetMachineList[0].m_TimeCountDown.text == "Done");
+			game.AssertBecomesTrue(() => Me.GetItemNum(10) == 0 && wnd.GetMachineList[0].m_TimeCountDown.text == "Done");
 			game.Do("click MachineObj(Clone)/m_EventBtn");
-			Until(game, () => Me.GetItemNum(100001) == 6);
+			game.AssertBecomesTrue(() => Me.GetItemNum(100001) == 6);
 			Assert.Contains("m_ObjName \"[2f9637]Power Trainer\"", game.Show());
-			Until(game, () => wnd.m_MachineNum.text == "0/2");
+			game.AssertBecomesTrue(() => wnd.m_MachineNum.text == "0/2");
 
 			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click m_Grid/Obj(Clone)/m_EventBtn#4", "wait 1", "click m_OKBtn");
-			Until(game, () => wnd.m_MachineNum.text == "1/2");
+			game.AssertBecomesTrue(() => wnd.m_MachineNum.text == "1/2");
 			game.Do("click MachineObj(Clone)/m_EventBtn", "wait 1");
-			Assert.Equal("Not enough coins.", Tip(game));            // 10 minutes left, no rush orders or coins
+			Assert.Equal("Not enough coins.", game.CloseTip());            // 10 minutes left, no rush orders or coins
 		}
 	}
 
@@ -165,20 +146,20 @@ public class WorkshopTests
 			Assert.Equal("Assembly Line: not learned", sub.m_Comment.text);
 			Assert.Equal("Learn", sub.m_UpgradeBtnLabel.text);
 			game.Do("click m_UpgradeBtn");
-			Until(game, () => Me.GetTechLv(1) == 1);
+			game.AssertBecomesTrue(() => Me.GetTechLv(1) == 1);
 			Assert.Equal("Upgrade", sub.m_UpgradeBtnLabel.text);
 			Assert.Equal("200", sub.m_RequestTechPoint.text);
 			Assert.Equal(5f, Me.m_TechEff[TECH_TYPE.MACHINE_MAKE_TIME_COST]);
 			game.Do("click m_UpgradeBtn");
-			Until(game, () => Me.GetTechLv(1) == 2);
+			game.AssertBecomesTrue(() => Me.GetTechLv(1) == 2);
 			Assert.Equal("Assembly Line: level 2, effect 10%", sub.m_Comment.text);
 
 			game.Do("click Mask", "click TechObj(Clone)#2", "wait 1", "click m_UpgradeBtn");
-			Until(game, () => Me.GetTechLv(2) == 1);
+			game.AssertBecomesTrue(() => Me.GetTechLv(2) == 1);
 			Assert.Equal(0, Me.GetTechPoint());
 			Assert.Contains("LevelText \"2\"", game.Show());
 			game.Do("click Mask", "click TechObj(Clone)#3", "wait 1", "click m_UpgradeBtn", "wait 1");
-			Assert.Equal("Not enough research points.", Tip(game));
+			Assert.Equal("Not enough research points.", game.CloseTip());
 			Assert.Equal(0, Me.GetTechLv(3));
 		}
 	}
@@ -198,28 +179,27 @@ public class WorkshopTests
 			Assert.Equal(new[] { "Mech Cores", "Equipment", "Mechs", "Items" }, wnd.m_WndTypeTransform.GetComponentsInChildren<WndTypeObj>().Select(r => r.m_Text.text));
 			Assert.Contains("m_Text \"Improved Scout Core\"", game.Show());
 			Assert.Equal("1/1", wnd.m_PageLabel.text);
-			var players = (Dictionary<long, GameServerStandIn.Player>)typeof(GameServerStandIn.Server).GetField("m_Players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
-			players[Me.GetAccountData.lAID].m_Mechs.Add(new DB_MECH_DATA() { lUID = 900001, uXid = 300500, uLv = 1 });   // a Titan, as the tutorial's exchange gives
+			game.ServerPlayer.m_Mechs.Add(new DB_MECH_DATA() { lUID = 900001, uXid = 300500, uLv = 1 });   // a Titan, as the tutorial's exchange gives
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#3", "wait 1", "click ExchangeObj(Clone)/m_Button");
-			Until(game, () => TipWnd.g_Self != null);
-			Assert.Equal("Data error. Please try again.", Tip(game));  // that mech line is owned already
+			game.AssertBecomesTrue(() => TipWnd.g_Self != null);
+			Assert.Equal("Data error. Please try again.", game.CloseTip());  // that mech line is owned already
 
 			int nRations = Me.GetItemNum(110002);
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#4", "wait 1", "click ExchangeObj(Clone)/m_Button");
-			Until(game, () => Me.GetItemNum(110002) == nRations + 1);
-			Assert.Equal("Exchanged: Combat Ration", Tip(game));
+			game.AssertBecomesTrue(() => Me.GetItemNum(110002) == nRations + 1);
+			Assert.Equal("Exchanged: Combat Ration", game.CloseTip());
 			game.Do("click ExchangeObj(Clone)/m_Button");
-			Until(game, () => Me.GetItemNum(110002) == nRations + 2);
+			game.AssertBecomesTrue(() => Me.GetItemNum(110002) == nRations + 2);
 			Assert.Equal(0, Me.GetMedal());
 			Assert.Equal(2, Me.GetExchangeData(3).nTimes);
-			Tip(game);
+			game.CloseTip();
 			Assert.Contains("m_Button (disabled)", game.Show());
 
 			game.Do("click ReturnBtn(Clone)", "wait 1", "click WndNeedTypeObj(Clone)/m_EventBtn#5", "wait 1");
 			Assert.Equal(new[] { "Mech Cores", "Equipment", "Items", "Materials" }, wnd.m_WndTypeTransform.GetComponentsInChildren<WndTypeObj>().Select(r => r.m_Text.text));
 			game.Do("click WndTypeObj(Clone)/m_EventBtn#4", "wait 1", "click ExchangeObj(Clone)/m_Button#1");
-			Until(game, () => Me.GetSteel() == 6000);
-			Assert.Equal("Exchanged: Steel1000", Tip(game));
+			game.AssertBecomesTrue(() => Me.GetSteel() == 6000);
+			Assert.Equal("Exchanged: Steel1000", game.CloseTip());
 			Assert.Equal(0, Me.GetItemNum(300001));
 		}
 	}
@@ -227,8 +207,7 @@ public class WorkshopTests
 	// A player of the real tables: the flags, steel, coins and records given.
 	static ClientPlayerDataCache Player(ACCOUNT_FLAG eFlags, int nSteel, int nPoint, params object[] records)
 	{
-		GameDataReader.XmlData.GetXmlTextReader = f => new XmlTextReader(File.OpenText(Path.Combine(AppContext.BaseDirectory, "Resources/setting/" + f + ".xml")));
-		GameDataReader.XmlData.ReadXmlData();
+		GameSession.ReadTables();
 		var player = new ClientPlayerDataCache();
 		player.UpdateData(new DB_ACCOUNT_DATA() { lFlag = (long)eFlags, nSteel = nSteel, nPoint = nPoint });
 		player.LoadData(records.OfType<DB_ITEM_DATA>().ToArray());
@@ -315,16 +294,16 @@ public class WorkshopTests
 			Func<SYRIVO.Network.ProBase.ProtocolBase, string> send = p =>
 			{
 				NetWorkTask.Send(p);
-				Until(game, () => TipWnd.g_Self != null);
-				return Tip(game);
+				game.AssertBecomesTrue(() => TipWnd.g_Self != null);
+				return game.CloseTip();
 			};
 			NetWorkTask.Send(new C2B_MakeUnlock());
-			Until(game, () => TalvoviaTool.IsFlag(Me.GetAccountData.lFlag, (long)ACCOUNT_FLAG.MAKE_TEACH));
+			game.AssertBecomesTrue(() => TalvoviaTool.IsFlag(Me.GetAccountData.lFlag, (long)ACCOUNT_FLAG.MAKE_TEACH));
 			Assert.Equal("Data error. Please try again.", send(new C2B_MakeUnlock()));
 			Assert.Equal("Data error. Please try again.", send(new C2B_Compose() { uXid = 1 }));     // not unlocked
 			Assert.Equal("Not enough steel.", send(new C2B_ManufactureItem() { uXID = 110001, nNum = 51 }));
 			NetWorkTask.Send(new C2B_ManufactureItem() { uXID = 110001, nNum = 1 });
-			Until(game, () => Me.GetMachineDatas()[0].uXID == 110001);
+			game.AssertBecomesTrue(() => Me.GetMachineDatas()[0].uXID == 110001);
 			Assert.Equal("Production is not finished yet.", send(new C2B_GetManufactureItem() { lTargets = new[] { Me.GetMachineDatas()[0].lUID } }));
 			Assert.Equal("Not enough medals.", send(new C2B_ExchangeItem() { uXid = 4 }));
 		}

@@ -38,6 +38,12 @@ namespace GameServerStandIn
 			return player;
 		}
 
+		// That account's records, for tests.
+		public Player GetPlayer(long lAID)
+		{
+			return m_Players[lAID];
+		}
+
 		private Player AddPlayer(string pAccount, string pPassword)
 		{
 			Player player = NewPlayer();
