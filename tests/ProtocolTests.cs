@@ -69,6 +69,10 @@ public class RandomTests
 		var many = BT.Utility.GetRandomIndex(r, new List<int> { 0, 1 }, true, 4);
 		Assert.Equal(new[] { 1, 1, 1, 1 }, many);
 
+		var bt = new BTRandom(48271, 11);      // the battle's random: Next(n) may return n itself
+		Assert.Equal(60, BT.Utility.GetRandomIndex(bt, new List<int> { 1, 1 }, true, 60).Count);
+		Assert.Equal(new[] { 0, 1, 2 }, BT.Utility.GetRandomIndex(bt, new List<int> { 1, 2, 3 }, false, 3).OrderBy(x => x));
+
 		var ints = Enumerable.Range(0, 200).Select(x => BT.Utility.GetRandomInt(r, 1, 3)).ToList();
 		Assert.Equal(new[] { 1, 2, 3 }, ints.Distinct().OrderBy(x => x));   // both ends included
 	}

@@ -28,7 +28,8 @@ namespace BT
                 if (total <= 0)
                     break;
 
-                int roll = r.Next(total);
+                // Next() 不帶上限: System.Random 與上限含兩端的 BTRandom 都落在 0 ~ total-1
+                int roll = r.Next() % total;
                 for (int i = 0; i < weights.Count; i++)
                 {
                     roll -= Math.Max(weights[i], 0);
