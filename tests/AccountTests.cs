@@ -64,6 +64,20 @@ public class AccountTests
 	}
 
 	[Fact]
+	public void ALoginRefusedBeforeSendingLeavesTheNextLoginFree()
+	{
+		using (var game = new GameSession())
+		{
+			CreateAccount(game, "pilot123", "secret99");
+			game.Do("click m_OKEvent", "type m_Account pil1", "type m_Password secret99", "click m_LoginBtn2", "wait 1");
+			Assert.Contains(Tip + "\"The account or password is too short.\"", game.Show());
+
+			game.Do("click m_OKEvent", "type m_Account pilot123", "click m_LoginBtn2", "wait 3");
+			Assert.Contains("CreateRoleWnd(Clone)/m_InputName", game.Show());
+		}
+	}
+
+	[Fact]
 	public void FacebookLoginReachesTheRoleWindow()
 	{
 		using (var game = new GameSession())
@@ -122,6 +136,24 @@ public class AccountTests
 			game.Do("wait 2");
 			Assert.Contains(Tip + "\"Account bound.\"", game.Show());
 			Assert.DoesNotContain("ReconnectWnd", game.Show());
+		}
+	}
+
+	[Fact]
+	public void DecliningTheReconnectAsksAgainAtTheNextRequest()
+	{
+		using (var game = new GameSession())
+		{
+			game.LoginAsGuest("Ann02");
+			game.Do("click m_SettingBtn", "wait 1", "click m_BindBtn", "wait 1", "click NormalBtn", "type m_CreateAccountAccountInput annacct02",
+				"type m_CreateAccountPasswordInput annpass02", "type m_CreateAccountCheckPasswordInput annpass02");
+			game.Server.Stop();
+			game.AssertShows("YesNoWnd(Clone)/m_Comment \"Connection lost. Reconnect?\"", "click m_CreateAccountBtn");
+			game.Do("click m_CancelEvent", "wait 1");
+			Assert.DoesNotContain("ReconnectWnd", game.Show());
+
+			game.Do("click m_CreateAccountBtn", "wait 1");
+			Assert.Contains("ReconnectWnd(Clone)", game.Show());
 		}
 	}
 

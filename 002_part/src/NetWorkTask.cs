@@ -26,12 +26,20 @@ public class NetWorkTask : GeneralWnd<NetWorkTask>
         // Kept even when the connection is down, so SendLastMessage can send it after a reconnect.
         g_Self.m_LastMessage = aData;
         if (g_Self.m_Connect != null)
+        {
+            // Stands while a login request is out; the replies (or a lost connection) clear it.
+            g_Self.m_IsTryLogin |= aData is C2M_Login || aData is C2M_CreateAccount || aData is C2B_Login;
             g_Self.m_Connect.Send(aData);
+        }
+        else if (GeneralWnd<LoginWnd>.g_Self == null)
+        {
+            // Off the login screen with no connection (the reconnect was declined): try again.
+            g_Self.SetReconnect();
+        }
     }
 
     public void ConnectToServer(string pIP, int nPort)
     {
-        m_IsTryLogin = true;
         Connect(pIP, nPort);
     }
 
