@@ -75,19 +75,6 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void RoleNamesThatAreEmptyOrFilteredAreRefusedBeforeSending()
-	{
-		using (var game = new GameSession())
-		{
-			game.Do("click m_QuickLoginBtn", "wait 4", "click m_DecideBtn", "click m_OKEvent", "wait 1");
-			Assert.Contains(Tip + "\"" + GameDataReader._STRINGDATA_.GetString((uint)RESULT.NAME_IS_NULL) + "\"", game.Show());
-			game.Do("click TipWnd(Clone)/m_OKEvent", "type m_InputName xdamnx", "click m_DecideBtn", "click m_OKEvent", "wait 1");
-			Assert.Contains(Tip + "\"" + GameDataReader._STRINGDATA_.GetString((uint)RESULT.FILTER_WORD) + "\"", game.Show());
-			Assert.Equal(string.Empty, GData.g_PlayerData.GetAccountData.pName);
-		}
-	}
-
-	[Fact]
 	public void GuestBindsToAnAccountAndToFacebook()
 	{
 		using (var game = new GameSession())
@@ -164,6 +151,8 @@ public class AccountTests
 		player.UpdateData(new DB_ACCOUNT_DATA());
 		RESULT Name(string n) { return CheckActionTask.Check(player, new C2B_CreateRole() { pName = n }); }
 		Assert.Equal(RESULT.OK, Name("戰士Rex"));
+		Assert.Equal(RESULT.NAME_IS_NULL, Name(""));
+		Assert.Equal(RESULT.FILTER_WORD, Name("xdamnx"));
 		Assert.Equal(RESULT.FAIL_NOT_ENG_NUM_CHI, Name("Rex_01"));
 		Assert.Equal(RESULT.OK, Name("戰士戰士戰士戰士"));           // 8 wide characters: width 16
 		Assert.Equal(RESULT.FAIL_MAX_CHAR_NAME, Name("戰士戰士戰士戰士a"));

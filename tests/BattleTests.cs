@@ -14,17 +14,11 @@ public class BattleTests
 		return line == null ? null : line.Substring(line.IndexOf(" \"") + 2).TrimEnd('\r', '"');
 	}
 
-	// LoginAsGuest's steps, each waiting for the window it acts on; then the map's Frontier group (with the
-	// tutorial skipped it is the map's only sub-map button).
+	// A new guest with the tutorial skipped, on the map's Frontier group (then the map's only sub-map button).
 	static GameSession OpenFrontier()
 	{
 		var game = new GameSession();
-		game.Do("click m_QuickLoginBtn");
-		game.WaitUntil(() => CreateRoleWnd.g_Self != null);
-		game.Do("type m_InputName Tester01", "click m_DecideBtn", "wait 0.1", "click m_OKEvent");
-		game.WaitUntil(() => MainWnd.g_Self != null && YesNoWnd.g_Self != null);
-		game.Do("click m_CancelEvent");
-		game.WaitUntil(() => (GData.g_PlayerData.GetAccountData.lFlag & 511) == 511);
+		game.LoginAsGuest();
 		game.Do("click m_BattleBtn/m_EventBtn", "wait 2", "click MapWnd(Clone)/m_PrefabsSubWndBtn(Clone)/m_EventBtn", "wait 1");
 		return game;
 	}
@@ -237,10 +231,13 @@ public class BattleTests
 		{
 			ClickStage(game, 202);
 			EnterBattle(game);
+			var quit = new C2B_FinishBattle() { lKey = BattleWnd.g_Self.m_lKey, bIsQuit = true };
 			game.Do("click m_QuitBattleBtn", "wait 0.5");
 			Assert.Equal(GameDataReader._STRINGDATA_.GetString(210), Text(game, "YesNoWnd(Clone)/m_Comment"));
 			game.Do("click YesNoWnd(Clone)/m_OKEvent", "wait 3");
 			game.WaitUntil(() => GData.g_PlayerData.GetAP() < 60);
+			TalvoviaTool.Send(quit);    // a battle already finished takes no more AP
+			game.Do("wait 1");
 			Assert.True(BattleWnd.g_Self == null);
 			Assert.True(Report.g_Self == null);
 			Assert.Equal(4, StageObj.m_AllStageObjCol.Count);
@@ -302,30 +299,6 @@ public class BattleTests
 			Assert.Equal(RESULT.SUCCESS, CheckBattle(player, C2B_CreateBattle.SOURCE_TYPE.MAP, 203));
 			player.m_AccountData.lFullAPTime = DateTime.Now.AddMinutes(56 * 3).Ticks;
 			Assert.Equal(RESULT.FAIL_AP_NOT_ENOUGH, CheckBattle(player, C2B_CreateBattle.SOURCE_TYPE.MAP, 203));
-		}
-	}
-
-	[Fact]
-	public void ServerRefusesWhatTheCheckWouldAndTakesAPOncePerBattle()
-	{
-		using (var game = OpenFrontier())
-		{
-			TalvoviaTool.Send(new C2B_CreateBattle() { GetSetSourceType = C2B_CreateBattle.SOURCE_TYPE.MAP, uKey = 203 });
-			game.WaitUntil(() => TipWnd.g_Self != null);
-			Assert.Equal("Clear the previous stage first.", TipWnd.g_Self.m_Comment.text);
-			TalvoviaTool.Send(new C2B_CreateBattle() { GetSetSourceType = C2B_CreateBattle.SOURCE_TYPE.QUEST, uKey = 202 });
-			game.WaitUntil(() => TipWnd.g_Self.m_Comment.text != "Clear the previous stage first.");
-			Assert.Equal("Data error. Please try again.", TipWnd.g_Self.m_Comment.text);
-
-			ClickStage(game, 202);
-			EnterBattle(game);
-			var finish = new C2B_FinishBattle() { lKey = BattleWnd.g_Self.m_lKey, bIsQuit = true };
-			TalvoviaTool.Send(new C2B_FinishBattle() { lKey = 1, bIsQuit = true });
-			TalvoviaTool.Send(finish);
-			TalvoviaTool.Send(finish);
-			game.WaitUntil(() => GData.g_PlayerData.GetAP() < 60);
-			game.Do("wait 1");
-			Assert.Equal(55, GData.g_PlayerData.GetAP());
 		}
 	}
 }

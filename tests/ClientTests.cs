@@ -28,7 +28,7 @@ public class ClientTests
 
 		player.UpdateData(new DB_STAGE_DATA() { uXID = 10001, nAttackTimes = 4 });
 		player.LoadData(new DB_FRIEND_DATA() { lFriendAID = 5, nFlag = (byte)(FRIEND_FLAG.FRIEND | FRIEND_FLAG.GIFT_SEND) },
-			new DB_FRIEND_DATA() { lFriendAID = 6, nFlag = (byte)FRIEND_FLAG.GIFT_GET });
+			new DB_FRIEND_DATA() { lFriendAID = 6, nFlag = (byte)FRIEND_FLAG.GIFT_GET }, new DB_FRIEND_DATA() { lFriendAID = 7, nFlag = (byte)FRIEND_FLAG.INVITE });
 		long lMidnight = DateTime.Today.Ticks;
 		player.DayReset0000(lMidnight);
 		Assert.Equal(0, player.GetStage(10001).nAttackTimes);
@@ -36,6 +36,7 @@ public class ClientTests
 		Assert.Equal(lMidnight, player.GetAccountData.onlineGiftTime);
 		Assert.Equal((byte)FRIEND_FLAG.FRIEND, player.m_FriendDatas[5].nFlag);    // the day's gift may be sent again
 		Assert.False(player.m_FriendDatas.ContainsKey(6));                    // neither friend nor invitation
+		Assert.True(player.m_FriendDatas.ContainsKey(7));
 
 		player.SetServerTimeTicks(DateTime.Now.AddDays(1).Ticks);
 		Assert.InRange((player.GetTime() - DateTime.Now).TotalHours, 23.9, 24.1);

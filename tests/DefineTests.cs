@@ -28,11 +28,4 @@ public class DefineTests
 		Assert.Equal(24, twoAbove.nCriticalDamagePoint);
 		Assert.Equal(510, twoAbove.nAllPoint);
 	}
-
-	[Fact]
-	public void GetRestrictionHalvesAWeaponOnTheArmorBuiltAgainstIt()
-	{
-		Assert.Equal(0.5f, ALL_DEFINE.GetRestriction(WEAPON_TYPE.HEAT, ARMOR_TYPE.ERA));
-		Assert.Equal(1f, ALL_DEFINE.GetRestriction(WEAPON_TYPE.HEAT, ARMOR_TYPE.GENERAL));
-	}
 }

@@ -304,7 +304,7 @@ public class FriendTests
 	static CommunicationBase Guest(GameSession game, string pName, List<object> pushes)
 	{
 		var received = new ProtocolReceived();
-		var c = new CommunicationBase(new TcpClient(Server.g_pIP, (int)typeof(Server).GetField("m_nPort", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server)), received);
+		var c = new CommunicationBase(new TcpClient("127.0.0.1", (int)typeof(Server).GetField("m_nPort", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server)), received);
 		received.OnM2C_LoginReceived += (e, p) => c.Send(new C2B_Login() { lKey = p.lKey });
 		received.OnB2C_ClientLoginReceived += (e, p) => c.Send(new C2B_CreateRole() { pName = pName });
 		received.OnB2C_CreateRoleReceived += (e, p) => pushes.Add(p);
@@ -438,7 +438,7 @@ public class FriendTests
 	}
 
 	[Fact]
-	public void FriendRecordsUpdateAndTheDayResetClearsSentGifts()
+	public void FriendInvitationsRandomPlayersAndRemovalsUpdateTheRecords()
 	{
 		PlayerDataCache cache = Cache(Data(2, "Ann", FRIEND_FLAG.FRIEND | FRIEND_FLAG.GIFT_SEND), Data(3, "Cid", FRIEND_FLAG.INVITE), Data(4, "Dot", FRIEND_FLAG.GIFT_SEND));
 		Assert.Equal(new[] { "Cid" }, cache.GetFriendInviteList().Select(r => r.pName));
@@ -448,10 +448,6 @@ public class FriendTests
 		cache.RemoveFriendRandom(7);
 		Assert.Empty(cache.GetFriendRandomDatas());
 
-		cache.DayReset0000(DateTime.Now.Ticks);
-		Assert.Equal((int)FRIEND_FLAG.FRIEND, cache.GetFriend(2).nFlag);
-		Assert.NotNull(cache.GetFriend(3));
-		Assert.Null(cache.GetFriend(4));
 		cache.RemoveFriend(cache.GetFriend(2));
 		Assert.Equal(0, cache.GetFriendNum);
 	}

@@ -29,7 +29,7 @@ public sealed class GameSession : IDisposable
 
 	public GameSession()
 	{
-		g_nPort = Server.Start(0);
+		g_nPort = Server.Start("127.0.0.1", 0);
 		PlayerPrefs.DeleteAll();
 		GData.ReIniPlayerDataCache();
 		MapWnd.nGroup = 1;    // the map keeps its last group in a static: each session starts from the first

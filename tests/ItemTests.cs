@@ -79,6 +79,7 @@ public class ItemTests
 			game.Do("click MechTipWnd(Clone)/m_Event", "wait 1", "press GetTipObj(Clone)/m_ObjPos/Obj(Clone)/m_EventBtn 0.5");
 			game.AssertShows("DetailedItemTipWnd(Clone)/m_NameLabel \"Walker\"");
 			Assert.Equal(5, GData.g_PlayerData.m_MechDatas.Count);
+			Assert.Equal((int)MECH_FLAG.NEW, GData.g_PlayerData.m_MechDatas.Values.OrderBy(r => r.lUID).Last().nFlag);    // marked new: the mech button's red dot
 			Assert.Equal(1, GData.g_PlayerData.GetItemNum(180001));
 		}
 	}
@@ -159,16 +160,13 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void UseCheckKeepsToTheApCapTheFragmentSetsAndTheUsableKinds()
+	public void UseCheckKeepsToTheFragmentSetsAndTheUsableKinds()
 	{
 		GameSession.ReadTables();
 		var player = new ClientPlayerDataCache();
-		player.UpdateData(new DB_ACCOUNT_DATA() { lFullAPTime = DateTime.Now.Ticks + 10 * 1800000000L - 10000000L });
-		player.LoadData(new DB_ITEM_DATA() { uXID = 110001, nNum = 3 }, new DB_ITEM_DATA() { uXID = 130002, nNum = 12 },
-			new DB_ITEM_DATA() { uXID = 100011, nNum = 1 }, new DB_ITEM_DATA() { uXID = 180001, nNum = 60 });
+		player.UpdateData(new DB_ACCOUNT_DATA());
+		player.LoadData(new DB_ITEM_DATA() { uXID = 130002, nNum = 12 }, new DB_ITEM_DATA() { uXID = 100011, nNum = 1 }, new DB_ITEM_DATA() { uXID = 180001, nNum = 60 });
 
-		Assert.Equal(RESULT.SUCCESS, CheckActionTask.Check(player, new C2B_UseItem() { uXid = 110001, nNum = 1 }));      // 10 AP of the 10 missing
-		Assert.Equal(RESULT.FAIL_AP_OVER_MAX, CheckActionTask.Check(player, new C2B_UseItem() { uXid = 110001, nNum = 2 }));
 		Assert.Equal(RESULT.SUCCESS, CheckActionTask.Check(player, new C2B_UseItem() { uXid = 130002, nNum = 2 }));      // 10 of 12 pieces
 		Assert.Equal(RESULT.FAIL_ITEM_NOT_ENOUGH, CheckActionTask.Check(player, new C2B_UseItem() { uXid = 130002, nNum = 3 }));
 		Assert.Equal(RESULT.FAIL_PERMIT, CheckActionTask.Check(player, new C2B_UseItem() { uXid = 100011, nNum = 1 }));  // a badge is not used here

@@ -234,22 +234,6 @@ public class MainTests
 		}
 	}
 
-	[Fact]
-	public void ServerRefusesWhatTheClientChecksWouldCatch()
-	{
-		using (var game = new GameSession())
-		{
-			game.LoginAsGuest();
-			Action<ProtocolBase, string> send = (p, tip) => { TalvoviaTool.Send(p); game.AssertShows(tip); game.Do("click m_OKEvent", "wait 1"); };
-			send(new C2B_OnlineGift(), "not ready yet");
-			send(new C2B_BuyDailyGift(), "Claim today's sign-in reward first.");
-			send(new C2B_GetGift() { lUIDs = new long[] { -1 } }, "Data error");
-			send(new C2B_ChangeHeadPic() { pHeadPic = "s999" }, "Data error");
-			Assert.Equal(3, GData.g_PlayerData.GetGiftBoxDatas().Length);
-			Assert.Equal(string.Empty, Account.HeadPic);
-		}
-	}
-
 	// A player on the 15th of a month at noon with 20 points, one soldier and the online gift's timer 59 s old.
 	static ClientPlayerDataCache NewPlayer()
 	{

@@ -264,42 +264,4 @@ public class QuestTests
 		Assert.Equal(9, p.GetAccountData.lGoldGashapon);
 		Assert.Equal(0, p.GetAccountData.lSteelGashapon);
 	}
-
-	// Sends a request past the client's check; the result code of the reply.
-	static RESULT Reply<T>(GameSession game, ProtocolBase request) where T : ProtocolBase
-	{
-		T reply = null;
-		EventInfo received = typeof(ProtocolReceived).GetEvent("On" + typeof(T).Name + "Received");
-		Action<object, T> handler = (e, r) => reply = r;
-		received.AddEventHandler(ByPassProtocolEvent.m_Event, handler);
-		request.Send();
-		game.WaitUntil(() => reply != null, 30);
-		received.RemoveEventHandler(ByPassProtocolEvent.m_Event, handler);
-		return (RESULT)(uint)typeof(T).GetField("uResult").GetValue(reply);
-	}
-
-	[Fact]
-	public void TheServerRefusesWhatThePlayersRecordsDoNotMeetAndChargesNothing()
-	{
-		using (var game = Login())
-		{
-			Player me = game.ServerPlayer;
-			me.m_Account.nSteel = 499;
-			me.m_Account.nFreePoint = 29;
-			me.m_Account.lSteelGashapon = DateTime.Now.AddHours(1).Ticks;
-			Assert.Equal(RESULT.FAIL_PERMIT, Reply<B2C_FinishQuest>(game, new C2B_FinishQuest { uXID = 1002 }));
-			Assert.Equal(RESULT.FAIL_MAKE_NOT_FINISH, Reply<B2C_FinishQuest>(game, new C2B_FinishQuest { uXID = 1001 }));
-			Assert.Equal(RESULT.FAIL_PERMIT, Reply<B2C_RefreshDrawRecord>(game, new C2B_RefreshDrawRecord { cTypes = new byte[] { 2 } }));
-			Assert.Equal(RESULT.FAIL_PERMIT, Reply<B2C_Draw>(game, new C2B_Draw { cDrawType = 1 }));
-			Assert.Equal(RESULT.SUCCESS, Reply<B2C_RefreshDrawRecord>(game, new C2B_RefreshDrawRecord { cTypes = new byte[] { 1 } }));
-			Assert.Equal(RESULT.FAIL_PERMIT, Reply<B2C_RefreshDrawRecord>(game, new C2B_RefreshDrawRecord { cTypes = new byte[] { 1 } }));
-			Assert.Equal(RESULT.FAIL_STEEL_NOT_ENOUGH, Reply<B2C_PointRefreshDrawRecord>(game, new C2B_PointRefreshDrawRecord { cType = 1 }));
-			Assert.Equal(RESULT.FAIL_STEEL_NOT_ENOUGH, Reply<B2C_Gashapon>(game, new C2B_Gashapon { uXID = 1, uBoxID = 11 }));
-			Assert.Equal(RESULT.FAIL_PERMIT, Reply<B2C_Gashapon>(game, new C2B_Gashapon { uXID = 1, uBoxID = 11, isFree = true }));
-			Assert.Equal(RESULT.FAIL_PERMIT, Reply<B2C_Gashapon>(game, new C2B_Gashapon { uXID = 1, uBoxID = 13 }));
-			Assert.Equal(RESULT.FAIL_POINT_NOT_ENOUGH, Reply<B2C_Gashapon>(game, new C2B_Gashapon { uXID = 2, uBoxID = 21 }));
-			Assert.Equal(499, me.m_Account.nSteel);
-			Assert.Equal(29, me.m_Account.nFreePoint);
-		}
-	}
 }

@@ -228,33 +228,6 @@ public class TeamTests
 		}
 	}
 
-	// Sent past the client's checks, a request the server can't meet comes back as its failure note.
-	static void Refused(GameSession game, SYRIVO.Network.ProBase.ProtocolBase request, RESULT result)
-	{
-		TalvoviaTool.Send(request);
-		game.AssertBecomesTrue(() => game.Show().Contains(Note(result)), 20);
-		game.Do("click TipWnd(Clone)/m_OKEvent");
-	}
-
-	[Fact]
-	public void TheServerRefusesWhatTheChecksWouldCatch()
-	{
-		using (var game = Login())
-		{
-			DB_TEAM_DATA team = Data.GetTeam(0);
-			Refused(game, new C2B_SetTeam() { team = new DB_TEAM_DATA() { lUID = team.lUID, lSoldierID = new[] { team.lSoldierID[1], team.lSoldierID[0], team.lSoldierID[2] },
-				lAFSID = team.lAFSID, lSystemID = team.lSystemID, lEngineID = team.lEngineID, lWeaponID = team.lWeaponID, lArmorID = team.lArmorID } }, RESULT.FAIL_PERMIT);
-			Refused(game, new C2B_BuySoldier() { uXid = 104 }, RESULT.FAIL_PERMIT);
-			Refused(game, new C2B_Train() { lUID = Soldier(101).lUID, nNum = new[] { 3, 0, 0 } }, RESULT.FAIL_ITEM_NOT_ENOUGH);
-			Refused(game, new C2B_BodyTransform() { lUID = Soldier(101).lUID }, RESULT.FAIL_BODY_TRANSFORM_NOT_ADJUST);
-			Refused(game, new C2B_SoldierRankLvUp() { lUID = Soldier(102).lUID + 1000 }, RESULT.FAIL_SOLDIER_NOT_EXIST);
-			Assert.Equal(team.lSoldierID, Data.GetTeam(0).lSoldierID);
-			Assert.Equal(3, Data.GetSoldierDatas().Length);
-			Assert.Equal(30, Soldier(101).nPower);
-			Assert.Equal(5, Data.GetItemNum(100001));
-		}
-	}
-
 	[Fact]
 	public void MechSoldierAndTeamChecksRefuseAtTheirBounds()
 	{

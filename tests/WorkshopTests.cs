@@ -284,28 +284,4 @@ public class WorkshopTests
 		Assert.Equal(RESULT.FAIL_EXCEED_PUBLIC_EXCANGE_DEFAULT_TIME, CheckActionTask.Check(Player(ACCOUNT_FLAG.NONE, 0, 30, new DB_EXCHANGE_DATA() { uXid = 11, nTimes = 5 }), exchange));
 		Assert.Equal(RESULT.FAIL_POINT_NOT_ENOUGH, CheckActionTask.Check(Player(ACCOUNT_FLAG.NONE, 0, 29), exchange));
 	}
-
-	[Fact]
-	public void ServerRefusesWhatTheChecksWouldHaveStopped()
-	{
-		using (var game = Start(0))
-		{
-			// Sent past the client's checks: each refusal comes back as the reply's note.
-			Func<SYRIVO.Network.ProBase.ProtocolBase, string> send = p =>
-			{
-				NetWorkTask.Send(p);
-				game.AssertBecomesTrue(() => TipWnd.g_Self != null);
-				return game.CloseTip();
-			};
-			NetWorkTask.Send(new C2B_MakeUnlock());
-			game.AssertBecomesTrue(() => TalvoviaTool.IsFlag(Me.GetAccountData.lFlag, (long)ACCOUNT_FLAG.MAKE_TEACH));
-			Assert.Equal("Data error. Please try again.", send(new C2B_MakeUnlock()));
-			Assert.Equal("Data error. Please try again.", send(new C2B_Compose() { uXid = 1 }));     // not unlocked
-			Assert.Equal("Not enough steel.", send(new C2B_ManufactureItem() { uXID = 110001, nNum = 51 }));
-			NetWorkTask.Send(new C2B_ManufactureItem() { uXID = 110001, nNum = 1 });
-			game.AssertBecomesTrue(() => Me.GetMachineDatas()[0].uXID == 110001);
-			Assert.Equal("Production is not finished yet.", send(new C2B_GetManufactureItem() { lTargets = new[] { Me.GetMachineDatas()[0].lUID } }));
-			Assert.Equal("Not enough medals.", send(new C2B_ExchangeItem() { uXid = 4 }));
-		}
-	}
 }

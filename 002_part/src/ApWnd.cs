@@ -61,8 +61,8 @@ public class ApWnd : GeneralWnd<ApWnd>
         ApItem obj = GeneralObj.CreateObj<ApItem>(m_GridTransfrom, ObjectReferences.g_ApItem);
 
         obj.SetData("coinIcon0", data.uValue.ToString(), 0, (int)data.fPrice, 0);
-        // Shop entry 3 is the coin refill. Confirming buys it with coins (C2B_BuyShop); the window
-        // closes once the purchase succeeds (B2C_BuyShop).
+        // Shop entry 3 is the coin refill. Confirming buys it and closes the window once the
+        // purchase succeeds.
         UIEventListener.Get(obj.Btn).onClick = (GameObject go) =>
         {
             GeneralWnd<AudioManager>.g_Self.PlaySound("gold");
@@ -72,12 +72,11 @@ public class ApWnd : GeneralWnd<ApWnd>
             string Comment = GameDataReader._STRINGDATA_.GetString(83u, new object[] { data.fPrice.ToString(), ((int)data.uValue).ToString() }) + ApWarning();
             YesNoWnd.Create(Comment, () =>
             {
-                C2B_BuyShop send = new C2B_BuyShop() { uXid = data.id, nNum = 1 };
-                DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, send);
-                if (result == DEFINE.RESULT.SUCCESS)
-                    TalvoviaTool.Send(send);
-                else
-                    TalvoviaTool.SendNote(result);
+                GData.g_Iap.PurchaseProduct(data.Idx, data.uValue);
+                GData.g_Iap.RegisterListenPurchaseSucceed((str) =>
+                {
+                    DestroyWnd();
+                });
             },
             null
             ,"gold");

@@ -865,7 +865,7 @@ public class ByPassProtocolEvent : ProtocolReceived
             {
                 GData.g_PlayerData.UpdateData(protocolData.shops);
                 TipWnd.Create(GameDataReader._STRINGDATA_.GetString(84), null);
-                GeneralWnd<ApWnd>.DestroyWnd();
+                GData.g_Iap.PurchaseSucceed(protocolData.shops);
 
                 if (GeneralWnd<MakeItemWnd>.g_Self != null)
                 {

@@ -20,6 +20,14 @@ public class Countdown : MonoBehaviour
         Set(host, (long)(fSeconds * TimeSpan.TicksPerSecond), onEnd, onTick);
     }
 
+    /// <summary>
+    /// A whole number of seconds, as a float is (a plain int would otherwise bind to ticks).
+    /// </summary>
+    public static void Set(GameObject host, int nSeconds, Action onEnd, Action<Countdown> onTick = null)
+    {
+        Set(host, (float)nSeconds, onEnd, onTick);
+    }
+
     public static void Set(GameObject host, long lTicks, Action onEnd, Action<Countdown> onTick = null)
     {
         Countdown countdown = host.AddComponent<Countdown>();

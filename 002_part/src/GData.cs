@@ -10,6 +10,11 @@ public static class GData
 	/// </summary>
 	public static ClientPlayerDataCache g_PlayerData = new ClientPlayerDataCache();
 
+	/// <summary>
+	/// Purchases of shop rows with coins
+	/// </summary>
+	public static Iap g_Iap = new Iap();
+
     public static void ReIniPlayerDataCache()
     {
         g_PlayerData = new ClientPlayerDataCache();

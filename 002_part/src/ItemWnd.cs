@@ -575,6 +575,8 @@ public class ItemWnd : GeneralWnd<ItemWnd>
                 SelectNumWnd.Create(SelectNumWnd.SelectNumType.USE, item.uXID, 1, maxnum, 1, (n) =>
                 {
                     Protocols.C2B_UseItem tmpMsg = new Protocols.C2B_UseItem();
+                    // Only the fragment branch passes the beginner flag to the server; the other
+                    // usable types leave it at its default.
                     tmpMsg.bBeginer = m_Beginer;
                     tmpMsg.uXid = item.uXID;
                     tmpMsg.nNum = n;
@@ -594,7 +596,6 @@ public class ItemWnd : GeneralWnd<ItemWnd>
                 SelectNumWnd.Create(SelectNumWnd.SelectNumType.USE, item.uXID, 1, num, 1, (n) =>
                 {
                     Protocols.C2B_UseItem tmpMsg = new Protocols.C2B_UseItem();
-                    tmpMsg.bBeginer = m_Beginer;
                     tmpMsg.uXid = item.uXID;
                     tmpMsg.nNum = n;
                     DEFINE.RESULT DataError = CheckActionTask.Check(GData.g_PlayerData, tmpMsg);

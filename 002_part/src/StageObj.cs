@@ -152,7 +152,7 @@ public class StageObj : GeneralObj
                             data.bFirstStageAnim = false;
 
                             m_Bg.spriteName = "337";
-                            Countdown.Set(gameObject, 1f, delegate()
+                            Countdown.Set(gameObject, 1, delegate()
                             {
                                 ShowEff(mapTager_Stage.m_ID);
                             }, null);

@@ -121,7 +121,9 @@ namespace GameServerStandIn
 			reply.Medal = gained[(int)BOX_TYPE.MEDALS];
 			reply.TechPoint = gained[(int)BOX_TYPE.TECH_POINT];
 			c.Send(reply);
-			if (p.bBeginer)
+			// The tutorial's item part: the medic box used once the team step is done and before this one.
+			long lFlag = player.m_Account.lFlag;
+			if (p.uXid == ALL_DEFINE.NEW_HAND_ITEM[0] && (lFlag & (long)ACCOUNT_FLAG.BEGINER_TEAM_SET) != 0 && (lFlag & (long)ACCOUNT_FLAG.BEGINER_MEDICAL_BOX) == 0)
 				SaveBeginerFlag(c, player, ACCOUNT_FLAG.BEGINER_MEDICAL_BOX);
 		}
 

@@ -112,7 +112,7 @@ namespace GameServerStandIn
 					lKey = m_Random.NextInt64(1, long.MaxValue);
 				while (m_LoginKeys.ContainsKey(lKey));
 				m_LoginKeys[lKey] = player;
-				reply.pIP = g_pIP;
+				reply.pIP = m_pIP;
 				reply.nPort = m_nPort;
 				reply.lKey = lKey;
 				if (p.nLoginType == 1)

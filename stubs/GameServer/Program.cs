@@ -1,4 +1,4 @@
-// Stand-in for the game's servers (not here): starts the Server on the port of the first row of
+// Stand-in for the game's servers (not here): starts the Server at the address and port of the first row of
 // Resources/connection/connection.xml and runs until the process is killed.
 using System;
 using System.IO;
@@ -15,8 +15,9 @@ namespace GameServerStandIn
 		{
 			XmlData.GetXmlTextReader = pFileName => new XmlTextReader(Path.Combine(AppContext.BaseDirectory, "Resources", "connection", pFileName + ".xml"));
 			_CONNECTION_.Reader("connection");
-			int nPort = new Server().Start(_CONNECTION_.m_Datas.Values.First().nPort);
-			Console.WriteLine("GameServer listening on " + Server.g_pIP + ":" + nPort);
+			_CONNECTION_ connection = _CONNECTION_.m_Datas.Values.First();
+			int nPort = new Server().Start(connection.pIP, connection.nPort);
+			Console.WriteLine("GameServer listening on " + connection.pIP + ":" + nPort);
 			Thread.Sleep(Timeout.Infinite);
 		}
 	}

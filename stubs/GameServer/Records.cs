@@ -130,10 +130,10 @@ namespace GameServerStandIn
 			return equip;
 		}
 
-		/// <summary>A new mech of that enemy-table id (its level 1 row is id + 1).</summary>
+		/// <summary>A new mech of that enemy-table id (its level 1 row is id + 1), marked new as a new player's are.</summary>
 		private DB_MECH_DATA AddMech(Player player, uint uXID)
 		{
-			DB_MECH_DATA mech = new DB_MECH_DATA() { lUID = NewUID(), lAid = player.lAID, uXid = uXID, uLv = 1 };
+			DB_MECH_DATA mech = new DB_MECH_DATA() { lUID = NewUID(), lAid = player.lAID, uXid = uXID, uLv = 1, nFlag = (int)MECH_FLAG.NEW };
 			player.m_Mechs.Add(mech);
 			return mech;
 		}

@@ -1,5 +1,5 @@
-// Stand-in for the game's login and game servers (not here): one loopback listener, the project's own
-// wire protocol (001_DEFINE), players' records kept in memory for the run. Handlers live in the other
+// Stand-in for the game's login and game servers (not here): one listener at the configured address, the
+// project's own wire protocol (001_DEFINE), players' records kept in memory for the run. Handlers live in the other
 // partial files, one method a request, all run on the loop thread.
 using System;
 using System.Collections.Generic;
@@ -14,14 +14,13 @@ namespace GameServerStandIn
 {
 	public partial class Server
 	{
-		public const string g_pIP = "127.0.0.1";
-
 		private readonly ProtocolReceived m_Received = new ProtocolReceived();
 		private readonly List<Connection> m_Connections = new List<Connection>();
 		private TcpListener m_Listener;
 		private Thread m_Thread;
 		private volatile bool m_bRun;
 		private volatile bool m_bDrop;
+		private string m_pIP;
 		private int m_nPort;
 
 		public Server()
@@ -39,11 +38,12 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Listens on 127.0.0.1:nPort (0 = any free port) and returns the bound port.
+		/// Listens on pIP:nPort (0 = any free port), the address M2C_Login hands the client, and returns the bound port.
 		/// </summary>
-		public int Start(int nPort)
+		public int Start(string pIP, int nPort)
 		{
-			m_Listener = new TcpListener(IPAddress.Loopback, nPort);
+			m_pIP = pIP;
+			m_Listener = new TcpListener(IPAddress.Parse(pIP), nPort);
 			m_Listener.Start();
 			m_nPort = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
 			m_bRun = true;

@@ -12,6 +12,10 @@ namespace GameDataReader
         /// The item counts as for sale only when is_sell is absent or empty; any value hides it.
         /// </summary>
         public readonly bool bSell = GetString("is_sell") == string.Empty;
+        /// <summary>
+        /// The row's id, which names the product a purchase buys.
+        /// </summary>
+        public uint Idx { get { return id; } }
 
         public _SHOP_() { }
     }
