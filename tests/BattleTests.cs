@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DEFINE;
 using SYRIVO.Network.Protocols;
 using UnityEngine;
@@ -269,6 +270,29 @@ public class BattleTests
 		finally
 		{
 			Launcher.g_IsTestBattle = false;
+		}
+	}
+
+	[Fact]
+	public void WithEffectsOffNoEffectIsShownAndTheBattleStillRunsToItsReport()
+	{
+		var effect = new Regex(@"/\d{5}\(Clone\)");    // an effect object: Partical/<id>/<id>
+		using (var game = new GameSession())
+		{
+			game.LoginAsGuest();
+			Assert.Matches(effect, game.Show());
+			game.Do("click m_SettingBtn", "wait 1", "click SettingObj(Clone)#3/m_Switch", "click SettingWnd(Clone)/m_CloseBtn", "wait 1",
+				"click m_BattleBtn/m_EventBtn", "wait 2", "click MapWnd(Clone)/ReturnBtn(Clone)", "wait 2");
+			Assert.NotNull(MainWnd.g_Self);
+			Assert.DoesNotMatch(effect, game.Show());
+			game.Do("click m_BattleBtn/m_EventBtn", "wait 2", "click MapWnd(Clone)/m_PrefabsSubWndBtn(Clone)/m_EventBtn", "wait 1");
+			ClickStage(game, 202);
+			EnterBattle(game);
+			bool bShown = false;
+			FightUntil(game, () => (bShown |= effect.IsMatch(game.Show())) || Report.g_Self != null);
+			game.Do("wait 2");
+			Assert.False(bShown || effect.IsMatch(game.Show()));
+			Assert.True(Report.g_Self.m_IsWin);
 		}
 	}
 

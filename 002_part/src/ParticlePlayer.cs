@@ -7,7 +7,9 @@ using GameDataReader;
 /// <summary>
 /// Plays the particle effects kept as prefabs at Resources "Partical/&lt;id&gt;/&lt;id&gt;".
 /// PlayEffect leaves the effect to its caller; the coroutine forms remove it after EFFECT_TIME
-/// seconds and then call onEnd, which callers rely on to continue.
+/// seconds and then call onEnd, which callers rely on to continue. With the Effects setting off
+/// (PlayerPrefs "bOpenParticle" not 0; in battle, BattleWnd's own copy) the effect is made hidden,
+/// and onEnd still runs.
 /// </summary>
 public static class ParticlePlayer
 {
@@ -28,11 +30,13 @@ public static class ParticlePlayer
             effect.transform.position = vPos;
         effect.transform.localScale = new Vector3(bIsLeft ? 1 : -1, 1, 1);
         ParticleRenderer.AddParticleRenderMain(effect);
+        bool bOpen = GeneralWnd<BattleWnd>.g_Self != null ? GeneralWnd<BattleWnd>.g_Self.Get_bOpenParticle() : PlayerPrefs.GetInt("bOpenParticle", 0) == 0;
+        effect.SetActive(bOpen);
 
         ParticleSystem particle = effect.GetComponent<ParticleSystem>();
         particle.Play();
         if (onEnd != null)
-            Countdown.Set(effect, EFFECT_TIME, onEnd);
+            Countdown.Set(bOpen ? effect : parent.gameObject, EFFECT_TIME, onEnd);
         return particle;
     }
 
