@@ -55,11 +55,8 @@ public class AccountTests
 			Assert.Contains(Tip + "\"Account created. You can log in with it now.\"", CreateAccount(game, "pilot123", "secret99"));
 			Assert.Contains(Tip + "\"That account already exists.\"", CreateAccount(game, "pilot123", "secret99"));
 
-			game.Do("click m_OKEvent", "type m_Password wrong999", "click m_LoginBtn2", "wait 2");
-			Assert.Contains(Tip + "\"Wrong password.\"", game.Show());
-
-			game.Do("click m_OKEvent", "type m_Password secret99", "click m_LoginBtn2", "wait 3");
-			Assert.Contains("CreateRoleWnd(Clone)/m_InputName", game.Show());
+			game.AssertShows(Tip + "\"Wrong password.\"", "click m_OKEvent", "type m_Password wrong999", "click m_LoginBtn2");
+			game.AssertShows("CreateRoleWnd(Clone)/m_InputName", "click m_OKEvent", "type m_Password secret99", "click m_LoginBtn2");
 		}
 	}
 
@@ -69,11 +66,11 @@ public class AccountTests
 		using (var game = new GameSession())
 		{
 			CreateAccount(game, "pilot123", "secret99");
+			game.AssertShows(Tip + "\"Account created. You can log in with it now.\"");
 			game.Do("click m_OKEvent", "type m_Account pil1", "type m_Password secret99", "click m_LoginBtn2", "wait 1");
 			Assert.Contains(Tip + "\"The account or password is too short.\"", game.Show());
 
-			game.Do("click m_OKEvent", "type m_Account pilot123", "click m_LoginBtn2", "wait 3");
-			Assert.Contains("CreateRoleWnd(Clone)/m_InputName", game.Show());
+			game.AssertShows("CreateRoleWnd(Clone)/m_InputName", "click m_OKEvent", "type m_Account pilot123", "click m_LoginBtn2");
 		}
 	}
 
@@ -82,8 +79,7 @@ public class AccountTests
 	{
 		using (var game = new GameSession())
 		{
-			game.Do("click m_FBLoginBtn", "wait 3");
-			Assert.Contains("CreateRoleWnd(Clone)/m_InputName", game.Show());
+			game.AssertShows("CreateRoleWnd(Clone)/m_InputName", "click m_FBLoginBtn");
 			Assert.StartsWith("local-", PlayerPrefs.GetString(LoginWnd.Prefs_FBToken));
 		}
 	}
@@ -118,11 +114,10 @@ public class AccountTests
 			game.Do("click m_SettingBtn", "wait 1", "click m_BindBtn", "wait 1", "click NormalBtn", "type m_CreateAccountAccountInput annacct01",
 				"type m_CreateAccountPasswordInput annpass01", "type m_CreateAccountCheckPasswordInput annpass01");
 			game.Server.DropConnections();
-			game.Do("wait 1", "click m_CreateAccountBtn", "wait 1");
-			Assert.Contains("ReconnectWnd(Clone)", game.Show());
-			game.Do("wait 2");
-			Assert.Contains(Tip + "\"Account bound.\"", game.Show());
-			Assert.DoesNotContain("ReconnectWnd", game.Show());
+			game.Do("click m_CreateAccountBtn");
+			game.AssertBecomesTrue(() => ReconnectWnd.g_Self != null);
+			game.AssertShows(Tip + "\"Account bound.\"");
+			game.AssertBecomesTrue(() => ReconnectWnd.g_Self == null);
 		}
 	}
 
