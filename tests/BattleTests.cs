@@ -30,14 +30,14 @@ public class BattleTests
 	}
 
 	// Clicks the stage button of that map object id (stage buttons share one path), then its start button.
-	static string ClickStage(GameSession game, uint uMapID)
+	internal static string ClickStage(GameSession game, uint uMapID)
 	{
 		StageObj.m_AllStageObjCol[uMapID].name = "Stage" + uMapID;
 		return game.Do("click Stage" + uMapID + "/m_EventBtn", "wait 1", "click m_StartBattleBtn", "wait 0.2");
 	}
 
 	// Waits out the door effect and taps through the opening talk.
-	static void EnterBattle(GameSession game)
+	internal static void EnterBattle(GameSession game)
 	{
 		game.WaitUntil(() => BattleWnd.g_Self != null && (TalkWnd.g_Self != null || BattleWnd.g_Self.m_bStartBattle));
 		TapTalks(game);
@@ -60,7 +60,7 @@ public class BattleTests
 		TapTalks(game);
 	}
 
-	static void FightToReport(GameSession game)
+	internal static void FightToReport(GameSession game)
 	{
 		FightUntil(game, () => Report.g_Self != null);
 		game.Do("wait 2");
@@ -188,7 +188,7 @@ public class BattleTests
 			Assert.Equal(nTech + int.Parse(Text(game, "m_TechPointLabel")), account.nTechPoint);
 			Assert.Equal(nMedal + int.Parse(Text(game, "m_MedelLabel")), account.nMedal);
 			game.WaitUntil(() => Report.g_Self.m_WinGrid.transform.childCount > 0);    // filled 0.5 s after the report opens
-			Assert.InRange(Report.g_Self.m_WinGrid.transform.childCount, 1, 2);
+			Assert.InRange(Report.g_Self.m_WinGrid.transform.childCount, 3, 4);    // the stage's Scrap Token and rifle, and its box's 1-2
 			Assert.True(Goods() > nGoods);
 			Assert.Equal(1, GData.g_PlayerData.GetStage(10001).nAttackTimes);
 			Assert.Equal(55, GData.g_PlayerData.GetAP());

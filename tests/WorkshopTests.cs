@@ -45,34 +45,91 @@ public class WorkshopTests
 		Assert.True(TalvoviaTool.IsFlag(Me.GetAccountData.lFlag, (long)eFlag));
 	}
 
-	[Fact]
-	public void ComposeUnlocksThenComposesFromEachBlueprintUntilMaterialsRunOut()
+	// Wins a map stage (its button, then Next or Again on the last report) and waits for the report's rewards.
+	static void Win(GameSession game, string pStart)
 	{
-		using (var game = Start(0, (140001, 1), (140004, 1), (300003, 12), (300005, 2)))
+		game.Do(pStart);
+		BattleTests.EnterBattle(game);
+		BattleTests.FightToReport(game);
+		Assert.True(Report.g_Self.m_IsWin);
+	}
+
+	[Fact]
+	public void ComposeMadeFromWhatStagesQuestsAndTheExchangeGiveUntilMaterialsRunOut()
+	{
+		using (var game = new GameSession())
 		{
-			Teach(game, "m_ComposeBtn/m_EventBtn", ACCOUNT_FLAG.COMPOSE_TEACH);
+			game.LoginAsGuest("Maker01");
+			// The Frontier's three stages, then the Snowfields they open: Frozen Pass and Ice Quarry twice.
+			game.Do("click m_BattleBtn/m_EventBtn", "wait 2", "click MapWnd(Clone)/m_PrefabsSubWndBtn(Clone)/m_EventBtn", "wait 1");
+			Win(game, BattleTests.ClickStage(game, 202));
+			Win(game, "click m_NextBtnSprite");
+			Win(game, "click m_NextBtnSprite");
+			Assert.Equal(1, Me.GetItemNum(300003));                 // Broken Bridge's Circuit Board, as its info window shows
+			game.Do("click Report(Clone)/ReturnBtn(Clone)", "wait 2", "click MapWnd(Clone)/m_PrefabsSubWndBtn(Clone)#2/m_EventBtn", "wait 1");
+			Win(game, BattleTests.ClickStage(game, 302));
+			Win(game, "click m_NextBtnSprite");
+			Win(game, "click m_AgainBtnSprite");
+			Assert.Equal(2, Me.GetItemNum(300005));                 // an Engine Part each Ice Quarry win
+			Assert.Equal(1, Me.GetItemNum(300004));
+			game.Do("click Report(Clone)/ReturnBtn(Clone)", "wait 2", "click MapWnd(Clone)/ReturnBtn(Clone)");
+
+			// Blueprint Bay (a second Rifle Blueprint, 1000 steel) and Research Lab (300 research points) claimed,
+			// each talk ending in the window its quest opens, whose teaching pages are clicked through.
+			int nSteel = Me.GetSteel();
+			foreach (string pWnd in new[] { "ComposeWnd", "TechWnd" })
+			{
+				game.WaitFor("m_QuestBtn/m_EventBtn [click]");
+				game.Do("click m_QuestBtn/m_EventBtn", "wait 2", "click QuestObj(Clone)/m_Button#1");
+				game.WaitFor("TalkWnd(Clone)/m_Comment \"", 20);
+				game.Do("click TalkWnd(Clone)/m_Bg", "wait 1", "click TalkWnd(Clone)/m_Bg", "wait 2", "click m_TeachPic", "click m_TeachPic", "wait 1");
+				game.Do("click " + pWnd + "(Clone)/ReturnBtn(Clone)");
+			}
+			Assert.True(TalvoviaTool.IsFlag(Me.GetAccountData.lFlag, (long)ACCOUNT_FLAG.COMPOSE_TEACH));
+			Assert.Equal(2, Me.GetItemNum(140001));
+
+			// Four more Circuit Boards from the steel exchange's materials and a Radar Blueprint for research points.
+			game.WaitFor("m_ExchangeBtn/m_EventBtn [click]");
+			game.Do("click m_ExchangeBtn/m_EventBtn", "wait 1", "click WndNeedTypeObj(Clone)#3/m_EventBtn", "wait 1", "click WndTypeObj(Clone)#3/m_EventBtn", "wait 1");
+			for (int i = 0; i < 4; i++)
+			{
+				game.Do("click ExchangeObj(Clone)/m_Button");
+				Assert.Equal("Exchanged: Circuit Board", game.CloseTip());
+			}
+			game.Do("click ReturnBtn(Clone)", "wait 1", "click WndNeedTypeObj(Clone)#4/m_EventBtn", "wait 1", "click WndTypeObj(Clone)#2/m_EventBtn", "wait 1", "click ExchangeObj(Clone)#2/m_Button");
+			Assert.Equal("Exchanged: Radar Blueprint", game.CloseTip());
+			Assert.Equal(5, Me.GetItemNum(300003));
+			Assert.Equal(nSteel - 200, Me.GetSteel());                  // 1000 claimed, 1200 exchanged
+
+			game.Do("click ReturnBtn(Clone)", "wait 1", "click ReturnBtn(Clone)");
+			game.WaitFor("m_ComposeBtn/m_EventBtn [click]");
+			game.Do("click m_ComposeBtn/m_EventBtn", "wait 1");
 			ComposeWnd wnd = ComposeWnd.g_Self;
 			Assert.Equal("Advanced Rifle", wnd.m_CenterName.text);
-			game.Do("drag DragBtn -100 0", "press DragBtn");
-			Assert.Equal("Elite Targeting System", wnd.m_CenterName.text);
+			game.Do("drag DragBtn -100 0", "press DragBtn");        // the next blueprint held (a box may have given a Plating Blueprint)
+			Assert.NotEqual("Advanced Rifle", wnd.m_CenterName.text);
 			game.Do("drag DragBtn 100 0", "press DragBtn");
 			Assert.Equal("Advanced Rifle", wnd.m_CenterName.text);
-			Assert.Contains("m_Label \"12/5\"", game.Show());
+			Assert.Equal(1, Me.GetItemNum(140004));
+			string screen = game.Show();
+			Assert.Contains("m_Label \"5/5\"", screen);
+			Assert.Contains("m_Label \"2/2\"", screen);
 
 			game.Do("click m_IconTransform/Obj(Clone)/m_EventBtn");
 			game.AssertBecomesTrue(() => Me.m_EquipDatas.Values.Any(r => r.uXID == 2303));
 			Assert.Contains("m_ObjName \"[41cadd]Advanced Rifle\"", game.Show());
-			Assert.Equal(4000, Me.GetSteel());
-			Assert.Equal(7, Me.GetItemNum(300003));
+			Assert.Equal(nSteel - 1200, Me.GetSteel());
+			Assert.Equal(0, Me.GetItemNum(300003));
 			Assert.Equal(0, Me.GetItemNum(300005));
-			Assert.Equal(0, Me.GetItemNum(140001));                 // the blueprint is used up
-
-			game.Do("click GetTipWnd(Clone)/m_OKBtn");
-			Assert.Equal("Elite Targeting System", wnd.m_CenterName.text);
-			Assert.Contains("m_Label \"7/8\"", game.Show());
-			game.Do("click m_IconTransform/Obj(Clone)/m_EventBtn", "wait 1");
+			Assert.Equal(1, Me.GetItemNum(140001));                 // one blueprint used up
+			game.Do("click GetTipWnd(Clone)/m_OKBtn", "click m_IconTransform/Obj(Clone)/m_EventBtn", "wait 1");
 			Assert.Equal("Not enough items.", game.CloseTip());
-			Assert.Equal(1, Me.GetItemNum(140004));
+
+			// The item window's equipment lists the new rifle first.
+			game.Do("click ComposeWnd(Clone)/ReturnBtn(Clone)", "wait 2", "click m_ItemBtn/m_EventBtn", "wait 1", "click WndTypeObj(Clone)#2/m_EventBtn", "wait 1");
+			screen = game.Show();
+			Assert.Contains("ItemWnd(Clone)/m_Grid/Obj(Clone)/m_Icon sprite=ResDATA/ICON/icon:e2303", screen);
+			Assert.Contains("m_ItemName \"Advanced Rifle\"", screen);
 		}
 	}
 
@@ -141,6 +198,10 @@ public class WorkshopTests
 			Assert.DoesNotContain("m_Label \"Assembly Line\"", page);
 			game.Do("drag m_DragBtn -20 0", "wait 1");              // past the last page: the first again
 
+			game.Do("click TechObj(Clone)#6", "wait 1", "click m_UpgradeBtn", "wait 1");
+			Assert.Equal("Learn the required technologies first.", game.CloseTip());   // Composite Armor needs Reinforced Frames
+			Assert.Equal(0, Me.GetTechLv(6));
+			game.Do("click Mask");
 			game.Do("click TechObj(Clone)#1", "wait 1");
 			TechSubWnd sub = TechSubWnd.g_Self;
 			Assert.Equal("Assembly Line: not learned", sub.m_Comment.text);

@@ -58,7 +58,8 @@ namespace GameServerStandIn
 		}
 
 		// The first finish of a battle takes its AP; a win counts the stage cleared and gives steel, tech points
-		// and medals within the stage's ranges and what its box draws. A quit, or a key already finished, gets no reply.
+		// and medals within the stage's ranges, the rewards its info window shows and what its box draws. A quit,
+		// or a key already finished, gets no reply.
 		private void OnC2B_FinishBattle(object e, C2B_FinishBattle p)
 		{
 			Connection c = (Connection)e;
@@ -89,7 +90,7 @@ namespace GameServerStandIn
 				reply.steel = m_Random.Next(Int(stage, "steel_min"), Int(stage, "steel_max") + 1);
 				reply.techPoint = m_Random.Next(Int(stage, "tech_min"), Int(stage, "tech_max") + 1);
 				reply.medal = m_Random.Next(Int(stage, "medal_min"), Int(stage, "medal_max") + 1);
-				OpenStageBox(c, player, (uint)Int(stage, "box_id"), reply);
+				OpenStageBox(c, player, stage, reply);
 				AddCurrency(c, player, BOX_TYPE.STEEL, reply.steel);
 				AddCurrency(c, player, BOX_TYPE.TECH_POINT, reply.techPoint);
 				AddCurrency(c, player, BOX_TYPE.MEDALS, reply.medal);
@@ -100,15 +101,23 @@ namespace GameServerStandIn
 				SaveBeginerFlag(c, player, ACCOUNT_FLAG.BATTLE_TEST);
 		}
 
-		// Opens the stage's box into the report.
-		private void OpenStageBox(Connection c, Player player, uint uBoxID, B2C_FinishBattle reply)
+		// Gives the stage's rewards (type1/value1 .. type5/value5, as _STAGE_ reads them: one item, piece of
+		// equipment or mech, or an amount) and opens its box, into the report.
+		private void OpenStageBox(Connection c, Player player, XElement stage, B2C_FinishBattle reply)
 		{
 			List<DB_ITEM_DATA> items = new List<DB_ITEM_DATA>();
 			List<DB_EQUIP_DATA> equips = new List<DB_EQUIP_DATA>();
 			List<DB_MECH_DATA> mechs = new List<DB_MECH_DATA>();
 			List<uint> showIDs = new List<uint>();
 			List<int> showNums = new List<int>();
-			foreach (BoxData prize in OpenBox(uBoxID))
+			List<BoxData> prizes = OpenBox((uint)Int(stage, "box_id"));
+			for (int i = 1; i <= 5 && Int(stage, "type" + i) != 0; i++)
+			{
+				BOX_TYPE eType = (BOX_TYPE)Int(stage, "type" + i);
+				bool bOne = eType == BOX_TYPE.ITEM || eType == BOX_TYPE.EQUIP || eType == BOX_TYPE.MECH;
+				prizes.Insert(i - 1, new BoxData(eType, bOne ? (uint)Int(stage, "value" + i) : 0, bOne ? 1 : Int(stage, "value" + i), 0));
+			}
+			foreach (BoxData prize in prizes)
 			{
 				switch (prize.m_ItemType)
 				{
