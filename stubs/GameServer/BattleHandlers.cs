@@ -98,7 +98,7 @@ namespace GameServerStandIn
 			reply.stage = record ?? new DB_STAGE_DATA();
 			c.Send(reply);
 			if (p.bIsWin && uStageID == (uint)STAGE.BATTLE_TEST)
-				SaveBeginerFlag(c, player, ACCOUNT_FLAG.BATTLE_TEST);
+				SetFlag(c, player, ACCOUNT_FLAG.BATTLE_TEST);
 		}
 
 		// Gives the stage's rewards (type1/value1 .. type5/value5, as _STAGE_ reads them: one item, piece of

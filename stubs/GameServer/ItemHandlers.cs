@@ -122,9 +122,8 @@ namespace GameServerStandIn
 			reply.TechPoint = gained[(int)BOX_TYPE.TECH_POINT];
 			c.Send(reply);
 			// The tutorial's item part: the medic box used once the team step is done and before this one.
-			long lFlag = player.m_Account.lFlag;
-			if (p.uXid == ALL_DEFINE.NEW_HAND_ITEM[0] && (lFlag & (long)ACCOUNT_FLAG.BEGINER_TEAM_SET) != 0 && (lFlag & (long)ACCOUNT_FLAG.BEGINER_MEDICAL_BOX) == 0)
-				SaveBeginerFlag(c, player, ACCOUNT_FLAG.BEGINER_MEDICAL_BOX);
+			if (p.uXid == ALL_DEFINE.NEW_HAND_ITEM[0] && HasFlag(player, ACCOUNT_FLAG.BEGINER_TEAM_SET) && !HasFlag(player, ACCOUNT_FLAG.BEGINER_MEDICAL_BOX))
+				SetFlag(c, player, ACCOUNT_FLAG.BEGINER_MEDICAL_BOX);
 		}
 
 		// Each piece sold opens its equip row's box_id; locked pieces and pieces in a team are refused.

@@ -336,7 +336,7 @@ namespace GameServerStandIn
 			reply.TechPointArray = techPoints.ToArray();
 			c.Send(reply);
 			if (p.bBeginer)
-				SaveBeginerFlag(c, player, ACCOUNT_FLAG.GASHAPON);
+				SetFlag(c, player, ACCOUNT_FLAG.GASHAPON);
 		}
 	}
 }

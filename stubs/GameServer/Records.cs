@@ -1,6 +1,6 @@
 // Stand-in for the game server's record keeping (the server is not here): table lookups and the changes
 // that many requests share — currencies (pushed to the client as the Update* / DB_POINT_DATA messages
-// its handlers read), items stacked by table id, equipment and mechs as new records, AP and box openings.
+// its handlers read), items stacked by table id, equipment and mechs as new records, AP, box openings and account flags.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -163,6 +163,19 @@ namespace GameServerStandIn
 					AddCurrency(c, player, eType, nNum);
 					break;
 			}
+		}
+
+		private static bool HasFlag(Player player, ACCOUNT_FLAG eFlag)
+		{
+			return (player.m_Account.lFlag & (long)eFlag) != 0;
+		}
+
+		// Sets an account flag and pushes the new flags (B2C_SaveAccountFlag, read by the client's flag checks); the
+		// tutorial's form of a request marks its step done so, and after the reply the tutorial waits for this push.
+		private static void SetFlag(Connection c, Player player, ACCOUNT_FLAG eFlag)
+		{
+			player.m_Account.lFlag |= (long)eFlag;
+			c.Send(new B2C_SaveAccountFlag() { lFlag = player.m_Account.lFlag });
 		}
 
 		// One AP point comes back every 3 minutes; lFullAPTime is when AP is full again (PlayerDataCache.GetAP).

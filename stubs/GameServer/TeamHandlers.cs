@@ -22,13 +22,6 @@ namespace GameServerStandIn
 			m_Received.OnC2B_SetTeamReceived += OnC2B_SetTeam;
 		}
 
-		// The tutorial's form of a request marks its step done; after the reply the tutorial waits for this push.
-		private static void SaveBeginerFlag(Connection c, Player player, ACCOUNT_FLAG eFlag)
-		{
-			player.m_Account.lFlag |= (long)eFlag;
-			c.Send(new B2C_SaveAccountFlag() { lFlag = player.m_Account.lFlag });
-		}
-
 		// Sets an unplaced mech into the lowest free slot of 5, or takes a placed one out.
 		private void OnC2B_SetMech(object e, C2B_SetMech p)
 		{
@@ -51,7 +44,7 @@ namespace GameServerStandIn
 			}
 			((Connection)e).Send(reply);
 			if (reply.uResult == 0 && p.bBeginer)
-				SaveBeginerFlag((Connection)e, player, (player.m_Account.lFlag & (long)ACCOUNT_FLAG.SET_MECH_1) == 0 ? ACCOUNT_FLAG.SET_MECH_1 : ACCOUNT_FLAG.SET_MECH_2);
+				SetFlag((Connection)e, player, HasFlag(player, ACCOUNT_FLAG.SET_MECH_1) ? ACCOUNT_FLAG.SET_MECH_2 : ACCOUNT_FLAG.SET_MECH_1);
 		}
 
 		// The next level is the enemy row uXid + uLv + 1; its lvup_cost is paid in steel.
@@ -77,7 +70,7 @@ namespace GameServerStandIn
 			}
 			((Connection)e).Send(reply);
 			if (reply.uResult == 0 && p.beginer)
-				SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_LVUP);
+				SetFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_LVUP);
 		}
 
 		private void OnC2B_UpdateMechWndNewFlag(object e, C2B_UpdateMechWndNewFlag p)
@@ -187,7 +180,7 @@ namespace GameServerStandIn
 			}
 			((Connection)e).Send(reply);
 			if (reply.uResult == 0 && p.bBeginer)
-				SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TRAIN);
+				SetFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TRAIN);
 		}
 
 		// DRAW spends the refit kit whose value1..value2 holds the stat total and rolls each added stat on the
@@ -302,7 +295,7 @@ namespace GameServerStandIn
 			{
 				// The tutorial's item lesson comes next: it hands over the new player's item to use.
 				((Connection)e).Send(new SaveItem() { SaveDatas = new[] { AddItem(player, ALL_DEFINE.NEW_HAND_ITEM[0], 1) } });
-				SaveBeginerFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_SET);
+				SetFlag((Connection)e, player, ACCOUNT_FLAG.BEGINER_TEAM_SET);
 			}
 		}
 	}

@@ -30,18 +30,6 @@ namespace GameServerStandIn
 			m_Received.OnC2B_ExchangeItemReceived += OnC2B_ExchangeItem;
 		}
 
-		private static bool HasFlag(Player player, ACCOUNT_FLAG eFlag)
-		{
-			return (player.m_Account.lFlag & (long)eFlag) != 0;
-		}
-
-		// Sets an account flag and pushes the new flags (B2C_SaveAccountFlag, read by the client's flag checks).
-		private static void SetFlag(Connection c, Player player, ACCOUNT_FLAG eFlag)
-		{
-			player.m_Account.lFlag |= (long)eFlag;
-			c.Send(new B2C_SaveAccountFlag() { lFlag = player.m_Account.lFlag });
-		}
-
 		private static int Points(Player player)
 		{
 			return player.m_Account.nPoint + player.m_Account.nFreePoint;
