@@ -112,11 +112,7 @@ namespace GameServerStandIn
 			List<int> showNums = new List<int>();
 			List<BoxData> prizes = OpenBox((uint)Int(stage, "box_id"));
 			for (int i = 1; i <= 5 && Int(stage, "type" + i) != 0; i++)
-			{
-				BOX_TYPE eType = (BOX_TYPE)Int(stage, "type" + i);
-				bool bOne = eType == BOX_TYPE.ITEM || eType == BOX_TYPE.EQUIP || eType == BOX_TYPE.MECH;
-				prizes.Insert(i - 1, new BoxData(eType, bOne ? (uint)Int(stage, "value" + i) : 0, bOne ? 1 : Int(stage, "value" + i), 0));
-			}
+				prizes.Insert(i - 1, Reward((BOX_TYPE)Int(stage, "type" + i), Int(stage, "value" + i)));
 			foreach (BoxData prize in prizes)
 			{
 				switch (prize.m_ItemType)

@@ -94,7 +94,7 @@ namespace GameServerStandIn
 			List<int> enemyIDs = Rows("enemy").Select(r => Int(r, "id")).ToList();
 			// Four mechs in team slots 1..4: the tutorial's first battle taps three of them.
 			foreach (int nID in enemyIDs.Where(r => !enemyIDs.Contains(r - 1) && enemyIDs.Contains(r + 1)).Take(4))
-				player.m_Mechs.Add(new DB_MECH_DATA() { lUID = NewUID(), lAid = lAID, uXid = (uint)(nID - 1), uLv = 1, nFlag = (int)MECH_FLAG.NEW, cSet = (byte)(player.m_Mechs.Count + 1) });
+				AddMech(player, (uint)(nID - 1)).cSet = (byte)player.m_Mechs.Count;
 			// The badges of the first two soldier ranks and two refit kits.
 			AddItem(player, 100011, 1);
 			AddItem(player, 100012, 1);

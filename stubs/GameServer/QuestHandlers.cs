@@ -1,7 +1,6 @@
 // Stand-in for the game server's answers to the quest, ration draw and gashapon requests (the server is not here).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using DEFINE;
@@ -78,11 +77,9 @@ namespace GameServerStandIn
 			List<DB_MECH_DATA> mechs = new List<DB_MECH_DATA>();
 			for (int i = 1; i <= 5; i++)
 			{
-				BOX_TYPE eType = (BOX_TYPE)Int(row, "type" + i);
-				int nValue = Int(row, "value" + i);
-				bool bThing = eType == BOX_TYPE.ITEM || eType == BOX_TYPE.EQUIP || eType == BOX_TYPE.MECH;
-				if (eType != BOX_TYPE.NONE)
-					Give(c, player, eType, (uint)nValue, bThing ? 1 : nValue, items, equips, mechs);
+				BoxData reward = Reward((BOX_TYPE)Int(row, "type" + i), Int(row, "value" + i));
+				if (reward.m_ItemType != BOX_TYPE.NONE)
+					Give(c, player, reward.m_ItemType, reward.m_uXID, reward.m_nNum, items, equips, mechs);
 			}
 
 			long lNow = DateTime.Now.Ticks;
@@ -246,8 +243,7 @@ namespace GameServerStandIn
 
 		private static bool IsGashaponOn(XElement row, long lNow)
 		{
-			return DateTime.ParseExact(Str(row, "start_time"), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks < lNow
-				&& lNow < DateTime.ParseExact(Str(row, "end_time"), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
+			return Time(row, "start_time") < lNow && lNow < Time(row, "end_time");
 		}
 
 		// One draw opens box_id; ten open box_id_ten and bestbox_id. Paid in steel (cost_type 1) or in the points of

@@ -3,6 +3,7 @@
 // its handlers read), items stacked by table id, equipment and mechs as new records, AP, box openings and account flags.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using DEFINE;
@@ -41,6 +42,12 @@ namespace GameServerStandIn
 		private static float Float(XElement row, string pName)
 		{
 			return (float?)row.Attribute(pName) ?? 0f;
+		}
+
+		// A "yyyy-MM-dd HH:mm:ss" time of the row, in ticks.
+		private static long Time(XElement row, string pName)
+		{
+			return DateTime.ParseExact(Str(row, pName), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
 		}
 
 		/// <summary>Adds steel, medals, tech points or free points and pushes the new total to the client.</summary>
@@ -163,6 +170,13 @@ namespace GameServerStandIn
 					AddCurrency(c, player, eType, nNum);
 					break;
 			}
+		}
+
+		// A table's reward pair (typeN / valueN): one item, piece of equipment or mech of that id, or that amount of a currency.
+		private static BoxData Reward(BOX_TYPE eType, int nValue)
+		{
+			bool bThing = eType == BOX_TYPE.ITEM || eType == BOX_TYPE.EQUIP || eType == BOX_TYPE.MECH;
+			return new BoxData(eType, bThing ? (uint)nValue : 0, bThing ? 1 : nValue, 0);
 		}
 
 		private static bool HasFlag(Player player, ACCOUNT_FLAG eFlag)

@@ -1,7 +1,6 @@
 // Stand-in for the game server's answers to the shop, coin, AP and activity requests (billing always answers unpaid) (the server is not here).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using DEFINE;
@@ -121,11 +120,6 @@ namespace GameServerStandIn
 			if (rows.Count == 0 || lNow <= Time(rows[0], "start_time") || lNow >= Time(rows[0], "finish_time"))
 				rows.Clear();
 			return rows;
-		}
-
-		private static long Time(XElement row, string pName)
-		{
-			return DateTime.ParseExact(Str(row, pName), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
 		}
 
 		// nStep - 1 steps are reached (fTarNum1 at their finish_value); with all reached the status is DELETE.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using DEFINE;
+using GameDataReader;
 using SYRIVO.Network.ProBase;
 using SYRIVO.Network.Protocols;
 
@@ -300,9 +301,8 @@ namespace GameServerStandIn
 					SpendPoint(c, player, ExchangePrice(row));
 				else
 					AddCurrency(c, player, eNeed, -ExchangePrice(row));
-				BOX_TYPE eGet = (BOX_TYPE)Int(row, "get_type");
-				bool bRecord = eGet == BOX_TYPE.ITEM || eGet == BOX_TYPE.EQUIP || eGet == BOX_TYPE.MECH;
-				Give(c, player, eGet, (uint)Int(row, "get_value"), bRecord ? 1 : Int(row, "get_value"), items, equips, mechs);
+				BoxData reward = Reward((BOX_TYPE)Int(row, "get_type"), Int(row, "get_value"));
+				Give(c, player, reward.m_ItemType, reward.m_uXID, reward.m_nNum, items, equips, mechs);
 				DB_EXCHANGE_DATA exchange = player.m_Exchanges.Find(r => r.uXid == p.uXid);
 				if (exchange == null)
 				{
