@@ -14,6 +14,13 @@ public class AccountTests
 			"click m_CreateAccountBtn", "wait 1", "show");
 	}
 
+	// From the main screen: Settings, Bind, the account form filled in and not yet sent.
+	static void FillBindForm(GameSession game, string pAccount, string pPassword)
+	{
+		game.Do("click m_SettingBtn", "wait 1", "click m_BindBtn", "wait 1", "click NormalBtn", "type m_CreateAccountAccountInput " + pAccount,
+			"type m_CreateAccountPasswordInput " + pPassword, "type m_CreateAccountCheckPasswordInput " + pPassword);
+	}
+
 	[Fact]
 	public void StartReachesTheLoginScreenWithTheConfiguredServers()
 	{
@@ -90,8 +97,8 @@ public class AccountTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest("Bob01");
-			game.Do("click m_SettingBtn", "wait 1", "click m_BindBtn", "wait 1", "click NormalBtn", "type m_CreateAccountAccountInput bobacct01",
-				"type m_CreateAccountPasswordInput bobpass01", "type m_CreateAccountCheckPasswordInput bobpass01", "click m_CreateAccountBtn", "wait 2");
+			FillBindForm(game, "bobacct01", "bobpass01");
+			game.Do("click m_CreateAccountBtn", "wait 2");
 			Assert.Contains(Tip + "\"Account bound.\"", game.Show());
 			Assert.Equal("bobacct01", PlayerPrefs.GetString(LoginWnd.Prefs_Account + 1));
 			Assert.False(TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.QUICK_PLAY));
@@ -111,8 +118,7 @@ public class AccountTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest("Ann01");
-			game.Do("click m_SettingBtn", "wait 1", "click m_BindBtn", "wait 1", "click NormalBtn", "type m_CreateAccountAccountInput annacct01",
-				"type m_CreateAccountPasswordInput annpass01", "type m_CreateAccountCheckPasswordInput annpass01");
+			FillBindForm(game, "annacct01", "annpass01");
 			game.Server.DropConnections();
 			game.Do("click m_CreateAccountBtn");
 			game.AssertBecomesTrue(() => ReconnectWnd.g_Self != null);
@@ -127,8 +133,7 @@ public class AccountTests
 		using (var game = new GameSession())
 		{
 			game.LoginAsGuest("Ann02");
-			game.Do("click m_SettingBtn", "wait 1", "click m_BindBtn", "wait 1", "click NormalBtn", "type m_CreateAccountAccountInput annacct02",
-				"type m_CreateAccountPasswordInput annpass02", "type m_CreateAccountCheckPasswordInput annpass02");
+			FillBindForm(game, "annacct02", "annpass02");
 			game.Server.Stop();
 			game.AssertShows("YesNoWnd(Clone)/m_Comment \"Connection lost. Reconnect?\"", "click m_CreateAccountBtn");
 			game.Do("click m_CancelEvent", "wait 1");
