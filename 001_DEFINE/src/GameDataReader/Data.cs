@@ -145,7 +145,7 @@ namespace GameDataReader
 		{
 			// position holds "x,y", for example "4,2" gives nPosX = 4 and nPosY = 2; when absent
 			// both stay 0.
-			if(GetString("position") != null)
+			if(!string.IsNullOrEmpty(GetString("position")))
 			{
 				var values = GetString("position").Split(',');
 				nPosX = Int32.Parse(values[0]);
