@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.IO;
 using System.Text;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 
@@ -244,9 +245,48 @@ namespace SYRIVO.Network.ProBase
       using (MemoryStream ms = new MemoryStream(aData))
       {
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new FieldTypeBinder(typeof(T));
         var result = (T)bf.Deserialize(ms);
         ms.Close();
         return result;
+      }
+    }
+
+    private sealed class FieldTypeBinder : SerializationBinder
+    {
+      private readonly HashSet<Type> m_Allowed = new HashSet<Type>();
+
+      public FieldTypeBinder(Type t)
+      {
+        CollectTypes(t, m_Allowed);
+      }
+
+      public override Type BindToType(string assemblyName, string typeName)
+      {
+        foreach (var t in m_Allowed)
+        {
+          if (t.FullName == typeName)
+            return t;
+        }
+        throw new SerializationException("Type not allowed: " + typeName);
+      }
+
+      private static void CollectTypes(Type t, HashSet<Type> set)
+      {
+        if (t == null || !set.Add(t))
+          return;
+        if (t.HasElementType)
+          CollectTypes(t.GetElementType(), set);
+        if (t.IsGenericType)
+        {
+          foreach (var g in t.GetGenericArguments())
+            CollectTypes(g, set);
+        }
+        for (var b = t; b != null; b = b.BaseType)
+        {
+          foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            CollectTypes(f.FieldType, set);
+        }
       }
     }
   }
