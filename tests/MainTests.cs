@@ -75,6 +75,26 @@ public class MainTests
 	}
 
 	[Fact]
+	public void ATickerNoticeMissedWhileTheGameWasAwayPlaysAtItsNextTime()
+	{
+		using (var game = new GameSession())
+		{
+			game.LoginAsGuest();
+			AnnounceWnd ticker = GeneralWnd<AnnounceWnd>.g_Self;
+			ticker.m_EnterPoint.position = new Vector3(400, 0, 0);
+			ticker.m_ExitPoint.position = new Vector3(-400, 0, 0);
+			DB_ANNOUNCE_DATA notice = GData.g_PlayerData.GetAnnounceDatas().Single();
+			// Back 5 seconds after the notice's time: it is skipped, and plays again 3 minutes on.
+			Ahead(game, TimeSpan.FromTicks(notice.announce_startday + notice.start_time - GData.g_PlayerData.GetTime().Ticks) + TimeSpan.FromSeconds(5));
+			game.Do("wait 1");
+			Assert.Equal(string.Empty, ticker.m_AnnounceLabel.text);
+			Ahead(game, TimeSpan.FromMinutes(3) - TimeSpan.FromSeconds(4));
+			game.Do("wait 1");
+			Assert.StartsWith("Welcome to the", ticker.m_AnnounceLabel.text);
+		}
+	}
+
+	[Fact]
 	public void OnlineGiftIsClaimedWhenItsTimeIsUp()
 	{
 		using (var game = new GameSession())

@@ -45,6 +45,7 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 		var ticksNow = timeNow.Ticks;
 
 		List<DB_ANNOUNCE_DATA> m_GonnaShowAnnounceDatas = new List<DB_ANNOUNCE_DATA>();
+		List<DB_ANNOUNCE_DATA> staleAnnounceDatas = new List<DB_ANNOUNCE_DATA>();
 
 		// Keys are sorted so the loop can stop at the first one still in the future.
 		var temp = m_AnnounceDatas.Keys.ToList();
@@ -52,9 +53,14 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 		foreach (var key in temp)
 		{
 			if (ticksNow < key) break;
-			// Stops at the first due key that is more than 3 seconds past; that key and every
-			// later one stay in the map and do not play.
-			if ( ticksNow - key > TimeSpan.TicksPerMillisecond*3000) break;
+			// A due key that is more than 3 seconds past is removed without playing; its notices
+			// are only rescheduled.
+			if ( ticksNow - key > TimeSpan.TicksPerMillisecond*3000)
+			{
+				staleAnnounceDatas.AddRange(m_AnnounceDatas[key]);
+				m_AnnounceDatas.Remove(key);
+				continue;
+			}
 
 			var temp_set = new List<DB_ANNOUNCE_DATA>();
 			if (m_AnnounceDatas.TryGetValue(key, out temp_set))
@@ -64,9 +70,9 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 			}
 		}
 
-		// Reschedules every notice just shown before its text is queued, so repeating notices get
-		// their next time.
-		foreach (var data in m_GonnaShowAnnounceDatas)
+		// Reschedules every notice just shown or skipped as stale before any text is queued, so
+		// repeating notices get their next time.
+		foreach (var data in m_GonnaShowAnnounceDatas.Concat(staleAnnounceDatas))
 		{
 			var nextTime = GetAnnounceNextTime(data);
 			if (nextTime > 0)
