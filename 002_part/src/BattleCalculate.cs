@@ -524,6 +524,8 @@ public class BattleCalculate
     bool m_IsPreLvUpGo = false;
     public void PreLvUpGo()
     {
+        if (m_IsPreLvUpGo)
+            return;
         if (!PreLvUpGoCheck())
             return;
 
