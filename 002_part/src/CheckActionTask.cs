@@ -59,6 +59,8 @@ public static class CheckActionTask
         if (aPlayerData.IsEquipLimit)
             return RESULT.FAIL_EQUIP_MAX;
         GameDataReader._OPENBOX_ conBox = GameDataReader._OPENBOX_.GetData(aActionData.uBoxID);
+        if (conBox == null)
+            return RESULT.FAIL_PERMIT;
         int nKeyPrice;
         if (conBox.nOpenNum_Max == 1 && conBox.nOpenNum_Max == 1)
             nKeyPrice = conData.m_CostPriceOne;
@@ -221,7 +223,8 @@ public static class CheckActionTask
         {
             if (!GameDataReader._ACTIVITY_.GetCurrentActivity(aPlayerData.GetTime().Ticks).ContainsKey(uXID))
                 return RESULT.FAIL_PERMIT;
-            if (aPlayerData.GetActivity(uXID).date_value1 == aPlayerData.GetTime().Date.Ticks)
+            var aActivity = aPlayerData.GetActivity(uXID);
+            if (aActivity != null && aActivity.date_value1 == aPlayerData.GetTime().Date.Ticks)
                 return RESULT.FAIL_PERMIT;
         }
         return RESULT.SUCCESS;
@@ -529,7 +532,7 @@ public static class CheckActionTask
         if (itemData == null)
             return RESULT.FAIL_PERMIT;
         int itemNum = aPlayerData.GetItemNum(aActionData.uXid);
-        if (itemNum == 0 || aActionData.nNum > itemNum || aActionData.nNum > 50)
+        if (itemNum == 0 || aActionData.nNum <= 0 || aActionData.nNum > itemNum || aActionData.nNum > 50)
             return RESULT.FAIL_PERMIT;
         switch (itemData.m_ItemType)
         {
@@ -1065,7 +1068,7 @@ public static class CheckActionTask
 			return RESULT.FAIL_PERMIT;
 		if (!conData.bSell)
 			return RESULT.FAIL_PERMIT;
-		int nNeedPoint = (int)conData.fPrice * nNum;
+		long nNeedPoint = (long)conData.fPrice * nNum;
 		if (aPlayerData.GetPoint() < nNeedPoint)
 			return RESULT.FAIL_POINT_NOT_ENOUGH;
 		int nBoughtNum = aPlayerData.GetShopNum(uShopID);
@@ -1159,7 +1162,7 @@ public static class CheckActionTask
             return RESULT.FAIL_TECH_LV_MAX;
         if (aPlayerData.GetTechPoint() < confNext.nTechPoint)
             return RESULT.FAIL_TECH_POINT_NOT_ENOUGH;
-        if (aPlayerData.GetTechLv(confNext.uPreTech1) < confNext.cPreLv1 && aPlayerData.GetTechLv(confNext.uPreTech2) < confNext.cPreLv2)
+        if (aPlayerData.GetTechLv(confNext.uPreTech1) < confNext.cPreLv1 || aPlayerData.GetTechLv(confNext.uPreTech2) < confNext.cPreLv2)
             return RESULT.FAIL_TECH_LOCK;
         if (!TalvoviaTool.IsFlag(aPlayerData.GetAccountData.lFlag, (long)ACCOUNT_FLAG.TECH_UNLOCK))
             return RESULT.FAIL_PERMIT;

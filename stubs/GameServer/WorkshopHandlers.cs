@@ -231,7 +231,7 @@ namespace GameServerStandIn
 			c.Send(reply);
 		}
 
-		// A tech's next level costs its tech points; it needs the level of one of its condition techs (condition1/2).
+		// A tech's next level costs its tech points; it needs the level of each of its condition techs (condition1/2).
 		private void OnC2B_UpgradeTech(object e, C2B_UpgradeTech p)
 		{
 			Player player = GetPlayer(e);
@@ -248,7 +248,7 @@ namespace GameServerStandIn
 				reply.uResult = (uint)RESULT.FAIL_TECH_LV_MAX;
 			else if (player.m_Account.nTechPoint < Int(next, "tech_point"))
 				reply.uResult = (uint)RESULT.FAIL_TECH_POINT_NOT_ENOUGH;
-			else if (!TechConditionMet(player, Str(next, "condition1")) && !TechConditionMet(player, Str(next, "condition2")))
+			else if (!TechConditionMet(player, Str(next, "condition1")) || !TechConditionMet(player, Str(next, "condition2")))
 				reply.uResult = (uint)RESULT.FAIL_TECH_LOCK;
 			else if (!HasFlag(player, ACCOUNT_FLAG.TECH_UNLOCK))
 				reply.uResult = (uint)RESULT.FAIL_PERMIT;
