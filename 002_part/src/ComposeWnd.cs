@@ -221,6 +221,8 @@ public class ComposeWnd : GeneralWnd<ComposeWnd>
             return;
         }
 
+        m_Center.SetActive(true);
+
         if (m_Obj != null)
         {
             m_Obj.DestroySelf();
