@@ -64,7 +64,7 @@ public class Assembly : Skill
         {
             // Only horizontal distance is checked. A candidate must be alive and carry one of the
             // required IDs.
-            if (IsInRangeFrontBack(caster, mechStatus) && targets.Contains(mechStatus.m_uXID) && !mechStatus.IsDead)
+            if (IsInRangeFrontBack(caster, mechStatus) && cacheTargets.Contains(mechStatus.m_uXID) && !mechStatus.IsDead)
             {
                 // This is a running integer average, so later matches weigh more. For example,
                 // caster level 10 and ally level 20 give 15; a second ally at 30 then gives 22.
