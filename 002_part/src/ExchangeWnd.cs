@@ -113,8 +113,7 @@ public class ExchangeWnd : GeneralWnd<ExchangeWnd>
 
         //購買類型物件
         List<DEFINE.BOX_TYPE> aNeedTypes = new List<DEFINE.BOX_TYPE>();
-        // Gathers distinct cost types in table order; the loop stops at the first unsupported
-        // type, so later entries are never looked at.
+        // Gathers distinct cost types in table order; unsupported types are skipped.
         foreach (var exchange in XmlData<uint, _EXCHANGE_>.m_Datas.Values)
         {
             if (aNeedTypes.Contains(exchange.m_eNeedType))
@@ -122,7 +121,7 @@ public class ExchangeWnd : GeneralWnd<ExchangeWnd>
             if (exchange.m_eNeedType != DEFINE.BOX_TYPE.POINT && exchange.m_eNeedType != DEFINE.BOX_TYPE.STEEL &&
                 exchange.m_eNeedType != DEFINE.BOX_TYPE.TECH_PIONT && exchange.m_eNeedType != DEFINE.BOX_TYPE.MEDAL &&
                 exchange.m_eNeedType != DEFINE.BOX_TYPE.ITEM)
-                break;
+                continue;
             aNeedTypes.Add(exchange.m_eNeedType);
         }
 
