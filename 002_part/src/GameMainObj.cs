@@ -124,7 +124,8 @@ public class GameMainObj : GeneralWnd<GameMainObj>
                 m_DeBug.text = nCount + " " + nTotal;
                 // The division is done in float so the progress bar moves smoothly instead of
                 // jumping.
-                GeneralWnd<BeforeLogin>.g_Self.SetLoadingProgress((float)nCount / (float)nTotal);
+                if (GeneralWnd<BeforeLogin>.g_Self != null)
+                    GeneralWnd<BeforeLogin>.g_Self.SetLoadingProgress((float)nCount / (float)nTotal);
                 if (nTotal == nCount)
                     m_State = STATE.LOADXML;
                 break;
