@@ -1023,6 +1023,8 @@ public class MechStatus
         List<KeyValuePair<DEFINE.SKILL_EFFECT, SortedList<float, Action>>> tmpList = m_Buff.ToList();
         tmpList.RemoveAll(r => r.Key != DEFINE.SKILL_EFFECT.__BUFF_START);
         m_Buff = tmpList.ToDictionary(r => r.Key, r => r.Value);
+        CalculateReduceInjury();
+        RecaculateMoveSpeed();
     }
     public void BuildPassiveSkill()
     {
