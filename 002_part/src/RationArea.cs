@@ -264,12 +264,12 @@ public class RationArea : GeneralObj
     }
 
     /// <summary>
-    /// nIndex is the won record slot. m_EndIndex is its position in the ring, and m_ObjIndex is its
+    /// nIndex is the won record slot. m_EndIndex is its index in m_ShineCol, and m_ObjIndex is its
     /// position in m_Objs.
     /// </summary>
     public void Show(int nIndex)
     {
-        m_EndIndex = m_ObjPos[nIndex].Key;
+        m_EndIndex = m_ObjPos.Take(m_Objs.Count).Count(p => p.Key < m_ObjPos[nIndex].Key);
         m_ShineCol.ForEach(r => { if (r != null) r.UnShine(); });
         m_ObjIndex = nIndex;
         // Starting at -1 makes the first step land on the first slot that has not been drawn.
