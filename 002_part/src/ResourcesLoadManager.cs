@@ -168,8 +168,15 @@ public class ResourcesLoadManager : GeneralObj
 
 		if(API.error != null)
 		{
-			// On error the callbacks are never called and the entry stays in m_APIMissions. Later
-			// requests for the same path then only join the chain and never start a new download.
+			// On error the entry is removed and the callbacks are called with null, so later
+			// requests for the same path start a new download.
+			System.Action<object> errCallBack = null;
+			m_APIMissions.TryGetValue(pPath,out errCallBack);
+			m_APIMissions.Remove(pPath);
+			if(errCallBack != null)
+			{
+				errCallBack(null);
+			}
 			yield break;
 		}
 		
@@ -209,6 +216,13 @@ public class ResourcesLoadManager : GeneralObj
 		
 		if(API.error != null)
 		{
+			System.Action<object> errCallBack = null;
+			m_APIMissions.TryGetValue(pPath,out errCallBack);
+			m_APIMissions.Remove(pPath);
+			if(errCallBack != null)
+			{
+				errCallBack(null);
+			}
 			yield break;
 		}
 		
@@ -251,6 +265,13 @@ public class ResourcesLoadManager : GeneralObj
 		if(bundle.error != null)
 		{ // Error at downloading.
 			Debug.Log(bundle.error + " " + path);
+			ResourcesLoader.delLoadCallBack errCallBack = null;
+			m_LoadingMissions.TryGetValue(pPath,out errCallBack);
+			m_LoadingMissions.Remove(pPath);
+			if(errCallBack != null)
+			{
+				errCallBack(null);
+			}
 			yield break;
 		}
 		ResourcesObj aResObj = new ResourcesObj(pPath,nVer,bundle.assetBundle);
@@ -294,6 +315,13 @@ public class ResourcesLoadManager : GeneralObj
 		if(bundle.error != null)
 		{ // Error at downloading.
 			Debug.Log(bundle.error + "  " + path);
+			ResourcesLoader.delLoadCallBack errCallBack = null;
+			m_LoadingMissions.TryGetValue(pPath,out errCallBack);
+			m_LoadingMissions.Remove(pPath);
+			if(errCallBack != null)
+			{
+				errCallBack(null);
+			}
 			yield break;
 		}
 		
