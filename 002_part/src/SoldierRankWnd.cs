@@ -172,7 +172,8 @@ public class SoldierRankWnd : GeneralWnd<SoldierRankWnd>
     {
         base.Refresh();
         // Checks rank before RefreshObj so the cRank + 1 lookups never run past the highest rank.
-        if (GData.g_PlayerData.GetSoldier(m_Uid).cRank >= 4)
+        var soldier = GData.g_PlayerData.GetSoldier(m_Uid);
+        if (soldier != null && soldier.cRank >= 4)
         {
             DestroyWnd();
         }
