@@ -67,7 +67,8 @@ public class TechArea : GeneralObj
 
         RefreshObj();
         // m_TechSubWnd is set only after an icon is clicked; before that it is null here.
-        m_TechSubWnd.Refresh();
+        if (m_TechSubWnd != null)
+            m_TechSubWnd.Refresh();
     }
 
     public void SetData(int page)
