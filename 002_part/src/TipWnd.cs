@@ -19,6 +19,7 @@ public class TipWnd : GeneralWnd<TipWnd>
     {
         TipWnd a = Create(GameMainObj.GetMainPanel.transform, "ResGUI/TipWnd/TipWnd");
         a.m_Comment.text = pMessage;
+        a.SetBgWH();
         a.ObjShow(true);
 
         UIEventListener.Get(a.m_OKEvent).onClick = (o) =>
@@ -61,8 +62,8 @@ public class TipWnd : GeneralWnd<TipWnd>
     protected override void Ini()
     {
         base.Ini();
-        // Ini runs before Create sets the text, so this sizes the box for the label's initial
-        // content.
+        // Ini runs at the first show, after Create has set the text; Create sizes the box again
+        // when it reuses a window that is already open.
         SetBgWH();
     }
 
