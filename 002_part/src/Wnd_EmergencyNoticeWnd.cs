@@ -206,11 +206,12 @@ public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWn
 		base			.RefreshObj();
 
 		SYRIVO.Network.Protocols.DB_SOLDIER_DATA soldier = GData.g_PlayerData.GetSoldier( m_Uid );
-		// The window is destroyed here, but the code below still reads soldier.
+		// The window is destroyed here and nothing below runs.
 		if ( soldier == null )
 		{
 			TalvoviaTool.SendNote( DEFINE.RESULT.BODY_TRANSFORM_ERROR_0 );
 			GeneralWnd<SoldierBodyTransformWnd>.DestroyWnd();
+			return;
 		}
 
 		TalvoviaTool			.ClearObj<Obj>( m_ItemData );
@@ -219,6 +220,8 @@ public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWn
 		// The item is chosen from base stats only; pending added points are not counted.
 		int totalPoint		= soldier.nPower + soldier.nSpeed + soldier.nJudgement;
 		GameDataReader._ITEM_	theData = GetItemXml( totalPoint );
+		if ( theData == null )
+			return;
 		int itemNum			= GData.g_PlayerData.GetItemNum( theData.id );
 		item				.SetData( theData, itemNum.ToString() );
 		if ( itemNum <= 0 )
