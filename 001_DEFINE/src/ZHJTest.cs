@@ -5,6 +5,6 @@ public static class ZHJTest
 {
     public static void Log(DEFINE.RESULT eResult)
     {
-        Cucu.Console.WriteLine("Result : {0}", eResult);
+        System.Console.WriteLine("Result : {0}", eResult);
     }
 }

@@ -131,7 +131,7 @@ public class QuestObj : GeneralObj
 							}
 							catch (Exception ex)
 							{
-								Cucu.Console.WriteLine(ex.ToString());
+								System.Console.WriteLine(ex.ToString());
 								GameMainObj.g_DeBug.text = ex.ToString();
 							}
 						}

@@ -26,7 +26,7 @@ public static class TalvoviaTool{
         sw.Stop();
         
         string timeStr = sw.Elapsed.TotalMilliseconds.ToString();
-        Cucu.Console.WriteLine(timeStr);
+        System.Console.WriteLine(timeStr);
     }
 
     public static string ToSql(this string str)

@@ -171,7 +171,7 @@ namespace GameDataReader
 
 		new public static void Reader(string pFileName)
 		{
-			Cucu.Console.WriteLine("Read : {0}", pFileName);
+			System.Console.WriteLine("Read : {0}", pFileName);
 			XmlData<UInt32, _TECH_>.Reader(pFileName, KeyFunc, Read);
 		}
 
@@ -270,7 +270,7 @@ namespace GameDataReader
 
 		new public static void Reader(string pFileName)
 		{
-			Cucu.Console.WriteLine("Read : {0}", pFileName);
+			System.Console.WriteLine("Read : {0}", pFileName);
 			XmlData<UInt32, _BODY_TRANSFORM_>.Reader(pFileName, KeyFunc, Read);
 		}
 
@@ -338,7 +338,7 @@ namespace GameDataReader
 			// Logs when the produced item also appears among its own ingredients.
 			if(costDic.ContainsKey(uItemID))
 			{
-				Cucu.Console.WriteLine("去你的企劃搞我啊?");
+				System.Console.WriteLine("去你的企劃搞我啊?");
 			}
 		}
 	}
@@ -419,7 +419,7 @@ namespace GameDataReader
 			// rejected.
 			if(OpenType == OPEN_TYPE.NONE)
 			{
-				Cucu.Console.WriteLine("ID : {0} 開箱類型未填",this.id);
+				System.Console.WriteLine("ID : {0} 開箱類型未填",this.id);
 				return;
 			}
 
@@ -536,7 +536,7 @@ namespace GameDataReader
 
 		new public static void Reader(string pFileName)
 		{
-			Cucu.Console.WriteLine("Read : {0}", pFileName);
+			System.Console.WriteLine("Read : {0}", pFileName);
 			XmlData<UInt32, _EQUIPSET_>.Reader(pFileName, KeyFunc, Read);
 		}
 		

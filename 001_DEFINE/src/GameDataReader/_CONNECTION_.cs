@@ -49,7 +49,7 @@ namespace GameDataReader
 
         static public void Reader(string pFileName)
         {
-            Jalbevo.Console.WriteLine("Read : {0}", pFileName);
+            System.Console.WriteLine("Read : {0}", pFileName);
             XmlData<uint, _CONNECTION_>.Reader(pFileName, KeyFunc, Read);
         }
     }

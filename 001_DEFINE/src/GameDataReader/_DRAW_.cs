@@ -38,7 +38,7 @@ namespace GameDataReader
                 m_nCD = nCD;
                 m_uCDV = uCDV;
                 if(eDrawCostType == DEFINE.COST_TYPE.GOLD)
-                    Jalbevo.Console.WriteLine("去你的企劃搞我啊?");
+                    System.Console.WriteLine("去你的企劃搞我啊?");
             }
         }
 

@@ -100,7 +100,7 @@ namespace GameDataReader
             }
             catch (Exception e)
             {
-                Cucu.Console.WriteLine(e.ToString());
+                System.Console.WriteLine(e.ToString());
             }
         }
     }

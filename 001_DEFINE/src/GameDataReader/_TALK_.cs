@@ -51,7 +51,7 @@ namespace GameDataReader
 
         static public void Reader(string pFileName)
         {
-            Cucu.Console.WriteLine("Read : {0}", pFileName);
+            System.Console.WriteLine("Read : {0}", pFileName);
             Reader(pFileName, KeyFunc, Read);
         }
 

@@ -50,7 +50,7 @@ namespace SYRIVO.CSBase
       }
       catch (Exception)
       {
-        Cucu.Console.WriteLine(string.Concat("CommunicationBase.cs  SendProtocol  DisConnect!!", string.Concat("   Protocol:",
+        System.Console.WriteLine(string.Concat("CommunicationBase.cs  SendProtocol  DisConnect!!", string.Concat("   Protocol:",
           protocol.GetType().Name)));
         DisConnect();
         return false;
@@ -78,7 +78,7 @@ namespace SYRIVO.CSBase
         }
         catch (Exception )
         {
-          Cucu.Console.WriteLine("CommunicationBase.cs  ReceiveMsg  DisConnect!!");
+          System.Console.WriteLine("CommunicationBase.cs  ReceiveMsg  DisConnect!!");
           DisConnect();
           return null;
         }
@@ -111,7 +111,7 @@ namespace SYRIVO.CSBase
         }
         else
         {
-          Cucu.Console.WriteLine("CommunicationBase.cs  ReceiveMsg  DisConnect!!");
+          System.Console.WriteLine("CommunicationBase.cs  ReceiveMsg  DisConnect!!");
           DisConnect();
           return null;
         }

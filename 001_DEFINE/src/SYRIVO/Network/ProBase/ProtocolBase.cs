@@ -98,7 +98,7 @@ namespace SYRIVO.Network.ProBase
       }
       catch (Exception ex)
       {
-        Cucu.Console.WriteLine(ex);
+        System.Console.WriteLine(ex);
         return null;
       }
     }
