@@ -73,7 +73,7 @@ namespace GameServerStandIn
 			RESULT result = RESULT.OK;
 			switch (p.nLoginType)
 			{
-				case 1:
+				case (int)LOGIN_TYPE.QUICK:
 					if (p.pAccount == string.Empty)
 					{
 						string pAccount;
@@ -86,7 +86,7 @@ namespace GameServerStandIn
 					else
 						result = FindAccount(p.pAccount, p.pPassWord, out player);
 					break;
-				case 2:
+				case (int)LOGIN_TYPE.FB:
 					if (p.pFBToken == string.Empty)
 						result = RESULT.FB_NOT_LOGIN;
 					else if (!m_FBAccounts.TryGetValue(p.pFBToken, out player))
@@ -96,7 +96,7 @@ namespace GameServerStandIn
 						m_FBAccounts[p.pFBToken] = player;
 					}
 					break;
-				case 3:
+				case (int)LOGIN_TYPE.ACCOUNT:
 					result = FindAccount(p.pAccount, p.pPassWord, out player);
 					break;
 				default:
@@ -115,7 +115,7 @@ namespace GameServerStandIn
 				reply.pIP = m_pIP;
 				reply.nPort = m_nPort;
 				reply.lKey = lKey;
-				if (p.nLoginType == 1)
+				if (p.nLoginType == (int)LOGIN_TYPE.QUICK)
 				{
 					reply.pQuickAccount = player.m_pAccount;
 					reply.pQuickPassword = player.m_pPassword;
@@ -197,20 +197,20 @@ namespace GameServerStandIn
 			if (player == null)
 				return;
 			BindAccount reply = new BindAccount() { lAid = player.lAID, nLoginType = p.nLoginType };
-			if (p.nLoginType == 3 && m_Accounts.ContainsKey(p.pAccount))
+			if (p.nLoginType == (int)LOGIN_TYPE.ACCOUNT && m_Accounts.ContainsKey(p.pAccount))
 				reply.uResult = (uint)RESULT.ACCOUNT_EXIST;
-			else if (p.nLoginType == 3)
+			else if (p.nLoginType == (int)LOGIN_TYPE.ACCOUNT)
 			{
 				m_Accounts.Remove(player.m_pAccount);
 				player.m_pAccount = p.pAccount;
 				player.m_pPassword = p.pPassWord;
 				m_Accounts[p.pAccount] = player;
 			}
-			else if (p.nLoginType == 2 && p.pFBToken == string.Empty)
+			else if (p.nLoginType == (int)LOGIN_TYPE.FB && p.pFBToken == string.Empty)
 				reply.uResult = (uint)RESULT.FB_NOT_LOGIN;
-			else if (p.nLoginType == 2 && m_FBAccounts.ContainsKey(p.pFBToken))
+			else if (p.nLoginType == (int)LOGIN_TYPE.FB && m_FBAccounts.ContainsKey(p.pFBToken))
 				reply.uResult = (uint)RESULT.FB_ALLREADY_BIND;
-			else if (p.nLoginType == 2)
+			else if (p.nLoginType == (int)LOGIN_TYPE.FB)
 			{
 				m_Accounts.Remove(player.m_pAccount);
 				player.m_pAccount = player.m_pPassword = string.Empty;

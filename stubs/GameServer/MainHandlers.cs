@@ -54,7 +54,7 @@ namespace GameServerStandIn
 			// Shown from a minute after the account is made, again every 3 minutes, for a month.
 			player.m_Announces.Add(new DB_ANNOUNCE_DATA()
 			{
-				id = 1, announce_type = 2, announce_kind = 2, auto_announce = 1, announce_times = 1,
+				id = 1, announce_type = (byte)BACKSTAGE_ANNOUNCE_TYPE.RANGE, announce_kind = (byte)BACKSTAGE_ANNOUNCE_KIND.TIME_REPEAT, auto_announce = (byte)BACKSTAGE_AUTO_ANNOUNCE.PERIOD_3M, announce_times = 1,
 				announce_startday = now.Date.Ticks, start_time = lNow + TimeSpan.TicksPerMinute - now.Date.Ticks,
 				announce_endday = now.Date.Ticks + 30 * DAY_TICKS, note = "Welcome to the frontier, Commander!",
 			});

@@ -13,7 +13,7 @@ namespace GameServerStandIn
 	public partial class Server
 	{
 		// The production time a rush order makes up: a minute, as the client's CheckActionTask.CanAddSpeed counts.
-		private const long RUSH_ORDER_TICKS = 600000000L;
+		private const long RUSH_ORDER_TICKS = TimeSpan.TicksPerMinute;
 		private const uint RUSH_ORDER_ITEM = 10;
 		private const uint RUSH_ORDER_SHOP = 1;
 
@@ -141,7 +141,7 @@ namespace GameServerStandIn
 			else
 			{
 				AddCurrency(c, player, BOX_TYPE.STEEL, -nSteel);
-				long lTime = p.nNum * Int(row, "cost_time") * 10000000L;
+				long lTime = p.nNum * Int(row, "cost_time") * TimeSpan.TicksPerSecond;
 				machine.uXID = p.uXID;
 				machine.cType = (byte)BOX_TYPE.ITEM;
 				machine.nNum = p.nNum;
