@@ -67,7 +67,7 @@ namespace GameServerStandIn
 		}
 
 		// A coin pack (shop type BUY_POINT): paid only when the store's receipt checks out, which it never does
-		// here unless a test set m_bTestPaid. Paid coins and the pack's bonus (free) go on top-up activities too.
+		// here unless a test set m_bTestPaid. Paid coins and the pack's bonus (free) are added; only the paid coins count on top-up activities.
 		private void OnC2B_BuyPoint(object e, C2B_BuyPoint p)
 		{
 			Player player = GetPlayer(e);
