@@ -133,10 +133,10 @@ public class AudioManager : GeneralWnd<AudioManager>
     {
         // The clip is first looked up as a built-in resource at path/name/name, and only if that
         // fails is it loaded from an asset bundle.
-        var Obj = (AudioClip)Resources.Load(pPtah + pPrefabName + "/" + pPrefabName, typeof(AudioClip));
-        if (Obj != null)
+        var clip = (AudioClip)Resources.Load(pPtah + pPrefabName + "/" + pPrefabName, typeof(AudioClip));
+        if (clip != null)
         {
-            callBack(Obj);
+            callBack(clip);
         }
         else
         {

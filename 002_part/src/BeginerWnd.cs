@@ -55,7 +55,7 @@ public class BeginerWnd : GeneralWnd<BeginerWnd>
 
 	// Other.
 	private bool m_ProtocolBack;
-	private bool check;
+	private bool m_bMechTipHooked;
 
 	protected override void Ini()
 	{
@@ -450,11 +450,11 @@ public class BeginerWnd : GeneralWnd<BeginerWnd>
 			break;
 		case STEP.s_23:
 		{
-			Vector3 inVector = MapWnd.g_Self.transform.localScale;
+			Vector3 mapScale = MapWnd.g_Self.transform.localScale;
 
 			// Requires the map scale to be exactly 1, meaning its zoom or scale animation has
 			// finished. Any other value keeps waiting at s_23.
-			if (inVector.x == 1.0f)
+			if (mapScale.x == 1.0f)
 			{
 				SetStep(STEP.s_24);
 				SetTime(m_BreakTime,
@@ -2592,16 +2592,16 @@ public class BeginerWnd : GeneralWnd<BeginerWnd>
 			if (GeneralWnd<DoGashaponWnd>.g_Self != null)
 			{
 				// While the draw window is open, each mech tip that pops up gets a tap area and
-				// handler. The check flag stops a new handler being added every frame for the same
+				// handler. The m_bMechTipHooked flag stops a new handler being added every frame for the same
 				// tip, and it is cleared when that tip is tapped.
 				if (GeneralWnd<DoGashaponWnd>.g_Self.m_Done == true)
 				{
 					SetStep(STEP.s_20);
 				}
 				else if (MechTipWnd.g_Self != null &&
-				         check == false)
+				         m_bMechTipHooked == false)
 				{
-					check = true;
+					m_bMechTipHooked = true;
 					SetObj(MechTipWnd.g_Self.m_Event);
 					FocusObj();
 					SetTouchTip(new Vector2(300.0f, 0.0f));
@@ -2615,7 +2615,7 @@ public class BeginerWnd : GeneralWnd<BeginerWnd>
 					delegate(GameObject go)
 					{
 						ClearAll();
-						check = false;
+						m_bMechTipHooked = false;
 					};
 				}
 			}
@@ -2830,10 +2830,10 @@ public class BeginerWnd : GeneralWnd<BeginerWnd>
 		{
 			SetStep(STEP.s_12);
 
-			GameObject item = GeneralWnd<ItemWnd>.g_Self.m_UseItemBtn;
-			SetAll(item.transform.parent.gameObject);
+			GameObject useItemBtn = GeneralWnd<ItemWnd>.g_Self.m_UseItemBtn;
+			SetAll(useItemBtn.transform.parent.gameObject);
 
-			UIEventListener.Get(item).onClick +=
+			UIEventListener.Get(useItemBtn).onClick +=
 				delegate(GameObject go)
 				{
 					SetStep(STEP.s_13);
@@ -3116,14 +3116,14 @@ public class BeginerWnd : GeneralWnd<BeginerWnd>
 	/// <summary>
 	/// 设定回合遮罩.
 	/// </summary>
-	/// <param name="type">Type.</param>
-	private void SetCollider(bool type)
+	/// <param name="bEnable">Type.</param>
+	private void SetCollider(bool bEnable)
 	{
-		if (type)
+		if (bEnable)
 		{
 			m_Collider.enabled = true;
 		}
-		else if (!type)
+		else if (!bEnable)
 		{
 			m_Collider.enabled = false;
 		}

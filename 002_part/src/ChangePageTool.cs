@@ -48,11 +48,11 @@ public class ChangePageTool<T1, T2> where T2 : GeneralObj
     protected virtual void CalculatePage()
     {
         m_Datas = m_DataSource();
-        int bNumTst = 0;
+        int nRemainder = 0;
         // Pages are the count divided by the page size, rounded up, with at least 1 page. For
         // example, 11 items at 5 per page give 3 pages, and 0 items give 1 page.
-        int nPageNum = Math.DivRem(m_Datas.Count, m_NumPrePage, out bNumTst);
-        m_nMaxPageNum = nPageNum + (bNumTst > 0 ? 1 : 0);
+        int nPageNum = Math.DivRem(m_Datas.Count, m_NumPrePage, out nRemainder);
+        m_nMaxPageNum = nPageNum + (nRemainder > 0 ? 1 : 0);
         if (m_nMaxPageNum < 1)
             m_nMaxPageNum = 1;
     }

@@ -204,9 +204,9 @@ public class ComposeWnd : GeneralWnd<ComposeWnd>
     {
         for (int i = 0; i < 4; i++)
         {
-            ComposeMaterialObj designObj = CreateObj<ComposeMaterialObj>(m_ComposeMaterialObjsGrid.transform, ObjectReferences.g_ComposeMaterialObj);
-            designObj.ObjShow(true);
-            m_NeedMaterials[i] = designObj;
+            ComposeMaterialObj materialObj = CreateObj<ComposeMaterialObj>(m_ComposeMaterialObjsGrid.transform, ObjectReferences.g_ComposeMaterialObj);
+            materialObj.ObjShow(true);
+            m_NeedMaterials[i] = materialObj;
         }
 
         m_ComposeMaterialObjsGrid.Reposition();
@@ -276,10 +276,10 @@ public class ComposeWnd : GeneralWnd<ComposeWnd>
         {
             for (int i = 0; i < 4; i++)
             {
-                ComposeMaterialObj designObj = m_NeedMaterials[i];
+                ComposeMaterialObj materialObj = m_NeedMaterials[i];
                 System.Collections.Generic.KeyValuePair<uint, int> aKeyValuePair
                     = new System.Collections.Generic.KeyValuePair<uint, int>(0, 0);
-                designObj.SetData(aKeyValuePair,ComposeLine[i]);
+                materialObj.SetData(aKeyValuePair,ComposeLine[i]);
             }
             MainParticlePos.SetActive(false);
             return;
@@ -290,13 +290,13 @@ public class ComposeWnd : GeneralWnd<ComposeWnd>
         bool pShine = true;
         for (int i = 0; i < 4; i++  )
         {
-            ComposeMaterialObj designObj = m_NeedMaterials[i];
+            ComposeMaterialObj materialObj = m_NeedMaterials[i];
             // Costs are read in dictionary order; missing ones fill with key 0, which hides the
             // slot.
             KeyValuePair<uint, int> kvp = costDic.Count > i ? costDic.ElementAt(i) : new KeyValuePair<uint, int>( 0 , 0 );
-            designObj.SetData(kvp,ComposeLine[i]);
+            materialObj.SetData(kvp,ComposeLine[i]);
             if (pShine == true)
-                pShine = designObj.IsAccomplish;
+                pShine = materialObj.IsAccomplish;
         }
 
 

@@ -81,7 +81,7 @@ public class FBFriendWnd : GeneralWnd<FBFriendWnd>
             return;
         string actionTitle;
 
-        var userID = "{YOUR_FACEBOOK_REQUEST_DATA_ID}";
+        var requestData = "{YOUR_FACEBOOK_REQUEST_DATA_ID}";
 
         // e.g. 14 invites already sent leaves 6 selectable recipients.
         var nFriendSelectorMax = 20 - GData.g_PlayerData.m_AccountData.nInviteNum;
@@ -113,7 +113,7 @@ public class FBFriendWnd : GeneralWnd<FBFriendWnd>
             filters: (filterOptions.Count > 0) ? filterOptions : null,
             excludeIds: to_ids.ToArray(),
             maxRecipients: nFriendSelectorMax,
-            data: userID,
+            data: requestData,
             title: actionTitle,
             callback: GetFriendsCallBack
         );

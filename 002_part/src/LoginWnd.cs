@@ -80,19 +80,19 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 		
 		foreach (var item in GameDataReader.XmlData<uint, GameDataReader._CONNECTION_>.m_Datas.Values) 
 		{
-			ServerObj things = ServerObj.Create(m_ServerObjGrid.transform, item);
+			ServerObj serverObj = ServerObj.Create(m_ServerObjGrid.transform, item);
 			var temp = item;
-			things.m_Event += delegate 
+			serverObj.m_Event += delegate 
 			{
 				m_Current.SetData(temp);
 				m_ServerObjsListObj.SetActive(false);
 			};	
 		}
 		//上次选择的
-		int lastLoginID = PlayerPrefs.GetInt(Prefs_ServerID, 0);
-		var connectData = lastLoginID == 0 ? 
+		int lastServerID = PlayerPrefs.GetInt(Prefs_ServerID, 0);
+		var connectData = lastServerID == 0 ? 
 			GameDataReader.XmlData<uint, GameDataReader._CONNECTION_>.m_Datas.Values.ToList().Find(r => r.bTop)
-				: GameDataReader.XmlData<uint, GameDataReader._CONNECTION_>.GetData(((uint)lastLoginID));
+				: GameDataReader.XmlData<uint, GameDataReader._CONNECTION_>.GetData(((uint)lastServerID));
 		m_ServerObjColTop = ServerObj.Create(m_ServerObjsListObj.transform, connectData);
 		m_ServerObjColTop.transform.localPosition = new Vector3(0, 140, -50);
 		m_ServerObjColTop.m_Event += delegate
@@ -167,7 +167,7 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 		
 		UIEventListener.Get(m_ChangeAccountBtn).onClick = delegate
 		{
-			if(PlayerPrefs.GetString(Prefs_QuickAccount + lastLoginID).Length > 0)
+			if(PlayerPrefs.GetString(Prefs_QuickAccount + lastServerID).Length > 0)
 			{
 				YesNoWnd.Create(GameDataReader._STRINGDATA_.GetString(403), OpenChangeAccount);
 			}

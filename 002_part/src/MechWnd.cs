@@ -199,8 +199,8 @@ public class MechWnd : GeneralWnd<MechWnd>
         // by lUID. A slot that is not found makes Find return null and the call throws.
         if (mech.cSet > 0)
         {
-            var oldMech = m_SetMechObjCol.Find(r => r.m_cIndex == mech.cSet);
-            oldMech.SetUID(mech.lUID, true);
+            var t_Slot = m_SetMechObjCol.Find(r => r.m_cIndex == mech.cSet);
+            t_Slot.SetUID(mech.lUID, true);
         }
         else
         {

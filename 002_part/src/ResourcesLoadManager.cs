@@ -66,9 +66,9 @@ public class ResourcesLoadManager : GeneralObj
 	{
 		// Only the first request for a path starts a coroutine. Later requests join the pending
 		// callback chain and are invoked from the same download.
-		bool bBlock = !m_LoadingMissions.ContainsKey(pPath);
+		bool bFirstRequest = !m_LoadingMissions.ContainsKey(pPath);
 
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			m_LoadingMissions[pPath] = loadCallBack;
 		}
@@ -77,7 +77,7 @@ public class ResourcesLoadManager : GeneralObj
 			m_LoadingMissions[pPath] = m_LoadingMissions[pPath] + loadCallBack;
 		}
 
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			StartCoroutine(StartLoad(pPath,nVer));
 		}
@@ -85,9 +85,9 @@ public class ResourcesLoadManager : GeneralObj
 
 	public void VersionLoading(string pPath,ResourcesLoader.delLoadCallBack loadCallBack)
 	{
-		bool bBlock = !m_LoadingMissions.ContainsKey(pPath);
+		bool bFirstRequest = !m_LoadingMissions.ContainsKey(pPath);
 		
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			m_LoadingMissions[pPath] = loadCallBack;
 		}
@@ -96,7 +96,7 @@ public class ResourcesLoadManager : GeneralObj
 			m_LoadingMissions[pPath] = m_LoadingMissions[pPath] + loadCallBack;
 		}
 		
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			StartCoroutine(StartLoadVersion(pPath));
 		}
@@ -104,9 +104,9 @@ public class ResourcesLoadManager : GeneralObj
 
 	public void GetTexture2D(string pPath,System.Action<object> loadCallBack)
 	{
-		bool bBlock = !m_APIMissions.ContainsKey(pPath);
+		bool bFirstRequest = !m_APIMissions.ContainsKey(pPath);
 		
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			m_APIMissions[pPath] = loadCallBack;
 		}
@@ -115,7 +115,7 @@ public class ResourcesLoadManager : GeneralObj
 			m_APIMissions[pPath] = m_APIMissions[pPath] + loadCallBack;
 		}
 		
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			// This passes only a string, so it calls the coroutine overload of GetTexture2D and
 			// not this method again.
@@ -125,9 +125,9 @@ public class ResourcesLoadManager : GeneralObj
 
 	public void API(string pPath,System.Action<object> loadCallBack)
 	{
-		bool bBlock = !m_APIMissions.ContainsKey(pPath);
+		bool bFirstRequest = !m_APIMissions.ContainsKey(pPath);
 		
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			m_APIMissions[pPath] = loadCallBack;
 		}
@@ -136,7 +136,7 @@ public class ResourcesLoadManager : GeneralObj
 			m_APIMissions[pPath] = m_APIMissions[pPath] + loadCallBack;
 		}
 		
-		if(bBlock)
+		if(bFirstRequest)
 		{
 			StartCoroutine(API(pPath));
 		}

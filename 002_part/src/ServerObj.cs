@@ -18,12 +18,12 @@ public class ServerObj : GeneralObj {
     {
         GameObject pObj;
         pObj = UnityEngine.Object.Instantiate( Resources.Load( "ResGUI/LoginWnd/ServerObj" ) ) as GameObject;
-        ServerObj pThings = pObj.GetComponent<ServerObj>();
-        pThings.transform.parent = parent;
-        TalvoviaTool.GameObjectIni( pThings );
-        pThings.SetData(aConnection);
-        pThings.ObjShow( true );
-        return pThings;
+        ServerObj pServerObj = pObj.GetComponent<ServerObj>();
+        pServerObj.transform.parent = parent;
+        TalvoviaTool.GameObjectIni( pServerObj );
+        pServerObj.SetData(aConnection);
+        pServerObj.ObjShow( true );
+        return pServerObj;
     }
 
     protected override void Ini()

@@ -345,11 +345,11 @@ public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWn
 		System.Collections.Generic.List<int> List_SpeedLimt = new System.Collections.Generic.List<int>();
 		System.Collections.Generic.List<int> List_JudgementLimt = new System.Collections.Generic.List<int>();
 
-		long[] longs = new long[]{ team.lArmorID[armType], team.lEngineID[armType], team.lSystemID[armType], team.lWeaponID[armType], team.lAFSID[armType] };
+		long[] equipUIDs = new long[]{ team.lArmorID[armType], team.lEngineID[armType], team.lSystemID[armType], team.lWeaponID[armType], team.lAFSID[armType] };
 
-		for(int i = 0; i < longs.Length; i++){
-			if(longs[i] != 0){
-				GameDataReader._EQUIP_ eq = getEQ( longs[i] );
+		for(int i = 0; i < equipUIDs.Length; i++){
+			if(equipUIDs[i] != 0){
+				GameDataReader._EQUIP_ eq = getEQ( equipUIDs[i] );
 				List_PowerLimt.Add(eq.nPowerLimit);
 				List_SpeedLimt.Add(eq.nSpeedLimit);
 				List_JudgementLimt.Add(eq.nJudgementLimit);

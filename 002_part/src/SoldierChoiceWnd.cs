@@ -346,7 +346,7 @@ public class SoldierChoiceWnd : GeneralWnd<SoldierChoiceWnd>
         DB_SOLDIER_DATA data = GData.g_PlayerData.GetSoldier(m_SoldierHaveData[m_Page].uid);
         // The cap on each stat depends on rank. A stat at or above it is drawn red, so with a cap
         // of 100 a power of 100 shows red.
-        int MaxPower = DEFINE.ALL_DEFINE.g_RankMaxStatusTable[data.cRank];
+        int MaxStatus = DEFINE.ALL_DEFINE.g_RankMaxStatusTable[data.cRank];
 
         switch (soldier.aArms)
         {
@@ -373,7 +373,7 @@ public class SoldierChoiceWnd : GeneralWnd<SoldierChoiceWnd>
         for (int i = 0; i < 3; i++)
         {
             m_SoldierPointLabel[i].text = dataInfo[i].ToString();
-            if (dataInfo[i] >= MaxPower)
+            if (dataInfo[i] >= MaxStatus)
             {
                 m_SoldierPointLabel[i].color = Color.red;
             }

@@ -20,7 +20,7 @@ public class StoryWnd : GeneralWnd<StoryWnd>
     /// Set at the start of PlayEnd so a skip and the natural end of the scroll cannot both run the
     /// ending.
     /// </summary>
-    private bool Skip;
+    private bool m_bEnding;
 
     public void SetData(string storyName, string bg1Name, string bg2Name = "")
     {
@@ -45,7 +45,7 @@ public class StoryWnd : GeneralWnd<StoryWnd>
         float time = Mathf.Abs(origBottomPos.y - origTopPos.y) / speed;
         StoryTweenPos.SetByTime(origTopPos, origBottomPos, time, delegate ()
         {
-            if (!Skip)
+            if (!m_bEnding)
             {
                 PlayEnd();
             }
@@ -55,7 +55,7 @@ public class StoryWnd : GeneralWnd<StoryWnd>
         BlackMaskTweenAlpha.PlayForward();
         UIEventListener.Get(SkipBtn).onClick = (GameObject go) =>
         {
-            if (!Skip)
+            if (!m_bEnding)
             {
                 PlayEnd();
             }
@@ -64,7 +64,7 @@ public class StoryWnd : GeneralWnd<StoryWnd>
 
     private void PlayEnd()
     {
-        Skip = true;
+        m_bEnding = true;
         // Fade to black, hide the story objects under cover, then fade back in and run the
         // callback.
         BlackMaskTweenAlpha.SetByTime(0, 1, 1, delegate ()
