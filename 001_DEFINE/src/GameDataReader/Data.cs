@@ -666,11 +666,11 @@ namespace GameDataReader
 		{
 			var pRet = string.Empty;
 
-			var k = GetData(uID);
+			var p = GetData(uID);
 
-			if(k != null)
+			if(p != null)
 			{
-				pRet = k.pString;
+				pRet = p.pString;
 			}
 
 			return pRet;

@@ -83,9 +83,9 @@ namespace GameDataReader
                 // Only the first row of each group supplies the window, so all steps of one event
                 // share its start and finish times. The same strict "yyyy-MM-dd HH:mm:ss" format
                 // and exclusive bounds apply as for draw banners.
-                long aaa = DateTime.ParseExact(g_AllActivity[keys[i]][0].m_pActivityStartTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
-                long bbb = DateTime.ParseExact(g_AllActivity[keys[i]][0].m_pActivityFinishTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
-                if (currentTimeTicks < bbb && currentTimeTicks > aaa)
+                long startTicks = DateTime.ParseExact(g_AllActivity[keys[i]][0].m_pActivityStartTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
+                long finishTicks = DateTime.ParseExact(g_AllActivity[keys[i]][0].m_pActivityFinishTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
+                if (currentTimeTicks < finishTicks && currentTimeTicks > startTicks)
                 {
                     // The stored list itself is placed in the result, not a copy.
                     objs.Add(keys[i], g_AllActivity[keys[i]]);

@@ -182,10 +182,10 @@ namespace GameDataReader
             aBoxList.ForEach(r => nProbs.Add(r.m_nProb));
 
             // 亂數取得出現類別
-            List<int> nExeNum = new List<int>();
-            nExeNum = BT.Utility.GetRandomIndex(nProbs, false, nNum);
+            List<int> pickIndexs = new List<int>();
+            pickIndexs = BT.Utility.GetRandomIndex(nProbs, false, nNum);
 
-            nExeNum.ForEach(r => aTarList.Add(BoxList.ElementAt(r).Key));
+            pickIndexs.ForEach(r => aTarList.Add(BoxList.ElementAt(r).Key));
 
             return aTarList;
         }

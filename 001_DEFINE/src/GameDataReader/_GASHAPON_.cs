@@ -77,11 +77,11 @@ namespace GameDataReader
             {
                 // Times must be exactly "yyyy-MM-dd HH:mm:ss"; any other format, or an empty or
                 // null value, makes ParseExact throw and aborts the whole lookup.
-                long aaa = DateTime.ParseExact(g_AllGashapon[keys[i]].m_pStartTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
-                long bbb = DateTime.ParseExact(g_AllGashapon[keys[i]].m_pEndTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
+                long startTicks = DateTime.ParseExact(g_AllGashapon[keys[i]].m_pStartTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
+                long endTicks = DateTime.ParseExact(g_AllGashapon[keys[i]].m_pEndTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).Ticks;
                 // Both bounds are exclusive: a banner is not current at exactly its start or end
                 // tick. With start 10:00:00 and end 12:00:00, 10:00:00 is out and 10:00:01 is in.
-                if (currentTimeTicks < bbb && currentTimeTicks > aaa)
+                if (currentTimeTicks < endTicks && currentTimeTicks > startTicks)
                 {
                     objs.Add(keys[i], g_AllGashapon[keys[i]]);
                 }

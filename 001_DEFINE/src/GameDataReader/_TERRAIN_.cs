@@ -16,12 +16,12 @@ namespace GameDataReader
             {
                 // A zero value ends the list, so a terrain cannot be given a bonus of exactly
                 // zero.
-                float nTer = GetFloat("value" + i);
-                if (nTer == 0)
+                float fValue = GetFloat("value" + i);
+                if (fValue == 0)
                     break;
 
                 // If the same terrain is listed twice, the later value overwrites the earlier one.
-                m_Terrains[(DEFINE.TERRAIN)GetByte("terrain" + i)] = nTer;
+                m_Terrains[(DEFINE.TERRAIN)GetByte("terrain" + i)] = fValue;
             }
         }
     }

@@ -217,9 +217,9 @@ namespace SYRIVO.Network.ProBase
 
     private static ProtocolBase UnpackProtocolBase(Type t, List<byte> aDatas)
     {
-      var fieldInfo = Activator.CreateInstance(t) as ProtocolBase;
-      if (fieldInfo != null) fieldInfo.UnpackDatas(aDatas);
-      return fieldInfo;
+      var protocol = Activator.CreateInstance(t) as ProtocolBase;
+      if (protocol != null) protocol.UnpackDatas(aDatas);
+      return protocol;
     }
 
     public static object ChangeDeSerializeType(List<byte> aData, Type t)
