@@ -75,9 +75,9 @@ public class BattleCalculate
         m_StageData = GameDataReader.XmlData<uint, GameDataReader._STAGE_>.GetData(uStageID);
         m_bCheckIsFinishBattle = CheckIsFinishBattle;
 
-        foreach (var value in m_LeftTech.Keys.ToArray())
+        foreach (var eTech in m_LeftTech.Keys.ToArray())
         {
-            m_LeftTech[value] = leftTech[value];
+            m_LeftTech[eTech] = leftTech[eTech];
         }
     }
 
@@ -215,10 +215,10 @@ public class BattleCalculate
 
         foreach (var soldierCalculate in soldierCalculates)
         {
-            MechStatus serA = CreateMech(soldierCalculate, soldierCalculate.m_fX, (float)Utility.GetRandomInt(m_Random, -144, 8), true, true);
-            left.Add(serA);
+            MechStatus afsStatus = CreateMech(soldierCalculate, soldierCalculate.m_fX, (float)Utility.GetRandomInt(m_Random, -144, 8), true, true);
+            left.Add(afsStatus);
             if (m_CreateDefaultAFS != null)
-                m_CreateDefaultAFS(serA);
+                m_CreateDefaultAFS(afsStatus);
         }
         return left;
     }
@@ -487,24 +487,24 @@ public class BattleCalculate
             m_UpdateGoEvent(m_fGo, m_fMaxGo);
     }
 
-    private void MechAction(List<MechStatus> actions, List<MechStatus> defenders)
+    private void MechAction(List<MechStatus> attackers, List<MechStatus> defenders)
     {
         // Works on a snapshot, so units added during this pass act from the next pass.
-        foreach (var action in actions.ToArray())
+        foreach (var attacker in attackers.ToArray())
         {
-            if (action.kickingAction(actions, defenders, m_Battletime))
+            if (attacker.kickingAction(attackers, defenders, m_Battletime))
                 continue;
-            if (action.IsDead) continue;
-            action.Action(actions, defenders, m_Battletime);
+            if (attacker.IsDead) continue;
+            attacker.Action(attackers, defenders, m_Battletime);
 
             if (m_IsAuto)
             {
-                action.TryCastSoldierSkill();
+                attacker.TryCastSoldierSkill();
             }
         }
         // Dead units stay in the lists while they are still flying or being pushed back, and are
         // removed once that motion ends.
-        actions.RemoveAll(r => r.IsDead && !r.IsKickFlying && !r.IsKickBacking);
+        attackers.RemoveAll(r => r.IsDead && !r.IsKickFlying && !r.IsKickBacking);
         defenders.RemoveAll(r => r.IsDead && !r.IsKickFlying && !r.IsKickBacking);
 
     }

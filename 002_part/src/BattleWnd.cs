@@ -168,14 +168,14 @@ public class BattleWnd : GeneralWnd<BattleWnd> {
 
     // Only these three tech effects go to the BattleCalculate constructor; the unit and player
     // tech values go to IniData below.
-    var aa = GData.g_PlayerData.m_TechEff.Where(tar => tar.Key == DEFINE.TECH_TYPE.ADD_MECH_ATK || tar.Key == DEFINE.TECH_TYPE.ADD_MECH_DEF || tar.Key == DEFINE.TECH_TYPE.ADD_MECH_HP).ToDictionary(r => r.Key, r => r.Value);
+    var mechTechEff = GData.g_PlayerData.m_TechEff.Where(tar => tar.Key == DEFINE.TECH_TYPE.ADD_MECH_ATK || tar.Key == DEFINE.TECH_TYPE.ADD_MECH_DEF || tar.Key == DEFINE.TECH_TYPE.ADD_MECH_HP).ToDictionary(r => r.Key, r => r.Value);
 
     m_BattleCalculate = new BattleCalculate(
       m_uStageID,
       m_nSeedA,
       m_nSeedB,
       !GeneralWnd<GameMainObj>.g_Self.IsTestBattle,
-      aa
+      mechTechEff
       );
     // Events must be hooked before IniData, because IniData can raise IniBg, IniUnit and
     // CreateMech right away.
@@ -263,8 +263,8 @@ public class BattleWnd : GeneralWnd<BattleWnd> {
 
   protected override void Start() {
     base.Start();
-    int SoundName = UnityEngine.Random.Range(0, pSound_GameStart.Length);
-    GeneralWnd<AudioManager>.g_Self.PlaySound(pSound_GameStart[SoundName]);
+    int nSoundIndex = UnityEngine.Random.Range(0, pSound_GameStart.Length);
+    GeneralWnd<AudioManager>.g_Self.PlaySound(pSound_GameStart[nSoundIndex]);
   }
 
   /// <summary>

@@ -428,12 +428,9 @@ public static class CheckActionTask
                     return RESULT.FAIL_PERMIT;
                 if(!stage_map_config.m_ShowDay.Contains(aPlayerData.GetTime().DayOfWeek))
                     return RESULT.FAIL_PERMIT;
-                var next_stage_map_config = map_sets.m_Self as GameDataReader.MapObjStageObj;
-                if(next_stage_map_config == null)
-                    return RESULT.FAIL_PERMIT;
-                if(next_stage_map_config.m_PreStageID.Length > 0 && !aPlayerData.IsStagePass(next_stage_map_config.m_PreStageID))
+                if(stage_map_config.m_PreStageID.Length > 0 && !aPlayerData.IsStagePass(stage_map_config.m_PreStageID))
                     return RESULT.FAIL_NOT_ACCESSIBLE;
-                targetID = next_stage_map_config.m_uStageID;
+                targetID = stage_map_config.m_uStageID;
                 break;
             default:
                 return RESULT.FAIL_PERMIT;
@@ -804,8 +801,8 @@ public static class CheckActionTask
         switch (confExchange.m_eNeedType)
         {
             case BOX_TYPE.REWARD:
-                var item = aPlayerData.GetItemNum(confExchange.m_uNeedID);
-                if (item < confExchange.m_nNeedValue)
+                var nItemNum = aPlayerData.GetItemNum(confExchange.m_uNeedID);
+                if (nItemNum < confExchange.m_nNeedValue)
                     return RESULT.FAIL_ITEM_NOT_ENOUGH;
                 break;
             case DEFINE.BOX_TYPE.MEDAL:
@@ -836,28 +833,28 @@ public static class CheckActionTask
 
     public static DEFINE.RESULT Check(PlayerDataCache aPlayerData, SYRIVO.Network.Protocols.C2B_Compose aActionData)
     {
-        var itemData = GameDataReader._COMPOSE_.GetData(aActionData.uXid);
-        if (itemData == null)
+        var composeData = GameDataReader._COMPOSE_.GetData(aActionData.uXid);
+        if (composeData == null)
             return RESULT.FAIL_PERMIT;
 
-        var equip = GameDataReader._EQUIP_.GetData(itemData.uItemID);
+        var equip = GameDataReader._EQUIP_.GetData(composeData.uItemID);
         if (equip == null)
             return RESULT.FAIL_PERMIT;
         // Pack is Full
         if (aPlayerData.IsItemLimit)
             return RESULT.FAIL_ITEM_MAX;
-        if (aPlayerData.GetSteel() < itemData.nCostSteel)
+        if (aPlayerData.GetSteel() < composeData.nCostSteel)
             return RESULT.FAIL_STEEL_NOT_ENOUGH;
 
         if (!TalvoviaTool.IsFlag(aPlayerData.GetAccountData.lFlag, (long)ACCOUNT_FLAG.COMPOSE_UNLOCK))
             return RESULT.FAIL_PERMIT;
 
-        foreach (var item in itemData.costDic)
+        foreach (var item in composeData.costDic)
         {
             if (aPlayerData.GetItemNum(item.Key) < item.Value)
                 return RESULT.FAIL_ITEM_NOT_ENOUGH;
         }
-        if (aPlayerData.GetItemNum(itemData.uDesignPaperID) < 1)
+        if (aPlayerData.GetItemNum(composeData.uDesignPaperID) < 1)
             return RESULT.FAIL_PERMIT;
 
         return RESULT.SUCCESS;
@@ -1105,10 +1102,10 @@ public static class CheckActionTask
 
     public static DEFINE.RESULT Check(PlayerDataCache aPlayerData, SYRIVO.Network.Protocols.C2B_GiveUpQuest aData)
     {
-        var confData = aPlayerData.GetQuest(aData.uXID);
-        if (confData == null)
+        var dbQuest = aPlayerData.GetQuest(aData.uXID);
+        if (dbQuest == null)
             return RESULT.FAIL_PERMIT;
-        if (confData.cType != (byte)DEFINE.QUEST_TYPE.ORGANIZATION)
+        if (dbQuest.cType != (byte)DEFINE.QUEST_TYPE.ORGANIZATION)
             return RESULT.FAIL_PERMIT;
         return RESULT.SUCCESS;
     }
@@ -1136,16 +1133,16 @@ public static class CheckActionTask
         // 10分鐘，換算有幾個10分鐘
         long tick = 0;
         long div = Math.DivRem(diff, 600000000, out tick);
-        int result = (int)div + (tick > 0 ? 1 : 0);
+        int nTenMinuteNum = (int)div + (tick > 0 ? 1 : 0);
 
         int nHasNum = aPlayerData.GetItemNum(10);
         // 數量足夠
-        if (nHasNum >= result)
-            nCostItemNum = result;
+        if (nHasNum >= nTenMinuteNum)
+            nCostItemNum = nTenMinuteNum;
         else// 數量不足，不足的使用殘影代替
         {
             nCostItemNum = nHasNum;
-            nCostShopIDNum = result - nHasNum;
+            nCostShopIDNum = nTenMinuteNum - nHasNum;
         }
 
         return RESULT.SUCCESS;
@@ -1344,13 +1341,13 @@ public static class CheckActionTask
         var config = GameDataReader._ITEM_.GetData(checkData.uXID);
         if (config == null)
             return RESULT.FAIL_PERMIT;
-        int maxNum = 0;
+        int nCostSteel = 0;
         if (config.nNeedSteel == 0 || config.nNeedTime == 0)
             return RESULT.FAIL_PERMIT;
-        maxNum = config.nNeedSteel * checkData.nNum;
-        maxNum = (int)(maxNum * ((100F - aPlayerData.m_TechEff[DEFINE.TECH_TYPE.MACHINE_MAKE_STEEL_COST]) / 100F));
+        nCostSteel = config.nNeedSteel * checkData.nNum;
+        nCostSteel = (int)(nCostSteel * ((100F - aPlayerData.m_TechEff[DEFINE.TECH_TYPE.MACHINE_MAKE_STEEL_COST]) / 100F));
         // 鋼鐵不夠?
-        if (aPlayerData.GetSteel() < maxNum)
+        if (aPlayerData.GetSteel() < nCostSteel)
             return RESULT.FAIL_STEEL_NOT_ENOUGH;
 
         if (!TalvoviaTool.IsFlag(aPlayerData.GetAccountData.lFlag, (long)ACCOUNT_FLAG.MAKE_UNLOCK))

@@ -60,7 +60,7 @@ public class ExchangeWnd : GeneralWnd<ExchangeWnd>
     Vector3 vClose_NPC = new Vector3(-700, +0, -1400);//將NPC脫離螢幕可視區的向量
 
     /// <summary>
-    /// Indexed in step with needsWork in SetStore, so both arrays must keep the same order and
+    /// Indexed in step with aPageTypeOrder in SetStore, so both arrays must keep the same order and
     /// length.
     /// </summary>
     uint[] strID = { 386, 77, 387, 78, 388, 390, 391 };
@@ -127,7 +127,7 @@ public class ExchangeWnd : GeneralWnd<ExchangeWnd>
 
         // Fixed display order of the currency buttons; a type only appears if the scan above found
         // it.
-        DEFINE.BOX_TYPE[] needsWork = {
+        DEFINE.BOX_TYPE[] aNeedTypeOrder = {
             DEFINE.BOX_TYPE.POINT,
             DEFINE.BOX_TYPE.MEDAL,
             DEFINE.BOX_TYPE.STEEL,
@@ -135,13 +135,13 @@ public class ExchangeWnd : GeneralWnd<ExchangeWnd>
             DEFINE.BOX_TYPE.ITEM
         };
 
-        for (int i = 0; i < needsWork.Length; i++)
+        for (int i = 0; i < aNeedTypeOrder.Length; i++)
         {
-            if (!aNeedTypes.Contains(needsWork[i]))
+            if (!aNeedTypes.Contains(aNeedTypeOrder[i]))
                 continue;
 
             // Copied into a local so each button's delegate keeps its own type.
-            DEFINE.BOX_TYPE type = needsWork[i];
+            DEFINE.BOX_TYPE type = aNeedTypeOrder[i];
             WndNeedTypeObj obj = WndNeedTypeObj.Create(type, m_WndNeedTypeTransform.transform, delegate()
             {
                 m_NeedType = type;
@@ -155,7 +155,7 @@ public class ExchangeWnd : GeneralWnd<ExchangeWnd>
     void SetStore() //生成兌換物(物件生成)
     {
         // Tab order for the categories; each entry is labelled by strID at the same index.
-        DEFINE.BOX_TYPE_EXCHANGE[] needsWork = {
+        DEFINE.BOX_TYPE_EXCHANGE[] aPageTypeOrder = {
             DEFINE.BOX_TYPE_EXCHANGE.ITEM,
             DEFINE.BOX_TYPE_EXCHANGE.STEEL,
             DEFINE.BOX_TYPE_EXCHANGE.TECH_PIONT,
@@ -167,10 +167,10 @@ public class ExchangeWnd : GeneralWnd<ExchangeWnd>
         DEFINE.BOX_TYPE_EXCHANGE[] haveSales = GetHaveSale(m_NeedType);      //要生成的東西
 
         List<WndTypeObj> wndTypeObjList = new List<WndTypeObj>();
-        for (int i = 0; i < needsWork.Length; i++)
+        for (int i = 0; i < aPageTypeOrder.Length; i++)
         {
             // Local copy so each tab delegate captures its own page type.
-            DEFINE.BOX_TYPE_EXCHANGE Pagetype = needsWork[i];
+            DEFINE.BOX_TYPE_EXCHANGE Pagetype = aPageTypeOrder[i];
             if (!haveSales.Contains(Pagetype))
                 continue;
             WndTypeObj obj = WndTypeObj.Create(

@@ -232,16 +232,16 @@ public class MechStatus
         foreach (DEFINE.SKILL_EFFECT eKey in m_Buff.Keys.ToArray())
         {
             SortedList<float, Action> listAction = m_Buff[eKey];
-            foreach (KeyValuePair<float, Action> atk in listAction.ToArray())
+            foreach (KeyValuePair<float, Action> entry in listAction.ToArray())
             {
                 // Each SortedList is ordered by finish time, so the first entry still in the
                 // future ends the scan for that effect.
-                if (atk.Key > fNowTime)
+                if (entry.Key > fNowTime)
                 { break; }
                 else
                 {
-                    listAction.Remove(atk.Key);
-                    atk.Value();
+                    listAction.Remove(entry.Key);
+                    entry.Value();
                 }
             }
             // An effect whose list is empty is dropped, so ContainsKey on m_Buff means the effect
@@ -407,10 +407,10 @@ public class MechStatus
                     break;
             }
         }
-        List<MechStatus> attackSkillTarget = m_NormalSkill.FindTargets(this, friendly, enemy);
+        List<MechStatus> normalSkillTargets = m_NormalSkill.FindTargets(this, friendly, enemy);
         // While any target is in normal-attack range the unit stops walking, even if it cannot
         // attack right now.
-        if (attackSkillTarget.Count > 0)
+        if (normalSkillTargets.Count > 0)
         {
             if (m_SetIsMove != null)
             { m_SetIsMove(false); }
@@ -421,7 +421,7 @@ public class MechStatus
                 fNextActionTime = fNowTime + m_fNormalSkillActionTime;
                 if (m_AttackAction != null)
                 { m_AttackAction(); }
-                m_NormalSkill.Action(this, attackSkillTarget, fNowTime);
+                m_NormalSkill.Action(this, normalSkillTargets, fNowTime);
                 // The follow-up skill is tried only on ticks where the normal attack actually
                 // fired.
                 if (m_NormalSkill.m_ContinueSkill.IsCountDown(fNowTime))

@@ -147,18 +147,18 @@ public class MechStatusWnd : GeneralWnd<MechStatusWnd>
     {
         GeneralWnd<AudioManager>.g_Self.PlaySound("upgrade_01");
 
-        var t_MechStatus = new C2B_LvUpMech();
-        t_MechStatus.lUID = m_lUID;
+        var t_LvUpMech = new C2B_LvUpMech();
+        t_LvUpMech.lUID = m_lUID;
         // Set only through SetBeginer and never reset, so it stays for the life of the popup.
-        t_MechStatus.beginer = m_Beginer;
+        t_LvUpMech.beginer = m_Beginer;
 
         // The request is checked locally first; a failed check only shows the result note and
         // sends nothing.
-        var CheckResult = CheckActionTask.Check(GData.g_PlayerData, t_MechStatus);
+        var CheckResult = CheckActionTask.Check(GData.g_PlayerData, t_LvUpMech);
 
         if (CheckResult == DEFINE.RESULT.SUCCESS)
         {
-            TalvoviaTool.Send(t_MechStatus);
+            TalvoviaTool.Send(t_LvUpMech);
         }
         else
         {

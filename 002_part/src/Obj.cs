@@ -90,8 +90,8 @@ public class Obj : GeneralObj
 		}
 	}
 	
-	private Transform m_fStartTransfrom;
-	private Vector3 m_fStartPos;
+	private Transform m_ScrollViewTransform;
+	private Vector3 m_vScrollViewStartPos;
 	private bool m_Press;
 	private float m_PressTime;
 	public event Action m_Event;
@@ -106,7 +106,7 @@ public class Obj : GeneralObj
 		if (m_Press && m_AllowPress) {
                     // If the watched scroll view has moved more than 3 world units from the
                     // recorded position, the press is dropped so scrolling does not open a tip.
-                    if (m_fStartTransfrom != null && Vector3.Distance(m_fStartPos, m_fStartTransfrom.position) > 3) {
+                    if (m_ScrollViewTransform != null && Vector3.Distance(m_vScrollViewStartPos, m_ScrollViewTransform.position) > 3) {
                             m_Press = false;
                     }
 			// At 60 fps the tip opens after about 18 to 19 held frames.
@@ -132,10 +132,10 @@ public class Obj : GeneralObj
 	/// </summary>
 	public void HaveScrollView(Transform _transform = null) 
 	{
-	    m_fStartTransfrom = _transform;
-        if (m_fStartTransfrom != null)
+	    m_ScrollViewTransform = _transform;
+        if (m_ScrollViewTransform != null)
         {
-            m_fStartPos = m_fStartTransfrom.position;
+            m_vScrollViewStartPos = m_ScrollViewTransform.position;
         }
     }
 
@@ -296,11 +296,11 @@ public class Obj : GeneralObj
 		SetEquipWnd s = SetEquipWnd.g_Self;
 		// Indexed by seat: 1 to 4 are system, engine, weapon and armor, and 5 is the unit itself.
 		// Team unit columns are arms - 1.
-		GameObject[] aWnds = new GameObject []{null, 
+		GameObject[] aSeatRedPoints = new GameObject []{null, 
 			s.m_SystemRedPoint, s.m_EngineRedPoint, s.m_WeaponRedPoint, s.m_ArmorRedPoint, 
 			TeamUnitGroup.g_self.GetTeamUnitCol((int)equipXml.arms-1).m_RedPointTeamUnit }; 
 
-		if(!aWnds[(int)equipXml.seat].activeInHierarchy)
+		if(!aSeatRedPoints[(int)equipXml.seat].activeInHierarchy)
 			return;
 
 		DEFINE.EquipCalculate cur,best;
