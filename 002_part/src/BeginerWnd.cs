@@ -576,8 +576,7 @@ public class BeginerWnd : GeneralWnd<BeginerWnd>
 			FocusObj();
 			SetFocus();
 			SetMask(ALPHA.HALF);
-			UIEventListener listener41 =  UIEventListener.Get(m_Obj.GetComponent<UnitObj>().m_EventBtn);
-			listener41.onClick += delegate(GameObject go)
+			UIEventListener.Get(m_Obj.GetComponent<UnitObj>().m_EventBtn).onClick += delegate(GameObject go)
 			{
 				// Handlers are added with += and never removed, so this one stays on the unit
 				// button for the rest of the battle. The step check makes later clicks do nothing

@@ -277,9 +277,7 @@ public class ComposeWnd : GeneralWnd<ComposeWnd>
             for (int i = 0; i < 4; i++)
             {
                 ComposeMaterialObj materialObj = m_NeedMaterials[i];
-                System.Collections.Generic.KeyValuePair<uint, int> aKeyValuePair
-                    = new System.Collections.Generic.KeyValuePair<uint, int>(0, 0);
-                materialObj.SetData(aKeyValuePair,ComposeLine[i]);
+                materialObj.SetData(new KeyValuePair<uint, int>(0, 0), ComposeLine[i]);
             }
             MainParticlePos.SetActive(false);
             return;

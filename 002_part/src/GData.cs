@@ -47,10 +47,9 @@ public static class GData
 				// m_bFBIDIniFinish marks completion either way.
 				if (m_bLoginSuccess)
 				{
-					var temp = m_FBIDAndName.Keys.ToArray();
 					TalvoviaTool.Send(new SYRIVO.Network.Protocols.LoadGameData()
 					{
-						pFBFriendUID = temp
+						pFBFriendUID = m_FBIDAndName.Keys.ToArray()
 					});
 				}
 				m_bFBIDIniFinish = true;

@@ -336,8 +336,7 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 				{
 					m_Logo2.enabled = true;
 				}
-				int changeTo = int.Parse(m_Logo2.spriteName) + 1;
-				m_Logo2.spriteName = changeTo.ToString();
+				m_Logo2.spriteName = (int.Parse(m_Logo2.spriteName) + 1).ToString();
 			}
 			else
 			{

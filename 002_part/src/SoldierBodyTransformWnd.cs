@@ -192,7 +192,7 @@ public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWn
 	{
 		// The reroll item is chosen by the soldier's stat total. If none is found the window
 		// closes, but null is still returned.
-		GameDataReader._ITEM_ data = GameDataReader._ITEM_.FindBodyTransform((int)totalPoint );
+		GameDataReader._ITEM_ data = GameDataReader._ITEM_.FindBodyTransform(totalPoint);
 		if ( data == null )
 		{
 			TalvoviaTool.SendNote( DEFINE.RESULT.BODY_TRANSFORM_ERROR_0 );
@@ -366,9 +366,7 @@ public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWn
 
 	private GameDataReader._EQUIP_ getEQ(long lEQ_ID){
 		DB_EQUIP_DATA eq = GData.g_PlayerData.GetEquip(lEQ_ID);
-		GameDataReader._EQUIP_ xml = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(eq.uXID);
-
-		return xml;
+		return GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(eq.uXID);
 	}
 
 	protected override void IniTransform()
