@@ -254,8 +254,7 @@ namespace GameDataReader
 				var prob = GetInt("prob" + i);
 				if(prob > 0)
 				{
-					var value = GetInt("value" + i);
-					temp[value] = prob;
+					temp[GetInt("value" + i)] = prob;
 				}
 				else
 				{

@@ -7,7 +7,7 @@ namespace GameDataReader
         /// <summary>
         /// Only an attribute value of exactly 1 marks the server as top.
         /// </summary>
-        public readonly bool bTop = (GetInt("top") == (int)1);
+        public readonly bool bTop = (GetInt("top") == 1);
         public readonly string pName = GetString("name");
         public readonly string pIP = GetString("ip");
         public readonly int nPort = GetInt("port");
@@ -41,8 +41,8 @@ namespace GameDataReader
         /// </summary>
         static public uint KeyFunc()
         {
-            if (FuncClass.GetInt(m_Data, "android") == (int)0)
-                return (uint)0;
+            if (FuncClass.GetInt(m_Data, "android") == 0)
+                return 0;
 
             return FuncClass.GetUInt(m_Data, "id");
         }

@@ -137,8 +137,7 @@ namespace GameDataReader
             }
 
             // 亂數取得出現類別    
-            List<int> nExeNum = BT.Utility.GetRandomIndex(nProb, false, 1);
-            return nExeNum[0];
+            return BT.Utility.GetRandomIndex(nProb, false, 1)[0];
         }
         /// <summary>
         /// 4 + 2 + 2 + 2 + 2 + 2 = 14, the length of a full list from GetNewList.
@@ -182,8 +181,7 @@ namespace GameDataReader
             aBoxList.ForEach(r => nProbs.Add(r.m_nProb));
 
             // 亂數取得出現類別
-            List<int> pickIndexs = new List<int>();
-            pickIndexs = BT.Utility.GetRandomIndex(nProbs, false, nNum);
+            List<int> pickIndexs = BT.Utility.GetRandomIndex(nProbs, false, nNum);
 
             pickIndexs.ForEach(r => aTarList.Add(BoxList.ElementAt(r).Key));
 

@@ -99,8 +99,7 @@ namespace SYRIVO.CSBase
             if (receiveBytes.Length < nEvent - 4)
               receiveBytes = new byte[nEvent - 4];
             m_TempReceiveMsg.CopyTo(8, receiveBytes, 0, nEvent - 4);
-            Type type = ProtocolID.GetType(eventId);
-            ProtocolBase protocolBase = ProtocolBase.UnPack(receiveBytes, type);
+            ProtocolBase protocolBase = ProtocolBase.UnPack(receiveBytes, ProtocolID.GetType(eventId));
             if (m_protocolReceived != null)
               m_protocolReceived.OnProtocolReceived(this, eventId, protocolBase);
 

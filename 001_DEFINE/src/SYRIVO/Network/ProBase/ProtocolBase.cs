@@ -235,8 +235,7 @@ namespace SYRIVO.Network.ProBase
         BinaryFormatter bf = new BinaryFormatter();
         bf.Serialize(ms, obj);
         ms.Close();
-        var result = ms.ToArray();
-        return result;
+        return ms.ToArray();
       }
     }
 
