@@ -633,12 +633,10 @@ public class BattleWnd : GeneralWnd<BattleWnd> {
 
   void Save(string pName, bool bOpen) {
     // Stored inverted: 0 means on, so a missing key reads as on by default.
-    var nIntOpen = bOpen ? 0 : 1;
-    PlayerPrefs.SetInt(pName, nIntOpen);
+    PlayerPrefs.SetInt(pName, bOpen ? 0 : 1);
   }
   bool Load(string pName) {
-    var bOpen = PlayerPrefs.GetInt(pName, 0) == 0;
-    return bOpen;
+    return PlayerPrefs.GetInt(pName, 0) == 0;
   }
 
 }

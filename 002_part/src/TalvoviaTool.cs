@@ -25,8 +25,7 @@ public static class TalvoviaTool{
         }
         sw.Stop();
         
-        string timeStr = sw.Elapsed.TotalMilliseconds.ToString();
-        System.Console.WriteLine(timeStr);
+        System.Console.WriteLine(sw.Elapsed.TotalMilliseconds.ToString());
     }
 
     public static string ToSql(this string str)
