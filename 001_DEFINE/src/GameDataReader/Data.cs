@@ -27,13 +27,13 @@ namespace GameDataReader
 					// Enemy IDs are looked up with an offset of one from the stored value.
 					return _ENEMY_.GetData(m_uGetValue+1).pName;
 				case DEFINE.BOX_TYPE.MEDALS:
-					return _STRINGDATA_.GetString(224) + m_uGetValue;
+					return _STRINGDATA_.GetString(DEFINE.ID_STRING._000224) + m_uGetValue;
 				case DEFINE.BOX_TYPE.POINT:
-					return _STRINGDATA_.GetString(225) + m_uGetValue;
+					return _STRINGDATA_.GetString(DEFINE.ID_STRING._000225) + m_uGetValue;
 				case DEFINE.BOX_TYPE.STEEL:
-					return _STRINGDATA_.GetString(222) + m_uGetValue;
+					return _STRINGDATA_.GetString(DEFINE.ID_STRING._000222) + m_uGetValue;
 				case DEFINE.BOX_TYPE.TECH_POINT:
-					return _STRINGDATA_.GetString(223) + m_uGetValue;
+					return _STRINGDATA_.GetString(DEFINE.ID_STRING._000223) + m_uGetValue;
 				default:
 					return string.Empty;
 			}

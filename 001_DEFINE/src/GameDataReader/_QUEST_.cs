@@ -86,7 +86,7 @@ namespace GameDataReader
                 DEFINE.BOX_TYPE eType = (DEFINE.BOX_TYPE)GetInt("type" + i);
                 // Reward slots type1..type5 with type 0 are skipped, so the list may have gaps in
                 // slot numbers.
-                if (eType != 0)
+                if (eType != DEFINE.BOX_TYPE.NONE)
                     m_RewardCol.Add(new KeyValuePair<DEFINE.BOX_TYPE, uint>(eType, GetUInt("value" + i)));
             }
 
