@@ -76,7 +76,7 @@ public class ComposeWnd : GeneralWnd<ComposeWnd>
     private void CheckTeach()//检测教学
     {
         // Flag bit 512 set means the tutorial check ends here.
-        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, 512L) == true)
+        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.COMPOSE_TEACH) == true)
             return;
 
     }

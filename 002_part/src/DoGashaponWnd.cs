@@ -93,28 +93,28 @@ public class DoGashaponWnd : GeneralWnd<DoGashaponWnd>
             {
                 ObjType = DEFINE.BOX_TYPE.POINT;
                 index = r[i] - equipCnt;
-                ObjName = GameDataReader._STRINGDATA_.GetString(225);
+                ObjName = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000225);
                 aObj.SetPoint(data.PointArray[index]);
             }
             else if (r[i] < steelCnt)
             {
                 ObjType = DEFINE.BOX_TYPE.STEEL;
                 index = r[i] - pointCnt;
-                ObjName = GameDataReader._STRINGDATA_.GetString(222);
+                ObjName = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000222);
                 aObj.SetSteel(data.SteelArray[index]);
             }
             else if (r[i] < metalCnt)
             {
                 ObjType = DEFINE.BOX_TYPE.MEDEL;
                 index = r[i] - steelCnt;
-                ObjName = GameDataReader._STRINGDATA_.GetString(224);
+                ObjName = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000224);
                 aObj.SetMedal(data.MedalArray[index]);
             }
             else if (r[i] < techCnt)
             {
                 ObjType = DEFINE.BOX_TYPE.TECH_POINT;
                 index = r[i] - metalCnt;
-                ObjName = GameDataReader._STRINGDATA_.GetString(223);
+                ObjName = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000223);
                 aObj.SetTechPoint(data.TechPointArray[index]);
             }
 

@@ -194,7 +194,7 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 				pro.pPassWord = password;
 				pro.version = "1.1.0";
 				RESULT result = CheckActionTask.Check(pro);
-				if (result == 0)
+				if (result == RESULT.OK)
 				{
 					if(NetWorkTask.g_Self.m_IsTryLogin)return;
 					NetWorkTask.g_Self.ConnectToServer(m_Current.m_pIP, m_Current.m_nPort);
@@ -210,7 +210,7 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 		
 		UIEventListener.Get(m_LoginBtn).onClick = delegate
 		{
-			if(m_LoginType == 0)
+			if(m_LoginType == (int)LOGIN_TYPE.none)
 			{
 				m_LoginTypeObj.SetActive(true);
 			}
@@ -227,7 +227,7 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 		
 		UIEventListener.Get(m_QuickLoginBtn).onClick += delegate
 		{
-			m_LoginType = 1;
+			m_LoginType = (int)LOGIN_TYPE.QUICK;
 			PlayerPrefs.SetInt(Prefs_LoginType, m_LoginType);
 			m_LoginTypeObj.SetActive(false);
 			Login();
@@ -235,14 +235,14 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 
 		UIEventListener.Get(m_FBLoginBtn).onClick += delegate
 		{
-            m_LoginType = 2;
+            m_LoginType = (int)LOGIN_TYPE.FB;
             PlayerPrefs.SetInt(Prefs_LoginType, m_LoginType);
             FB.Init(FBIniComplete);
         };
 		
 		UIEventListener.Get(m_NormalLoginBtn).onClick += delegate
 		{
-			m_LoginType = 3;
+			m_LoginType = (int)LOGIN_TYPE.ACCOUNT;
 			PlayerPrefs.SetInt(Prefs_LoginType, m_LoginType);
 			m_LoginTypeObj.SetActive(false);
 			m_ChangeAccountObj.SetActive(true);
@@ -412,15 +412,15 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 		p.OS = "Android";
 		switch (m_LoginType) 
 		{
-		case 1:
+		case (int)LOGIN_TYPE.QUICK:
 			p.pAccount = PlayerPrefs.GetString(Prefs_QuickAccount + m_Current.m_Connect.id, string.Empty);
 			p.pPassWord = PlayerPrefs.GetString(Prefs_QuickPassword + m_Current.m_Connect.id, string.Empty);
 			break;
-		case 2:
+		case (int)LOGIN_TYPE.FB:
             PlayerPrefs.SetString(Prefs_FBToken, m_pFBToken);
             p.pFBToken = m_pFBToken;
 			break;
-		case 3:
+		case (int)LOGIN_TYPE.ACCOUNT:
 			PlayerPrefs.SetString(Prefs_Account + m_Current.m_Connect.id, m_Account.value);
 			PlayerPrefs.SetString(Prefs_Password + m_Current.m_Connect.id, m_Password.value);
 			
@@ -433,7 +433,7 @@ public class LoginWnd : GeneralWnd<LoginWnd>
 		}
 		
 		RESULT result = CheckActionTask.Check(p);
-		if(result == 0)
+		if(result == RESULT.OK)
 		{
 			TalvoviaTool.Send(p);
 			LoadingWnd.Create(transform, "ResGUI/LoadingWnd/LoadingWnd");

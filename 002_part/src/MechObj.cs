@@ -58,7 +58,7 @@ public class MechObj : GeneralObj
 
         // NewMechBeRead 收集更新false的機體後 通知Server讓他存檔  Server收到後送回新機體DB
         // 改變當前緩存
-        var show_redPoint = TalvoviaTool.IsFlag(mech.nFlag, 1);
+        var show_redPoint = TalvoviaTool.IsFlag(mech.nFlag, (int)DEFINE.MECH_FLAG.NEW);
         m_RedPoint.SetActive(show_redPoint);
 
         // Requires MechWnd to exist, because every new robot shown is queued for the seen flag

@@ -124,18 +124,17 @@ public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWn
 
 		UIEventListener.Get( m_DrawBtn.gameObject ).onClick = delegate( GameObject go )
 		{
-			// Action codes: 1 rerolls with the item, 2 rerolls with points, 0 saves.
-			CheckAndSend(1);
+			CheckAndSend((int)C2B_BodyTransform.ActionType.DRAW);
 		};
 
 		UIEventListener.Get( m_PointDrawBtn.gameObject ).onClick = delegate( GameObject go )
 		{
-			CheckAndSend(2);
+			CheckAndSend((int)C2B_BodyTransform.ActionType.POINT_DRAW);
 		};
 
 		UIEventListener.Get( m_SaveBtn.gameObject ).onClick = delegate( GameObject go )
 		{
-			CheckAndSend(0);
+			CheckAndSend((int)C2B_BodyTransform.ActionType.SAVE);
 		};
 	}
 
@@ -177,7 +176,7 @@ public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWn
 		}
 		else
 		{
-			CheckAndSend(0);
+			CheckAndSend((int)C2B_BodyTransform.ActionType.SAVE);
 		}
 	}
 
