@@ -44,7 +44,7 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 		var timeNow = GData.g_PlayerData.GetTime();
 		var ticksNow = timeNow.Ticks;
 
-		List<DB_ANNOUNCE_DATA> m_GonnaShowAnnounceDatas = new List<DB_ANNOUNCE_DATA>();
+		List<DB_ANNOUNCE_DATA> dueAnnounceDatas = new List<DB_ANNOUNCE_DATA>();
 		List<DB_ANNOUNCE_DATA> staleAnnounceDatas = new List<DB_ANNOUNCE_DATA>();
 
 		// Keys are sorted so the loop can stop at the first one still in the future.
@@ -66,13 +66,13 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 			if (m_AnnounceDatas.TryGetValue(key, out temp_set))
 			{
 				m_AnnounceDatas.Remove(key);
-				m_GonnaShowAnnounceDatas.AddRange(temp_set);
+				dueAnnounceDatas.AddRange(temp_set);
 			}
 		}
 
 		// Reschedules every notice just shown or skipped as stale before any text is queued, so
 		// repeating notices get their next time.
-		foreach (var data in m_GonnaShowAnnounceDatas.Concat(staleAnnounceDatas))
+		foreach (var data in dueAnnounceDatas.Concat(staleAnnounceDatas))
 		{
 			var nextTime = GetAnnounceNextTime(data);
 			if (nextTime > 0)
@@ -84,7 +84,7 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 			}
 		}
 
-		foreach (var data in m_GonnaShowAnnounceDatas)
+		foreach (var data in dueAnnounceDatas)
 		{
 			// Notices with no text still get rescheduled above but add nothing to the ticker.
 			if (string.IsNullOrEmpty(data.note))

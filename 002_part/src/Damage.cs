@@ -39,12 +39,12 @@ public class Assembly : Skill
 {
     private readonly float m_CastRange = 0f;
     private readonly uint uXID;
-    private readonly List<uint> targets; 
+    private readonly List<uint> m_NeedIDs; 
 
     public Assembly(GameDataReader._ASSEMBLY_ assembly)
     {
         m_CastRange = assembly.fRange;
-        targets = assembly.NeedIDs;
+        m_NeedIDs = assembly.NeedIDs;
         uXID = assembly.uXID;
     }
 
@@ -52,42 +52,42 @@ public class Assembly : Skill
     {
         // This is a working copy, so each matched ally can strike off one required ID without
         // changing the configured list.
-        var cacheTargets = new List<uint>();
-        foreach (var uXID in targets)
+        var remainingNeedIDs = new List<uint>();
+        foreach (var uNeedID in m_NeedIDs)
         {
-            cacheTargets.Add(uXID);
+            remainingNeedIDs.Add(uNeedID);
         }
 
-        var ccacheTargets = new List<MechStatus>();
+        var partners = new List<MechStatus>();
         var uLv = caster.m_uLv;
         foreach (var mechStatus in friends)
         {
             // Only horizontal distance is checked. A candidate must be alive and carry one of the
             // required IDs.
-            if (IsInRangeFrontBack(caster, mechStatus) && cacheTargets.Contains(mechStatus.m_uXID) && !mechStatus.IsDead)
+            if (IsInRangeFrontBack(caster, mechStatus) && remainingNeedIDs.Contains(mechStatus.m_uXID) && !mechStatus.IsDead)
             {
                 // This is a running integer average, so later matches weigh more. For example,
                 // caster level 10 and ally level 20 give 15; a second ally at 30 then gives 22.
                 uLv = (uLv + mechStatus.m_uLv) / 2;
-                cacheTargets.Remove(mechStatus.m_uXID);
-                ccacheTargets.Add(mechStatus);
+                remainingNeedIDs.Remove(mechStatus.m_uXID);
+                partners.Add(mechStatus);
                 // The search stops as soon as every required ID has been matched once.
-                if (cacheTargets.Count < 1)
+                if (remainingNeedIDs.Count < 1)
                     break;
             }
         }
 
         // If any required ID is still unmatched, nothing is changed and the cast fails.
-        if (cacheTargets.Count > 0)
+        if (remainingNeedIDs.Count > 0)
             return ACTION_STATUS.NO_TARGET;
 
-        foreach (var mechStatus in ccacheTargets)
+        foreach (var mechStatus in partners)
             mechStatus.Assembly();
 
         caster.Assembly();
         // The caster becomes the fused unit, using ID uXID + uLv on its own side.
         caster.Assembly(caster.m_IsLeft, uXID + uLv, 0f);
-        var assemblyCutInEff = AssemblyCutInEff.Create(GeneralWnd<BattleWnd>.g_Self.m_CutInTrasform, caster.m_uXID + caster.m_uLv, ccacheTargets[0].m_uXID + ccacheTargets[0].m_uLv, uXID + uLv);
+        var assemblyCutInEff = AssemblyCutInEff.Create(GeneralWnd<BattleWnd>.g_Self.m_CutInTrasform, caster.m_uXID + caster.m_uLv, partners[0].m_uXID + partners[0].m_uLv, uXID + uLv);
         assemblyCutInEff.ObjShow(true);
 
         return ACTION_STATUS.CAST;

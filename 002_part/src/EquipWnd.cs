@@ -107,23 +107,23 @@ public class EquipWnd : GeneralWnd<EquipWnd>
 
             // Arms and seat values index the array directly, so arms above 3 or seat above 5
             // throw.
-            EquipCalculate another = BestEquips[(int)equipdata.arms][(int)equipdata.seat];
-            EquipCalculate Best = new EquipCalculate(dBequip);
+            EquipCalculate currentBest = BestEquips[(int)equipdata.arms][(int)equipdata.seat];
+            EquipCalculate candidate = new EquipCalculate(dBequip);
             // The soldier checked is the one in column arms minus 1 of the current TeamUnitGroup,
             // so a group must already exist and the columns must line up with arms.
             DB_SOLDIER_DATA soldier = GData.g_PlayerData.GetSoldier(TeamUnitGroup.g_self.GetTeamUnitCol((int)equipdata.arms - 1).m_SoldierCalculate.m_lKey);
             // An equip is kept as best only if that soldier can use it; ties keep the earlier one.
-            if (another == null)
+            if (currentBest == null)
             {
                 if (GData.g_PlayerData.ChickEquipCouldBeUse(soldier, dBequip.lUID))
-                    BestEquips[(int)equipdata.arms][(int)equipdata.seat] = Best;
+                    BestEquips[(int)equipdata.arms][(int)equipdata.seat] = candidate;
             }
             else
             {
-                if (another.nAllPoint < Best.nAllPoint)
+                if (currentBest.nAllPoint < candidate.nAllPoint)
                 {
                     if (GData.g_PlayerData.ChickEquipCouldBeUse(soldier, dBequip.lUID))
-                        BestEquips[(int)equipdata.arms][(int)equipdata.seat] = Best;
+                        BestEquips[(int)equipdata.arms][(int)equipdata.seat] = candidate;
                 }
 
             }

@@ -103,10 +103,10 @@ public class GashaponInfo : GeneralWnd<GashaponInfo>
 		long lTime = lFreeGashaponTime - GData.g_PlayerData.GetTime().Ticks;
 		if( lTime > 0L )
 		{
-			System.DateTime Time = new System.DateTime(lTime);
+			System.DateTime leftTime = new System.DateTime(lTime);
 			// 36000000000 ticks is one hour, so hours are written in as a literal count, letting
 			// the text pass 24 hours; 1 h 5 min 9 s left shows "1:05:09".
-			FreeGashaponTime.text = Time.ToString( ((int)(lTime/36000000000)) + ":mm:ss" );
+			FreeGashaponTime.text = leftTime.ToString( ((int)(lTime/36000000000)) + ":mm:ss" );
 		}
 		else
 		{
@@ -176,33 +176,33 @@ public class GashaponInfo : GeneralWnd<GashaponInfo>
 
 		GeneralWnd<AudioManager>.g_Self.PlaySound("general_click");
 
-		string ErrorText = string.Empty;
+		string confirmText = string.Empty;
 		// A free draw asks with the free-draw text alone; otherwise the confirmation names the
 		// price and currency.
 		if( bHaveFreeGashaponTime == true )
 		{
-			ErrorText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000380);
+			confirmText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000380);
 		}
 		else
 		{
 			switch( gashapon.m_CostType )
 			{
 			case DEFINE.GASHAPON_TYPE.MECH:
-				ErrorText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, gashapon.m_CostPriceOne);
-				ErrorText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000222) + "?";
+				confirmText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, gashapon.m_CostPriceOne);
+				confirmText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000222) + "?";
 				break;
 			case DEFINE.GASHAPON_TYPE.CATH:
 				// For premium currency, m_CostPriceOne is a shop entry ID, not an amount; the
 				// shown price comes from that entry's fPrice.
 				GameDataReader._SHOP_ shopData = GameDataReader.XmlData<uint, GameDataReader._SHOP_>.GetData((uint)gashapon.m_CostPriceOne);
-				ErrorText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, shopData.fPrice);
-				ErrorText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000225) + "?";
+				confirmText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, shopData.fPrice);
+				confirmText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000225) + "?";
 				break;
 			default:
 				break;
 			}
 		}
-		YesNoWnd.Create(ErrorText, (Action)(delegate()
+		YesNoWnd.Create(confirmText, (Action)(delegate()
 		                                    {
 			SYRIVO.Network.Protocols.C2B_Gashapon proto = new SYRIVO.Network.Protocols.C2B_Gashapon();
 			proto.uXID = uXid;
@@ -240,25 +240,25 @@ public class GashaponInfo : GeneralWnd<GashaponInfo>
 			return ;
 
 		GeneralWnd<AudioManager>.g_Self.PlaySound("general_click");
-		string ErrorText = string.Empty;
+		string confirmText = string.Empty;
 		// The ten-draw has no free option, so the price is always asked for.
 		switch( gashapon.m_CostType )
 		{
 		case DEFINE.GASHAPON_TYPE.MECH:
-			ErrorText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, gashapon.m_CostPriceTen);
-			ErrorText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000222) + "?";
+			confirmText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, gashapon.m_CostPriceTen);
+			confirmText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000222) + "?";
 			break;
 		case DEFINE.GASHAPON_TYPE.CATH:
 			// As with the single draw, m_CostPriceTen is a shop entry ID for premium currency.
 			GameDataReader._SHOP_ shopData = GameDataReader.XmlData<uint, GameDataReader._SHOP_>.GetData((uint)gashapon.m_CostPriceTen);
-			ErrorText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, shopData.fPrice);
-			ErrorText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000225) + "?";
+			confirmText = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000378, shopData.fPrice);
+			confirmText += GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000225) + "?";
 			break;
 		default:
 			break;
 		}
 		
-		YesNoWnd.Create(ErrorText, (Action)(delegate()
+		YesNoWnd.Create(confirmText, (Action)(delegate()
 		                                    {
 			SYRIVO.Network.Protocols.C2B_Gashapon proto = new SYRIVO.Network.Protocols.C2B_Gashapon();
 			proto.uXID = uXid;

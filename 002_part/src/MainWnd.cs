@@ -289,10 +289,10 @@ public class MainWnd : GeneralWnd<MainWnd>
 		GeneralWnd<ResourcesWnd>.g_Self.CheckTopInfoType(true);
 
         // 拖曳功能
-        UIEventListener m_DragController = UIEventListener.Get( m_DragBtn );
+        UIEventListener dragListener = UIEventListener.Get( m_DragBtn );
 
         // 當拖曳中
-        m_DragController.onDrag = ( go, v2 ) =>
+        dragListener.onDrag = ( go, v2 ) =>
         {
             // The drag area and every feature button feed the same clamped Drag, so all of them
             // move the one panel.
@@ -1327,11 +1327,11 @@ public class MainWnd : GeneralWnd<MainWnd>
 
     private void BG_SoldierMove(int PosX)
     {
-        float f;
-        f = PosX - BG_SoliderPos.localPosition.x;
+        float fMoveX;
+        fMoveX = PosX - BG_SoliderPos.localPosition.x;
         
         // Walking right flips the x scale to -1. Walking left, or not moving, keeps it at 1.
-        if(f > 0)
+        if(fMoveX > 0)
         {
             BG_SoliderPos.localScale = new Vector3(-1, 1, 1);
         }
@@ -1359,9 +1359,9 @@ public class MainWnd : GeneralWnd<MainWnd>
     {
         // The first team's lAFSID list picks a random equipment entry. Its spine is loaded for the
         // background figure. The method stops if there is no spine row.
-        long[] XIDArray = GData.g_PlayerData.GetTeamDatas()[0].lAFSID;
-        int XIDIndex = UnityEngine.Random.Range(0, XIDArray.Length);
-        DB_EQUIP_DATA tempEquip = GData.g_PlayerData.GetEquip(XIDArray[XIDIndex]);
+        long[] afsUIDs = GData.g_PlayerData.GetTeamDatas()[0].lAFSID;
+        int afsIndex = UnityEngine.Random.Range(0, afsUIDs.Length);
+        DB_EQUIP_DATA tempEquip = GData.g_PlayerData.GetEquip(afsUIDs[afsIndex]);
         GameDataReader._EQUIP_ tempEquipData = GameDataReader._EQUIP_.GetData(tempEquip.uXID);
         GameDataReader._SPINE_ tempSpine = GameDataReader._SPINE_.GetData(tempEquipData.uSpineID);
 

@@ -179,7 +179,7 @@ public class PlayerDataCache {
             DB_EQUIP_DATA Weapon = GetEquip(WeaponUID[i]);
             DB_EQUIP_DATA Engine = GetEquip(EngineUID[i]);
             DB_EQUIP_DATA Armor = GetEquip(ArmorUID[i]);
-            DB_EQUIP_DATA System = GetEquip(SystemUID[i]);
+            DB_EQUIP_DATA SystemEquip = GetEquip(SystemUID[i]);
             if (AFS != null) {
                 // The weights per level are: AFS 10, weapon 5, and engine, armor and system 3
                 // each. For example, a level-2 AFS and a level-4 weapon give 20 + 20 = 40.
@@ -194,8 +194,8 @@ public class PlayerDataCache {
             if (Armor != null) {
                 EquipRankScore += Armor.nLv * 3;
             }
-            if (System != null) {
-                EquipRankScore += System.nLv * 3;
+            if (SystemEquip != null) {
+                EquipRankScore += SystemEquip.nLv * 3;
             }
             DB_SOLDIER_DATA soldier = GetSoldier(SoldierUID[i]);
             if (soldier != null) {
@@ -1351,8 +1351,8 @@ public class PlayerDataCache {
         m_AccountData.onlineGiftTime = lNowTicks;
 
         // 重置好友點數
-        Int64[] delKeys = m_FriendDatas.Keys.ToArray();
-        foreach (var key in delKeys) {
+        Int64[] friendKeys = m_FriendDatas.Keys.ToArray();
+        foreach (var key in friendKeys) {
             DB_FRIEND_DATA _item = m_FriendDatas[key];
             // Entries that are neither added nor invited are dropped from the cache. The SEND_GIFT
             // flag is then cleared on the same object, whether or not it was removed.

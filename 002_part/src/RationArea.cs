@@ -19,7 +19,7 @@ public class RationArea : GeneralObj
     Shiner m_NowShine;
     bool m_bRun;
     int m_nShineIndex;
-    float m_ShineSpeed = 0.05f;
+    float m_fShineInterval = 0.05f;
     float m_fNextShineTime;
     public event Action m_DrawEndEvent;
     int m_EndIndex;
@@ -66,10 +66,10 @@ public class RationArea : GeneralObj
 
         // lUpdateTime is an absolute tick count, so the difference is the time left until the draw
         // period ends.
-        long Time = lUpdateTime - GData.g_PlayerData.GetTime().Ticks;
-        if (Time > 0)
+        long lLeftTicks = lUpdateTime - GData.g_PlayerData.GetTime().Ticks;
+        if (lLeftTicks > 0)
         {
-            m_RemainingTime.text = new System.DateTime(Time).ToString("HH:mm:ss");
+            m_RemainingTime.text = new System.DateTime(lLeftTicks).ToString("HH:mm:ss");
         }
         else
         {
@@ -99,7 +99,7 @@ public class RationArea : GeneralObj
     }
 
     /// <summary>
-    /// Steps the highlight once m_fNextShineTime passes. Each step waits m_ShineSpeed seconds.
+    /// Steps the highlight once m_fNextShineTime passes. Each step waits m_fShineInterval seconds.
     /// </summary>
     void RunShine()
     {
@@ -155,7 +155,7 @@ public class RationArea : GeneralObj
                 else
                 {
                     CalculateNextIndex();
-                    m_fNextShineTime = fNowTime + m_ShineSpeed;
+                    m_fNextShineTime = fNowTime + m_fShineInterval;
                 }
             }
         }
@@ -186,7 +186,7 @@ public class RationArea : GeneralObj
             if (m_nShineIndex >= m_ShineCol.Count)
             {
                 m_nRunTimes--;
-                m_ShineSpeed = m_ShineSpeed + m_ShineSpeed;
+                m_fShineInterval = m_fShineInterval + m_fShineInterval;
                 m_nShineIndex = 0;
             }
         } while (m_ShineCol[m_nShineIndex] == null);
@@ -279,7 +279,7 @@ public class RationArea : GeneralObj
         m_nRunTimes = BT.Utility.GetRandomInt(1, 3);
         // More laps start faster. For example, 2 laps start at 0.05 s per step, and the delay
         // doubles on each wrap.
-        m_ShineSpeed = 0.1f / m_nRunTimes;
+        m_fShineInterval = 0.1f / m_nRunTimes;
         m_bRun = true;
     }
 

@@ -225,51 +225,51 @@ public class ResourcesWnd : GeneralWnd<ResourcesWnd> {
         m_pName = pName;
     }
 
-    public void CheckWndName<V>(V g_Self) where V : GeneralWnd<V>
+    public void CheckWndName<V>(V aWnd) where V : GeneralWnd<V>
     {
         // The title is chosen by comparing the given window with each known window singleton; a
         // window not in this list leaves the previous title unchanged.
-        if (GeneralWnd<ExchangeWnd>.g_Self == g_Self)
+        if (GeneralWnd<ExchangeWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(72);
         }
-        else if (GeneralWnd<QuestWnd>.g_Self == g_Self)
+        else if (GeneralWnd<QuestWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(17);
         }
-        else if (GeneralWnd<EquipWnd>.g_Self == g_Self)
+        else if (GeneralWnd<EquipWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(77);
         }
-        else if (GeneralWnd<ItemWnd>.g_Self == g_Self)
+        else if (GeneralWnd<ItemWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(78);
         }
-        else if (GeneralWnd<RationWnd>.g_Self == g_Self)
+        else if (GeneralWnd<RationWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(85);
         }
-        else if (GeneralWnd<MakeItemWnd>.g_Self == g_Self)
+        else if (GeneralWnd<MakeItemWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(73);
         }
-        else if (GeneralWnd<ComposeWnd>.g_Self == g_Self)
+        else if (GeneralWnd<ComposeWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(75);
         }
-        else if (GeneralWnd<TechWnd>.g_Self == g_Self)
+        else if (GeneralWnd<TechWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(79);
         }
-        else if (GeneralWnd<MechWnd>.g_Self == g_Self)
+        else if (GeneralWnd<MechWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(133);
         }
-        else if (GeneralWnd<SoldierChoiceWnd>.g_Self == g_Self)
+        else if (GeneralWnd<SoldierChoiceWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(76);
         }
-        else if(GeneralWnd<MapWnd>.g_Self== g_Self)
+        else if(GeneralWnd<MapWnd>.g_Self== aWnd)
         {
             // A name set through SetWndName is used once for the map window and then cleared, so
             // the next call falls back to the default title.
@@ -284,14 +284,14 @@ public class ResourcesWnd : GeneralWnd<ResourcesWnd> {
             }
                 
         }
-        else if (GeneralWnd<Report>.g_Self == g_Self)
+        else if (GeneralWnd<Report>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(372);
         }
-        else if (GeneralWnd<GashaponWnd>.g_Self == g_Self)
+        else if (GeneralWnd<GashaponWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(375);
-        }else if (GeneralWnd<RankingWnd>.g_Self == g_Self)
+        }else if (GeneralWnd<RankingWnd>.g_Self == aWnd)
         {
             m_WndName.text = GameDataReader._STRINGDATA_.GetString(414);
         }

@@ -154,14 +154,14 @@ public class SettingWnd : GeneralWnd<SettingWnd>
 			C2B_SerialNumber theSendData = new C2B_SerialNumber();
 			theSendData.SerialNumber = m_SerialNumber.value;
 			// Validates locally first; a nonzero result is shown as a note and nothing is sent.
-			DEFINE.RESULT html = CheckActionTask.Check( GData.g_PlayerData, theSendData );
-			if ( html == 0 )
+			DEFINE.RESULT result = CheckActionTask.Check( GData.g_PlayerData, theSendData );
+			if ( result == 0 )
 			{
 				TalvoviaTool.Send( theSendData );
 			}
 			else
 			{
-				TalvoviaTool.SendNote( html );
+				TalvoviaTool.SendNote( result );
 			};
 		};
 		
@@ -176,10 +176,10 @@ public class SettingWnd : GeneralWnd<SettingWnd>
 		};
 
 		//綁定
-		bool bb = TalvoviaTool.IsFlag( GData.g_PlayerData.GetAccountData.lFlag, 4096L );
+		bool bCanBind = TalvoviaTool.IsFlag( GData.g_PlayerData.GetAccountData.lFlag, 4096L );
 
 		// The bind button is shown and wired only when account flag bit 4096 is set.
-		if ( bb )
+		if ( bCanBind )
 		{
 			m_BindBtn.SetActive( true );
 			UIEventListener.Get( m_BindBtn ).onClick += delegate( GameObject go )

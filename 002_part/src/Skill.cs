@@ -641,10 +641,10 @@ public class AddDamageForArms : Skill {
 	{
 		var endTime = fNowTime + m_skillEffValues[0];
 		var arm = (DEFINE.ARMS)m_skillEffValues[1];
-		var dmg = m_skillEffValues[2];
-		var kick = m_skillEffValues[3];
+		var percent = m_skillEffValues[2];
+		var value = m_skillEffValues[3];
 		foreach (var t in targets) {
-			t.AddDamageForArms(endTime, arm, dmg, kick);
+			t.AddDamageForArms(endTime, arm, percent, value);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
 	}
@@ -679,10 +679,10 @@ public class ChangeAddHpValue : Skill {
 	public override void Action (MechStatus caster, List<MechStatus> targets, float fNowTime)
 	{
 		var endTime = fNowTime + m_skillEffValues[0];
-		var left = m_skillEffValues[1];
-		var right = m_skillEffValues[2];
+		var percent = m_skillEffValues[1];
+		var value = m_skillEffValues[2];
 		foreach(var t in targets){
-			t.ChangeAddHpValue(endTime, left, right);
+			t.ChangeAddHpValue(endTime, percent, value);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
 	}
@@ -694,12 +694,12 @@ public class KeepChangeHpByMaxHp : Skill {
 	{
 		var rate = m_skillEffValues[0];
 		var rateTime = m_skillEffValues[1];
-		var allTime = m_skillEffValues[2];
+		var percent = m_skillEffValues[2];
 		var value = m_skillEffValues[3];
 		foreach(var t in targets){
-			// For example, with m_fMaxHp = 1000, allTime = 0.05 and value = 20, this gives 1000 ×
+			// For example, with m_fMaxHp = 1000, percent = 0.05 and value = 20, this gives 1000 ×
 			// 0.05 + 20 = 70.
-			var pbyMaxHp = (t.m_fMaxHp * allTime) + value;
+			var pbyMaxHp = (t.m_fMaxHp * percent) + value;
 			t.KeepChangeHpByMaxHp(fNowTime, rate, rateTime, pbyMaxHp, true);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
@@ -712,10 +712,10 @@ public class KeepChangeHpByNowHp : Skill {
 	{
 		var rate = m_skillEffValues[0];
 		var rateTime = m_skillEffValues[1];
-		var allTime = m_skillEffValues[2];
+		var percent = m_skillEffValues[2];
 		var damage = m_skillEffValues[3];
 		foreach(var t in targets){
-			t.KeepChangeHpByNowHp(fNowTime, rate, rateTime, allTime, damage, true);
+			t.KeepChangeHpByNowHp(fNowTime, rate, rateTime, percent, damage, true);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
 	}
@@ -791,10 +791,10 @@ public class MoveSpeedChange : Skill {
 	public override void Action (MechStatus caster, List<MechStatus> targets, float fNowTime)
 	{
 		var endTime = fNowTime + m_skillEffValues[0];
-		var left = m_skillEffValues[1];
-		var right = m_skillEffValues[2];
+		var percent = m_skillEffValues[1];
+		var value = m_skillEffValues[2];
 		foreach(var t in targets){
-			t.MoveSpeedChange(endTime, left, right);
+			t.MoveSpeedChange(endTime, percent, value);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
 	}
@@ -805,10 +805,10 @@ public class DefChange : Skill {
 	public override void Action (MechStatus caster, List<MechStatus> targets, float fNowTime)
 	{
 		var endTime = fNowTime + m_skillEffValues[0];
-		var left = m_skillEffValues[1];
-		var right = m_skillEffValues[2];
+		var percent = m_skillEffValues[1];
+		var value = m_skillEffValues[2];
 		foreach(var t in targets){
-			t.DefChange(endTime, left, right);
+			t.DefChange(endTime, percent, value);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
 	}
@@ -819,10 +819,10 @@ public class AtkChange : Skill {
 	public override void Action (MechStatus caster, List<MechStatus> targets, float fNowTime)
 	{
 		var endTime = fNowTime + m_skillEffValues[0];
-		var left = m_skillEffValues[1];
-		var right = m_skillEffValues[2];
+		var percent = m_skillEffValues[1];
+		var value = m_skillEffValues[2];
 		foreach(var t in targets){
-			t.AtkChange(endTime, left, right);
+			t.AtkChange(endTime, percent, value);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
 	}
@@ -837,9 +837,9 @@ public class Damage : Skill {
 	}
 	public override void Action (MechStatus caster, List<MechStatus> targets, float fNowTime)
 	{
-		float left = m_skillEffValues[0], right = m_skillEffValues[1];
+		float value = m_skillEffValues[0], delayTime = m_skillEffValues[1];
 		foreach(var t in targets){
-			caster.Damage(m_SkillData, left, t, m_NoDamage, right);
+			caster.Damage(m_SkillData, value, t, m_NoDamage, delayTime);
 		}
 		m_SkillPic.PlaySkillPic(caster, targets);
 	}

@@ -352,18 +352,18 @@ public class TeamUnit : GeneralObj
     {
         // The name slides 47 units (y -236 to -189) in 0.1 s. NameDown runs the same path in
         // reverse, so the two must keep the same coordinates.
-        Vector3 CenterPos = new Vector3(18,-189, 0);
-        Vector3 LeftPos = new Vector3(18, -236, 0);
+        Vector3 UpPos = new Vector3(18,-189, 0);
+        Vector3 DownPos = new Vector3(18, -236, 0);
 
-        m_NameTweenPos.SetByTime(LeftPos,CenterPos, 0.1f);        
+        m_NameTweenPos.SetByTime(DownPos,UpPos, 0.1f);        
     }
 
     public void NameDown()
     {
-        Vector3 CenterPos = new Vector3(18,-189, 0);
-        Vector3 LeftPos = new Vector3(18, -236, 0);
+        Vector3 UpPos = new Vector3(18,-189, 0);
+        Vector3 DownPos = new Vector3(18, -236, 0);
 
-        m_NameTweenPos.SetByTime(CenterPos,LeftPos, 0.1f);
+        m_NameTweenPos.SetByTime(UpPos,DownPos, 0.1f);
     }
     #endregion
 }

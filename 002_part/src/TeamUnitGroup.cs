@@ -171,7 +171,7 @@ public class TeamUnitGroup : GeneralObj {
         long[] Weapon = new long[3];
         long[] Engine = new long[3];
         long[] Armor = new long[3];
-        long[] System = new long[3];
+        long[] SystemUIDs = new long[3];
         long[] Soldier = new long[3];
         List<int> seat = new List<int>(this.m_TeamUnitCol.Keys);
         for (int i = 0; i < seat.Count; i++)
@@ -180,10 +180,10 @@ public class TeamUnitGroup : GeneralObj {
             Weapon[i] = m_TeamUnitCol[seat[i]].WeaponUID;
             Engine[i] = m_TeamUnitCol[seat[i]].EngineUID;
             Armor[i] = m_TeamUnitCol[seat[i]].ArmorUID;
-            System[i] = m_TeamUnitCol[seat[i]].SystemUID;
+            SystemUIDs[i] = m_TeamUnitCol[seat[i]].SystemUID;
             Soldier[i] = m_TeamUnitCol[seat[i]].SoldierUID;
         }
-        int score = GData.g_PlayerData.GetEquipRankScore(AFS, Weapon, Engine, Armor, System, Soldier);
+        int score = GData.g_PlayerData.GetEquipRankScore(AFS, Weapon, Engine, Armor, SystemUIDs, Soldier);
         return score;
     }
 
@@ -207,16 +207,16 @@ public class TeamUnitGroup : GeneralObj {
         // Returns 15 UIDs, five per seat, in seat order 0,1,2. Within each seat the order is
         // system, engine, armor, AFS, weapon.
         int[] seat = new int[] { 0, 1, 2 };
-        List<long> nums = new List<long>();
-        foreach (var num in seat)
+        List<long> equipUIDs = new List<long>();
+        foreach (var nSeat in seat)
         {
-            nums.Add(g_self.GetTeamUnitCol(seat[num]).SystemUID);
-            nums.Add(g_self.GetTeamUnitCol(seat[num]).EngineUID);
-            nums.Add(g_self.GetTeamUnitCol(seat[num]).ArmorUID);
-            nums.Add(g_self.GetTeamUnitCol(seat[num]).AFSUID);
-            nums.Add(g_self.GetTeamUnitCol(seat[num]).WeaponUID);
+            equipUIDs.Add(g_self.GetTeamUnitCol(seat[nSeat]).SystemUID);
+            equipUIDs.Add(g_self.GetTeamUnitCol(seat[nSeat]).EngineUID);
+            equipUIDs.Add(g_self.GetTeamUnitCol(seat[nSeat]).ArmorUID);
+            equipUIDs.Add(g_self.GetTeamUnitCol(seat[nSeat]).AFSUID);
+            equipUIDs.Add(g_self.GetTeamUnitCol(seat[nSeat]).WeaponUID);
         }
-        return nums;
+        return equipUIDs;
 
     }
 
