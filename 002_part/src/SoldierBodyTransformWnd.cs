@@ -86,11 +86,11 @@ public class ShineLineObj : MonoBehaviour
 	}
 }
 
+/// <summary>
+/// Rerolls a soldier's three stats using an item or points, and saves the result.
+/// </summary>
 public partial class SoldierBodyTransformWnd : GeneralWnd<SoldierBodyTransformWnd> 
 {
-	/// <summary>
-	/// Rerolls a soldier's three stats using an item or points, and saves the result.
-	/// </summary>
 	public GameObject		m_CloseBtn;
 	public UILabel[]		m_PointLabel	= new UILabel[3];
 	public UILabel[]		m_AddPointLabel	= new UILabel[3];
