@@ -630,8 +630,9 @@ namespace SYRIVO.Network
                 // by a handler propagates out of this method, and the remaining handlers for that
                 // event do not run.
                 case 1136040190u:
-                    // The null check and the raise read the event field twice. A handler removed
-                    // between the two reads is still invoked with the value read first.
+                    // The null check and the raise read the event field separately, so the raise
+                    // calls whatever is subscribed at that moment; if the last handler is removed
+                    // in between, the raise throws NullReferenceException.
                     if (OnDisConnectReceived != null)
                     {
                         // If r is not a DisConnect, this passes null rather than skipping the

@@ -311,8 +311,9 @@ namespace SYRIVO.Network.Protocols
 	{
 		public long lUID;
 		/// <summary>
-		/// Holds exactly three counts, one per rank (indices 0 to 2). A sender that replaces this
-		/// array must keep that length, or the readers of the ranks go out of range.
+		/// Holds exactly three counts, one per trained stat: [0] power, [1] speed, [2] judgement.
+		/// A sender that replaces this array must keep that length, or the readers of the stats go
+		/// out of range.
 		/// </summary>
 		public int[] nNum		= new int[3] ;	// 계급별 훈련 개체수
 		public bool bBeginer = false ;

@@ -281,8 +281,8 @@ namespace SYRIVO.Network.Protocols
 				// array is what remains.
 				uRecords = new uint[GameDataReader._DRAW_.nDrawListNum];
 				string[] suba = value.Split('-');
-				// The text must hold exactly one entry per draw list; with three lists "1-2" or
-				// "1-2-3-4" is rejected and the records stay all zero.
+				// The text must hold exactly _DRAW_.nDrawListNum entries (14, one per slot of the
+				// draw list); any other count is rejected and the records stay all zero.
 				if (suba.Length != uRecords.Length)
 					return;
 				uint[] suba_conv = new uint[suba.Length];
