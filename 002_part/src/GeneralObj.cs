@@ -103,7 +103,7 @@ public class GeneralObj : MonoBehaviour {
 	//Static Function---------------------------
 	public static V CreateObj<V>(Transform parent,string pPath,Vector3? vPos) where V:GeneralObj
 	{			
-		V v = (Instantiate((Object)Resources.Load(pPath)) as GameObject).GetComponent<V>();
+		V v = (Instantiate(Resources.Load(pPath)) as GameObject).GetComponent<V>();
 				
 		v.transform.parent = parent;		  
 				

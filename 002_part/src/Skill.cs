@@ -109,8 +109,7 @@ public class Skill {
 			/// sort or cut it.
 			/// </summary>
 			public virtual List<MechStatus> FilterTargets(MechStatus caster, List<MechStatus> targets){
-				var t = targets.Where(tar => (!tar.IsDead) && tar.CouldSelect && m_IsInRange(caster, tar));
-				return t.ToList();
+				return targets.Where(tar => (!tar.IsDead) && tar.CouldSelect && m_IsInRange(caster, tar)).ToList();
 			}
 			/// <summary>
 			/// Only targets ahead of the caster's facing count. A left-side caster looks toward

@@ -297,7 +297,7 @@ public class TeamUnit : GeneralObj
         // When the equipment window is closed, the click behaves like clicking the unit itself.
         // This uses the callback stored by AddListener, so AddListener must run before the icon
         // can be clicked. When the window is open, the click opens the soldier selector instead.
-        Action act = delegate
+        return delegate
         {
             if (GeneralWnd<SetEquipWnd>.g_Self == null)
             {
@@ -309,7 +309,6 @@ public class TeamUnit : GeneralObj
             }
 
         };
-        return act;
     }
     /// <summary>
     /// The add listener.

@@ -148,8 +148,7 @@ public class TeamUnitGroup : GeneralObj {
             teamunit.SetData((DEFINE.ARMS)(index + 1), team.lSoldierID[index], team.lAFSID[index], team.lSystemID[index], team.lEngineID[index], team.lWeaponID[index], team.lArmorID[index]);
             teamunit.transform.localPosition = pos[i];
             teamunit.ObjShow(true);
-            var act = action[i];
-            teamunit.AddListener(act);
+            teamunit.AddListener(action[i]);
             // Stored by seat so that later lookups (m_TeamUnitCol[2] for the left unit, and so on)
             // match team data indices.
             m_TeamUnitCol[index] = teamunit;
@@ -183,8 +182,7 @@ public class TeamUnitGroup : GeneralObj {
             SystemUIDs[i] = m_TeamUnitCol[seat[i]].SystemUID;
             Soldier[i] = m_TeamUnitCol[seat[i]].SoldierUID;
         }
-        int score = GData.g_PlayerData.GetEquipRankScore(AFS, Weapon, Engine, Armor, SystemUIDs, Soldier);
-        return score;
+        return GData.g_PlayerData.GetEquipRankScore(AFS, Weapon, Engine, Armor, SystemUIDs, Soldier);
     }
 
     /// <summary>
