@@ -87,16 +87,16 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
 		SetActivity();
 	}
 
-	public void ReceiveRefresh(B2C_ReceiveActivity send)
+	public void ReceiveRefresh(B2C_ReceiveActivity protocolData)
 	{
 		// Ignores replies for an activity other than the one on screen, so the step index cannot
 		// mark a row of another activity.
-		if (send.uActivityXid != m_CurrentActivityObj.GetuXid())
+		if (protocolData.uActivityXid != m_CurrentActivityObj.GetuXid())
 			return;
 
-		if (CurrentActivityTaskObj.ContainsKey(send.nStepIndex)) {
-			CurrentActivityTaskObj [send.nStepIndex].m_EventBtn.SetActive (false);
-			CurrentActivityTaskObj [send.nStepIndex].CompleteIcon.SetActive (true);
+		if (CurrentActivityTaskObj.ContainsKey(protocolData.nStepIndex)) {
+			CurrentActivityTaskObj [protocolData.nStepIndex].m_EventBtn.SetActive (false);
+			CurrentActivityTaskObj [protocolData.nStepIndex].CompleteIcon.SetActive (true);
 		}
 	}	
 
@@ -109,7 +109,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
 		uint uXid = m_CurrentActivityObj.GetuXid();
 		List<GameDataReader._ACTIVITY_> listActivity = GameDataReader._ACTIVITY_.GetActivity(uXid, GData.g_PlayerData.GetTime().Ticks);
 
-		DB_ACTIVITY_DATA Engine = GData.g_PlayerData.GetActivity(m_CurrentActivityObj.GetuXid());
+		DB_ACTIVITY_DATA activityData = GData.g_PlayerData.GetActivity(m_CurrentActivityObj.GetuXid());
 		CurrentActivityTaskObj.Clear ();
 		for(int i = 0; i < listActivity.Count; ++i)
 		{
@@ -174,10 +174,10 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
 
 			// Status 2 lets every step be claimed; otherwise only steps below nStep - 1 are. With
 			// nStep 3, steps 0 and 1 are claimable and step 2 shows as unfinished.
-			if(Engine.cStatus == 2)
+			if(activityData.cStatus == 2)
 			{
 				//this ( 1 << i) is recieve
-				if(Engine.lReceive.IsFlag(Convert.ToInt64(Math.Pow(2,i))))
+				if(activityData.lReceive.IsFlag(Convert.ToInt64(Math.Pow(2,i))))
 				{
 					ActivityTask.CompleteIcon.SetActive(true);			
 				}
@@ -188,9 +188,9 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
 			}
 			else
 			{
-				if(Engine.nStep -1 >i)
+				if(activityData.nStep -1 >i)
 				{
-					if(Engine.lReceive.IsFlag(Convert.ToInt64(Math.Pow(2,i))))
+					if(activityData.lReceive.IsFlag(Convert.ToInt64(Math.Pow(2,i))))
 					{
 						ActivityTask.CompleteIcon.SetActive(true);			
 					}

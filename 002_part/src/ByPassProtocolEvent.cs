@@ -789,8 +789,8 @@ public class ByPassProtocolEvent : ProtocolReceived
                             continue;
                         }
 
-                        List<GameDataReader._TALK_> Types = GameDataReader._TALK_.GetTalk(Xml_quest.uTalkID);
-                        if (Types != null)
+                        List<GameDataReader._TALK_> TalkList = GameDataReader._TALK_.GetTalk(Xml_quest.uTalkID);
+                        if (TalkList != null)
                         {
                             Talkcallback = delegate
                             {

@@ -45,13 +45,13 @@ public class FriendInviteObj : GeneralObj
         };
         UIEventListener.Get(m_NoBtn).onClick = delegate(GameObject go)
         {
-            C2B_FriendInviteDelete weigh = new C2B_FriendInviteDelete();
-            weigh.lFriendAid = lFriendAid;
-            weigh.pName = m_InviteName.text;
-            DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, weigh);
+            C2B_FriendInviteDelete refuse = new C2B_FriendInviteDelete();
+            refuse.lFriendAid = lFriendAid;
+            refuse.pName = m_InviteName.text;
+            DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, refuse);
             if (result == DEFINE.RESULT.PASSED)
             {
-                TalvoviaTool.Send(weigh);
+                TalvoviaTool.Send(refuse);
             }
             else
             {

@@ -18,13 +18,13 @@ public class FriendInviteRandomObj : GeneralObj
         // player's name.
         UIEventListener.Get(m_InviteBtn).onClick = delegate(GameObject go)
         {
-            C2B_FriendRandomInvite append = new C2B_FriendRandomInvite();
-            append.lFriendAid = lFriendAid;
-            append.pName = m_RandomName.text;
-            DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, append);
+            C2B_FriendRandomInvite invite = new C2B_FriendRandomInvite();
+            invite.lFriendAid = lFriendAid;
+            invite.pName = m_RandomName.text;
+            DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, invite);
             if (result == DEFINE.RESULT.PASSED)
             {
-                TalvoviaTool.Send(append);
+                TalvoviaTool.Send(invite);
             }
             else
             {

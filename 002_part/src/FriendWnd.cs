@@ -213,10 +213,10 @@ public class FriendWnd : GeneralWnd<FriendWnd>
             SYRIVO.Network.Protocols.C2B_FriendGiftAuto aprotocols = new SYRIVO.Network.Protocols.C2B_FriendGiftAuto();
             // Missing action points are passed so the check can refuse automatic collection when
             // the player could not use them.
-            int astrength = GData.g_PlayerData.MaxAP - GData.g_PlayerData.GetAP();
+            int aNeedAP = GData.g_PlayerData.MaxAP - GData.g_PlayerData.GetAP();
             int aGetFriendGiftNum = GData.g_PlayerData.Get_GetFriendGiftNum();
             int aSendFriendGiftNum = GData.g_PlayerData.Get_SendFriendGiftNum();
-            DEFINE.RESULT aresult = CheckActionTask.Check(astrength, aGetFriendGiftNum, aSendFriendGiftNum, aprotocols);
+            DEFINE.RESULT aresult = CheckActionTask.Check(aNeedAP, aGetFriendGiftNum, aSendFriendGiftNum, aprotocols);
             if (aresult == DEFINE.RESULT.SUCCESS)
             {
                 TalvoviaTool.Send(aprotocols);

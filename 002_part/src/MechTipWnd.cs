@@ -133,10 +133,10 @@ public class MechTipWnd : GeneralWnd<MechTipWnd>
     /// </summary>
     public static void Create(SYRIVO.Network.Protocols.DB_EQUIP_DATA[] equips,SYRIVO.Network.Protocols.DB_MECH_DATA[] mechs, System.Action CallBackAction = null)
     {
-        var t1 = equips.Select(tar => new { tar, x = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(tar.uXID) }).Where(a => a.x.seat == DEFINE.SEAT_TYPE.SOUL).Select(a => a.tar.uXID).ToList();
+        var SoulEquipIDs = equips.Select(tar => new { tar, x = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(tar.uXID) }).Where(a => a.x.seat == DEFINE.SEAT_TYPE.SOUL).Select(a => a.tar.uXID).ToList();
 
 
-        CreateEquips(t1, () =>
+        CreateEquips(SoulEquipIDs, () =>
         {
             CreateMeches(mechs.ToList().ConvertAll(x => x.uXid + x.uLv), CallBackAction);
         });

@@ -41,20 +41,20 @@ public class QuestObj : GeneralObj
 			m_QuestName.text = questxml.pName;
 			m_QuestComment.text = questxml.pComment;
 
-			var actionC = CheckActionTask.CheckQuestFinish(GData.g_PlayerData, questDBData, questxml);
+			var bFinish = CheckActionTask.CheckQuestFinish(GData.g_PlayerData, questDBData, questxml);
 
 			
 			// Money always goes in resource slot 0. Round points go in slot 0, or in slot 1 when
 			// the reward list also has money, so both can show side by side. Every other reward
 			// type becomes an item in the reward grid.
-			foreach (var uid in questxml.m_RewardCol)
+			foreach (var reward in questxml.m_RewardCol)
 			{
-				if (uid.Key == DEFINE.BOX_TYPE.BT_MONEY)
+				if (reward.Key == DEFINE.BOX_TYPE.BT_MONEY)
 				{
-					resources[0].SetData(uid.Key,(int)uid.Value);
+					resources[0].SetData(reward.Key,(int)reward.Value);
 					resources[0].gameObject.SetActive(true);
 				}
-				else if (uid.Key == DEFINE.BOX_TYPE.BT_ROUND_POINT)
+				else if (reward.Key == DEFINE.BOX_TYPE.BT_ROUND_POINT)
 				{
 					var position = 0;
 
@@ -63,7 +63,7 @@ public class QuestObj : GeneralObj
 						position = 1;
 					}
 
-					resources[position].SetData(uid.Key, (int)uid.Value);
+					resources[position].SetData(reward.Key, (int)reward.Value);
 					resources[position].gameObject.SetActive(true);
 				}
 				else
@@ -72,23 +72,23 @@ public class QuestObj : GeneralObj
 					// the reward icon.
 					Obj obj = GeneralObj.CreateObj<Obj>(m_RewardGrid.transform, ObjectReferences.g_Obj);
 					obj.m_EventBtn.AddComponent<UIDragScrollView>();
-				switch (uid.Key)
+				switch (reward.Key)
 				{
 					case DEFINE.BOX_TYPE.BT_STEEL:
-						obj.SetSteel((int)uid.Value);
+						obj.SetSteel((int)reward.Value);
 						break;
 					case DEFINE.BOX_TYPE.BT_ITEM:
 
-						obj.SetData(GameDataReader.XmlData<uint, GameDataReader._ITEM_>.GetData(uid.Value), string.Empty);
+						obj.SetData(GameDataReader.XmlData<uint, GameDataReader._ITEM_>.GetData(reward.Value), string.Empty);
 						break;
 					case DEFINE.BOX_TYPE.BT_EQUIP:
-						obj.SetData(GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(uid.Value), false, 1);
+						obj.SetData(GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(reward.Value), false, 1);
 						break;
 					case DEFINE.BOX_TYPE.BT_POINT:
-						obj.SetPoint((int)uid.Value);
+						obj.SetPoint((int)reward.Value);
 						break;
 					case DEFINE.BOX_TYPE.BT_POWER:
-						obj.SetMech(uid.Value);
+						obj.SetMech(reward.Value);
 						break;
 					
 					}
@@ -101,9 +101,9 @@ public class QuestObj : GeneralObj
 			
 			
 
-			// actionC is worked out once, when the row is built. The claim handler still checks
+			// bFinish is worked out once, when the row is built. The claim handler still checks
 			// the quest again through CheckActionTask.Check before anything is sent.
-			if (actionC)
+			if (bFinish)
 			{
 				Commplish();
 
@@ -584,7 +584,7 @@ public class QuestWnd : GeneralWnd<QuestWnd>
 
 		UnityEngine.Debug.Log(m_NowType);
 
-		foreach (var i in QuestDatas)
+		foreach (var questData in QuestDatas)
 		{
 			var tar = GeneralObj.CreateObj<QuestObj>(m_ObjGrid.transform, ObjectReferences.g_QuestObj);
 			m_RefreshEvent += () =>
@@ -594,7 +594,7 @@ public class QuestWnd : GeneralWnd<QuestWnd>
 			};
 
 			tar.ObjShow(true);
-			tar.SetData(i);
+			tar.SetData(questData);
 		}
 
 		m_ScrollView.ResetPosition();

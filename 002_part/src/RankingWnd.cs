@@ -150,9 +150,9 @@ public class RankingWnd : GeneralWnd<RankingWnd> {
 
     void ResetRankObj()
     {
-        foreach (RankObj Obj in RankObjList)
+        foreach (RankObj rankObj in RankObjList)
         {
-            Obj.DestroySelf();
+            rankObj.DestroySelf();
         }
         RankObjList.Clear();
     }

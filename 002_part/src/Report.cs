@@ -115,8 +115,8 @@ public class Report : GeneralWnd<Report>
 		// A random soldier from team 0 shows a portrait and plays a win or lose voice line, so
 		// team 0 must not be empty.
 		long[] lSoldierID = GData.g_PlayerData.GetTeam(0).lSoldierID;
-		long num = lSoldierID[BT.Utility.GetRandomInt(0, lSoldierID.Length - 1)];
-		GameDataReader._SOLDIERDATA_ data2 = GameDataReader.XmlData<uint, GameDataReader._SOLDIERDATA_>.GetData(GData.g_PlayerData.GetSoldier(num).uXID);
+		long lSoldierUID = lSoldierID[BT.Utility.GetRandomInt(0, lSoldierID.Length - 1)];
+		GameDataReader._SOLDIERDATA_ data2 = GameDataReader.XmlData<uint, GameDataReader._SOLDIERDATA_>.GetData(GData.g_PlayerData.GetSoldier(lSoldierUID).uXID);
 		Npc npc = Npc.Create(data2.pPicID, base.transform, true);
 		npc.GetComponent<BoxCollider>().enabled = true;
 		if (this.m_IsWin)

@@ -305,15 +305,14 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
 		}
 		else
 		{
-			long lUID1 = this.m_lUID;
-			long lUID2 = this.m_TeamUnit.AFSUID;
-			long lUID3 = this.m_TeamUnit.SystemUID;
-			long lUID4 = this.m_TeamUnit.EngineUID;
-			long lUID5 = this.m_TeamUnit.WeaponUID;
-			long lUID6 = this.m_TeamUnit.ArmorUID;
+			long lAFSUID = this.m_TeamUnit.AFSUID;
+			long lSystemUID = this.m_TeamUnit.SystemUID;
+			long lEngineUID = this.m_TeamUnit.EngineUID;
+			long lWeaponUID = this.m_TeamUnit.WeaponUID;
+			long lArmorUID = this.m_TeamUnit.ArmorUID;
 			// This check runs on a copy of the AFS UID. A failure aborts the swap, so the unit is
 			// never left without its AFS.
-			if (!this.ChickEquipCouldBeUse(soldierData, ref lUID2))
+			if (!this.ChickEquipCouldBeUse(soldierData, ref lAFSUID))
 			{
 				TipWnd.Create(GameDataReader._STRINGDATA_.GetString((uint) 131), (System.Action) null);
 			}
@@ -321,14 +320,14 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
 			{
 				// Each call zeroes its local copy on failure, and that 0 is then passed to the
 				// matching Refresh call to unequip the slot.
-				if (!this.ChickEquipCouldBeUse(soldierData, ref lUID3))
-					this.m_TeamUnit.RefreshSystem(lUID3);
-				if (!this.ChickEquipCouldBeUse(soldierData, ref lUID4))
-					this.m_TeamUnit.RefreshEngine(lUID4);
-				if (!this.ChickEquipCouldBeUse(soldierData, ref lUID5))
-					this.m_TeamUnit.RefreshWeapon(lUID5);
-				if (!this.ChickEquipCouldBeUse(soldierData, ref lUID6))
-					this.m_TeamUnit.RefreshArmor(lUID6);
+				if (!this.ChickEquipCouldBeUse(soldierData, ref lSystemUID))
+					this.m_TeamUnit.RefreshSystem(lSystemUID);
+				if (!this.ChickEquipCouldBeUse(soldierData, ref lEngineUID))
+					this.m_TeamUnit.RefreshEngine(lEngineUID);
+				if (!this.ChickEquipCouldBeUse(soldierData, ref lWeaponUID))
+					this.m_TeamUnit.RefreshWeapon(lWeaponUID);
+				if (!this.ChickEquipCouldBeUse(soldierData, ref lArmorUID))
+					this.m_TeamUnit.RefreshArmor(lArmorUID);
 				// This runs after the stripping, so the new soldier never holds gear it cannot
 				// use. The best-equip check and the red points are then rebuilt to reflect the new
 				// soldier.
@@ -402,17 +401,17 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         this.m_lUID = equip.lUID;
         // This is true only for the first selection after InitData, when no selector is held yet.
         // In that case Select is passed false; every later selection passes true.
-        bool flag = this.m_Selector == null;
+        bool bFirstSelect = this.m_Selector == null;
         if ((UnityEngine.Object)this.m_Selector != (UnityEngine.Object)null)
             this.m_Selector.UnSelect();
         this.m_Selector = selector;
-        this.m_Selector.Select(!flag);
+        this.m_Selector.Select(!bFirstSelect);
         GameDataReader._EQUIP_ data = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(equip.uXID);
-        long lUID1 = this.m_TeamUnit.AFSUID;
-        long lUID2 = this.m_TeamUnit.SystemUID;
-        long lUID3 = this.m_TeamUnit.EngineUID;
-        long lUID4 = this.m_TeamUnit.WeaponUID;
-        long lUID5 = this.m_TeamUnit.ArmorUID;
+        long lAFSUID = this.m_TeamUnit.AFSUID;
+        long lSystemUID = this.m_TeamUnit.SystemUID;
+        long lEngineUID = this.m_TeamUnit.EngineUID;
+        long lWeaponUID = this.m_TeamUnit.WeaponUID;
+        long lArmorUID = this.m_TeamUnit.ArmorUID;
         switch (data.seat)
         {
             case DEFINE.SEAT_TYPE.SYSTEM:
@@ -424,7 +423,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                 else
                 {
                     this.SetEquipBtn();
-                    lUID2 = equip.lUID;
+                    lSystemUID = equip.lUID;
                     break;
                 }
             case DEFINE.SEAT_TYPE.ENGEN:
@@ -436,7 +435,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                 else
                 {
                     this.SetEquipBtn();
-                    lUID3 = equip.lUID;
+                    lEngineUID = equip.lUID;
                     break;
                 }
             case DEFINE.SEAT_TYPE.WEAPON:
@@ -448,7 +447,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                 else
                 {
                     this.SetEquipBtn();
-                    lUID4 = equip.lUID;
+                    lWeaponUID = equip.lUID;
                     break;
                 }
             case DEFINE.SEAT_TYPE.ARMOR:
@@ -460,7 +459,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                 else
                 {
                     this.SetEquipBtn();
-                    lUID5 = equip.lUID;
+                    lArmorUID = equip.lUID;
                     break;
                 }
             case DEFINE.SEAT_TYPE.AFS:
@@ -472,13 +471,13 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                 else
                 {
                     this.SetEquipBtn();
-                    lUID1 = equip.lUID;
+                    lAFSUID = equip.lUID;
                     break;
                 }
         }
         // The preview is always computed on field terrain with the player's current tech effects,
         // so it can be compared with the unit's own SoldierCalculate.
-        SoldierCalculate soldierCalculate = new SoldierCalculate((PlayerDataCache)GData.g_PlayerData, this.m_TeamUnit.SoldierUID, lUID1, lUID2, lUID3, lUID4, lUID5, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
+        SoldierCalculate soldierCalculate = new SoldierCalculate((PlayerDataCache)GData.g_PlayerData, this.m_TeamUnit.SoldierUID, lAFSUID, lSystemUID, lEngineUID, lWeaponUID, lArmorUID, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nAtk, soldierCalculate.m_nAtk, this.m_AtkText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nDef, soldierCalculate.m_nDef, this.m_DefText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nHP, soldierCalculate.m_nHP, this.m_HpText, string.Empty);
@@ -493,17 +492,17 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
     /// after with "%" gives "10[00ff00](+5%)[-]". When nothing changes, only the value and suffix
     /// are shown, with no color.
     /// </summary>
-    private void ShowUpDownValue(int nBefore, int nAfter, UILabel label, string pPath = "")
+    private void ShowUpDownValue(int nBefore, int nAfter, UILabel label, string pSuffix = "")
     {
         // The signed difference is never formatted directly. The larger value minus the smaller is
         // placed into RED or GREEN, which hold their own sign, so the number inside the brackets
         // is always positive.
         if (nBefore > nAfter)
-            label.text = string.Format(nBefore + RED, (object)(nBefore - nAfter + pPath));
+            label.text = string.Format(nBefore + RED, (object)(nBefore - nAfter + pSuffix));
         else if (nBefore < nAfter)
-            label.text = string.Format(nBefore + GREEN, (object)(nAfter - nBefore + pPath));
+            label.text = string.Format(nBefore + GREEN, (object)(nAfter - nBefore + pSuffix));
         else
-            label.text = nAfter + pPath;
+            label.text = nAfter + pSuffix;
     }
 
     /// <summary>
@@ -532,28 +531,28 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
             this.m_Selector.UnSelect();
         this.m_Selector = selector;
         this.m_Selector.Select(true);
-        long lUID1 = this.m_TeamUnit.SoldierUID;
-        long lUID2 = this.m_TeamUnit.AFSUID;
-        long lUID3 = this.m_TeamUnit.SystemUID;
-        long lUID4 = this.m_TeamUnit.EngineUID;
-        long lUID5 = this.m_TeamUnit.WeaponUID;
-        long lUID6 = this.m_TeamUnit.ArmorUID;
+        long lSoldierUID = this.m_TeamUnit.SoldierUID;
+        long lAFSUID = this.m_TeamUnit.AFSUID;
+        long lSystemUID = this.m_TeamUnit.SystemUID;
+        long lEngineUID = this.m_TeamUnit.EngineUID;
+        long lWeaponUID = this.m_TeamUnit.WeaponUID;
+        long lArmorUID = this.m_TeamUnit.ArmorUID;
         // If the unit's own soldier is selected, only the unload button is set. The stats are
         // computed from the unchanged loadout, so every delta is zero.
-        if (this.m_lUID == lUID1)
+        if (this.m_lUID == lSoldierUID)
         {
             this.SetUnLoadBtn();
         }
         else
         {
-            lUID1 = this.m_lUID;
+            lSoldierUID = this.m_lUID;
             this.SetEquipBtn();
-            this.ChickEquipCouldBeUse(soldier, ref lUID3);
-            this.ChickEquipCouldBeUse(soldier, ref lUID4);
-            this.ChickEquipCouldBeUse(soldier, ref lUID5);
-            this.ChickEquipCouldBeUse(soldier, ref lUID6);
+            this.ChickEquipCouldBeUse(soldier, ref lSystemUID);
+            this.ChickEquipCouldBeUse(soldier, ref lEngineUID);
+            this.ChickEquipCouldBeUse(soldier, ref lWeaponUID);
+            this.ChickEquipCouldBeUse(soldier, ref lArmorUID);
         }
-        SoldierCalculate soldierCalculate = new SoldierCalculate((PlayerDataCache)GData.g_PlayerData, lUID1, lUID2, lUID3, lUID4, lUID5, lUID6, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
+        SoldierCalculate soldierCalculate = new SoldierCalculate((PlayerDataCache)GData.g_PlayerData, lSoldierUID, lAFSUID, lSystemUID, lEngineUID, lWeaponUID, lArmorUID, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nAtk, soldierCalculate.m_nAtk, this.m_AtkText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nDef, soldierCalculate.m_nDef, this.m_DefText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nHP, soldierCalculate.m_nHP, this.m_HpText, string.Empty);

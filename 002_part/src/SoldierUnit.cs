@@ -65,11 +65,11 @@ public class SoldierUnit : GeneralObj
         m_CDBar.fillAmount = fValue;
     }
 
-    public void SetData(DEFINE.ARMS arms, string pPic, string pSk, string pSkillName)
+    public void SetData(DEFINE.ARMS arms, string pPic, string pMechID, string pSkillName)
     {
         m_pSkillName = pSkillName;
         m_pSoldierID = pPic;
-        m_pMechID = pSk;
+        m_pMechID = pMechID;
         // Any arms value other than these three leaves the button where it already is.
         switch (arms)
         {
