@@ -153,7 +153,7 @@ public class BattleWnd : GeneralWnd<BattleWnd> {
       var team = GData.g_PlayerData.GetTeam(0);
       // Stage 90001 builds soldiers from the fixed beginner equipment instead of the team's own
       // equipment, and it never wires pause or auto.
-      if (m_uStageID != 90001) {
+      if (m_uStageID != (uint)DEFINE.STAGE.BATTLE_TEST) {
         for (int i = 0; i < 3; i++) {
           soldierCalculates.Add(new SoldierCalculate(GData.g_PlayerData, team.lSoldierID[i], team.lAFSID[i], team.lSystemID[i], team.lEngineID[i], team.lWeaponID[i], team.lArmorID[i], GData.g_PlayerData.m_TechEff, stageData.eTerrain));
         }
@@ -182,7 +182,7 @@ public class BattleWnd : GeneralWnd<BattleWnd> {
     m_BattleCalculate.m_IniBgEvent += IniBg;
     m_BattleCalculate.m_CreateMechEvent += CreateMech;
 
-    if (m_uStageID != 90001) { m_BattleCalculate.m_PauseEvent += Pause; }
+    if (m_uStageID != (uint)DEFINE.STAGE.BATTLE_TEST) { m_BattleCalculate.m_PauseEvent += Pause; }
 
     m_BattleCalculate.m_UpdateGoEvent += UpdateGo;
     m_BattleCalculate.m_IniUnitEvent += IniUnit;
@@ -214,12 +214,12 @@ public class BattleWnd : GeneralWnd<BattleWnd> {
     };
 
 
-    if (m_uStageID != 90001) {
+    if (m_uStageID != (uint)DEFINE.STAGE.BATTLE_TEST) {
       UIEventListener.Get(m_PauseBtn.gameObject).onClick = (go) => {
         m_BattleCalculate.Pause();
       };
     }
-    if (m_uStageID != 90001) {
+    if (m_uStageID != (uint)DEFINE.STAGE.BATTLE_TEST) {
       UIEventListener.Get(m_AutoBtn.gameObject).onClick = (go) => {
         m_BattleCalculate.Auto();
       };

@@ -72,7 +72,7 @@ public class BindWnd : GeneralWnd<BindWnd>
                 {
                     pAccount = account,
                     pPassWord = password,
-                    nLoginType = 3
+                    nLoginType = (int)DEFINE.LOGIN_TYPE.ACCOUNT
                 };
 
                 // Local pre-check: nothing is sent unless it returns OK, otherwise the result is
@@ -119,7 +119,7 @@ public class BindWnd : GeneralWnd<BindWnd>
         C2B_BindAccount protocol = new C2B_BindAccount()
         {
             pFBToken = access_token,
-            nLoginType = 2
+            nLoginType = (int)DEFINE.LOGIN_TYPE.FB
         };
 
         DEFINE.RESULT result = CheckActionTask.Check(GData.g_PlayerData, protocol);

@@ -168,7 +168,7 @@ public static class CheckActionTask
     {
         switch (aActionData.nLoginType)
         {
-            case 3:// 傳統登入帳密(註冊)
+            case (int)LOGIN_TYPE.ACCOUNT:// 傳統登入帳密(註冊)
                 if (String.IsNullOrEmpty(aActionData.pAccount) || String.IsNullOrEmpty(aActionData.pPassWord))
                     return RESULT.FAIL_NULL_ID;
 
@@ -201,7 +201,7 @@ public static class CheckActionTask
                 if (!TalvoviaTool.IsFlag(aPlayerData.GetAccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.ACCOUNT_LOGIN))
                     return RESULT.FAIL_PERMIT;
                 break;
-            case 2:// FB登入
+            case (int)LOGIN_TYPE.FB:// FB登入
                 if (String.IsNullOrEmpty(aActionData.pFBToken))
                     return RESULT.FAIL_FB_AUTH_FAILED;
                 if (aActionData.pFBToken.Length > 1000)
@@ -235,7 +235,7 @@ public static class CheckActionTask
         RESULT eResult = RESULT.SUCCESS;
         switch (aActionData.nLoginType)
         {
-            case 1:// 填帳密就走傳統登入
+            case (int)LOGIN_TYPE.QUICK:// 填帳密就走傳統登入
                 if (String.IsNullOrEmpty(aActionData.pAccount) || String.IsNullOrEmpty(aActionData.pPassWord))
                 {
                     // 不檢查
@@ -265,7 +265,7 @@ public static class CheckActionTask
                         return RESULT.FAIL_SAME_ID_PWD;
                 }
                 break;
-            case 2:// FB登入
+            case (int)LOGIN_TYPE.FB:// FB登入
                 if (String.IsNullOrEmpty(aActionData.pFBToken))
                     return RESULT.FAIL_FB_AUTH_FAILED;
                 if (aActionData.pFBToken.Length > 1000)
@@ -275,7 +275,7 @@ public static class CheckActionTask
                 if (GameDataReader.FuncClass.IsSpecialWord(aActionData.pFBToken))
                     return RESULT.FAIL_CONTAIN_SPECIAL_WORD;
                 break;
-            case 3:// 綁定檢查
+            case (int)LOGIN_TYPE.ACCOUNT:// 綁定檢查
                 if (String.IsNullOrEmpty(aActionData.pAccount) || String.IsNullOrEmpty(aActionData.pPassWord))
                     return RESULT.FAIL_NULL_ID;
                 eResult = CheckErrorWord(aActionData.pAccount + aActionData.pPassWord);
@@ -340,7 +340,7 @@ public static class CheckActionTask
                 return RESULT.FAIL_PERMIT;
             if (aPlayerData.IsItemLimit)
                 return RESULT.FAIL_ITEM_MAX;
-            if (equip.nFlag.IsFlag(1))
+            if (equip.nFlag.IsFlag((int)EQUIP_FLAG.LOCK))
                 return RESULT.FAIL_TEAM_LOCK_EQUIP;
             foreach (var team in aPlayerData.m_TeamDatas.Values)
             {
@@ -370,7 +370,7 @@ public static class CheckActionTask
         var config = GameDataReader._EQUIP_.GetData(equip.uXID);
         if (config == null)
             return RESULT.FAIL_PERMIT;
-        if (aActionData.isLock == equip.nFlag.IsFlag(1))
+        if (aActionData.isLock == equip.nFlag.IsFlag((int)EQUIP_FLAG.LOCK))
             return RESULT.FAIL_PERMIT;
         return RESULT.SUCCESS;
     }
@@ -1633,7 +1633,7 @@ public static class CheckActionTask
     {
         DB_FRIEND_DATA friendData = playerData.GetFriend(protocolData.lFriendAid);
 
-        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, 0x2))
+        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, (int)FRIEND_FLAG.INVITE))
             return RESULT.FAIL_FRIEND_CANT_FIND;
 
         return RESULT.SUCCESS;
@@ -1643,10 +1643,10 @@ public static class CheckActionTask
     {
         DB_FRIEND_DATA friendData = playerData.GetFriend(protocolData.lFriendAid);
 
-        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, 0x2))
+        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, (int)FRIEND_FLAG.INVITE))
             return RESULT.FAIL_FRIEND_CANT_FIND;
 
-        if (TalvoviaTool.IsFlag(friendData.nFlag, 0x1))
+        if (TalvoviaTool.IsFlag(friendData.nFlag, (int)FRIEND_FLAG.FRIEND))
             return RESULT.FAIL_FRIEND_ALREADY_IS_MY_FRIEND;
 
         if (playerData.GetFriendNum >= 50)
@@ -1670,7 +1670,7 @@ public static class CheckActionTask
     {
         DB_FRIEND_DATA friendData = playerData.GetFriend(protocolData.lFriendAid);
 
-        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, 0x1))
+        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, (int)FRIEND_FLAG.FRIEND))
             return RESULT.FAIL_FRIEND_NOT_MY_FRIEND;
 
         return RESULT.SUCCESS;
@@ -1679,10 +1679,10 @@ public static class CheckActionTask
     public static DEFINE.RESULT Check(PlayerDataCache playerData, SYRIVO.Network.Protocols.C2B_FriendGiftSend protocolData)
     {
         DB_FRIEND_DATA friendData = playerData.GetFriend(protocolData.lFriendAid);
-        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, 0x1))
+        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, (int)FRIEND_FLAG.FRIEND))
             return RESULT.FAIL_FRIEND_NOT_MY_FRIEND;
 
-        if (TalvoviaTool.IsFlag(friendData.nFlag, 0x4))
+        if (TalvoviaTool.IsFlag(friendData.nFlag, (int)FRIEND_FLAG.GIFT_SEND))
             return RESULT.FAIL_FRIEND_ALREADY_SENT_GIFT;
 
         return RESULT.SUCCESS;
@@ -1694,7 +1694,7 @@ public static class CheckActionTask
 
         if (playerData.MaxAP - playerData.GetAP() < 1)
             return RESULT.FAIL_FRIEND_MAX_AP;
-        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, 0x1))
+        if (friendData == null || !TalvoviaTool.IsFlag(friendData.nFlag, (int)FRIEND_FLAG.FRIEND))
             return RESULT.FAIL_FRIEND_NOT_MY_FRIEND;
 
         if (!TalvoviaTool.IsFlag(friendData.nFlag, (long)DEFINE.FRIEND_FLAG.GIFT_GET))

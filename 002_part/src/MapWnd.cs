@@ -273,7 +273,7 @@ public class MapWnd : GeneralWnd<MapWnd>
                         }
 
                         //Hide Button if clear stage.
-                        if (obj_subWnd.m_uClearStage == 90001 && TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, 1L))
+                        if (obj_subWnd.m_uClearStage == (uint)STAGE.BATTLE_TEST && TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, (long)ACCOUNT_FLAG.BATTLE_TEST))
                         {
                             break;
                         }

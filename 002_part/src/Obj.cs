@@ -178,7 +178,7 @@ public class Obj : GeneralObj
 		}
 		m_PressEvent = delegate {
 			ItemTipWnd.Create(GameMainObj.GetMainPanel.transform, "ResGUI/IconTipWnd/ItemTipWnd");
-			ItemTipWnd.g_Self.SetData("003", GameDataReader._STRINGDATA_.GetString(224), GameDataReader._STRINGDATA_.GetString(288));
+			ItemTipWnd.g_Self.SetData("003", GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000224), GameDataReader._STRINGDATA_.GetString(288));
 			ItemTipWnd.g_Self.ObjShow(true);
 		};
 	}

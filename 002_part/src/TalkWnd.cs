@@ -63,7 +63,7 @@ public class TalkWnd : GeneralWnd<TalkWnd>
                     {
                         // The tutorial and unlock request are shown only while this account flag
                         // bit is clear; the window is opened either way.
-                        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, 512L) == false)
+                        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.COMPOSE_UNLOCK) == false)
                         {
                             TeachWnd.Create(DEFINE.ALL_DEFINE.COMPOSE_TEACH_PIC, delegate ()
                             {
@@ -90,7 +90,7 @@ public class TalkWnd : GeneralWnd<TalkWnd>
 
                     MainScreen.ChangeFocusWnd(delegate ()
                     {
-                        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, 1024L) == false)
+                        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.TECH_UNLOCK) == false)
                         {
                             TeachWnd.Create(DEFINE.ALL_DEFINE.TECH_TEACH_PIC, delegate ()
                             {
@@ -115,7 +115,7 @@ public class TalkWnd : GeneralWnd<TalkWnd>
                     MainScreen.ChangeFocusWnd(delegate ()
                     {
                         // 趕快將鎖解開
-                        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, 2048L) == false)
+                        if (TalvoviaTool.IsFlag(GData.g_PlayerData.GetAccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.MAKE_UNLOCK) == false)
                         {
                             TeachWnd.Create(DEFINE.ALL_DEFINE.MAKE_TEACH_PIC, delegate ()
                             {
