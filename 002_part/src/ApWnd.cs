@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using SYRIVO.Network.Protocols;
 
 /// <summary>
-/// Window for refilling action points: one tile per owned refill item, plus one tile for buying
-/// with coins.
+/// Window for refilling action points: one tile per AP_ITEM entry (items the player lacks get a
+/// grey, disabled button), plus one tile for buying with coins.
 /// </summary>
 public class ApWnd : GeneralWnd<ApWnd>
 {

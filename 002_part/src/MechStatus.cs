@@ -679,8 +679,8 @@ public class MechStatus
         else if (fValue < 0)
         { Damage(-fValue, false, false); }
         fTimes--;
-        // A fractional remaining count such as 0.5 stops here, so the tick count is effectively
-        // rounded up. Example: fTimes 3 applies on three ticks.
+        // Ticks stop once fewer than 1 remain, so a fractional count is rounded down, with a
+        // minimum of one tick: fTimes 3 applies on three ticks, 2.5 on two, 0.5 on one.
         if (fTimes < 1)
         {
             UpdateBuffCount(DEFINE.BUFF_EFFECT.POISONING, fValue < 0, -1);
@@ -1018,8 +1018,8 @@ public class MechStatus
             m_ArmyTypeAttackBuff[e] = 0;
         }
         // Every effect is removed except the pending knockback or launch start, and end callbacks
-        // are not run. The boost totals and buff counters are reset directly and do not pass
-        // through the End methods.
+        // are not run. The boost totals are reset directly and do not pass through the End
+        // methods, so BuffCount and DeBuffCount keep their counts.
         List<KeyValuePair<DEFINE.SKILL_EFFECT, SortedList<float, Action>>> tmpList = m_Buff.ToList();
         tmpList.RemoveAll(r => r.Key != DEFINE.SKILL_EFFECT.__BUFF_START);
         m_Buff = tmpList.ToDictionary(r => r.Key, r => r.Value);

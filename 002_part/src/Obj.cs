@@ -386,9 +386,7 @@ public class Obj : GeneralObj
 	}
 
 	/// <summary>
-	/// Sets the equip icon list.
-	/// Use Array to reduce SetEquipWnd.cs parameter 
-	/// to overloader calculate when update AFS WND List
+	/// Shows the equipped mark when uid is among usingEqip, and hides it otherwise.
 	/// </summary>
 	/// <param name="uid">UID.</param>
 	/// <param name="usingEqip">Arr using equip.</param>
