@@ -180,33 +180,33 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 		var ticksToday = DateTime.Today.Ticks;
 		var weekdayNow = timeNow.DayOfWeek;
 
-		if (data.announce_type == 1)
+		if (data.announce_type == (byte)DEFINE.BACKSTAGE_ANNOUNCE_TYPE.ONCE)
 		{
 			if (data.select_time > ticksNow)
 				nextTime = data.select_time;
 		}
-		else if (data.announce_type == 2)
+		else if (data.announce_type == (byte)DEFINE.BACKSTAGE_ANNOUNCE_TYPE.RANGE)
 		{
 			// Type 2 stops for good once its end day is over.
 			if (data.announce_endday < ticksToday)
 				return 0;
-			else if (data.announce_kind == 1)
+			else if (data.announce_kind == (byte)DEFINE.BACKSTAGE_ANNOUNCE_KIND.DAY_REPEAT)
 			{
 				nextTime += data.announce_startday > ticksToday ? data.announce_startday : ticksToday;
 				// The eight time flags stand for 01:00, 03:00, 07:00, 09:00, 13:00, 17:00, 20:00
 				// and 23:30; the first flagged slot still ahead today is used.
-				if (todayTicksNow < new TimeSpan(1, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 0)) nextTime += new TimeSpan(1, 0, 0).Ticks;
-				else if (todayTicksNow < new TimeSpan(3, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 1)) nextTime += new TimeSpan(3, 0, 0).Ticks;
-				else if (todayTicksNow < new TimeSpan(7, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 2)) nextTime += new TimeSpan(7, 0, 0).Ticks;
-				else if (todayTicksNow < new TimeSpan(9, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 3)) nextTime += new TimeSpan(9, 0, 0).Ticks;
-				else if (todayTicksNow < new TimeSpan(13, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 4)) nextTime += new TimeSpan(13, 0, 0).Ticks;
-				else if (todayTicksNow < new TimeSpan(17, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 5)) nextTime += new TimeSpan(17, 0, 0).Ticks;
-				else if (todayTicksNow < new TimeSpan(20, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 6)) nextTime += new TimeSpan(20, 0, 0).Ticks;
-				else if (todayTicksNow < new TimeSpan(23, 30, 0).Ticks && data.announce_time_flag.IsFlag(1 << 7)) nextTime += new TimeSpan(23, 30, 0).Ticks;
+				if (todayTicksNow < new TimeSpan(1, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0100)) nextTime += new TimeSpan(1, 0, 0).Ticks;
+				else if (todayTicksNow < new TimeSpan(3, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0300)) nextTime += new TimeSpan(3, 0, 0).Ticks;
+				else if (todayTicksNow < new TimeSpan(7, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0700)) nextTime += new TimeSpan(7, 0, 0).Ticks;
+				else if (todayTicksNow < new TimeSpan(9, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0900)) nextTime += new TimeSpan(9, 0, 0).Ticks;
+				else if (todayTicksNow < new TimeSpan(13, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_1300)) nextTime += new TimeSpan(13, 0, 0).Ticks;
+				else if (todayTicksNow < new TimeSpan(17, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_1700)) nextTime += new TimeSpan(17, 0, 0).Ticks;
+				else if (todayTicksNow < new TimeSpan(20, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_2000)) nextTime += new TimeSpan(20, 0, 0).Ticks;
+				else if (todayTicksNow < new TimeSpan(23, 30, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_2330)) nextTime += new TimeSpan(23, 30, 0).Ticks;
 				else
 					nextTime = 0;
 			}
-			else if (data.announce_kind == 2)
+			else if (data.announce_kind == (byte)DEFINE.BACKSTAGE_ANNOUNCE_KIND.TIME_REPEAT)
 			{
 				// Kind 2 repeats every 3 minutes, 1, 12 or 24 hours from start day plus start
 				// time. With a 1-hour gap and 2.5 hours elapsed, the next play is 3 hours after
@@ -217,10 +217,10 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 					nextTime = checkPoint;
 				else
 				{
-					long timeDistance = data.auto_announce == 1 ? (new TimeSpan(0, 3, 0).Ticks)
-						: data.auto_announce == 2 ? (new TimeSpan(1, 0, 0).Ticks)
-						: data.auto_announce == 3 ? (new TimeSpan(12, 0, 0).Ticks)
-						: data.auto_announce == 4 ? (new TimeSpan(24, 0, 0).Ticks)
+					long timeDistance = data.auto_announce == (byte)DEFINE.BACKSTAGE_AUTO_ANNOUNCE.PERIOD_3M ? (new TimeSpan(0, 3, 0).Ticks)
+						: data.auto_announce == (byte)DEFINE.BACKSTAGE_AUTO_ANNOUNCE.PERIOD_1H ? (new TimeSpan(1, 0, 0).Ticks)
+						: data.auto_announce == (byte)DEFINE.BACKSTAGE_AUTO_ANNOUNCE.PERIOD_12H ? (new TimeSpan(12, 0, 0).Ticks)
+						: data.auto_announce == (byte)DEFINE.BACKSTAGE_AUTO_ANNOUNCE.PERIOD_24H ? (new TimeSpan(24, 0, 0).Ticks)
 						: 0;
 					// Any other auto_announce value means no repeat.
 					if (timeDistance == 0)
@@ -230,28 +230,28 @@ public class AnnounceWnd : GeneralWnd<AnnounceWnd>
 				}
 			}
 		}
-		else if (data.announce_type == 3)
+		else if (data.announce_type == (byte)DEFINE.BACKSTAGE_ANNOUNCE_TYPE.ALWAYS)
 		{
-			if (todayTicksNow < new TimeSpan(1, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 0)) nextTime += new TimeSpan(1, 0, 0).Ticks;
-			else if (todayTicksNow < new TimeSpan(3, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 1)) nextTime += new TimeSpan(3, 0, 0).Ticks;
-			else if (todayTicksNow < new TimeSpan(7, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 2)) nextTime += new TimeSpan(7, 0, 0).Ticks;
-			else if (todayTicksNow < new TimeSpan(9, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 3)) nextTime += new TimeSpan(9, 0, 0).Ticks;
-			else if (todayTicksNow < new TimeSpan(13, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 4)) nextTime += new TimeSpan(13, 0, 0).Ticks;
-			else if (todayTicksNow < new TimeSpan(17, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 5)) nextTime += new TimeSpan(17, 0, 0).Ticks;
-			else if (todayTicksNow < new TimeSpan(20, 0, 0).Ticks && data.announce_time_flag.IsFlag(1 << 6)) nextTime += new TimeSpan(20, 0, 0).Ticks;
-			else if (todayTicksNow < new TimeSpan(23, 30, 0).Ticks && data.announce_time_flag.IsFlag(1 << 7)) nextTime += new TimeSpan(23, 30, 0).Ticks;
+			if (todayTicksNow < new TimeSpan(1, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0100)) nextTime += new TimeSpan(1, 0, 0).Ticks;
+			else if (todayTicksNow < new TimeSpan(3, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0300)) nextTime += new TimeSpan(3, 0, 0).Ticks;
+			else if (todayTicksNow < new TimeSpan(7, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0700)) nextTime += new TimeSpan(7, 0, 0).Ticks;
+			else if (todayTicksNow < new TimeSpan(9, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_0900)) nextTime += new TimeSpan(9, 0, 0).Ticks;
+			else if (todayTicksNow < new TimeSpan(13, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_1300)) nextTime += new TimeSpan(13, 0, 0).Ticks;
+			else if (todayTicksNow < new TimeSpan(17, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_1700)) nextTime += new TimeSpan(17, 0, 0).Ticks;
+			else if (todayTicksNow < new TimeSpan(20, 0, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_2000)) nextTime += new TimeSpan(20, 0, 0).Ticks;
+			else if (todayTicksNow < new TimeSpan(23, 30, 0).Ticks && data.announce_time_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_TIME_FLAG.TIME_2330)) nextTime += new TimeSpan(23, 30, 0).Ticks;
 			else
 				return 0;
 
 			// Day flags run from bit 0 for Monday to bit 6 for Sunday; the slot counts only if
 			// today's weekday is flagged.
-			if (weekdayNow == System.DayOfWeek.Sunday && data.announce_day_flag.IsFlag(1 << 6)) nextTime += ticksToday;
-			else if (weekdayNow == System.DayOfWeek.Monday && data.announce_day_flag.IsFlag(1 << 0)) nextTime += ticksToday;
-			else if (weekdayNow == System.DayOfWeek.Tuesday && data.announce_day_flag.IsFlag(1 << 1)) nextTime += ticksToday;
-			else if (weekdayNow == System.DayOfWeek.Wednesday && data.announce_day_flag.IsFlag(1 << 2)) nextTime += ticksToday;
-			else if (weekdayNow == System.DayOfWeek.Thursday && data.announce_day_flag.IsFlag(1 << 3)) nextTime += ticksToday;
-			else if (weekdayNow == System.DayOfWeek.Friday && data.announce_day_flag.IsFlag(1 << 4)) nextTime += ticksToday;
-			else if (weekdayNow == System.DayOfWeek.Saturday && data.announce_day_flag.IsFlag(1 << 5)) nextTime += ticksToday;
+			if (weekdayNow == System.DayOfWeek.Sunday && data.announce_day_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_DAY_FLAG.SUN)) nextTime += ticksToday;
+			else if (weekdayNow == System.DayOfWeek.Monday && data.announce_day_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_DAY_FLAG.MON)) nextTime += ticksToday;
+			else if (weekdayNow == System.DayOfWeek.Tuesday && data.announce_day_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_DAY_FLAG.TUE)) nextTime += ticksToday;
+			else if (weekdayNow == System.DayOfWeek.Wednesday && data.announce_day_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_DAY_FLAG.WED)) nextTime += ticksToday;
+			else if (weekdayNow == System.DayOfWeek.Thursday && data.announce_day_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_DAY_FLAG.THU)) nextTime += ticksToday;
+			else if (weekdayNow == System.DayOfWeek.Friday && data.announce_day_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_DAY_FLAG.FRI)) nextTime += ticksToday;
+			else if (weekdayNow == System.DayOfWeek.Saturday && data.announce_day_flag.IsFlag((int)DEFINE.BACKSTAGE_ANNOUNCE_DAY_FLAG.SAT)) nextTime += ticksToday;
 			else
 				nextTime = 0;
 		}

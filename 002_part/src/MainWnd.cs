@@ -1090,9 +1090,8 @@ public class MainWnd : GeneralWnd<MainWnd>
         SYRIVO.Network.Protocols.DB_EQUIP_DATA[] arrEquip = GData.g_PlayerData.GetEquipDatas();
         foreach (SYRIVO.Network.Protocols.DB_EQUIP_DATA tiem in arrEquip)
         {
-            // Equipment uses the literal flag value 2 (EQUIP_FLAG.NEW) here, while items and mechs
-            // use ITEM_FLAG.NEW and MECH_FLAG.NEW.
-            if (TalvoviaTool.IsFlag(tiem.nFlag, 2))
+            // Equipment has its own flag enum; items and mechs use ITEM_FLAG and MECH_FLAG.
+            if (TalvoviaTool.IsFlag(tiem.nFlag, (int)DEFINE.EQUIP_FLAG.NEW))
             {
                 return true;
             }

@@ -565,8 +565,8 @@ public class PlayerDataCache {
     public virtual void UpdateData(params DB_QUEST_DATA[] updateDatas) {
         foreach (var item in updateDatas) {
             m_QuestDatas.Remove(item.uXID);
-            // Status 1 drops the quest from the cache, and any other status keeps the latest copy.
-            if (item.cStatus != 1) {
+            // FINISH drops the quest from the cache, and any other status keeps the latest copy.
+            if (item.cStatus != (byte)DB_QUEST_DATA.STATUS.FINISH) {
                 m_QuestDatas.Add(item.uXID, item);
             }
         }
@@ -575,7 +575,7 @@ public class PlayerDataCache {
     public virtual void UpdateData(params DB_ACTIVITY_DATA[] updateDatas) {
         foreach (var item in updateDatas) {
             m_ActivityDatas.Remove(item.uXID);
-            if (item.cStatus != 1) {
+            if (item.cStatus != (byte)DB_ACTIVITY_DATA.STATUS.FINISH) {
                 m_ActivityDatas.Add(item.uXID, item);
             }
             // Activities not flagged bSave are dropped even when their status would have kept
@@ -1386,17 +1386,17 @@ public class PlayerDataCache {
             switch (item.Value.announce_type) {
             // Announcement type 1 expires at select_time, and type 2 expires ten days after
             // announce_endday. Type 3 and unknown types are never removed here.
-            case 1:
+            case (byte)DEFINE.BACKSTAGE_ANNOUNCE_TYPE.ONCE:
                 if (item.Value.select_time < lNowTicks) {
                     AnnouceDel.Add(item.Key);
                 }
                 break;
-            case 2:
+            case (byte)DEFINE.BACKSTAGE_ANNOUNCE_TYPE.RANGE:
                 if (item.Value.announce_endday+(10 * TimeSpan.TicksPerDay) < lNowTicks) {
                     AnnouceDel.Add(item.Key);
                 }
                 break;
-            case 3:
+            case (byte)DEFINE.BACKSTAGE_ANNOUNCE_TYPE.ALWAYS:
                 break;
             }
         }

@@ -133,8 +133,8 @@ public class SettingWnd : GeneralWnd<SettingWnd>
 			Save( "bOpenParticle", bOpenParticle );
 		} );
 
-		// The exchange entry is shown only when account flag bit 8192 is set.
-		m_ExchangeBtn.transform.parent.gameObject.SetActive( TalvoviaTool.IsFlag( GData.g_PlayerData.m_AccountData.lFlag, 8192L ) );
+		// The exchange entry is shown only when account flag EXCHANGE is set.
+		m_ExchangeBtn.transform.parent.gameObject.SetActive( TalvoviaTool.IsFlag( GData.g_PlayerData.m_AccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.EXCHANGE ) );
 
 		UIEventListener.Get( m_AnnouncementBtn ).onClick += delegate( GameObject go )
 		{
@@ -155,7 +155,7 @@ public class SettingWnd : GeneralWnd<SettingWnd>
 			theSendData.SerialNumber = m_SerialNumber.value;
 			// Validates locally first; a nonzero result is shown as a note and nothing is sent.
 			DEFINE.RESULT result = CheckActionTask.Check( GData.g_PlayerData, theSendData );
-			if ( result == 0 )
+			if ( result == DEFINE.RESULT.SUCCESS )
 			{
 				TalvoviaTool.Send( theSendData );
 			}
@@ -176,9 +176,9 @@ public class SettingWnd : GeneralWnd<SettingWnd>
 		};
 
 		//綁定
-		bool bCanBind = TalvoviaTool.IsFlag( GData.g_PlayerData.GetAccountData.lFlag, 4096L );
+		bool bCanBind = TalvoviaTool.IsFlag( GData.g_PlayerData.GetAccountData.lFlag, (long)DEFINE.ACCOUNT_FLAG.ACCOUNT_LOGIN );
 
-		// The bind button is shown and wired only when account flag bit 4096 is set.
+		// The bind button is shown and wired only when account flag ACCOUNT_LOGIN is set.
 		if ( bCanBind )
 		{
 			m_BindBtn.SetActive( true );

@@ -120,11 +120,11 @@ public class TeamUnit : GeneralObj
     {
         // BestEquips[arms] is indexed by slot: 1 system, 2 engine, 3 weapon, 4 armor, 5 AFS. Index
         // 0 is not read here. The group marker lights if any slot can be improved.
-        m_RedPointTeamUnitGroup.SetActive(CheckTeamUnitRedPointBySeat(SystemUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][1])
-        || CheckTeamUnitRedPointBySeat(EngineUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][2])
-        || CheckTeamUnitRedPointBySeat(WeaponUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][3])
-        || CheckTeamUnitRedPointBySeat(ArmorUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][4])
-        || CheckTeamUnitRedPointBySeat(AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][5])
+        m_RedPointTeamUnitGroup.SetActive(CheckTeamUnitRedPointBySeat(SystemUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][(int)DEFINE.SEAT_TYPE.SYSTEM])
+        || CheckTeamUnitRedPointBySeat(EngineUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][(int)DEFINE.SEAT_TYPE.ENGINE])
+        || CheckTeamUnitRedPointBySeat(WeaponUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][(int)DEFINE.SEAT_TYPE.WEAPON])
+        || CheckTeamUnitRedPointBySeat(ArmorUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][(int)DEFINE.SEAT_TYPE.ARMOR])
+        || CheckTeamUnitRedPointBySeat(AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)Arms][(int)DEFINE.SEAT_TYPE.AFS])
         );
         // The per-character marker is cleared here. It is only set when the unit is selected in
         // the group's click handlers.

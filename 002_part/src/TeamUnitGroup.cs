@@ -229,7 +229,7 @@ public class TeamUnitGroup : GeneralObj {
         if (teamUnit.m_IsSelect == true)
             return;
         //读取该还有军团设置的最优机甲
-        teamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(teamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)teamUnit.Arms][5]));
+        teamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(teamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)teamUnit.Arms][(int)DEFINE.SEAT_TYPE.AFS]));
         teamUnit.m_RedPointTeamUnitGroup.SetActive(false);
         GeneralWnd<AudioManager>.g_Self.PlaySound("speed");
         teamUnit.m_IsSelect = true;
@@ -289,7 +289,7 @@ public class TeamUnitGroup : GeneralObj {
         if (teamUnit.m_IsSelect == true)
             return;
         //读取该还有军团设置的最优机甲
-        teamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(teamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)teamUnit.Arms][5]));
+        teamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(teamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)teamUnit.Arms][(int)DEFINE.SEAT_TYPE.AFS]));
         teamUnit.m_RedPointTeamUnitGroup.SetActive(false);
         GeneralWnd<AudioManager>.g_Self.PlaySound("speed");
         teamUnit.m_IsSelect = true;
@@ -343,7 +343,7 @@ public class TeamUnitGroup : GeneralObj {
         if (teamUnit.m_IsSelect == true)
             return;
         //读取该还有军团设置的最优机甲
-        teamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(teamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)teamUnit.Arms][5]));
+        teamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(teamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)teamUnit.Arms][(int)DEFINE.SEAT_TYPE.AFS]));
         teamUnit.m_RedPointTeamUnitGroup.SetActive(false);
         GeneralWnd<AudioManager>.g_Self.PlaySound("speed");
         teamUnit.m_IsSelect = true;

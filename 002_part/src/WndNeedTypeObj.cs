@@ -42,7 +42,7 @@ public class WndNeedTypeObj : GeneralObj
         {
             case DEFINE.BOX_TYPE.BT_RESET:
                 wnd.m_TitleName.applyGradient = true;
-                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(225);
+                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000225);
                 wnd.m_OwnNum1.text = GData.g_PlayerData.GetPoint().ToString();
                 wnd.m_BG.spriteName = "908";
                 wnd.m_TypeIcon1.spriteName = "020";
@@ -50,7 +50,7 @@ public class WndNeedTypeObj : GeneralObj
                 break;
             case DEFINE.BOX_TYPE.BT_RESOURCE:
                 wnd.m_TitleName.applyGradient = false;
-                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(222);
+                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000222);
                 wnd.m_OwnNum1.text = GData.g_PlayerData.GetSteel().ToString();
                 wnd.m_BG.spriteName = "909";
                 wnd.m_TypeIcon1.spriteName = "026";
@@ -58,7 +58,7 @@ public class WndNeedTypeObj : GeneralObj
                 break;
             case DEFINE.BOX_TYPE.BT_TECH:
                 wnd.m_TitleName.applyGradient = false;
-                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(223);
+                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000223);
                 wnd.m_OwnNum1.text = GData.g_PlayerData.GetTechPoint().ToString();
                 wnd.m_BG.spriteName = "909";
                 wnd.m_TypeIcon1.spriteName = "016";
@@ -66,7 +66,7 @@ public class WndNeedTypeObj : GeneralObj
                 break;
             case DEFINE.BOX_TYPE.BT_MEDAL:
                 wnd.m_TitleName.applyGradient = false;
-                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(224);
+                wnd.m_TitleName.text = GameDataReader._STRINGDATA_.GetString(DEFINE.ID_STRING._000224);
                 wnd.m_OwnNum1.text = GData.g_PlayerData.GetMedal().ToString();
                 wnd.m_BG.spriteName = "909";
                 wnd.m_TypeIcon1.spriteName = "025";
