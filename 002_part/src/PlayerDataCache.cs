@@ -1261,7 +1261,8 @@ public class PlayerDataCache {
     /// <returns></returns>
     public Boolean IsMyFriend(string name) {
         foreach (DB_FRIEND_DATA item in m_FriendDatas.Values) {
-            // Matching is by display name, and only accepted friends with the ADD flag count.
+            // Matching is by display name, and only entries with the FRIEND flag (accepted
+            // friends) count.
             if (item.pName == name && item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.FRIEND)) {
                 return true;
             }
@@ -1354,7 +1355,7 @@ public class PlayerDataCache {
         Int64[] friendKeys = m_FriendDatas.Keys.ToArray();
         foreach (var key in friendKeys) {
             DB_FRIEND_DATA _item = m_FriendDatas[key];
-            // Entries that are neither added nor invited are dropped from the cache. The SEND_GIFT
+            // Entries that are neither added nor invited are dropped from the cache. The GIFT_SEND
             // flag is then cleared on the same object, whether or not it was removed.
             if (_item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.FRIEND) == false &&
                 _item.nFlag.IsFlag((byte)DEFINE.FRIEND_FLAG.INVITE) == false) {

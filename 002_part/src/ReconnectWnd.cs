@@ -88,7 +88,8 @@ public class ReconnectWnd : GeneralWnd<ReconnectWnd>
     protected override void IniTransform()
     {
         base.IniTransform();
-        // Placed in front along z (-2400) so it draws above the other windows, which sit at -1500.
+        // z -2400: in front of ordinary windows (-1500 to -2100) but behind YesNoWnd (-2500) and
+        // TipWnd (-2600), so its own retry prompt and error tip draw over it.
         transform.localPosition = new Vector3(0, 0, -2400);
     }
 }

@@ -431,8 +431,9 @@ public class Skill {
 	
 	/// <summary>
 	/// The cooldown restarts before the roll, so a failed roll still costs a full cooldown. The
-	/// roll is an integer from 1 to 100 compared with m_fProb, so m_fProb works as a percent
-	/// chance: 100 or more always passes, and 0 or less always fails.
+	/// roll is GetRandomInt(r, 1, 100), which with the battle's BTRandom (both ends inclusive)
+	/// gives 1 to 101; it is compared with m_fProb, so 101 or more always passes and 0 or less
+	/// always fails.
 	/// </summary>
 	public virtual bool RandomCast(System.Random r, float fNowTime){
 		UpdateNextCastTime(fNowTime);
