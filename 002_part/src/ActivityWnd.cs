@@ -57,8 +57,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
 		if (ActivityObjList.Count > 0) {
 			// Opens the activity at nFirstOpenActivityIndex by firing its click handler; the index
 			// must be below the list count or this throws.
-			ActivityObj AActivityObj = ActivityObjList[nFirstOpenActivityIndex ].GetComponent<ActivityObj> ();
-			UIEventListener.Get (AActivityObj.m_EventBtn).onClick (null);
+			UIEventListener.Get (ActivityObjList[nFirstOpenActivityIndex ].m_EventBtn).onClick (null);
 		}
 	}
 

@@ -40,10 +40,10 @@ public class GashaponWnd : GeneralWnd<GashaponWnd>
 			// Copied into a local in each pass so every click callback keeps its own draw ID.
 			uint Xid = keys[i];
 			obj.SetData(Xid);
-			System.Action ac = (System.Action)(delegate() {
+			System.Action ac = delegate() {
 				GeneralWnd<AudioManager>.g_Self.PlaySound("general_click");
 				CreateGashaponWnd(Xid);
-			});
+			};
 			obj.ClickEvent(ac);
 			obj.ObjShow(true);
 		}
@@ -85,21 +85,21 @@ public class GashaponWnd : GeneralWnd<GashaponWnd>
 		Vector3 FromPos = new Vector3(0f, 0f, 0f);
 		Vector3 ToPos = new Vector3(0f, -450f, 0f);
 		// Hides the list by sliding it 450 units down while the detail panel is open.
-		tweenPosition.SetByTime(FromPos, ToPos, 0.2f, (Action)(delegate() {
+		tweenPosition.SetByTime(FromPos, ToPos, 0.2f, delegate() {
 			tweenPosition.gameObject.SetActive(false);
-		}));
+		});
 
 		GeneralWnd<ReturnBtn>.DestroyWnd();
 		// While the detail panel is open, the back button closes it and brings the list back, then
 		// puts back the normal back button.
-		ReturnBtn.Create(transform, (Action)(delegate() {
+		ReturnBtn.Create(transform, delegate() {
 
 			ShowGashaponObj();
 			gashaponInfo.DownAnimation();
 			GeneralWnd<ReturnBtn>.DestroyWnd();
 			ReturnBtn.Create(transform, MainScreen.OpenDefaultWnd, false);
 
-		}), false);
+		}, false);
 	}
 
 
@@ -110,12 +110,12 @@ public class GashaponWnd : GeneralWnd<GashaponWnd>
 		m_Grid.Reposition();
 		Vector3 FromPos = new Vector3(0f, 0f, 0f);
 		Vector3 ToPos = new Vector3(0f, -450f, 0f);
-		tweenPosition.SetByTime(ToPos, FromPos, 0.2f, (Action)(delegate() {
+		tweenPosition.SetByTime(ToPos, FromPos, 0.2f, delegate() {
 			
 			tweenPosition.gameObject.SetActive(false);
 			tweenPosition.gameObject.SetActive(true);
 			m_Ready = true;
-		}));
+		});
 	}
 
 	public void doGashaponWnd(SYRIVO.Network.Protocols.B2C_Gashapon data)

@@ -245,9 +245,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
                                 // above, so this tab never shows them.
                                 Itemlist = Itemlist.OrderBy(x => x.lUID).ToList();
 
-                                List<SYRIVO.Network.ProBase.ProtocolBase> list =
-                                    Itemlist.ConvertAll(x => x as SYRIVO.Network.ProBase.ProtocolBase);
-                                return list;
+                                return Itemlist.ConvertAll(x => x as SYRIVO.Network.ProBase.ProtocolBase);
                             };
                         m_CreateObj =
                                 (rData) =>
@@ -684,8 +682,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
     /// </summary>
     string GetEquipString()
     {
-        string num = string.Format("{0}/{1}", GData.g_PlayerData.m_EquipDatas.Count, GData.g_PlayerData.MaxEquip);
-        return num;
+        return string.Format("{0}/{1}", GData.g_PlayerData.m_EquipDatas.Count, GData.g_PlayerData.MaxEquip);
     }
 
     /// <summary>
@@ -693,8 +690,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
     /// </summary>
     string GetItemString()
     {
-        string num = string.Format("{0}/{1}", GData.g_PlayerData.m_ItemDatas.Count, GData.g_PlayerData.MaxItem);
-        return num;
+        return string.Format("{0}/{1}", GData.g_PlayerData.m_ItemDatas.Count, GData.g_PlayerData.MaxItem);
     }
 
     /// <summary>
@@ -705,8 +701,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
         var temp = GData.g_PlayerData.m_ItemDatas.Values.Select(tar => new{tar = tar,
             XmlData = GameDataReader.XmlData<uint, GameDataReader._ITEM_>.GetData(tar.uXID)}).Where
             (a => a.XmlData.m_ItemType == DEFINE.ITEM_TYPE.ITEM_TYPE_FRAGMENT).Select(a=>a.tar).ToList();
-        string fragment = string.Format("{0}/{1}", temp.Count, GData.g_PlayerData.MaxItem);
-        return fragment;
+        return string.Format("{0}/{1}", temp.Count, GData.g_PlayerData.MaxItem);
     }
 
     #region 获取道具读取状态接口
@@ -829,8 +824,7 @@ public class ItemWnd : GeneralWnd<ItemWnd>
     /// <returns></returns>
     List<SYRIVO.Network.Protocols.DB_ITEM_DATA> GetSource()
     {
-        List<SYRIVO.Network.Protocols.DB_ITEM_DATA> list = GData.g_PlayerData.GetItemDatas().ToList();
-        return list;
+        return GData.g_PlayerData.GetItemDatas().ToList();
     }
 
     #region 创建物品Obj

@@ -216,10 +216,8 @@ public class MakeItemWnd : GeneralWnd<MakeItemWnd>
             // A slot with uXID 0 is treated as empty and is neither shown nor counted.
             if (machine.uXID == 0)
                 continue;
-            // A per-iteration copy is taken before it is used.
-            var _machine = machine;
             var obj = CreateObj<MachineObj>(m_MachineGrid.transform, ObjectReferences.g_MachineObj);
-            obj.SetData(_machine);
+            obj.SetData(machine);
             obj.ObjShow(true);
             nCount++;
 

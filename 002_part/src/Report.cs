@@ -169,8 +169,7 @@ public class Report : GeneralWnd<Report>
 		};
 		UIEventListener.Get(this.m_NextBtnSprite.gameObject).onClick = delegate(GameObject go)
 		{
-			uint m_NextSubWndIDAll = (GameDataReader.XmlData<uint, GameDataReader._MAPSET_>.GetData(this.uFinishBattle_uKey).m_Self as GameDataReader.MapObjStageObj).m_NextSubWndIDAll;
-			this.RePlayOrPlayNext(m_NextSubWndIDAll);
+			this.RePlayOrPlayNext((GameDataReader.XmlData<uint, GameDataReader._MAPSET_>.GetData(this.uFinishBattle_uKey).m_Self as GameDataReader.MapObjStageObj).m_NextSubWndIDAll);
 		};
 		// The return button and reward items are built after 0.5 s. The reward list GetObjs is
 		// empty until then, so a skip or tally end in that window shows no items.
@@ -199,8 +198,7 @@ public class Report : GeneralWnd<Report>
 					else
 					{
 						GameDataReader.MapObjSubWndBtn mapObjSubWndBtn = GameDataReader.XmlData<uint, GameDataReader._MAPSET_>.GetData(mapObjStageObj.m_SubWndBtnID).m_Self as GameDataReader.MapObjSubWndBtn;
-						GameDataReader._MAPSET_ data3 = GameDataReader.XmlData<uint, GameDataReader._MAPSET_>.GetData(this.uFinishBattle_uKey);
-						MapWnd.nGroup = data3.nGroup;
+						MapWnd.nGroup = GameDataReader.XmlData<uint, GameDataReader._MAPSET_>.GetData(this.uFinishBattle_uKey).nGroup;
 						GeneralWnd<ResourcesWnd>.g_Self.SetWndName(mapObjSubWndBtn.m_pString);
 					}
 					GeneralWnd<MapWnd>.g_Self.ObjShow(true);
@@ -214,15 +212,13 @@ public class Report : GeneralWnd<Report>
 				obj.SetData(GameDataReader.XmlData<uint, GameDataReader._ITEM_>.GetData(this.m_ActionData.showItemID[i]), this.m_ActionData.showItemNum[i].ToString());
 				this.GetObjs.Add(obj);
 			}
-			SYRIVO.Network.Protocols.DB_EQUIP_DATA[] equips = this.m_ActionData.equips;
-			foreach (SYRIVO.Network.Protocols.DB_EQUIP_DATA equipData in equips)
+			foreach (SYRIVO.Network.Protocols.DB_EQUIP_DATA equipData in this.m_ActionData.equips)
 			{
 				Obj obj2 = GeneralObj.CreateObj<Obj>(this.m_WinGrid.transform, ObjectReferences.g_Obj);
 				obj2.SetData(equipData, GData.g_PlayerData, false);
 				this.GetObjs.Add(obj2);
 			}
-			SYRIVO.Network.Protocols.DB_MECH_DATA[] mechs = this.m_ActionData.mechs;
-			foreach (SYRIVO.Network.Protocols.DB_MECH_DATA mechData in mechs)
+			foreach (SYRIVO.Network.Protocols.DB_MECH_DATA mechData in this.m_ActionData.mechs)
 			{
 				Obj obj3 = GeneralObj.CreateObj<Obj>(this.m_WinGrid.transform, ObjectReferences.g_Obj);
 				obj3.SetMech(mechData.uXid);

@@ -31,7 +31,7 @@ public class ReturnBtn : GeneralWnd<ReturnBtn> {
 	public static ReturnBtn Create(Transform parent,System.Action action,Vector3 pos,bool isLocal = false)
 	{
 		ReturnBtn aObj =
-			CreateObj<ReturnBtn>(parent,ObjectReferences.g_ReturnBtn) as ReturnBtn;
+			CreateObj<ReturnBtn>(parent,ObjectReferences.g_ReturnBtn);
 		
 		aObj.onReturn = action;
 		if(isLocal)

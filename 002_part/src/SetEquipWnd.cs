@@ -151,9 +151,9 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         this.InitData();
         // The list is built inside a delegate, presumably so the paging tool can re-read the
         // player's equips when it refreshes.
-        this.m_ChangePageToolEquip = new ChangePageTool<DB_EQUIP_DATA, Obj>((Func<List<DB_EQUIP_DATA>>)(() => (GData.g_PlayerData.m_EquipDatas.Values.Select(tar => new { tar, xml = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(tar.uXID) })
-        .Where(a => a.xml.seat == seatType && (int)a.xml.arms == (int)this.m_TeamUnit.Arms))
-        .Select(a => a.tar).ToList<DB_EQUIP_DATA>()), new Func<DB_EQUIP_DATA, Obj>(this.CreateEquipObj), 9);
+        this.m_ChangePageToolEquip = new ChangePageTool<DB_EQUIP_DATA, Obj>(() => (GData.g_PlayerData.m_EquipDatas.Values.Select(tar => new { tar, xml = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(tar.uXID) })
+        .Where(a => a.xml.seat == seatType && a.xml.arms == this.m_TeamUnit.Arms))
+        .Select(a => a.tar).ToList<DB_EQUIP_DATA>(), new Func<DB_EQUIP_DATA, Obj>(this.CreateEquipObj), 9);
         UIEventListener.Get(this.m_ChangeLeftBtn).onClick = o =>
         {
             this.ChangeEquipPage(false);
@@ -170,17 +170,17 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         if (this.m_ChangePageToolEquip.m_ObjsList.Count > 0)
         {
             this.m_ChangePageToolEquip.m_ObjsList[0].ClickEvent(null);
-            (this.m_ButtonLabel as Component).gameObject.SetActive(true);
-            (this.m_SelectBtn as Component).gameObject.SetActive(true);
+            this.m_ButtonLabel.gameObject.SetActive(true);
+            this.m_SelectBtn.gameObject.SetActive(true);
         }
         else
         {
-            (this.m_ButtonLabel as Component).gameObject.SetActive(false);
-            (this.m_SelectBtn as Component).gameObject.SetActive(false);
+            this.m_ButtonLabel.gameObject.SetActive(false);
+            this.m_SelectBtn.gameObject.SetActive(false);
         }
         // Assigning onClick replaces the handler set by the soldier selector, since both selectors
         // share this button.
-        UIEventListener.Get((this.m_SelectBtn as Component).gameObject).onClick = o =>
+        UIEventListener.Get(this.m_SelectBtn.gameObject).onClick = o =>
         {
             this.SelectEquip();
         };
@@ -222,7 +222,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         switch (GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(equip.uXID).seat)
         {
             case DEFINE.SEAT_TYPE.SYSTEM:
-                if ((long)this.m_TeamUnit.SystemUID == this.m_lUID)
+                if (this.m_TeamUnit.SystemUID == this.m_lUID)
                 {
                     this.m_TeamUnit.RefreshSystem(0L);
                     break;
@@ -233,7 +233,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                     break;
                 }
             case DEFINE.SEAT_TYPE.ENGEN:
-                if ((long)this.m_TeamUnit.EngineUID == this.m_lUID)
+                if (this.m_TeamUnit.EngineUID == this.m_lUID)
                 {
                     this.m_TeamUnit.RefreshEngine(0L);
                     break;
@@ -244,7 +244,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                     break;
                 }
             case DEFINE.SEAT_TYPE.WEAPON:
-                if ((long)this.m_TeamUnit.WeaponUID == this.m_lUID)
+                if (this.m_TeamUnit.WeaponUID == this.m_lUID)
                 {
                     this.m_TeamUnit.RefreshWeapon(0L);
                     break;
@@ -255,7 +255,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                     break;
                 }
             case DEFINE.SEAT_TYPE.ARMOR:
-                if ((long)this.m_TeamUnit.ArmorUID == this.m_lUID)
+                if (this.m_TeamUnit.ArmorUID == this.m_lUID)
                 {
                     this.m_TeamUnit.RefreshArmor(0L);
                     break;
@@ -268,7 +268,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
             // The AFS is never unloaded. Clicking it while it is equipped shows a tip and returns
             // early, so the selector stays open.
             case DEFINE.SEAT_TYPE.AFS:
-                if ((long)this.m_TeamUnit.AFSUID == this.m_lUID)
+                if (this.m_TeamUnit.AFSUID == this.m_lUID)
                 {
                     TipWnd.Create(GameDataReader._STRINGDATA_.GetString((uint)126), null);
                     return;
@@ -299,9 +299,9 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
 		DB_SOLDIER_DATA soldierData = GData.g_PlayerData.GetSoldier(this.m_lUID);
 		if (soldierData == null)
 			return;
-		if ((long) this.m_TeamUnit.SoldierUID == this.m_lUID)
+		if (this.m_TeamUnit.SoldierUID == this.m_lUID)
 		{
-			TipWnd.Create(GameDataReader._STRINGDATA_.GetString((uint) 127), (System.Action) null);
+			TipWnd.Create(GameDataReader._STRINGDATA_.GetString((uint) 127), null);
 		}
 		else
 		{
@@ -314,7 +314,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
 			// never left without its AFS.
 			if (!this.ChickEquipCouldBeUse(soldierData, ref lAFSUID))
 			{
-				TipWnd.Create(GameDataReader._STRINGDATA_.GetString((uint) 131), (System.Action) null);
+				TipWnd.Create(GameDataReader._STRINGDATA_.GetString((uint) 131), null);
 			}
 			else
 			{
@@ -334,7 +334,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
 				this.m_TeamUnit.RefreshSoldier(this.m_lUID, true);
 				this.InitData();
 				this.m_Seletetor.Play(false);
-				if ((UnityEngine.Object) GeneralWnd<EquipWnd>.g_Self != (UnityEngine.Object) null)
+				if (GeneralWnd<EquipWnd>.g_Self != null)
 					GeneralWnd<EquipWnd>.g_Self.CheckBestEquip();
 				this.IniEquipObjs();
 				this.m_TeamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(this.m_TeamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int) this.m_TeamUnit.Arms][5]));
@@ -374,11 +374,11 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
     {
         Obj obj = GeneralObj.CreateObj<Obj>(this.m_Grid.transform, ObjectReferences.g_Obj);
         Selector p_Selector = obj.gameObject.AddComponent<Selector>();
-        obj.SetData(equip, (PlayerDataCache)GData.g_PlayerData, false);
+        obj.SetData(equip, GData.g_PlayerData, false);
         obj.EquipWndBestEquipRedPoint(equip);
         // The closure captures this equip and its own Selector, so each entry highlights itself
         // when clicked.
-        obj.m_Event += (Action)(() => this.SelectEquipObj(equip, p_Selector));
+        obj.m_Event += () => this.SelectEquipObj(equip, p_Selector);
         long lUID = equip.lUID;
         if (!this.ChickEquipCouldBeUse(GData.g_PlayerData.GetSoldier(this.m_TeamUnit.SoldierUID), ref lUID))
         {
@@ -402,7 +402,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         // This is true only for the first selection after InitData, when no selector is held yet.
         // In that case Select is passed false; every later selection passes true.
         bool bFirstSelect = this.m_Selector == null;
-        if ((UnityEngine.Object)this.m_Selector != (UnityEngine.Object)null)
+        if (this.m_Selector != null)
             this.m_Selector.UnSelect();
         this.m_Selector = selector;
         this.m_Selector.Select(!bFirstSelect);
@@ -415,7 +415,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         switch (data.seat)
         {
             case DEFINE.SEAT_TYPE.SYSTEM:
-                if ((long)this.m_TeamUnit.SystemUID == this.m_lUID)
+                if (this.m_TeamUnit.SystemUID == this.m_lUID)
                 {
                     this.SetUnLoadBtn();
                     break;
@@ -427,7 +427,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                     break;
                 }
             case DEFINE.SEAT_TYPE.ENGEN:
-                if ((long)this.m_TeamUnit.EngineUID == this.m_lUID)
+                if (this.m_TeamUnit.EngineUID == this.m_lUID)
                 {
                     this.SetUnLoadBtn();
                     break;
@@ -439,7 +439,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                     break;
                 }
             case DEFINE.SEAT_TYPE.WEAPON:
-                if ((long)this.m_TeamUnit.WeaponUID == this.m_lUID)
+                if (this.m_TeamUnit.WeaponUID == this.m_lUID)
                 {
                     this.SetUnLoadBtn();
                     break;
@@ -451,7 +451,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                     break;
                 }
             case DEFINE.SEAT_TYPE.ARMOR:
-                if ((long)this.m_TeamUnit.ArmorUID == this.m_lUID)
+                if (this.m_TeamUnit.ArmorUID == this.m_lUID)
                 {
                     this.SetUnLoadBtn();
                     break;
@@ -463,7 +463,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                     break;
                 }
             case DEFINE.SEAT_TYPE.AFS:
-                if ((long)this.m_TeamUnit.AFSUID == this.m_lUID)
+                if (this.m_TeamUnit.AFSUID == this.m_lUID)
                 {
                     this.SetUnLoadBtn();
                     break;
@@ -477,7 +477,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         }
         // The preview is always computed on field terrain with the player's current tech effects,
         // so it can be compared with the unit's own SoldierCalculate.
-        SoldierCalculate soldierCalculate = new SoldierCalculate((PlayerDataCache)GData.g_PlayerData, this.m_TeamUnit.SoldierUID, lAFSUID, lSystemUID, lEngineUID, lWeaponUID, lArmorUID, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
+        SoldierCalculate soldierCalculate = new SoldierCalculate(GData.g_PlayerData, this.m_TeamUnit.SoldierUID, lAFSUID, lSystemUID, lEngineUID, lWeaponUID, lArmorUID, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nAtk, soldierCalculate.m_nAtk, this.m_AtkText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nDef, soldierCalculate.m_nDef, this.m_DefText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nHP, soldierCalculate.m_nHP, this.m_HpText, string.Empty);
@@ -498,9 +498,9 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         // placed into RED or GREEN, which hold their own sign, so the number inside the brackets
         // is always positive.
         if (nBefore > nAfter)
-            label.text = string.Format(nBefore + RED, (object)(nBefore - nAfter + pSuffix));
+            label.text = string.Format(nBefore + RED, nBefore - nAfter + pSuffix);
         else if (nBefore < nAfter)
-            label.text = string.Format(nBefore + GREEN, (object)(nAfter - nBefore + pSuffix));
+            label.text = string.Format(nBefore + GREEN, nAfter - nBefore + pSuffix);
         else
             label.text = nAfter + pSuffix;
     }
@@ -513,7 +513,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
     {
         SoldierObj soldierObj = GeneralObj.CreateObj<SoldierObj>(this.m_Grid.transform, ObjectReferences.g_SoldierObj);
         Selector p_Selector = soldierObj.gameObject.AddComponent<Selector>();
-        soldierObj.m_Event += (Action)(() => this.SelectSoldierObj(soldier, p_Selector));
+        soldierObj.m_Event += () => this.SelectSoldierObj(soldier, p_Selector);
         soldierObj.SetData(soldier);
         soldierObj.ObjShow(true);
         p_Selector.ObjShow(true);
@@ -527,7 +527,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
     private void SelectSoldierObj(DB_SOLDIER_DATA soldier, Selector selector)
     {
         this.m_lUID = soldier.lUID;
-        if ((UnityEngine.Object)this.m_Selector != (UnityEngine.Object)null)
+        if (this.m_Selector != null)
             this.m_Selector.UnSelect();
         this.m_Selector = selector;
         this.m_Selector.Select(true);
@@ -552,7 +552,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
             this.ChickEquipCouldBeUse(soldier, ref lWeaponUID);
             this.ChickEquipCouldBeUse(soldier, ref lArmorUID);
         }
-        SoldierCalculate soldierCalculate = new SoldierCalculate((PlayerDataCache)GData.g_PlayerData, lSoldierUID, lAFSUID, lSystemUID, lEngineUID, lWeaponUID, lArmorUID, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
+        SoldierCalculate soldierCalculate = new SoldierCalculate(GData.g_PlayerData, lSoldierUID, lAFSUID, lSystemUID, lEngineUID, lWeaponUID, lArmorUID, GData.g_PlayerData.m_TechEff, DEFINE.TERRAIN.FIELD);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nAtk, soldierCalculate.m_nAtk, this.m_AtkText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nDef, soldierCalculate.m_nDef, this.m_DefText, string.Empty);
         this.ShowUpDownValue(this.m_TeamUnit.m_SoldierCalculate.m_nHP, soldierCalculate.m_nHP, this.m_HpText, string.Empty);
@@ -602,7 +602,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         {
             GameDataReader._EQUIP_ data = GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(equip.uXID);
             // All three limits must be met. Falling short on any one of them rejects the item.
-            if ((int)soldier.nSpeed < (int)data.nSpeedLimit || (int)soldier.nJudgement < (int)data.nJudgementLimit || (int)soldier.nPower < (int)data.nPowerLimit)
+            if (soldier.nSpeed < data.nSpeedLimit || soldier.nJudgement < data.nJudgementLimit || soldier.nPower < data.nPowerLimit)
             {
                 lEquipUID = 0L;
                 return false;
@@ -618,9 +618,9 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
     public void IniSoldierSelector()
     {
         this.InitData();
-        this.m_ChangePageToolSoldier = new ChangePageTool<DB_SOLDIER_DATA, SoldierObj>((Func<List<DB_SOLDIER_DATA>>)(() => (GData.g_PlayerData.m_SoldierDatas.Values.Select(tar => new { tar, xml = GameDataReader.XmlData<uint, GameDataReader._SOLDIERDATA_>.GetData(tar.uXID) })
-        .Where(a => (int)a.xml.aArms == (int)this.m_TeamUnit.Arms))
-        .Select(a => a.tar).ToList<DB_SOLDIER_DATA>()), new Func<DB_SOLDIER_DATA, SoldierObj>(this.CreateSoldierObj), 9);
+        this.m_ChangePageToolSoldier = new ChangePageTool<DB_SOLDIER_DATA, SoldierObj>(() => (GData.g_PlayerData.m_SoldierDatas.Values.Select(tar => new { tar, xml = GameDataReader.XmlData<uint, GameDataReader._SOLDIERDATA_>.GetData(tar.uXID) })
+        .Where(a => a.xml.aArms == this.m_TeamUnit.Arms))
+        .Select(a => a.tar).ToList<DB_SOLDIER_DATA>(), new Func<DB_SOLDIER_DATA, SoldierObj>(this.CreateSoldierObj), 9);
         UIEventListener.Get(this.m_ChangeLeftBtn).onClick = o =>
         {
             this.ChangeSoldierPage(false);
@@ -634,22 +634,22 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
         if (this.m_ChangePageToolSoldier.m_ObjsList.Count > 0)
         {
             this.m_ChangePageToolSoldier.m_ObjsList[0].ClickEvent(null);
-            (this.m_ButtonLabel as Component).gameObject.SetActive(true);
-            (this.m_SelectBtn as Component).gameObject.SetActive(true);
+            this.m_ButtonLabel.gameObject.SetActive(true);
+            this.m_SelectBtn.gameObject.SetActive(true);
         }
         else
         {
-            (this.m_ButtonLabel as Component).gameObject.SetActive(false);
-            (this.m_SelectBtn as Component).gameObject.SetActive(false);
+            this.m_ButtonLabel.gameObject.SetActive(false);
+            this.m_SelectBtn.gameObject.SetActive(false);
         }
         this.m_PageNum.text = this.m_ChangePageToolSoldier.m_nNowPage.ToString() + "/" + (object)this.m_ChangePageToolSoldier.m_nMaxPageNum;
         // Confirmation comes first, because swapping may silently unequip incompatible gear.
-        Action act = (Action)(() =>
+        Action act = () =>
         {
             GeneralWnd<AudioManager>.g_Self.PlaySound("general_click");
-            YesNoWnd.Create(GameDataReader._STRINGDATA_.GetString((uint)130), (Action)(() => this.SelectSoldier()), null, "general_click");
-        });
-        UIEventListener.Get((this.m_SelectBtn as Component).gameObject).onClick = o =>
+            YesNoWnd.Create(GameDataReader._STRINGDATA_.GetString((uint)130), () => this.SelectSoldier(), null, "general_click");
+        };
+        UIEventListener.Get(this.m_SelectBtn.gameObject).onClick = o =>
         {
             act();
         };
@@ -693,9 +693,9 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
             if (equipXml != null)
             {
                 Obj obj = GeneralObj.CreateObj<Obj>(parent, ObjectReferences.g_Obj);
-                obj.SetData(equip, (PlayerDataCache)GData.g_PlayerData, false);
+                obj.SetData(equip, GData.g_PlayerData, false);
                 obj.ObjShow(true);
-                obj.m_Event += (Action)(() => this.IniEquipSelector(equipXml.seat));
+                obj.m_Event += () => this.IniEquipSelector(equipXml.seat);
                 this.m_EquipObjs.Add(obj);
                 DEFINE.EquipCalculate equipCalculate = new DEFINE.EquipCalculate(equip);
                 if(BestEquip!=null)

@@ -270,8 +270,7 @@ public partial class SoldierPointWnd : GeneralWnd<SoldierPointWnd>
         int rankMax = DEFINE.ALL_DEFINE.g_RankMaxStatusTable[rank];
         // Linear map from a point of 0..rankMax to 14..88. For example, with rankMax 100 and point
         // 50: 14 + 74*0.5 = 51. Points above rankMax grow past 88.
-        int size = (int)(m_StatusBarMin + (m_StatusBarMax - m_StatusBarMin) * (1.0f - (float)(rankMax - point) / (float)rankMax));
-        return size;
+        return (int)(m_StatusBarMin + (m_StatusBarMax - m_StatusBarMin) * (1.0f - (float)(rankMax - point) / (float)rankMax));
     }
 
     public void TrainSuccess()
