@@ -500,13 +500,13 @@ public class ByPassProtocolEvent : ProtocolReceived
                 int serverID = PlayerPrefs.GetInt(LoginWnd.Prefs_ServerID, 0);
                 switch (protocolData.nLoginType)
                 {
-                    case 3:
-                        PlayerPrefs.SetInt(LoginWnd.Prefs_LoginType, 3);
+                    case (int)DEFINE.LOGIN_TYPE.ACCOUNT:
+                        PlayerPrefs.SetInt(LoginWnd.Prefs_LoginType, (int)DEFINE.LOGIN_TYPE.ACCOUNT);
                         PlayerPrefs.SetString(LoginWnd.Prefs_Account + serverID, protocolData.pAccount);
                         PlayerPrefs.SetString(LoginWnd.Prefs_Password + serverID, protocolData.pPassWord);
                         break;
-                    case 2:
-                        PlayerPrefs.SetInt(LoginWnd.Prefs_LoginType, 2);
+                    case (int)DEFINE.LOGIN_TYPE.FB:
+                        PlayerPrefs.SetInt(LoginWnd.Prefs_LoginType, (int)DEFINE.LOGIN_TYPE.FB);
                         PlayerPrefs.SetString(LoginWnd.Prefs_FBToken, protocolData.pFBToken);
                         break;
                 }

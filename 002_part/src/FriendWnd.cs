@@ -31,14 +31,13 @@ public class FriendObj : GeneralObj
         };
         UIEventListener.Get(m_GiftBtn.gameObject).onClick = delegate(GameObject go)
         {
-            // Cases 4 and 8 must match the byte values of FRIEND_FLAG.FRIEND_GIFT_SEND and
-            // FRIEND_GIFT_GET assigned in SetData; any other value, including 0, does nothing.
+            // Any other value of GiftBtn_Type, including 0, does nothing.
             switch (GiftBtn_Type)
             {
-                case 4:
+                case (byte)DEFINE.FRIEND_FLAG.FRIEND_GIFT_SEND:
                     GiftSend();
                     break;
-                case 8:
+                case (byte)DEFINE.FRIEND_FLAG.FRIEND_GIFT_GET:
                     GiftGet();                    
                     break;       
             }

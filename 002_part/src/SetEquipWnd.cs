@@ -275,11 +275,10 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
                 }
                 else
                 {
-                    // The AFS red point is only updated after a successful equip. Index 5 is the
-                    // BestEquips entry that this window reads for the AFS.
+                    // The AFS red point is only updated after a successful equip.
                     if (!this.ShowEquipBeUseFailMessage(ref equip.lUID, new Action<long>(this.m_TeamUnit.RefreshAFS)))
                         break;
-                    this.m_TeamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(equip.lUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)this.m_TeamUnit.Arms][5]));
+                    this.m_TeamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(equip.lUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int)this.m_TeamUnit.Arms][(int)DEFINE.SEAT_TYPE.AFS]));
                     break;
                 }
         }
@@ -337,7 +336,7 @@ public class SetEquipWnd : GeneralWnd<SetEquipWnd>
 				if (GeneralWnd<EquipWnd>.g_Self != null)
 					GeneralWnd<EquipWnd>.g_Self.CheckBestEquip();
 				this.IniEquipObjs();
-				this.m_TeamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(this.m_TeamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int) this.m_TeamUnit.Arms][5]));
+				this.m_TeamUnit.m_RedPointTeamUnit.SetActive(GeneralWnd<EquipWnd>.g_Self.CheckAFSRedPoint(this.m_TeamUnit.AFSUID, GeneralWnd<EquipWnd>.g_Self.BestEquips[(int) this.m_TeamUnit.Arms][(int)DEFINE.SEAT_TYPE.AFS]));
 			}
 		}
     }
