@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Rotating home banner. It waits fDelay seconds on an event, then fades Frame out, swaps the
-/// image, and fades back in.
+/// Rotating home banner. It waits fDelay seconds on an event, then fades Frame in, swaps the
+/// image, and fades Frame back out.
 /// </summary>
 public class Board : MonoBehaviour
 {

@@ -25,8 +25,8 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
     public UILabel m_CommentLabel;
 
     /// <summary>
-    /// The comment check runs at setup, before any SetData writes the comment, so it uses the
-    /// label's earlier text.
+    /// Ini runs on the first ObjShow, after SetData/SetRank has set the comment, so the background
+    /// grows only when this tip has a comment.
     /// </summary>
     protected override void Ini()
     {

@@ -311,8 +311,8 @@ public class ItemWnd : GeneralWnd<ItemWnd>
                                         break;
                                     case DEFINE.EQ_ITEM_ARRANGE.SEAT:
                                         {
-                                            // Same stable chaining as the type order, but slot is
-                                            // the primary key here, rank second and arms last.
+                                            // Same stable chaining as the rank order above, but
+                                            // slot is the primary key here, rank second and arms last.
                                             Equiplist = Equiplist.OrderBy(x => GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(x.uXID).arms).ToList();
                                             Equiplist = Equiplist.OrderByDescending(x =>  GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(x.uXID).eRank).ToList();
                                             Equiplist = Equiplist.OrderByDescending(x => GameDataReader.XmlData<uint, GameDataReader._EQUIP_>.GetData(x.uXID).seat).ToList();

@@ -226,8 +226,8 @@ public class MechTipWnd : GeneralWnd<MechTipWnd>
 	
     public void PlayParticleGun()
     {
-        // The effect and four follow-up shots are scheduled on this object at 0.5, 0.75, 1 and
-        // 1.25 seconds, paired with the "22003_A02" sound.
+        // Effects 20030, 20028 and 20029 start at once with the "lightning01" sound; the "22003_A02"
+        // sound then plays at 0.5, 0.75, 1 and 1.25 seconds.
         StartCoroutine(ParticlePlayer.PlayEff("20030", ParticleTranform, new Vector3(0,0,0), true,null,true));
 
         GeneralWnd<AudioManager>.g_Self.PlaySound("lightning01");

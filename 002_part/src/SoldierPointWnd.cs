@@ -22,7 +22,7 @@ public partial class SoldierPointWnd : GeneralWnd<SoldierPointWnd>
 
     /// <summary>
     /// False while the window is loading or while the post-training count-up animation is running.
-    /// While false, every button is ignored.
+    /// While false, the train, up and down buttons are ignored.
     /// </summary>
     private bool m_Ready = false;
 
