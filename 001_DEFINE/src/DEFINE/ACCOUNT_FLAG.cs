@@ -29,7 +29,7 @@ namespace DEFINE
         COMPOSE_UNLOCK = COMPOSE_TEACH,
         TECH_UNLOCK = TECH_TEACH,
         MAKE_UNLOCK = MAKE_TEACH,
-        ACCOUNT_LOGIN = QUICK_PLAY,// a guest account, the only kind that may bind (SettingWnd tests 4096)
+        ACCOUNT_LOGIN = QUICK_PLAY,// a guest account, the only kind that may bind (SettingWnd tests it)
         NEWBIE_TEACH = STEP7_SKIP,// tutorial done or skipped: MainWnd opens BeginerWnd while it is clear
 
         /// <summary>
