@@ -24,8 +24,8 @@ public class DetailedItemTipWnd : GeneralWnd<DetailedItemTipWnd>
     public UILabel m_CommentLabel;
 
     /// <summary>
-    /// This runs at setup, before SetData fills the comment, so it uses whatever text the label
-    /// held before SetData.
+    /// This runs at the first show, after SetData has filled the comment, so the window grows for
+    /// the comment it shows.
     /// </summary>
     protected override void Ini()
     {

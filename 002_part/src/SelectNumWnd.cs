@@ -165,9 +165,9 @@ public class SelectNumWnd : GeneralWnd<SelectNumWnd>
             ChangeNum(bPress, false);
         };
 
-        // Ini runs before Create has assigned the number and callbacks, so this first call shows
-        // the default values; UpdateString calls the number callback whenever sell or make info is
-        // active.
+        // Ini runs at the first show, at the end of Create, after the number and callbacks are
+        // assigned, so this first call shows the default values; UpdateString calls the number
+        // callback whenever sell or make info is active.
         UpdateString();
         SetBgWH();
     }

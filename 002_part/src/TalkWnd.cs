@@ -169,8 +169,7 @@ public class TalkWnd : GeneralWnd<TalkWnd>
             if (QuestAction != null)
                 QuestAction();
 
-            // This branch runs on every tap after the last line, so the quest action and callback
-            // can fire more than once.
+            // Every caller's callback destroys this window, so this branch runs once a conversation.
             m_CallBack();
         }
         else
