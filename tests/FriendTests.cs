@@ -384,14 +384,14 @@ public class FriendTests
 		Assert.Equal(RESULT.PASSED, CheckActionTask.Check(cache, new C2B_FriendDelete() { lFriendAid = 4 }));
 		Assert.Equal(RESULT.FAIL_FRIEND_NOT_MY_FRIEND, CheckActionTask.Check(cache, new C2B_FriendDelete() { lFriendAid = 3 }));
 
-		// 15 friends stop the search and 50 the acceptance and the suggestions; one fewer passes.
+		// 50 friends stop the search, the acceptance and the suggestions; one fewer passes.
 		cache.UpdateData(Enumerable.Range(10, 12).Select(r => Data(r, "F" + r, FRIEND_FLAG.FRIEND)).ToArray());
-		Assert.Equal(RESULT.SUCCESS, search("Cid"));
 		cache.UpdateData(Data(30, "F30", FRIEND_FLAG.FRIEND));
-		Assert.Equal(RESULT.FAIL_FRIEND_INVITE_MAX_COUNT, search("Cid"));
 		cache.UpdateData(Enumerable.Range(31, 34).Select(r => Data(r, "F" + r, FRIEND_FLAG.FRIEND)).ToArray());
+		Assert.Equal(RESULT.SUCCESS, search("Cid"));
 		Assert.Equal(RESULT.PASSED, CheckActionTask.Check(cache, new C2B_FriendInviteAllow() { lFriendAid = 3 }));
 		cache.UpdateData(Data(70, "F70", FRIEND_FLAG.FRIEND));
+		Assert.Equal(RESULT.FAIL_FRIEND_INVITE_MAX_COUNT, search("Cid"));
 		Assert.Equal(RESULT.FAIL_FRIEND_INVITE_MAX_COUNT, CheckActionTask.Check(cache, new C2B_FriendInviteAllow() { lFriendAid = 3 }));
 		Assert.Equal(RESULT.FAIL_FRIEND_REFRESH_MAX_COUNT, CheckActionTask.Check(cache, new C2B_FriendRandomRefresh()));
 	}

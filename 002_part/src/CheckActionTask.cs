@@ -1616,7 +1616,7 @@ public static class CheckActionTask
         if (playerData.IsMyFriend(sName))
             return RESULT.FAIL_FRIEND_ALREADY_IS_MY_FRIEND;
 
-        if (playerData.GetFriendNum >= 15)
+        if (playerData.GetFriendNum >= 50)
             return RESULT.FAIL_FRIEND_INVITE_MAX_COUNT;
 
         int nLength = 0;
