@@ -385,9 +385,7 @@ public class FriendTests
 		Assert.Equal(RESULT.FAIL_FRIEND_NOT_MY_FRIEND, CheckActionTask.Check(cache, new C2B_FriendDelete() { lFriendAid = 3 }));
 
 		// 50 friends stop the search, the acceptance and the suggestions; one fewer passes.
-		cache.UpdateData(Enumerable.Range(10, 12).Select(r => Data(r, "F" + r, FRIEND_FLAG.FRIEND)).ToArray());
-		cache.UpdateData(Data(30, "F30", FRIEND_FLAG.FRIEND));
-		cache.UpdateData(Enumerable.Range(31, 34).Select(r => Data(r, "F" + r, FRIEND_FLAG.FRIEND)).ToArray());
+		cache.UpdateData(Enumerable.Range(10, 47).Select(r => Data(r, "F" + r, FRIEND_FLAG.FRIEND)).ToArray());
 		Assert.Equal(RESULT.SUCCESS, search("Cid"));
 		Assert.Equal(RESULT.PASSED, CheckActionTask.Check(cache, new C2B_FriendInviteAllow() { lFriendAid = 3 }));
 		cache.UpdateData(Data(70, "F70", FRIEND_FLAG.FRIEND));
